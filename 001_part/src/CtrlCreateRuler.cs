@@ -1,0 +1,295 @@
+using UnityEngine;
+
+public class CtrlCreateRuler : CtrlScene {
+
+    MSFont txt = new MSFont(string.Empty);
+    MSFont strName = new MSFont(string.Empty);
+    string[] strDescription;
+
+    Image2D[] imgs;
+
+    public CtrlCreateRuler() {}
+
+    ~CtrlCreateRuler() {
+
+    }
+
+    public override void prepare() {
+
+        TextFile tf = Ctrl.theMainApp.SvrText;
+        tf.refresh();
+        // Scenes are numbered from 20000. The first scene's argument sets the array size, so more
+        // scenes than that count would overrun it.
+        for (int i = 0; tf.readScene(20000 + i); i++) {
+            if (i == 0)
+            {
+                int count = tf.getIntArg(0);
+
+                imgs = new Image2D[count];
+                strDescription = new string[count];
+            }
+
+            imgs[i] = new Image2D((int)exPlane.TYPE.IMAGE, tf.readNextLine().Trim());
+            strDescription[i] = tf.readWholeSceneText();
+        }
+
+        setBounds(GameManager.cx - 400, GameManager.cy - 150, 800, 250);
+
+        CtrlButton btn = new CtrlButton((x + 725), (y + 315), new Image2D((int)exPlane.TYPE.IMAGE, "cr_btnNext"));
+        btn.setNotify(new CtrlNotify(this, 10));
+        addChild(btn);
+
+
+        CtrlButton btn2 = new CtrlButton(GameManager.cx -127 , GameManager.cy - 240, new Image2D((int)exPlane.TYPE.IMAGE, "cr_name"));
+        btn2.setNotify(new CtrlNotify(this, 1));
+        addChild(btn2); 
+
+    }
+
+    public override void release() {
+
+        strName.destroy();
+
+        txt.destroy();
+
+        // Assumes prepare ran, so imgs is not null.
+        for (int i = 0; i < imgs.Length; i++) {
+
+            if (imgs[i] != null)
+            {
+                imgs[i].destroy();
+
+            }
+
+
+            imgs[i] = null;
+        }
+
+        base.release();
+    }
+
+    public override void onPaint() {
+
+        Ctrl.theMainApp.drawBG(0);
+
+        //	BLACK BOX
+        cg.draw(-1, "cr1", GameManager.cx, GameManager.cy - 40 , exPlane.Anchor.MIDDLE_CENTER);
+        cg.draw(-1, "cr2", GameManager.cx, GameManager.cy + 160, exPlane.Anchor.UPPER_CENTER);
+
+
+
+        //	RULERS
+        int MIN_X = GameManager.cx - 300;
+        int MAX_X = GameManager.cx + 300;
+        for (int i = 0; i < imgs.Length; i++) {
+
+            // Slots sit 150 px apart, shifted by the drag offset and by the snap offset _ax still
+            // in progress.
+            int xx = MIN_X + i * 150 + (xScroll - (int)_ax);
+
+            // Wrap slots that leave the 600 px strip to the other end. For example, xx = MIN_X -
+            // 60 becomes MAX_X + 63.
+            if (xx < MIN_X - 50) {
+                xx = MAX_X - (MIN_X - 123 - xx);
+            }
+            if (xx > MAX_X + 50) {
+                xx = MIN_X + (xx - 123 - MAX_X);
+            }
+
+
+
+            // Mathf.Abs on an int gives an int, so these divisions truncate. At 110 px from
+            // centre, a1 = 90 (scale 0.9) and a2 = 78 (alpha 0.78).
+            float a1 = 100f - Mathf.Abs(xx - GameManager.cx) / 11;
+            float a2 = 100f - Mathf.Abs(xx - GameManager.cx) / 5;
+            imgs[i].setAlpha(a2 / 100f);
+            imgs[i].setScale(a1 / 100f);
+            // Z follows scale, so the portrait nearest the centre gets the lowest z and draws in
+            // front.
+            imgs[i].setZ(-1f - (a1 / 10000f));
+            imgs[i].draw(xx, GameManager.cy, exPlane.Anchor.MIDDLE_CENTER);
+        }
+        // This must run after the loop, because _getTopIndex reads the z values just set.
+        nSelected = _getTopIndex();
+
+        // On release, measure how far the selected portrait is from centre so it can be animated
+        // into place.
+        if (bAuto) {
+            orgA = imgs[nSelected].getPosX() - GameManager.cx;
+            ax = _ax = 0;
+            bAuto = false;
+        }
+        // The snap step grows by 3 px each frame. Once it passes the distance, the whole offset
+        // moves into xScroll and the animation ends.
+        if (orgA != 0) {
+            ax += 3;
+            if (Mathf.Abs(orgA) < ax) {
+                _ax = ax = 0;
+                xScroll -= orgA;
+                orgA = 0;
+            }
+            else {
+                _ax = ax;
+                if(orgA < 0)
+                    _ax = -_ax;
+            }
+        }
+
+        txt.drawString(strDescription[nSelected], 220, GameManager.ASH - 120).setFontSize(15);
+
+
+        Image2D img3 = cg.find(-1, "cr_selected");
+        img3.setScale(imgs[nSelected].obj.transform.localScale);
+        img3.draw(imgs[nSelected].getPosX(), imgs[nSelected].getPosY(), exPlane.Anchor.MIDDLE_CENTER).setZ(-1.5f);
+
+
+
+        base.onPaint();
+
+        if (strName.getText().Length > 0)
+        {
+
+            // A red copy offset by 1 px sits behind the name (z -1 vs -1.1) as a shadow.
+            cg.drawString(1, strName.getText(), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setColor(0xFFFF0000).setZ(-1f);
+
+            strName.drawString(GameManager.cx, GameManager.cy -210, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setZ(-1.1f);
+        }
+        else
+        {
+            cg.drawString(0, def.getString(defText.Type.INPUT_RULERNAME2), GameManager.cx, GameManager.cy - 210, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setColor(0xFF404040).setZ(-1f);
+            cg.drawString(1, def.getString(defText.Type.INPUT_RULERNAME2), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setZ(-1.1f);
+            
+        }
+
+
+
+        procBtnNotification();
+    }
+
+    TouchScreenKeyboard mKeyboard = null;
+    public override void onGUI()
+    {        
+
+        // Only a finished, non-empty entry is taken. An empty one leaves the name unchanged.
+        if (mKeyboard != null && mKeyboard.done == true && mKeyboard.text.Length > 0)
+        {
+            strName.setText(mKeyboard.text);
+
+            MainApp.my.nType = nSelected;
+            MainApp.my.strName = mKeyboard.text;
+            cg.txts[0].hide();
+            mKeyboard = null;
+        }
+
+    }
+
+    string makeShort(string raw, int nLen)
+    {
+        byte[] utf8_getBytes = System.Text.Encoding.Default.GetBytes(raw);
+        byte[] utf8_getBytes2 = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, utf8_getBytes);
+        string conv_str = System.Text.Encoding.UTF8.GetString(utf8_getBytes2);
+        if (conv_str.Length > nLen)
+            conv_str = conv_str.Substring(0, nLen);
+
+        return conv_str;
+    }
+
+    int getUTF8TextLength(string str)
+    {
+        byte[] utf8_getBytes = System.Text.Encoding.Default.GetBytes(str);
+        byte[] utf8_getBytes2 = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, utf8_getBytes);
+        string conv_str = System.Text.Encoding.UTF8.GetString(utf8_getBytes2);
+
+        return conv_str.Length;
+    }
+
+    override public void procBtnNotification()
+    {
+        if ( nNotificationID < 0 )
+            return;
+
+        // ID 1 is the name button. Any other ID comes from the next button and is used as the
+        // scene number.
+        if (nNotificationID == 1)
+        {
+            mKeyboard = TouchScreenKeyboard.Open("", TouchScreenKeyboardType.Default);
+        }
+        else
+        {
+            if (strName.getText().Length > 0)
+            {
+                MainApp.my.nType = nSelected;
+                MainApp.my.strName = strName.getText();
+
+                Ctrl.theMainApp.nScene = nNotificationID;
+            }
+            else
+            {
+                Ctrl.theMainApp.warningWnd(def.getString(defText.Type.INPUT_RULERNAME), 2);
+            }
+        }
+        
+
+
+        // Clear the ID so each press is handled only once.
+        nNotificationID = -1;
+    }
+
+    int _getTopIndex() {
+        float z = 0;
+        int n = 0;
+        for (int i = 0; i < imgs.Length; i++) {
+            float a = imgs[i].obj.transform.localPosition.z;
+            if (z > a) {
+                z = a;
+                n = i;
+            }
+        }
+        return n;
+    }
+
+    int orgA;
+    float ax, _ax;
+
+    bool bAuto;
+
+
+
+    public override bool onPressed(int px, int py) {
+        if (!inBound(px, py))
+            return base.onPressed(px, py);
+
+        // A new drag cannot start while a snap is still running.
+        if (orgA == 0) {
+            ox = px;
+            bGrab = true;
+        }
+        return base.onPressed(px, py);
+    }
+
+    public override bool onDragged(int px, int py) {
+        if (bGrab) {
+
+            if (px != ox) {
+                xScroll -= ox - px;
+                // C# % keeps the sign, so xScroll stays within -600..600, one full strip width.
+                xScroll %= 600;
+                ox = px;
+            }
+        }
+
+        return base.onDragged(px, py);
+    }
+
+    public override bool onReleased(int px, int py) {
+        bAuto = true;
+        bGrab = false;
+
+        return base.onReleased(px, py);
+    }
+
+    bool bGrab;
+    int xScroll;
+    int ox, lx;
+
+}

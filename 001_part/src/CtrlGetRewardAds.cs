@@ -1,0 +1,60 @@
+using SmoothMoves;
+using UnityEngine;
+using e;
+using gov.epicpixel.xmlparser;
+
+/// <summary>
+/// Message pop-up with one OK button that closes itself.
+/// </summary>
+public class CtrlGetRewardAds : CtrlScene
+{
+	private int px, py;
+	private float          nImgZ = -2;
+	private string strMsg;
+
+	public CtrlGetRewardAds(string s) {
+		strMsg = s; 
+		MyDebug.Log(">>>>> s:"+s);
+	}
+
+	public override void release() {
+		base.release();
+	}
+
+	public override void prepare() {
+		Image2D imgBack = cg.find(2, "ConfirmPopup");
+		px = GameManager.cx - (int)imgBack.getOrgWidth() / 2;
+		py = GameManager.cy - (int)imgBack.getOrgHeight() / 2;
+
+		Image2D img = new Image2D(2, "cr_btnOK");
+		img.setZ(nImgZ - 1);
+		
+		CtrlButton btn = new CtrlButton(px + 210, py + 210, img);
+		btn.setNotify(new CtrlNotify(this, 100));
+		base.addChild(btn);
+	}
+
+	public override void onPaint()
+	{
+		// Every layer sits just in front of nImgZ, and the button at nImgZ - 1 is kept in front of
+		// all of them.
+		cg.fillScreen(0x80000000u, nImgZ);
+		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.pMIDDLE, 0).setZ(nImgZ-0.1f);
+		cg.drawString(23, strMsg, GameManager.cx, GameManager.cy-70, exPlane.Anchor.pCENTER, 0).setZ(nImgZ-0.2f);
+
+		base.onPaint();
+
+		procBtnNotification();
+	}
+
+	public override void procBtnNotification()
+	{
+		// A negative id means there is nothing pending; it is reset to -1 after each handled press
+		// so a press runs once.
+		if(nNotificationID < 0) return;
+		if(nNotificationID == 100) {
+			Ctrl.theMainApp.unfocusingCtrl();
+		}
+		nNotificationID = -1;
+	}
+}

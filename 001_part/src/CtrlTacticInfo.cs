@@ -1,0 +1,77 @@
+/// <summary>
+/// Popup showing the description text of hc's selected tactic.
+/// </summary>
+public class CtrlTacticInfo : CtrlScene
+{
+	private int px;
+
+	private int py;
+
+	private HeroCard hc;
+
+	private string strTacticInfo;
+
+	private float zBase = -30f;
+
+	public CtrlTacticInfo(HeroCard hc)
+	{
+		this.hc = hc;
+	}
+
+	public override void prepare()
+	{
+		setBounds(0f, 0f, GameManager.ASW, GameManager.ASH);
+		Image2D image2D = cg.find(3, "ConfirmPopup").forceSize(624f, 200f);
+		float orgWidth = image2D.getOrgWidth();
+		px = GameManager.cx - (int)(orgWidth / 2f);
+		py = GameManager.cy - (int)(image2D.getOrgHeight() / 2f) + 180;
+		// Fallback text stays when no scene's first argument matches the tactic id.
+		strTacticInfo = "Not Found";
+		// readDownTextFile returns null when the file is absent, and the next line uses the result
+		// without a check.
+		TextFile textFile = Ext.readDownTextFile("DN_DicTactics");
+		textFile.readScene(1000);
+		// do/while checks the scene already loaded by readScene(1000) before moving on to the next
+		// ones.
+		do
+		{
+			int intArg = textFile.getIntArg(1);
+			if (intArg == hc.getSelTactics())
+			{
+				strTacticInfo = textFile.readWholeSceneText();
+				break;
+			}
+		}
+		while (textFile.readNextScene());
+		image2D.setZ(zBase - 1f);
+		CtrlButton ctrlButton = new CtrlButton(px, py, image2D);
+		ctrlButton.setText(strTacticInfo, uint.MaxValue);
+		MainApp.change2PopLayer(ctrlButton);
+		// The text panel and the cancel button both send 99, and any id closes the popup.
+		ctrlButton.setNotify(new CtrlNotify(this, 99L));
+		addChild(ctrlButton);
+		image2D = new Image2D(2, "btnCancel");
+		MainApp.change2PopLayer(image2D);
+		image2D.setZ(zBase - 1.5f);
+		ctrlButton = new CtrlButton((float)px + orgWidth - 40f, py + 15, image2D);
+		ctrlButton.setNotify(new CtrlNotify(this, 99L));
+		addChild(ctrlButton);
+	}
+
+	public override void onPaint()
+	{
+		cg.bg.setZ(zBase);
+		MainApp.change2PopLayer(cg.bg);
+		base.onPaint();
+		procBtnNotification();
+	}
+
+	public override void procBtnNotification()
+	{
+		if (nNotificationID >= 0)
+		{
+			Ctrl.theMainApp.unfocusingCtrl();
+			nNotificationID = -1L;
+		}
+	}
+}

@@ -1,0 +1,72 @@
+/// <summary>
+/// A row for a post that failed to send, with a bar, a retry posting button and the message text.
+/// </summary>
+public class _FailedPost
+{
+	public int nID;
+	public Image2D[] imgs = new Image2D[ 2 ];
+	/// <summary>
+	/// Only txts[0] is ever set; the null checks skip the empty slot.
+	/// </summary>
+	public MSFont[] txts = new MSFont[ 2 ];
+	public _FailedPost( CtrlPostingList p ,int nID, string str )
+	{
+		this.nID = nID;
+		
+		imgs[ 0 ] = new Image2D( "P/Band/bar" );
+		imgs[ 1 ] = new Image2D( "P/Band/bt_posting" );
+		
+		txts[ 0 ] = new MSFont( str );
+		
+		// With no list given, the parts are not clipped but are still created.
+		if( p != null )
+		{
+			for( int i = 0; i < imgs.Length; i++ )
+			{
+				if( imgs[ i ] != null )
+					p.add2Clip( imgs[ i ] );
+			}
+			
+			for( int i = 0; i < txts.Length; i++ )
+			{
+				if( txts[ i ] != null )
+					p.add2Clip( txts[ i ] );
+			}
+		}
+	}
+	
+	public void destroy()
+	{
+		for( int i = 0; i < imgs.Length; i++ )
+		{
+			if( imgs[ i ] != null )
+				imgs[ i ].destroy();
+		}
+		
+		for( int i = 0; i < txts.Length; i++ )
+		{
+			if( txts[ i ] != null )
+				txts[ i ].destroy();
+		}
+	}
+	
+	public void setAlpha( float a )
+	{
+		imgs[ 1 ].setAlpha( a );
+	}
+	
+	public void draw( float x, float y )
+	{
+		imgs[ 0 ].draw( x, y );
+		imgs[ 1 ].draw( x +560, y +8 );
+		txts[ 0 ].drawString( x + 20, y + 20 );
+	}
+	
+	/// <summary>
+	/// Only the posting button counts as a hit, not the whole bar.
+	/// </summary>
+	public bool inBound( int px, int py )
+	{
+		return imgs[ 1 ].inBound( px, py );
+	}
+}
