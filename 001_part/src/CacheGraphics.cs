@@ -139,7 +139,7 @@ public class CacheGraphics
 		return tmp.draw(x,y,anchor,layer);
 	}
 
-	public MSFont drawString( int idx, string s, float x, float y, exPlane.Anchor anchor, int layer = 0 )
+	public MSFont drawString( int idx, string s, float x, float y, exPlane.Anchor anchor = exPlane.Anchor.TopLeft, int layer = 0 )
 	{
 		// The slot is created on first use; later calls redraw the same object with the new text.
 		if( txts[idx]==null ) txts[idx] = new MSFont(s);

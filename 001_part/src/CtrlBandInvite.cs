@@ -1,12 +1,5 @@
 using System;
-using exCF;
-using exKEmbedded;
-using exSound;
-using ExEngine;
-using exNet;
 using LitJson;
-using exSMProc;
-using exUILib;
 using UnityEngine;
 
 using Random = UnityEngine.Random;

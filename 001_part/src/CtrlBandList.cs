@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
-using exCF;
-using exKEmbedded;
-using exSound;
-using ExEngine;
-using exNet;
 using LitJson;
-using exSMProc;
-using exUILib;
-using exSMProc.GUI;
 using UnityEngine;
 
 using Random = UnityEngine.Random;

@@ -123,12 +123,12 @@ public class CtrlButton : Ctrl
 				}
 				imgBtn.setScale(fBtnScale * orgBtnScale);
 				imgBtn.setAlpha(0.5f);
-				imgBtn.draw((float)x + (float)w / 2f, (float)y + (float)h / 2f, exPlane.Anchor.CENTER);
+				imgBtn.draw((float)x + (float)w / 2f, (float)y + (float)h / 2f, exPlane.Anchor.MidCenter);
 				if (imgTemp != null)
 				{
 					imgTemp.setScale(fBtnScale * orgBtnScale);
 					imgTemp.setAlpha(0.5f);
-					imgTemp.draw(imgBtn.getPosX() + (float)xFG * fBtnScale, imgBtn.getPosY() + (float)yFG * fBtnScale, exPlane.Anchor.CENTER);
+					imgTemp.draw(imgBtn.getPosX() + (float)xFG * fBtnScale, imgBtn.getPosY() + (float)yFG * fBtnScale, exPlane.Anchor.MidCenter);
 				}
 				if (txt != null)
 				{
@@ -144,12 +144,12 @@ public class CtrlButton : Ctrl
 				}
 				imgBtn.setScale(fBtnScale * orgBtnScale);
 				imgBtn.setAlpha(1f);
-				imgBtn.draw((float)x + (float)w / 2f, (float)y + (float)h / 2f, exPlane.Anchor.CENTER);
+				imgBtn.draw((float)x + (float)w / 2f, (float)y + (float)h / 2f, exPlane.Anchor.MidCenter);
 				if (imgTemp != null)
 				{
 					imgTemp.setScale(fBtnScale * orgBtnScale);
 					imgTemp.setAlpha(1f);
-					imgTemp.draw(imgBtn.getPosX() + (float)xFG * fBtnScale, imgBtn.getPosY() + (float)yFG * fBtnScale, exPlane.Anchor.CENTER);
+					imgTemp.draw(imgBtn.getPosX() + (float)xFG * fBtnScale, imgBtn.getPosY() + (float)yFG * fBtnScale, exPlane.Anchor.MidCenter);
 				}
 				if (txt != null)
 				{
@@ -160,12 +160,12 @@ public class CtrlButton : Ctrl
 		else
 		{
 			imgBtn.setAlpha(0.7f);
-			imgBtn.draw((float)x + (float)w / 2f + movingVector.x, (float)y + (float)h / 2f + movingVector.y, exPlane.Anchor.CENTER);
+			imgBtn.draw((float)x + (float)w / 2f + movingVector.x, (float)y + (float)h / 2f + movingVector.y, exPlane.Anchor.MidCenter);
 		}
 		if (txt != null)
 		{
 			// Text is placed just in front of the button image so it is not hidden by it.
-			txt.drawString(imgBtn.getPosX(), imgBtn.getPosY(), exPlane.Anchor.CENTER).setZ(imgBtn.getPosZf() - 0.0001f);
+			txt.drawString(imgBtn.getPosX(), imgBtn.getPosY(), exPlane.Anchor.MidCenter).setZ(imgBtn.getPosZf() - 0.0001f);
 			txt.forceWidth((float)w - 8f);
 		}
 		if (eff != null)

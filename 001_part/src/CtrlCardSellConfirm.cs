@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ex2D;
 
 /// <summary>
 /// Popup asking the player to confirm selling the selected heroes; the price is fixed when the
@@ -58,11 +57,11 @@ public class CtrlCardSellConfirm : CtrlScene
         // Dims the whole screen behind the popup with a half-transparent black fill.
         cg.bg.setZ(-30f); MainApp.change2PopLayer(cg.bg); cg.fillScreen(0x80000000);
         cg.draw(IMG.BTNS, "ConfirmPopup"  , px, py    , MainApp.POPUP_LAYER).setZ(-30.1f);
-        cg.draw(IMG.BTNS, "ConfirmTxt_sell", GameManager.cx, py + 20, exPlane.Anchor.TOP, MainApp.POPUP_LAYER).setZ(-30.2f);
+        cg.draw(IMG.BTNS, "ConfirmTxt_sell", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(-30.2f);
 
         cg.drawString(TXT.BTNS, String.Format(def.getString(defText.Type.SALE_AMOUNT), Ext.convertMoney(nPrice)),
-                        GameManager.cx, py + 85, exPlane.Anchor.TOP, MainApp.POPUP_LAYER).setZ(-30.2f);
-        cg.drawString(TXT.CAPTION, def.getString(defText.Type.CONFIRM_SELLING), GameManager.cx, py + 85 + 25, exPlane.Anchor.TOP, MainApp.POPUP_LAYER).setZ(-30.2f); 
+                        GameManager.cx, py + 85, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(-30.2f);
+        cg.drawString(TXT.CAPTION, def.getString(defText.Type.CONFIRM_SELLING), GameManager.cx, py + 85 + 25, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(-30.2f); 
 		
 		base.onPaint();
 		procBtnNotification();

@@ -156,7 +156,7 @@ public class CtrlCardUpgradeAni : CtrlScene
 			tmpCard.prepare();
 			tmpCard.setBounds(GameManager.cx - 137, GameManager.cy - 193 + tmpY, 274f, 387f);
 			tmpCard._prepare();
-			img.draw(GameManager.cx, GameManager.cy + tmpY, exPlane.Anchor.CENTER);
+			img.draw(GameManager.cx, GameManager.cy + tmpY, exPlane.Anchor.MidCenter);
 			img.setScale(4f);
 			img.setZ(-102f);
 			if (nType == 0)

@@ -88,13 +88,13 @@ public class CtrlChangeRuler : CtrlScene
 		// Dims the screen behind the popup with a half-transparent black fill.
 		cg.fillScreen(2147483648u, nImgZ);
 		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(nImgZ - 0.1f);
-		cg.draw(-1, "shop/txt_rc", GameManager.cx, py + 20, exPlane.Anchor.TOP, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
-		cg.drawString(1, strTxt, GameManager.cx, py + 60, exPlane.Anchor.TOP, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
+		cg.draw(-1, "shop/txt_rc", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
+		cg.drawString(1, strTxt, GameManager.cx, py + 60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		for (int i = 0; i < imgs.Length; i++)
 		{
 			// Slots are 110 pixels apart starting 76 pixels into the popup.
 			imgs[i].draw(px + 76 + i * 110, py + 100).setZ(nImgZ - 1f);
-			txts[i].drawString((float)(px + 76) + imgs[i].getWidth() / 2f + (float)(i * 110), (float)py + 100f + imgs[i].getHeight() + 10f, exPlane.Anchor.TOP).setZ(nImgZ - 1f);
+			txts[i].drawString((float)(px + 76) + imgs[i].getWidth() / 2f + (float)(i * 110), (float)py + 100f + imgs[i].getHeight() + 10f, exPlane.Anchor.TopCenter).setZ(nImgZ - 1f);
 			if (nSelected == i)
 			{
 				// Selection box sits 8 pixels outside the image and in front of it.

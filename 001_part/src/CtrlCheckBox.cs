@@ -43,7 +43,7 @@ public class CtrlCheckBox : CtrlButton
 		imgBtn.draw(x, y);
 		if (bChecked)
 		{
-			imgChecked.draw((float)x + imgBtn.getWidth() / 2f, (float)y + imgBtn.getHeight() / 2f, exPlane.Anchor.CENTER);
+			imgChecked.draw((float)x + imgBtn.getWidth() / 2f, (float)y + imgBtn.getHeight() / 2f, exPlane.Anchor.MidCenter);
 		}
 		else
 		{
@@ -55,7 +55,7 @@ public class CtrlCheckBox : CtrlButton
 			{
 				txt = new MSFont(string.Empty);
 			}
-			txt.drawString(str, imgBtn.getPosX() + imgBtn.getWidth() + 10f, imgBtn.getPosY() + imgBtn.getHeight() / 2f, exPlane.Anchor.LEFT);
+			txt.drawString(str, imgBtn.getPosX() + imgBtn.getWidth() + 10f, imgBtn.getPosY() + imgBtn.getHeight() / 2f, exPlane.Anchor.MidLeft);
 		}
 	}
 

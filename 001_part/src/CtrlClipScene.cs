@@ -63,7 +63,7 @@ public class CtrlClipScene : CtrlScene
 
      	// Centers the camera over the clipped region, e.g. ASW=960, x=100, w=200 gives x offset
      	// 100+(200-960)/2 = -280.
-     	transform.localPosition = new Vector3(x+(w-GameManager.ASW)/2, (GameManager.ASH-h)/2 - y, 1);
+     	cam.transform.localPosition = new Vector3(x+(w-GameManager.ASW)/2, (GameManager.ASH-h)/2 - y, 1);
 
     }
 

@@ -48,14 +48,14 @@ public class CtrlConfirmAccount : CtrlScene
 		cg.fillScreen(0x80000000, nImgZ);
 		
 
-		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, 4).setZ(nImgZ-0.1f);
-		cg.draw(2, "ConfirmTxt_make",      GameManager.cx, py+20, 1).setZ(nImgZ-0.2f);
+		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(nImgZ-0.1f);
+		cg.draw(2, "ConfirmTxt_make",      GameManager.cx, py+20, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
 
 
 		int txtY = GameManager.cy-70;
-		cg.drawString(0,def.getString(defText.Type.RULER)+" : "+def.getStringRulerName(MainApp.my.nType),  GameManager.cx, txtY, 1).setZ(nImgZ-0.2f);
-		cg.drawString(1,def.getString(defText.Type.RULERNAME)+" : "+MainApp.my.strName,     GameManager.cx, txtY+22, 1).setZ(nImgZ-0.2f);
-		cg.drawString(2,def.getString(defText.Type.CONFIRM_CREATE),    GameManager.cx, txtY+65, 1).setZ(nImgZ-0.2f);
+		cg.drawString(0,def.getString(defText.Type.RULER)+" : "+def.getStringRulerName(MainApp.my.nType),  GameManager.cx, txtY, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
+		cg.drawString(1,def.getString(defText.Type.RULERNAME)+" : "+MainApp.my.strName,     GameManager.cx, txtY+22, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
+		cg.drawString(2,def.getString(defText.Type.CONFIRM_CREATE),    GameManager.cx, txtY+65, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
 		base.onPaint();
 		// Button notifications are handled after painting, once per frame.
 		procBtnNotification();

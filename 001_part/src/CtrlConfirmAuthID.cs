@@ -44,16 +44,16 @@ public class CtrlConfirmAuthID : CtrlScene
 		cg.fillScreen(0x80000000, nImgZ);
 		
 
-		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, 4).setZ(nImgZ-0.1f);
+		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(nImgZ-0.1f);
 
-		cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, 1).setZ(nImgZ-0.2f);
+		cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
 
 
 
 
 		int txtY = GameManager.cy-70;
 		// Message starts 70 above screen center so it clears the buttons placed at py+210.
-		cg.drawString(0,def.getString(defText.Type.ALREADY_AUTHID),  GameManager.cx, txtY, 1).setZ(nImgZ-0.2f);
+		cg.drawString(0,def.getString(defText.Type.ALREADY_AUTHID),  GameManager.cx, txtY, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
 		base.onPaint();
 		procBtnNotification();
 		

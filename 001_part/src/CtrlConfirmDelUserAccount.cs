@@ -59,10 +59,10 @@ public class CtrlConfirmDelUserAccount : CtrlScene
 		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 
 		if (nType == 0) {
-			cg.drawString(0,def.getString(defText.Type.DEL_USERACCOUNT_MSG),  GameManager.cx, py+60, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+			cg.drawString(0,def.getString(defText.Type.DEL_USERACCOUNT_MSG),  GameManager.cx, py+60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		} 
 		else {
-			cg.drawString(0,def.getString(defText.Type.KAKAO_WITHDRAW_MSG),  GameManager.cx, py+60, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+			cg.drawString(0,def.getString(defText.Type.KAKAO_WITHDRAW_MSG),  GameManager.cx, py+60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		}
 
 		base.onPaint();

@@ -46,16 +46,16 @@ public class CtrlConfirmExpandSlot : CtrlScene
 		
 		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 		
-		cg.draw(2, "ConfirmTxt_buy",      GameManager.cx, py+20, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.draw(2, "ConfirmTxt_buy",      GameManager.cx, py+20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		// Price text is built once and cached; the index assumes nMaxInven is a multiple of 5,
 		// e.g. 45 slots gives 45/5-8 = 1.
 		if ( cg.txts[1] == null ) cg.txts[1] = new MSFont( Ext.convertMoney( def.SLOTEXPAND_AMOUNT[MainApp.my.nMaxInven/5-8] ) );
-		cg.drawString(2,def.getString(defText.Type.BUY_SLOT),  GameManager.cx, py+80, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.drawString(2,def.getString(defText.Type.BUY_SLOT),  GameManager.cx, py+80, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		// Icon (35 px) plus text are centered together; the text starts 35 px right of the icon.
 		int txtX  = GameManager.cx - (cg.txts[1].getTextWidth()+35)/2;
-		cg.draw(2, "rewardIcon0",      txtX, py+140, 3, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.draw(2, "rewardIcon0",      txtX, py+140, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		txtX += 35;
-		cg.drawString(1,txtX,  py+140, 3, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.drawString(1,txtX,  py+140, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		
 		
 		base.onPaint();

@@ -75,7 +75,7 @@ public class CtrlConfirmFBShare : CtrlScene
 					break;
 			}
 		}
-		if ( str != null )	cg.drawString(0, str,  GameManager.cx, py+60, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		if ( str != null )	cg.drawString(0, str,  GameManager.cx, py+60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		
 		
 		base.onPaint();

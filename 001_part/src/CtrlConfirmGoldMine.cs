@@ -65,44 +65,44 @@ public class CtrlConfirmGoldMine : CtrlScene
 		switch ( nType ) {
 			case 0:
 				
-				cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, 1);
-				cg.drawString(0,  def.getString(defText.Type.UP_GOLDMINE_CANCEL),   GameManager.cx, GameManager.cy-30, 4);
+				cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
+				cg.drawString(0,  def.getString(defText.Type.UP_GOLDMINE_CANCEL),   GameManager.cx, GameManager.cy-30, exPlane.Anchor.MidCenter);
 				
 				break;
 			case 1:
 				
-				cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, 1);
+				cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
 				// Icon and amount are centered together; the amount starts 35 px after the icon.
 				txtX = GameManager.cx - (cg.txts[0].getTextWidth()+35)/2;
-				cg.draw(2, "rewardIcon2",      txtX, py+140, 3);
+				cg.draw(2, "rewardIcon2",      txtX, py+140, exPlane.Anchor.MidLeft);
 				txtX += 35;
-				cg.drawString(0,txtX,  py+140, 3);
-				cg.drawString(1,  def.getString(defText.Type.UP_GOLDMINE_NOWFINISH),   GameManager.cx, py+80, 1);
+				cg.drawString(0,txtX,  py+140, exPlane.Anchor.MidLeft);
+				cg.drawString(1,  def.getString(defText.Type.UP_GOLDMINE_NOWFINISH),   GameManager.cx, py+80, exPlane.Anchor.TopCenter);
 				
 				break;
 			case 4:	// 업그레이드 
 				txtX = GameManager.cx - (cg.txts[0].getTextWidth()+35)/2;
-				cg.draw(2, "rewardIcon1",      txtX-10, py+150, 3);
+				cg.draw(2, "rewardIcon1",      txtX-10, py+150, exPlane.Anchor.MidLeft);
 				txtX += 35;
-				cg.drawString(0,txtX-10,  py+150, 3);
-				cg.drawString(1,  string.Format( def.getString(defText.Type.UPGRADE_GOLDMINE), nParam),   GameManager.cx, py+70, 1);
+				cg.drawString(0,txtX-10,  py+150, exPlane.Anchor.MidLeft);
+				cg.drawString(1,  string.Format( def.getString(defText.Type.UPGRADE_GOLDMINE), nParam),   GameManager.cx, py+70, exPlane.Anchor.TopCenter);
 				break;
 			case 5: // 금광구입 
 				
-				cg.draw(2, "ConfirmTxt_buy",      GameManager.cx, py+20, 1);
+				cg.draw(2, "ConfirmTxt_buy",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
 				// The mine price is cached on first paint; the index is the current mine count
 				// minus 2.
 				if ( cg.txts[1] == null ) cg.txts[1] = new MSFont( Ext.convertMoney( def.GOLDMINE_AMOUNT[CtrlGoldMine.GOLDMINE_CNT-2] ) );
-				cg.drawString(2,def.getString(defText.Type.BUY_GOLDMINE),  GameManager.cx, py+80, 1);
+				cg.drawString(2,def.getString(defText.Type.BUY_GOLDMINE),  GameManager.cx, py+80, exPlane.Anchor.TopCenter);
 				txtX = GameManager.cx - (cg.txts[1].getTextWidth()+35)/2;
-				cg.draw(2, "rewardIcon0",      txtX, py+140, 3);
+				cg.draw(2, "rewardIcon0",      txtX, py+140, exPlane.Anchor.MidLeft);
 				txtX += 35;
-				cg.drawString(1,txtX,  py+140, 3);
+				cg.drawString(1,txtX,  py+140, exPlane.Anchor.MidLeft);
 				break;
             case 6: // 수호신 해제
                 
-                cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, 1);
-                cg.drawString(0,  def.getString(defText.Type.GM_GUARDER_CANCEL),   GameManager.cx, GameManager.cy-30, 4);
+                cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
+                cg.drawString(0,  def.getString(defText.Type.GM_GUARDER_CANCEL),   GameManager.cx, GameManager.cy-30, exPlane.Anchor.MidCenter);
                 
                 break;
 

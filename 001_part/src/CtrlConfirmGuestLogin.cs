@@ -48,7 +48,7 @@ public class CtrlConfirmGuestLogin : CtrlScene
 		cg.fillScreen(0x80000000, zBase);
 		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 		
-		cg.drawString(0,def.getString(defText.Type.GUESTLOGIN),  GameManager.cx, py+80, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.drawString(0,def.getString(defText.Type.GUESTLOGIN),  GameManager.cx, py+80, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		
 		base.onPaint();
 		procBtnNotification();

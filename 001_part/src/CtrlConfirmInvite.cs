@@ -52,14 +52,14 @@ public class CtrlConfirmInvite : CtrlScene
 		cg.fillScreen(0x80000000, nImgZ);
 		
 
-		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, 4, MainApp.POPUP_LAYER).setZ(nImgZ-0.1f);
+		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ-0.1f);
 
 		int txtY = GameManager.cy-70;
 		// The Kakao build uses its own invite message.
 		if ( def.isKakaoApp() )
-		cg.drawString(0,string.Format(def.getString(defText.Type.INVITE_KAKAO_MSG), strFriend), GameManager.cx, txtY, 1, MainApp.POPUP_LAYER).setZ(nImgZ-0.2f);
+		cg.drawString(0,string.Format(def.getString(defText.Type.INVITE_KAKAO_MSG), strFriend), GameManager.cx, txtY, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ-0.2f);
 		else 
-		cg.drawString(0,string.Format(def.getString(defText.Type.INVITE_FRIEND), strFriend), GameManager.cx, txtY, 1, MainApp.POPUP_LAYER).setZ(nImgZ-0.2f);
+		cg.drawString(0,string.Format(def.getString(defText.Type.INVITE_FRIEND), strFriend), GameManager.cx, txtY, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ-0.2f);
 		base.onPaint();
 		procBtnNotification();
 		

@@ -54,7 +54,7 @@ public class CtrlConfirmLogout : CtrlScene
 		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 
 		// Message sits at py+80, above the buttons at py+210.
-		cg.drawString(0,def.getString(defText.Type.LOGOUT_MSG),  GameManager.cx, py+80, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.drawString(0,def.getString(defText.Type.LOGOUT_MSG),  GameManager.cx, py+80, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 
 		base.onPaint();
 		procBtnNotification();

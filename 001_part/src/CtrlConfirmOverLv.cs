@@ -68,11 +68,11 @@ public class CtrlConfirmOverLv : CtrlScene
 		cg.draw(-1, "shop/bg", px, py, MainApp.POPUP_LAYER).forceSize(645f, 446f).setZ(zBase - 0.1f);
 		if (ctrl.pCur != null)
 		{
-			cg.drawString(0, def.getString(defText.Type.OVER_LV_TXT), x + w / 2f - 5f, py + 15, exPlane.Anchor.TOP_CENTER, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
+			cg.drawString(0, def.getString(defText.Type.OVER_LV_TXT), x + w / 2f - 5f, py + 15, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
 		}
 		else
 		{
-			cg.drawString(0, def.getString(defText.Type.DONOT_OVER_LV), x + w / 2f - 5f, py + 180, exPlane.Anchor.MIDDLE_CENTER, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
+			cg.drawString(0, def.getString(defText.Type.DONOT_OVER_LV), x + w / 2f - 5f, py + 180, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
 		}
 		base.onPaint();
 		procBtnNotification();

@@ -66,9 +66,9 @@ public class CtrlConfirmResetTR2 : CtrlScene
 			Ctrl.theMainApp.unfocusingCtrl();
 			break;
 		case 2:
-			// The request code is RESET_TRAIN_COUNT offset by the option index, so option order
+			// The request code is RESET_TR_ALL offset by the option index, so option order
 			// must match the server's codes.
-			Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.RESET_TRAIN_COUNT + nType, hc.UID, null);
+			Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.RESET_TR_ALL + nType, hc.UID, null);
 			Ctrl.theMainApp.unfocusingCtrl();
 			break;
 		}

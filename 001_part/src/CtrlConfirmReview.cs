@@ -44,7 +44,7 @@ public class CtrlConfirmReview : CtrlScene
 		
 		cg.draw(2, "ConfirmPopup",      px, py, 0);
 
-		cg.drawString(0,def.getString(defText.Type.REVIEW_TXT),  GameManager.cx, GameManager.cy-35, 4);
+		cg.drawString(0,def.getString(defText.Type.REVIEW_TXT),  GameManager.cx, GameManager.cy-35, exPlane.Anchor.MidCenter);
 		
 		base.onPaint();
 		procBtnNotification();

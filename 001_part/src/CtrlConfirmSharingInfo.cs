@@ -57,8 +57,8 @@ public class CtrlConfirmSharingInfo : CtrlScene
 		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 		
 		// The title is tinted yellow to set it apart from the body text.
-		cg.drawString(0,def.getString(defText.Type.SHARING_INFO_TITLE),  GameManager.cx, py+50, 1, MainApp.POPUP_LAYER).setColor(0xFFFFFF00).setZ(zBase-0.2f);
-		cg.drawString(1,def.getString(defText.Type.SHARING_INFO_TEXT),  GameManager.cx, py+90, 1, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.drawString(0,def.getString(defText.Type.SHARING_INFO_TITLE),  GameManager.cx, py+50, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(0xFFFFFF00).setZ(zBase-0.2f);
+		cg.drawString(1,def.getString(defText.Type.SHARING_INFO_TEXT),  GameManager.cx, py+90, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		
 		base.onPaint();
 		procBtnNotification();

@@ -1,7 +1,5 @@
 using SmoothMoves;
 using UnityEngine;
-using e;
-using gov.epicpixel.xmlparser;
 
 /// <summary>
 /// Purchase confirmation pop-up; the item shown comes from Ctrl.theMainApp.nBuyItem, which must be
@@ -78,10 +76,10 @@ public class CtrlConfirmShop : CtrlScene {
 	{
 		cg.fillScreen(0x80000000u);
 		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER);
-		cg.draw(2, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.pCENTER, MainApp.POPUP_LAYER);
-		cg.drawString(0, strTxt, GameManager.cx, GameManager.cy - 30, exPlane.Anchor.pMIDDLE, MainApp.POPUP_LAYER);
+		cg.draw(2, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER);
+		cg.drawString(0, strTxt, GameManager.cx, GameManager.cy - 30, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER);
 		if(strTxt2.Length > 0) {
-			cg.drawString(1, strTxt2, GameManager.cx, GameManager.cy + 15, exPlane.Anchor.pMIDDLE, MainApp.POPUP_LAYER).setColor(0xFFF0F000).setFontSize(MSFont.DEFAULT_SIZE - 2);			
+			cg.drawString(1, strTxt2, GameManager.cx, GameManager.cy + 15, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setColor(0xFFF0F000).setFontSize(MSFont.DEFAULT_SIZE - 2);			
 		}
 
 		base.onPaint();

@@ -1,14 +1,17 @@
 using System;
 using SmoothMoves;
 using UnityEngine;
-using e;
-using gov.epicpixel.xmlparser;
 
 /// <summary>
 /// Confirmation for training actions. nType picks the text and the buttons' notification ids.
 /// </summary>
 public class CtrlConfirmTraining : CtrlScene
 {
+	/// <summary>
+	/// Values of nType; 0 and 1 are cancelling and finishing a training.
+	/// </summary>
+	public enum WORK { BUY_TRAINING_SLOT = 2 }
+
 	private int px, py;
 	public int nType;
 	CtrlTraining  parent;
@@ -62,29 +65,29 @@ public class CtrlConfirmTraining : CtrlScene
 		int x;
 		switch(nType) {
 		case 0:
-			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.pCENTER,0);
-			cg.drawString(0,def.getString(defText.Type.TRAINING_CANCEL),GameManager.cx,GameManager.cy-30,exPlane.Anchor.pMIDDLE,0);
+			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
+			cg.drawString(0,def.getString(defText.Type.TRAINING_CANCEL),GameManager.cx,GameManager.cy-30,exPlane.Anchor.MidCenter,0);
 			break;
 		case 1:
-			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.pCENTER,0);
+			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
 			// Centres the 35-pixel icon and the number together as one group.
 			x = GameManager.cx - (cg.txts[0].getTextWidth() + 35) / 2;
-			cg.draw(2, "rewardIcon2", x,py + 140, exPlane.Anchor.pLEFT_MID, 0);
+			cg.draw(2, "rewardIcon2", x,py + 140, exPlane.Anchor.MidLeft, 0);
 			x += 35;
-			cg.drawString(0, x, py + 140, exPlane.Anchor.pLEFT_MID,0);
-			cg.drawString(1,def.getString(defText.Type.TRAINING_NOWFINISH),GameManager.cx,py+80,exPlane.Anchor.pCENTER,0);
+			cg.drawString(0, x, py + 140, exPlane.Anchor.MidLeft,0);
+			cg.drawString(1,def.getString(defText.Type.TRAINING_NOWFINISH),GameManager.cx,py+80,exPlane.Anchor.TopCenter,0);
 			break;
 
 		case 2:
-			cg.draw(2, "ConfirmTxt_buy",GameManager.cx,py+20,exPlane.Anchor.pCENTER,0);
+			cg.draw(2, "ConfirmTxt_buy",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
 			// Built only once and then reused on later frames. The price index is TRAININGROOM_CNT
 			// - 2, the same value sent when buying.
 			if(cg.txts[1] == null)	cg.txts[1] = new MSFont(Ext.convertMoney(def.TRAININGROOM_AMOUNT[CtrlTraining.TRAININGROOM_CNT-2]));
-			cg.drawString(2,def.getString(defText.Type.BUY_TRAININGROOM),GameManager.cx,py+80,exPlane.Anchor.pCENTER,0);
+			cg.drawString(2,def.getString(defText.Type.BUY_TRAININGROOM),GameManager.cx,py+80,exPlane.Anchor.TopCenter,0);
 			x = GameManager.cx - (cg.txts[1].getTextWidth() + 35) / 2;
-			cg.draw(2, "rewardIcon0", x,py + 140, exPlane.Anchor.pLEFT_MID, 0);
+			cg.draw(2, "rewardIcon0", x,py + 140, exPlane.Anchor.MidLeft, 0);
 			x += 35;
-			cg.drawString(1, x, py + 140, exPlane.Anchor.pLEFT_MID,0);
+			cg.drawString(1, x, py + 140, exPlane.Anchor.MidLeft,0);
 			break;
 		}
 

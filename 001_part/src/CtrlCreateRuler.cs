@@ -29,18 +29,18 @@ public class CtrlCreateRuler : CtrlScene {
                 strDescription = new string[count];
             }
 
-            imgs[i] = new Image2D((int)exPlane.TYPE.IMAGE, tf.readNextLine().Trim());
+            imgs[i] = new Image2D(IMG.BTNS, tf.readNextLine().Trim());
             strDescription[i] = tf.readWholeSceneText();
         }
 
         setBounds(GameManager.cx - 400, GameManager.cy - 150, 800, 250);
 
-        CtrlButton btn = new CtrlButton((x + 725), (y + 315), new Image2D((int)exPlane.TYPE.IMAGE, "cr_btnNext"));
+        CtrlButton btn = new CtrlButton((x + 725), (y + 315), new Image2D(IMG.BTNS, "cr_btnNext"));
         btn.setNotify(new CtrlNotify(this, 10));
         addChild(btn);
 
 
-        CtrlButton btn2 = new CtrlButton(GameManager.cx -127 , GameManager.cy - 240, new Image2D((int)exPlane.TYPE.IMAGE, "cr_name"));
+        CtrlButton btn2 = new CtrlButton(GameManager.cx -127 , GameManager.cy - 240, new Image2D(IMG.BTNS, "cr_name"));
         btn2.setNotify(new CtrlNotify(this, 1));
         addChild(btn2); 
 
@@ -73,8 +73,8 @@ public class CtrlCreateRuler : CtrlScene {
         Ctrl.theMainApp.drawBG(0);
 
         //	BLACK BOX
-        cg.draw(-1, "cr1", GameManager.cx, GameManager.cy - 40 , exPlane.Anchor.MIDDLE_CENTER);
-        cg.draw(-1, "cr2", GameManager.cx, GameManager.cy + 160, exPlane.Anchor.UPPER_CENTER);
+        cg.draw(-1, "cr1", GameManager.cx, GameManager.cy - 40 , exPlane.Anchor.MidCenter);
+        cg.draw(-1, "cr2", GameManager.cx, GameManager.cy + 160, exPlane.Anchor.TopCenter);
 
 
 
@@ -107,7 +107,7 @@ public class CtrlCreateRuler : CtrlScene {
             // Z follows scale, so the portrait nearest the centre gets the lowest z and draws in
             // front.
             imgs[i].setZ(-1f - (a1 / 10000f));
-            imgs[i].draw(xx, GameManager.cy, exPlane.Anchor.MIDDLE_CENTER);
+            imgs[i].draw(xx, GameManager.cy, exPlane.Anchor.MidCenter);
         }
         // This must run after the loop, because _getTopIndex reads the z values just set.
         nSelected = _getTopIndex();
@@ -140,7 +140,7 @@ public class CtrlCreateRuler : CtrlScene {
 
         Image2D img3 = cg.find(-1, "cr_selected");
         img3.setScale(imgs[nSelected].obj.transform.localScale);
-        img3.draw(imgs[nSelected].getPosX(), imgs[nSelected].getPosY(), exPlane.Anchor.MIDDLE_CENTER).setZ(-1.5f);
+        img3.draw(imgs[nSelected].getPosX(), imgs[nSelected].getPosY(), exPlane.Anchor.MidCenter).setZ(-1.5f);
 
 
 
@@ -150,14 +150,14 @@ public class CtrlCreateRuler : CtrlScene {
         {
 
             // A red copy offset by 1 px sits behind the name (z -1 vs -1.1) as a shadow.
-            cg.drawString(1, strName.getText(), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setColor(0xFFFF0000).setZ(-1f);
+            cg.drawString(1, strName.getText(), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MidCenter).setFontSize(30).setColor(0xFFFF0000).setZ(-1f);
 
-            strName.drawString(GameManager.cx, GameManager.cy -210, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setZ(-1.1f);
+            strName.drawString(GameManager.cx, GameManager.cy -210, exPlane.Anchor.MidCenter).setFontSize(30).setZ(-1.1f);
         }
         else
         {
-            cg.drawString(0, def.getString(defText.Type.INPUT_RULERNAME2), GameManager.cx, GameManager.cy - 210, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setColor(0xFF404040).setZ(-1f);
-            cg.drawString(1, def.getString(defText.Type.INPUT_RULERNAME2), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MIDDLE_CENTER).setFontSize(30).setZ(-1.1f);
+            cg.drawString(0, def.getString(defText.Type.INPUT_RULERNAME2), GameManager.cx, GameManager.cy - 210, exPlane.Anchor.MidCenter).setFontSize(30).setColor(0xFF404040).setZ(-1f);
+            cg.drawString(1, def.getString(defText.Type.INPUT_RULERNAME2), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MidCenter).setFontSize(30).setZ(-1.1f);
             
         }
 

@@ -1,8 +1,6 @@
 using System;
 using SmoothMoves;
 using UnityEngine;
-using e;
-using gov.epicpixel.xmlparser;
 
 /// <summary>
 /// Attendance pop-up that shows how many days are stamped, the reward, and the time left on the
@@ -81,13 +79,13 @@ public class CtrlDailyBonus : CtrlScene
 	{
 		cg.fillScreen(0x80000000u, nImgZ);
 
-		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.pMIDDLE, 0)
+		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0)
 			.setZ(nImgZ-0.1f);
-		cg.drawString(22, "Attendance Bonus", GameManager.cx, py + 20, exPlane.Anchor.pCENTER, 0)
+		cg.drawString(22, "Attendance Bonus", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, 0)
 			.setColor(0xFFFFFF00)
 				.setZ(nImgZ-0.2f);
 
-		cg.draw(-1, def.isKakaoApp() ? "dailyitems_fk" : "dailyitems", GameManager.cx, py + 70, exPlane.Anchor.pCENTER, 0)
+		cg.draw(-1, def.isKakaoApp() ? "dailyitems_fk" : "dailyitems", GameManager.cx, py + 70, exPlane.Anchor.TopCenter, 0)
 			.setZ(nImgZ-0.2f);
 
 		// From the fourth stamp on, each stamp is shifted 2 pixels right; nCnt must not exceed 7.
@@ -97,8 +95,8 @@ public class CtrlDailyBonus : CtrlScene
 			imgs[i].draw(px + 28 + i*71 + tab[i], py + 70, 0).setZ(nImgZ-0.3f);
 		}
 		cg.drawString(23, string.Format(def.getString(defText.Type.ATTENDANCE_BONUS_MSG), strReward[0]), 
-		              GameManager.cx, py + 155, exPlane.Anchor.pCENTER, 0).setZ(nImgZ-0.2f);
-		cg.drawString(21, strReward[1], GameManager.cx, py + 130, exPlane.Anchor.pCENTER, 0)
+		              GameManager.cx, py + 155, exPlane.Anchor.TopCenter, 0).setZ(nImgZ-0.2f);
+		cg.drawString(21, strReward[1], GameManager.cx, py + 130, exPlane.Anchor.TopCenter, 0)
 			.setFontSize(MSFont.DEFAULT_SIZE - 5).setColor(0xFFA0A0A0).setZ(nImgZ-0.2f);
 
 		base.onPaint();

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using SmoothMoves;
 using UnityEngine;
-using e;
-using gov.epicpixel.xmlparser;
 
 /// <summary>
 /// Collapsible category list; only one category is open at a time, and its index is nSelected.
@@ -314,7 +312,7 @@ public class _DicSubData  {
 		img[n].setAlpha(press ? 0.5f : 1);
 		img[n].draw(x, y, 0);
 		
-		f.drawString((int)(x + img[0].getWidth() / 2), (int)(y + img[0].getHeight() / 2), exPlane.Anchor.pMIDDLE, 0);
+		f.drawString((int)(x + img[0].getWidth() / 2), (int)(y + img[0].getHeight() / 2), exPlane.Anchor.MidCenter, 0);
 
 		return true;
 	}

@@ -17,13 +17,13 @@ public class CtrlDirectStrConfirm : CtrlScene
 	public override void prepare()
 	{
         setBounds(0, 0, GameManager.ASW, GameManager.ASH);
-        ex2D.Image2D img = cg.find(IMG.BTNS, "ConfirmPopup");
+        Image2D img = cg.find(IMG.BTNS, "ConfirmPopup");
         px = GameManager.cx - (int)img.getOrgWidth() / 2;
         py = GameManager.cy - (int)img.getOrgHeight() / 2;
 
         for (int i = 0; i < 2; i++)
         {
-            img = new ex2D.Image2D(IMG.BTNS, (i == 0 ? "cr_btnNO" : "cr_btnOK"));
+            img = new Image2D(IMG.BTNS, (i == 0 ? "cr_btnNO" : "cr_btnOK"));
             MainApp.change2PopLayer(img);
             // Buttons sit half a unit in front of the background layer so they draw above the
             // popup frame.
@@ -51,9 +51,9 @@ public class CtrlDirectStrConfirm : CtrlScene
         cg.drawString( TXT.CAPTION, string.Format(def.getString(defText.Type.DIRECT_STR_CONFIRM),
                         defText.txtHeroLevel[hc.getLV()],
                         defText.txtHeroLevel[hc.getLV()+1]),
-                        GameManager.cx, y + 10, exPlane.Anchor.TOP, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
-        cg.draw(IMG.BTNS, "rewardIcon2", GameManager.cx, y + 90, exPlane.Anchor.BOT, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
-        cg.drawString(TXT.MAIN_MENU, nElroro.ToString(), GameManager.cx + 2, y + 90, exPlane.Anchor.BL, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+                        GameManager.cx, y + 10, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+        cg.draw(IMG.BTNS, "rewardIcon2", GameManager.cx, y + 90, exPlane.Anchor.BotRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+        cg.drawString(TXT.MAIN_MENU, nElroro.ToString(), GameManager.cx + 2, y + 90, exPlane.Anchor.BotLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 
 		base.onPaint();
 		procBtnNotification();

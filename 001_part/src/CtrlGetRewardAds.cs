@@ -1,7 +1,5 @@
 using SmoothMoves;
 using UnityEngine;
-using e;
-using gov.epicpixel.xmlparser;
 
 /// <summary>
 /// Message pop-up with one OK button that closes itself.
@@ -39,8 +37,8 @@ public class CtrlGetRewardAds : CtrlScene
 		// Every layer sits just in front of nImgZ, and the button at nImgZ - 1 is kept in front of
 		// all of them.
 		cg.fillScreen(0x80000000u, nImgZ);
-		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.pMIDDLE, 0).setZ(nImgZ-0.1f);
-		cg.drawString(23, strMsg, GameManager.cx, GameManager.cy-70, exPlane.Anchor.pCENTER, 0).setZ(nImgZ-0.2f);
+		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ-0.1f);
+		cg.drawString(23, strMsg, GameManager.cx, GameManager.cy-70, exPlane.Anchor.TopCenter, 0).setZ(nImgZ-0.2f);
 
 		base.onPaint();
 

@@ -73,7 +73,7 @@ public class CtrlHeroManage : CtrlScene
 		((CtrlHeroManageTab2)this.curScene).ctrlList.selectedCurCard(UID);
 	}
 
-	public static CtrlViewDetailCard createTempCard(int x, int y, long cid, float scale, float z)
+	public static CtrlViewDetailCard createTempCard(int x, int y, long cid, float scale, float z = 0)
 	{
 		// Returns null when the player doesn't own cid.
 		if (Ctrl.theMainApp.findHeroCard(cid) == null)

@@ -421,7 +421,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		if (nCount > 0)
 		{
-			cg.drawString(3, Ext.convertMoney(needGold), 600, 437, exPlane.Anchor.CENTER, 0);
+			cg.drawString(3, Ext.convertMoney(needGold), 600, 437, exPlane.Anchor.MidCenter, 0);
 		}
 		else
 		{
@@ -526,16 +526,16 @@ public class CtrlHeroManageTab2 : CtrlScene
 			if (upPer >=100)
 			{
 				txtLv = getCalcLv(hc.getAccExp() + upExp);
-				cg.drawString(1, string.Format(def.getString(defText.Type.UPGRADE_EXP3), txtLv), x, y - 21, exPlane.Anchor.LEFT, 0).setFontSize(MSFont.DEFAULT_SIZE - 5).setZ(z - 0.1f);
+				cg.drawString(1, string.Format(def.getString(defText.Type.UPGRADE_EXP3), txtLv), x, y - 21, exPlane.Anchor.MidLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5).setZ(z - 0.1f);
 			}
 			else
 			{
-				cg.drawString(1, string.Format(def.getString(defText.Type.UPGRADE_EXP2), per, upPer), x, y - 21, exPlane.Anchor.LEFT, 0).setFontSize(MSFont.DEFAULT_SIZE - 5).setZ(z - 0.1f);
+				cg.drawString(1, string.Format(def.getString(defText.Type.UPGRADE_EXP2), per, upPer), x, y - 21, exPlane.Anchor.MidLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5).setZ(z - 0.1f);
 			}
 		}
 		else
 		{
-			cg.drawString(1, string.Format(def.getString(defText.Type.UPGRADE_EXP), per), x, y - 21, exPlane.Anchor.LEFT, 0).setFontSize(MSFont.DEFAULT_SIZE - 5).setZ(z - 0.1f);
+			cg.drawString(1, string.Format(def.getString(defText.Type.UPGRADE_EXP), per), x, y - 21, exPlane.Anchor.MidLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5).setZ(z - 0.1f);
 		}
 
 

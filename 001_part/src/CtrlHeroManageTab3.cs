@@ -284,11 +284,11 @@ public class CtrlHeroManageTab3 : CtrlScene
 		///////////////////////////////////////////////////
 		drawPickHero();
 		///////////////////////////////////////////////////
-		cg.drawString(0, string.Format(def.getString(defText.Type.FUSION_CARDCOUNT), ctrlList.hList.Count), GameManager.cx-170, GameManager.ASH-137, exPlane.Anchor.LEFT_TOP, 0);
+		cg.drawString(0, string.Format(def.getString(defText.Type.FUSION_CARDCOUNT), ctrlList.hList.Count), GameManager.cx-170, GameManager.ASH-137, exPlane.Anchor.TopLeft, 0);
 		// When no material is slotted, text slots 3 and 4 are hidden so the old cost does not
 		// linger.
 		if(nCount > 0)
-			cg.drawString(3, Ext.convertMoney(needGold), 600, 437, exPlane.Anchor.RIGHT_TOP);
+			cg.drawString(3, Ext.convertMoney(needGold), 600, 437, exPlane.Anchor.TopRight);
 		else { if(cg.txts[3] != null) cg.txts[3].hide(); if(cg.txts[4] != null) cg.txts[4].hide(); }
 		///////////////////////////////////////////////////
 		base.onPaint();

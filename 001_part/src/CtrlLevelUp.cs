@@ -48,7 +48,7 @@ public class CtrlLevelUp : CtrlScene
 		///////////////////////////////////////////////////						
 		if(bPrepare)
 		{
-			imgMsg.draw(GameManager.cx, GameManager.cy-30, exPlane.Anchor.CENTER);			
+			imgMsg.draw(GameManager.cx, GameManager.cy-30, exPlane.Anchor.MidCenter);			
 			for(int i=0; i<eff.Length; i++)
 			{
 				// The delay keeps counting down during playback. A particle restarts only after it

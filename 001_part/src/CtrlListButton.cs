@@ -1,8 +1,5 @@
-using exKEYCODE = exInputEvent.exKEYCODE;
-using exTOUCH_PHASE = exInputEvent.exTOUCH_PHASE;
 using UnityEngine;
 using System.Collections.Generic;
-using iFacebookLib;
 
 /// <summary>
 /// Holds a column of expandable buttons and paints each child before its own frame; a pending

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using mainDefine;
 
 public class CtrlMailList : CtrlScene
 {
@@ -99,7 +98,7 @@ public class CtrlMailList : CtrlScene
             }
             clipScene.onPaint();
             if(list.Count <= 0)
-                cg.drawString(0, def.getString(defText.Type.EMPTY), GameManager.cx, GameManager.cy, exPlane.Anchor.CENTER);
+                cg.drawString(0, def.getString(defText.Type.EMPTY), GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter);
             // Content height is the last row's top plus one row. Example: two rows with nH 100
             // give 110 + 100 = 210.
             scrollMgr.recalcMaxScroll(y - clipScene.y + nH);

@@ -1,4 +1,3 @@
-using mainDefine;
 
 public class CtrlMainCmdBtn : CtrlScene
 {    
@@ -50,7 +49,7 @@ public class CtrlMainCmdBtn : CtrlScene
             {
                 CtrlButton ctrl = (CtrlButton)getChildByID((int)_cmd);
                 if (ctrl != null && ctrl.fBtnScale == 1.0f)
-                    ce.draw(ctrl.x + ctrl.w / 2, ctrl.y + ctrl.h / 2, exPlane.Anchor.CENTER).setZ(nImgZ - 0.00001f);
+                    ce.draw(ctrl.x + ctrl.w / 2, ctrl.y + ctrl.h / 2, exPlane.Anchor.MidCenter).setZ(nImgZ - 0.00001f);
             }
         }
         /////////////////////////////////////////////////////////////

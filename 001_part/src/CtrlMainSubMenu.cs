@@ -55,7 +55,7 @@ public class CtrlMainSubMenu : CtrlScene
             {
                 Image2D pImg = Image2D.createEmpty(280, 400);
                 pImg.setZ(153.0f);
-                pImg.setTexture(Ctrl.theMSR.Get((int)MainApp.MSR.TEX_EVENT), Ctrl.theText.readNextLine().Trim());
+                pImg.setTexture(Ctrl.theMSR.Get(MSR.S_2), Ctrl.theText.readNextLine().Trim());
                 // Buttons start 500 below and slide up, staggered 40 ms each.
                 CtrlButton pBtn = new CtrlButton(GameManager.cx - indent + i * 300, y + 85 + 500, pImg);
                 pBtn.prepareMove(0, -550, 0, 35, 1550, i * 40);
@@ -68,7 +68,7 @@ public class CtrlMainSubMenu : CtrlScene
 
             for (int i = 0; i < nBtnCnt; i++)
             {
-                CtrlButton pBtn = new CtrlButton(GameManager.cx - indent + i * 300, y + 85 + 500, new Image2D(Ctrl.theMSR.Get((int)MainApp.MSR.TEX_EVENT), Ctrl.theText.readNextLine().Trim()));
+                CtrlButton pBtn = new CtrlButton(GameManager.cx - indent + i * 300, y + 85 + 500, new Image2D(Ctrl.theMSR.Get(MSR.S_2), Ctrl.theText.readNextLine().Trim()));
                 pBtn.prepareMove(0, -535, 0, 35, 1550, i * 40);
                 pBtn.setZ(153.0f);
                 pBtn.setNotify(new CtrlNotify(this, btnNoti + i));

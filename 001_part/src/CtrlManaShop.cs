@@ -1,7 +1,3 @@
-using exUnity;
-using exMath;
-using exUI;
-using exLib;
 using LitJson;
 using UnityEngine;
 

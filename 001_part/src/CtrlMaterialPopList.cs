@@ -1,8 +1,4 @@
 using System;
-using exUnity;
-using exMath;
-using exUI;
-using exLib;
 using UnityEngine;
 
 public class CtrlMaterialPopList : CtrlScene
@@ -74,11 +70,11 @@ public class CtrlMaterialPopList : CtrlScene
 
         if (nType == 0) {
             // The limits 8 and 3 are only shown; nothing here stops more cards being checked.
-            CFont f = cg.drawString(0, ctrlList.countChecked().ToString() + "/" + (8).ToString(), this.x + this.w - 10, this.y + 17, exPlane.Anchor.TopRight);
+            MSFont f = cg.drawString(0, ctrlList.countChecked().ToString() + "/" + (8).ToString(), this.x + this.w - 10, this.y + 17, exPlane.Anchor.TopRight);
             f.setZ(-12);
         }
         else {
-            CFont f = cg.drawString(0, ctrlList.countChecked().ToString() + "/" + (3).ToString(), this.x + this.w - 10, this.y + 17, exPlane.Anchor.TopRight);
+            MSFont f = cg.drawString(0, ctrlList.countChecked().ToString() + "/" + (3).ToString(), this.x + this.w - 10, this.y + 17, exPlane.Anchor.TopRight);
             f.setZ(-12);
         }
 

@@ -286,7 +286,7 @@ public class MB_Row
         px += txts[0].getTextWidth() + 15;
         txts[1].drawString(px, py);
 
-        imgs[3].draw(x + 575, py, exPlane.Anchor.RIGHT);
+        imgs[3].draw(x + 575, py, exPlane.Anchor.TopRight);
 
         txts[4].drawString(x + 150, y + 55);
 
@@ -343,7 +343,7 @@ public class MB_Row
                 {
                     txts[6 + nIndex].setFontSize(MSFont.DEFAULT_SIZE - 4);
                 }
-                txts[6 + nIndex].drawString(px + 27, py + 72, exPlane.Anchor.CNT_B);
+                txts[6 + nIndex].drawString(px + 27, py + 72, exPlane.Anchor.TopCenter);
             }
         }
     }
@@ -427,7 +427,7 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
                 cg.txts[0].hide();
         }
         else {
-            cg.drawString(0, def.getString(defText.Type.NO_BT_LOG), GameManager.cx - 145, GameManager.cy - 45, exPlane.Anchor.CNT_B).setFontSize(MSFont.DEFAULT_SIZE + 5);
+            cg.drawString(0, def.getString(defText.Type.NO_BT_LOG), GameManager.cx - 145, GameManager.cy - 45, exPlane.Anchor.TopCenter).setFontSize(MSFont.DEFAULT_SIZE + 5);
         }
 
         // Drawn every frame with the static log limit, which is shown as the capacity of the list.

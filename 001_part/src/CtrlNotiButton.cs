@@ -35,7 +35,7 @@ public class CtrlNotiButton : CtrlButton
 			if (bNoti && !bMove)
 			{
 				// The badge is hidden while the button moves.
-				imgNoti.draw((float)x + imgBtn.getOrgWidth(), y, exPlane.Anchor.TOP_RIGHT);
+				imgNoti.draw((float)x + imgBtn.getOrgWidth(), y, exPlane.Anchor.TopRight);
 			}
 			else
 			{

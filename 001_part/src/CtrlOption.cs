@@ -311,20 +311,20 @@ public class CtrlOption : CtrlScene
 	
 	public override void onPaint ()
 	{
-		imgFrame.draw( px+320, py-2, exPlane.Anchor.HCENTER, 0);
+		imgFrame.draw( px+320, py-2, exPlane.Anchor.TopCenter, 0);
 		
 		cg.draw( -1, "mat_bg", px+655, py, 0).forceSize( 254, 446 );
-		cg.drawString( 2, def.getString( defText.Type.GAMEINFO ), px+780, py+12, exPlane.Anchor.HCENTER, 0 );
-		cg.drawString( 3, string.Format( def.getString( defText.Type.USER_RID ), MainApp.my.RID ), px+780, py+12+3, exPlane.Anchor.HCENTER, 0 );
+		cg.drawString( 2, def.getString( defText.Type.GAMEINFO ), px+780, py+12, exPlane.Anchor.TopCenter, 0 );
+		cg.drawString( 3, string.Format( def.getString( defText.Type.USER_RID ), MainApp.my.RID ), px+780, py+12+3, exPlane.Anchor.TopCenter, 0 );
 		
 		if( !MainApp.bGuest && MainApp.enableSNS )
 		{
 			if( def.isBandApp() ){
-				cg.drawString( 4, string.Format( def.getString( defText.Type.BAND_USER_KEY ), userkey ), px+607, py +440, exPlane.Anchor.RIGHT, 0 ).setFontSize( 15 );
+				cg.drawString( 4, string.Format( def.getString( defText.Type.BAND_USER_KEY ), userkey ), px+607, py +440, exPlane.Anchor.BotRight, 0 ).setFontSize( 15 );
 			}
 			else if( def.isKakaoApp() )
 			{
-				cg.drawString( 4, string.Format( def.getString( defText.Type.KAKAO_USER_KEY ), userkey ), px+607, py +440, exPlane.Anchor.RIGHT, 0 ).setFontSize( 15 );
+				cg.drawString( 4, string.Format( def.getString( defText.Type.KAKAO_USER_KEY ), userkey ), px+607, py +440, exPlane.Anchor.BotRight, 0 ).setFontSize( 15 );
 			}
 		}
 		
@@ -387,11 +387,11 @@ public class CtrlOption : CtrlScene
 			info += "(Test)";
 		}
 		
-		cg.drawString( 1, info, x, y, exPlane.Anchor.HCENTER, 0 ).setFontSize( 14 );
+		cg.drawString( 1, info, x, y, exPlane.Anchor.TopCenter, 0 ).setFontSize( 14 );
 		y += 16;
-		cg.drawString( 0, "Copyright 2014-present", x, y, exPlane.Anchor.HCENTER, 0 ).setFontSize( 14 );
+		cg.drawString( 0, "Copyright 2014-present", x, y, exPlane.Anchor.TopCenter, 0 ).setFontSize( 14 );
 		y += 16;
-		cg.drawString( 2, "ElroRo,Inc.", x, y, exPlane.Anchor.HCENTER, 0 ).setFontSize( 14 );
+		cg.drawString( 2, "ElroRo,Inc.", x, y, exPlane.Anchor.TopCenter, 0 ).setFontSize( 14 );
 	}
 	
 	/// <summary>

@@ -73,11 +73,11 @@ public class CtrlRadioButton : Ctrl {
                         imgs[i * 2 + j].hide();
 						break;
 					} else {
-						imgs[i * 2 + j].draw(x + imgs[i * 2].getWidth() / 2, y + imgs[i * 2].getWidth() / 2, ALIGN.CENTER);
+						imgs[i * 2 + j].draw(x + imgs[i * 2].getWidth() / 2, y + imgs[i * 2].getWidth() / 2, exPlane.Anchor.MidCenter);
 					}
 				}
 			}
-			txts[i].drawString(x + imgs[i * 2].getWidth() + 10, y + imgs[i * 2].getWidth() / 2, ALIGN.LEFT);
+			txts[i].drawString(x + imgs[i * 2].getWidth() + 10, y + imgs[i * 2].getWidth() / 2, exPlane.Anchor.MidLeft);
 			x += imgW + 30;
 			// Wraps to a new row when the next cell would overflow the control's width.
 			if (x + imgW > this.x + this.w) {

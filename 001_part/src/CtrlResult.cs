@@ -48,8 +48,8 @@ public class CtrlResult : CtrlScene
         if(Locale.isKorea() == false)        strImgBGName += "_en";
         // The sound choice depends on the image name, so any win image name must keep the
         // "btResultW" prefix.
-        if(strImgBGName.StartsWith("btResultW"))    Ctrl.theSoundMgr.playFX((int) Snd.FX.NOTIFICATION4);
-        else Ctrl.theSoundMgr.playFX((int) Snd.FX.NOTIFICATION3);
+        if(strImgBGName.StartsWith("btResultW"))    Ctrl.theSoundMgr.playFX(SoundManager.SND_RESULT_WIN);
+        else Ctrl.theSoundMgr.playFX(SoundManager.SND_RESULT_LOSE);
         eff = new EffectParticle(strImgBGName);
         eff.setPosition(GameManager.cx + 120, GameManager.cy - 218);
         eff.play();
@@ -64,7 +64,7 @@ public class CtrlResult : CtrlScene
     public override void release()
     {
         // A normal battle that gave a card (nReword[2] > 0) re-sorts the card list on leaving.
-        if(nPlayType == CtrlBattle.BtType.Normal && nReword[2] > 0) {
+        if(nPlayType == CtrlBattle.BtType.Single && nReword[2] > 0) {
             Ctrl.theMainApp.sortCard(MainApp.my.nSortyingType);
         }
 
@@ -86,12 +86,12 @@ public class CtrlResult : CtrlScene
   
     public override void onPaint()
     {
-        cg.draw(-1, "bt_result" + (nPlayType == CtrlBattle.BtType.Normal ? 0 : 1), GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0);
+        cg.draw(-1, "bt_result" + (nPlayType == CtrlBattle.BtType.Single ? 0 : 1), GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0);
         
         // Non-normal modes show four rows, nReword[0..3]. Rows 0 to 2 also show a bonus from
         // nReword[5..7] when it is positive. The draw slot idx depends on how many bonuses appear,
         // so the labels take the slots after the values.
-        if(nPlayType > CtrlBattle.BtType.Normal) {
+        if(nPlayType > CtrlBattle.BtType.Single) {
             int idx = 0; 
             for(int j = 0; j < 4; j++) {
                 

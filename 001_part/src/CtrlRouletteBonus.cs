@@ -1,8 +1,6 @@
 using System;
 using SmoothMoves;
 using UnityEngine;
-using e;
-using gov.epicpixel.xmlparser;
 
 /// <summary>
 /// Bonus roulette. n[0] is offset by 100 to give the winning slot nV, and the wheel has 45-degree
@@ -95,7 +93,7 @@ public class CtrlRouletteBonus : CtrlScene
 
 
 
-		imgs[0].draw(GameManager.cx, GameManager.cy, exPlane.Anchor.pMIDDLE, 0);
+		imgs[0].draw(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0);
 
 		base.onPaint();
 

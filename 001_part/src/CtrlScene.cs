@@ -270,7 +270,7 @@ public class CtrlScrollBar     : Ctrl
     public bool bVetical;
     public ScrollMgr sm;
 
-    public CtrlScrollBar(Image2D bg, Image2D cursor, int r)
+    public CtrlScrollBar(Image2D bg, Image2D cursor, int r = 0)
     {
         this.bg = bg;
         this.cursor = cursor;

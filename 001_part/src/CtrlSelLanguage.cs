@@ -78,7 +78,7 @@ public class CtrlSelLanguage : CtrlScene
 		
 		cg.draw( 2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER ).setZ( zBase-0.1f );
 		
-		cg.drawString( 0, def.getString( defText.Type.SELECT_LANGUAGE ), GameManager.cx, py+40, exPlane.Anchor.HCENTER, MainApp.POPUP_LAYER ).setColor( 0xFFFFFF00 ).setZ( zBase-0.2f );
+		cg.drawString( 0, def.getString( defText.Type.SELECT_LANGUAGE ), GameManager.cx, py+40, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER ).setColor( 0xFFFFFF00 ).setZ( zBase-0.2f );
 		
 		base.onPaint ();
 		

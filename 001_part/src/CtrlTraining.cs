@@ -264,8 +264,8 @@ public class CtrlTraining : CtrlScene
             Ctrl.theMainApp.LoadTutorial((int)Tutorial.Location.LANGLEY_TRAINING);
         }
 
-        cg.draw(2, "text_popup", GameManager.cx, GameManager.ASH - 168, exPlane.Anchor.TOP, 0);
-        cg.drawString(0, def.getString(defText.Type.TRAINING_INFO), 150, GameManager.ASH - 160, exPlane.Anchor.LEFT, 0);
+        cg.draw(2, "text_popup", GameManager.cx, GameManager.ASH - 168, exPlane.Anchor.TopCenter, 0);
+        cg.drawString(0, def.getString(defText.Type.TRAINING_INFO), 150, GameManager.ASH - 160, exPlane.Anchor.TopLeft, 0);
         procBtnNotification();
     }
 

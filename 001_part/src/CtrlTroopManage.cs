@@ -1,6 +1,10 @@
 using UnityEngine;
 
 public delegate void cb_onSelHero(HeroCardS h);
+public delegate void cb_onPickHero(HeroCardS h);
+public delegate void cb_onResult(bool bResult);
+public delegate void cb_Select(int n);
+public delegate void cb_Changed(int n);
 
 public class CtrlTroopManage : CtrlScene
 {

@@ -1,9 +1,4 @@
 using UnityEngine;
-using def = NsDef.Def;
-using defText = NsDef.DefText.DefText;
-using exPlane = NsEx.ExPlaneRenderer.exPlaneRenderer;
-using Ext = NsEx.Ex.Ex;
-using Locale = NsEx.LocaleManager.LocaleManager;
 
 /// <summary>
 /// Enlarged hero-card popup. imgs slots follow the index constants: FACE 0 to RBG 7, where 6 and 7
@@ -302,7 +297,7 @@ public class CtrlViewDetailCard : CtrlScene
             for (int i = 0; i < this.strTactics.Length; i++)
             {
                 this.strTactics[i].destroy();
-                this.removeChild((long)(100 + i));
+                this.removeChild(100 + i);
             }
             this.strTactics = null;
         }
@@ -339,7 +334,7 @@ public class CtrlViewDetailCard : CtrlScene
                 float num = this.x + this.imgBG.getOrgWidth() / 2f;
                 float num2 = this.y + this.imgBG.getOrgHeight() / 2f;
                 float num3 = (this.y + 20f * this.fScale - num2) * x;
-                this.imgs[0].draw(num, num2 + num3, exPlane.Anchor.N, MainApp.POPUP_LAYER).setZ(-9f);
+                this.imgs[0].draw(num, num2 + num3, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(-9f);
             }
         }
         base.onPaint();
@@ -427,9 +422,9 @@ public class CtrlViewDetailCard : CtrlScene
             }
         }
         // The display string is indexed by tactic + 1, so "none" (-1) maps to entry 0.
-        this.txts[1].drawString(def.getStringTacticsDisplay(this.hc.getSelTactics() + 1), x + 196f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.N, 0);
-        this.txts[3].drawString(x + 92f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.N, 0).setColor(4294967040u);
-        this.txts[4].drawString(x + 92f * this.fScale, y + 225f * this.fScale, exPlane.Anchor.N, 0);
+        this.txts[1].drawString(def.getStringTacticsDisplay(this.hc.getSelTactics() + 1), x + 196f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.TopCenter, 0);
+        this.txts[3].drawString(x + 92f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.TopCenter, 0).setColor(4294967040u);
+        this.txts[4].drawString(x + 92f * this.fScale, y + 225f * this.fScale, exPlane.Anchor.TopCenter, 0);
         if (this.bBtnAdd)
         {
             bool[] array = new bool[2];
@@ -513,7 +508,7 @@ public class CtrlViewDetailCard : CtrlScene
                                     if (this.txts[5] == null)
                                     {
                                         this.txts[5] = new MSFont(Ext.addLineFeed(this.hc.strDescription, (int)num2));
-                                        this.txts[5].drawString(x - 155f, y + 55f, exPlane.Anchor.NW, 0);
+                                        this.txts[5].drawString(x - 155f, y + 55f, exPlane.Anchor.TopLeft, 0);
                                         this.txts[5].setColor(0u);
                                         this.txts[5].setZ(-19f);
                                     }
@@ -571,11 +566,11 @@ public class CtrlViewDetailCard : CtrlScene
                                 }
                                 if (num4 >= 0)
                                 {
-                                    this.cg.drawString(0, string.Format(def.getString(defText.Type.LVUP_EXP), num4), (float)(num3 + 9), y + 400f + 5f, exPlane.Anchor.NW, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
+                                    this.cg.drawString(0, string.Format(def.getString(defText.Type.LVUP_EXP), num4), (float)(num3 + 9), y + 400f + 5f, exPlane.Anchor.TopLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
                                 }
                                 else
                                 {
-                                    this.cg.drawString(0, def.getString(defText.Type.MAX_UPGRADE), (float)(num3 + 9), y + 400f + 5f, exPlane.Anchor.NW, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
+                                    this.cg.drawString(0, def.getString(defText.Type.MAX_UPGRADE), (float)(num3 + 9), y + 400f + 5f, exPlane.Anchor.TopLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
                                 }
                                 if (num4 > 0)
                                 {
@@ -633,7 +628,7 @@ public class CtrlViewDetailCard : CtrlScene
                                     this.addChild(ctrlButton);
                                     this.strTactics[n] = new MSFont(def.getStringTacticsDisplay(this.hc.arrTactics[n] + 1));
                                     this.strTactics[n].setFontSize(12f);
-                                    this.strTactics[n].drawString(num7 + (int)image2D.getWidth() / 2, num8 + (int)image2D.getHeight(), exPlane.Anchor.N, 0).setZ(-19f);
+                                    this.strTactics[n].drawString(num7 + (int)image2D.getWidth() / 2, num8 + (int)image2D.getHeight(), exPlane.Anchor.TopCenter, 0).setZ(-19f);
                                 }
                             }
                         }

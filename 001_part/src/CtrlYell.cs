@@ -60,12 +60,12 @@ public class CtrlYell : CtrlScene
 	public override void onPaint()
 	{
 		cg.fillScreen(2147483648u, nImgZ);
-		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MIDDLE_CENTER, 0).setZ(nImgZ - 0.1f);
-		cg.drawString(1, def.getString(defText.Type.YELL), GameManager.cx, py + 70, exPlane.Anchor.TOP_CENTER, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
+		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
+		cg.drawString(1, def.getString(defText.Type.YELL), GameManager.cx, py + 70, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		if (strName.getText().Length > 0)
 		{
 			// Nothing is drawn for an empty message.
-			strName.drawString(GameManager.cx, GameManager.cy, exPlane.Anchor.MIDDLE_CENTER, MainApp.POPUP_LAYER).setZ(nImgZ - 5f);
+			strName.drawString(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 5f);
 		}
 		base.onPaint();
 		procBtnNotification();

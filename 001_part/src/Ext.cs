@@ -75,7 +75,7 @@ public static class Ext
 		return num;
 	}
 
-	public static string convertMoney(int n)
+	public static string convertMoney(this int n)
 	{
 		bool flag = false;
 		if (n < 0)

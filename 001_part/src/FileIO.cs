@@ -18,7 +18,7 @@ public class FileIO
 	/// Paths are relative to persistentDataPath. Only read-open failures are caught; a failing
 	/// write-open throws.
 	/// </summary>
-	public  bool open(string str,bool bWrite)
+	public  bool open(string str,bool bWrite=false)
 	{
 		str = Application.persistentDataPath+"/"+str;
 		if(bWrite){

@@ -5,6 +5,20 @@ using System.Collections.Generic;
 
 public class GameManager : MonoBehaviour
 {    
+	/// <summary>
+	/// Values of def.MARKET, as the app shell reports them (def.isBandApp and def.isKakaoApp
+	/// have 7 and 8).
+	/// </summary>
+	public static class Market
+	{
+		public const int TSTORE = 1;
+		public const int OLLEH = 2;
+		public const int UPLUS = 3;
+		public const int GOOGLE = 4;
+		public const int NOVA = 5;
+		public const int IPHONE = 6;
+	}
+
 	public static int cx, cy;
 	public static int ASW, ASH;	/* active screen width,height */
 

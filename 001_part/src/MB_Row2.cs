@@ -120,8 +120,8 @@ public class MB_Row2
 		
 		float x2 = x + 35;
 		
-		txts[ 3 ].drawString( x2+4 , y+7, exPlane.Anchor.HCENTER );		// 공/방
-		txts[ 4 ].drawString( x2+4 , y+7+25, exPlane.Anchor.HCENTER );		// 승/패
+		txts[ 3 ].drawString( x2+4 , y+7, exPlane.Anchor.TopCenter );		// 공/방
+		txts[ 4 ].drawString( x2+4 , y+7+25, exPlane.Anchor.TopCenter );		// 승/패
 		
 		// 1
 		imgs[ 1 ].draw( x2+45, y+4 );		// 랭크 아이콘
@@ -130,12 +130,12 @@ public class MB_Row2
 		imgs[ 5 ].draw( x2 + 45 + 50 + txts[ 0 ].getTextWidth() + 5, y + 7 );
 		txts[ 1 ].drawString( x2 + 45 + 50, y + 7 + 25 );		// 닉네임
 		// 2
-		imgs[ 3 ].draw( x2+270-5, y+18, exPlane.Anchor.LEFT | exPlane.Anchor.HCENTER );		// 승리금
+		imgs[ 3 ].draw( x2+270-5, y+18, exPlane.Anchor.MidRight );		// 승리금
 		txts[ 5 ].drawString( x2+270, y+5 );		// 승리금
 		txts[ 6 ].drawString( x2+270, y+5+29 );		// 전투력
 
 		// 3
-		txts[ 2 ].drawString( x2+422, y+55, exPlane.Anchor.RIGHT );		// 시간
+		txts[ 2 ].drawString( x2+422, y+55, exPlane.Anchor.MidRight );		// 시간
 		
 		// A pressed button is drawn at half alpha as press feedback.
 		imgs[ 2 ].setAlpha( bPressReplay ? 0.5f : 1 );

@@ -3021,7 +3021,10 @@ public class MainApp : MainBase {
 			net=new MSNetwork();
 		}
 
-		if(def.bEnableTestPageUrl) {			
+		string strServer=Environment.GetEnvironmentVariable("GAME_SERVER");
+		if(strServer!=null) {
+			net.Connect(strServer,17465+PORT_OFFSET,OnConnected,OnNetwork_Notification);
+		} else if(def.bEnableTestPageUrl) {			
 			net.Connect("203.0.113.10",17465+PORT_OFFSET,
 			            OnConnected,OnNetwork_Notification);
 		} else if(def.isKakaoApp()) {			
@@ -3504,7 +3507,7 @@ public class MainApp : MainBase {
 		           "&ref="+TextFile.StringToBase64URLSafe(GameManager.CallAndroidFunc<string>("getRefer")));
 	}
 
-	public void SVR_ReqInfo(ReqInfo info,int param) {
+	public void SVR_ReqInfo(ReqInfo info,int param=0) {
 		wait4Data(true);
 
 		string url = "GetInfo.asp?type="+(int)info+"&param="+param;
@@ -3587,7 +3590,7 @@ public class MainApp : MainBase {
 		}
 	}
 
-	public void SVR_UpdateCard(UpdateCard type,long nParam,string strParam) {
+	public void SVR_UpdateCard(UpdateCard type,long nParam,string strParam="") {
 		wait4Data(true);
 
 		string url = "UpdateCard.asp?type="+(int)type+"&param="+nParam;
@@ -3628,7 +3631,7 @@ public class MainApp : MainBase {
 		net.ReqURL(url);
 	}
 
-	public void SVR_Battle(int type,int param,string strScript,string strParam) {
+	public void SVR_Battle(int type,int param,string strScript=null,string strParam=null) {
 		wait4Data(true);
 
 		string url = "Battle.asp?type="+type+"&param="+param;
@@ -5536,6 +5539,13 @@ public class MainApp : MainBase {
 		REWARD_ADS=21,
 		DAILY_ROULETTE=22,
 		POPUPWND=909,
+	}
+
+	/// <summary>
+	/// Quest.asp types passed as SVR_ReqQuest's int type.
+	/// </summary>
+	public static class ReqQuest {
+		public const int FOCUS=22;
 	}
 
 	public enum ReqInfo {

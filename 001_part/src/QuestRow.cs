@@ -183,16 +183,16 @@ public class QuestRow {
 
 	public void draw(float x, float y) {
         if (imgs[0] != null) {
-            imgs[0].draw(x, y, ALIGN.LEFT_UP);
+            imgs[0].draw(x, y, exPlane.Anchor.TopLeft);
         }
         if (imgs[1] != null) {
-            imgs[1].draw(x + 610, y + 36, ALIGN.LEFT);
+            imgs[1].draw(x + 610, y + 36, exPlane.Anchor.MidLeft);
         }
 
 		// 标题
-		txts[0].drawString(x + 20, y + 10, ALIGN.LEFT_UP).setFontSize(MSFont.DEFAULT_SIZE + 5).setColor(0xFFFFFF00);
+		txts[0].drawString(x + 20, y + 10, exPlane.Anchor.TopLeft).setFontSize(MSFont.DEFAULT_SIZE + 5).setColor(0xFFFFFF00);
 		// 描述
-		txts[1].drawString(x + 20, y + 44, ALIGN.LEFT_UP).setFontSize(MSFont.DEFAULT_SIZE - 2);
+		txts[1].drawString(x + 20, y + 44, exPlane.Anchor.TopLeft).setFontSize(MSFont.DEFAULT_SIZE - 2);
 		// 进度
         float realx = x + 600;
 
@@ -201,17 +201,17 @@ public class QuestRow {
             realx += 65;
         }
         if (txts[4] != null) {
-            txts[4].drawString(realx, y + 65, ALIGN.RIGHT_DOWN).setColor(0xFF808080).setFontSize(16);
+            txts[4].drawString(realx, y + 65, exPlane.Anchor.BotRight).setColor(0xFF808080).setFontSize(16);
         }
 
 		if (nCompleted < 2) {
 			// Reward value, icon and label are laid out right to left, each shifting realx left by
 			// its drawn width.
-			realx -= txts[2].drawString(realx, y + 22, ALIGN.RIGHT).getTextWidth();
+			realx -= txts[2].drawString(realx, y + 22, exPlane.Anchor.MidRight).getTextWidth();
 			if (imgs[2] != null) {
-                realx -= imgs[2].draw(realx, y + 22, ALIGN.RIGHT).getWidth() + 10;
+                realx -= imgs[2].draw(realx, y + 22, exPlane.Anchor.MidRight).getWidth() + 10;
 			}
-			txts[3].drawString(realx, y + 22, ALIGN.RIGHT);
+			txts[3].drawString(realx, y + 22, exPlane.Anchor.MidRight);
 		}
 	}
 

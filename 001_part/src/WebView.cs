@@ -1,13 +1,5 @@
 using System;
 using UnityEngine;
-using exSpriteM;
-using exSpriteMSystem;
-using exSpriteMSystemCG;
-using exSpriteMGameM;
-using exSpriteMSystemFLA;
-using exMyClass;
-using exSpriteMSystemText;
-using exSpriteMModule;
 
 public class WebView : CtrlScene
 {
@@ -67,11 +59,11 @@ public class WebView : CtrlScene
 		if( imgs[ 5 ] == null )		imgs[ 5 ] = Image2D.createEmpty( w, h );
 		if( imgs[ 6 ] == null && bExtra )		imgs[ 6 ] = Image2D.createEmpty( w, 40 );
 
-		imgs[ 0 ].draw( x, y - 70, Image2D.Anchor.NW_BASE ).setZ( 0 );
-		imgs[ 5 ].draw( x, y, Image2D.Anchor.NW_BASE ).setZ( -100 );
+		imgs[ 0 ].draw( x, y - 70, exPlane.Anchor.TopLeft ).setZ( 0 );
+		imgs[ 5 ].draw( x, y, exPlane.Anchor.TopLeft ).setZ( -100 );
 		if( imgs[ 6 ] != null )
 		{
-			imgs[ 6 ].draw( x, y + h, Image2D.Anchor.NW_BASE ).setColor( 0xFF000000 );
+			imgs[ 6 ].draw( x, y + h, exPlane.Anchor.TopLeft ).setColor( 0xFF000000 );
 			imgs[ 6 ].setZ( 0 );
 
 			Image2D	imShelf = new Image2D( 2, "sign_box" );
@@ -82,12 +74,12 @@ public class WebView : CtrlScene
 			cb.CTRL_ID = 10;
 			addChild( cb );
 
-			cg.drawString( 0, def.getString( defText.Type.DONOTSHOW_TODAY ), x + 20 + 50, y + h + 20, Image2D.Anchor.W_BASE ).setZ( -1 );
+			cg.drawString( 0, def.getString( defText.Type.DONOTSHOW_TODAY ), x + 20 + 50, y + h + 20, exPlane.Anchor.MidLeft ).setZ( -1 );
 		}
-		imgs[ 1 ].draw( x + w - 70, y - 60, Image2D.Anchor.NW_BASE ).setZ( -1 );
-		imgs[ 2 ].draw( x + 15, y - 60, Image2D.Anchor.NW ).setZ( -1 );
-		imgs[ 3 ].draw( x + 105, y - 60, Image2D.Anchor.NW ).setZ( -1 );
-		imgs[ 4 ].draw( x + 195, y - 60, Image2D.Anchor.NW ).setZ( -1 );
+		imgs[ 1 ].draw( x + w - 70, y - 60, exPlane.Anchor.TopLeft ).setZ( -1 );
+		imgs[ 2 ].draw( x + 15, y - 60, exPlane.Anchor.TopLeft ).setZ( -1 );
+		imgs[ 3 ].draw( x + 105, y - 60, exPlane.Anchor.TopLeft ).setZ( -1 );
+		imgs[ 4 ].draw( x + 195, y - 60, exPlane.Anchor.TopLeft ).setZ( -1 );
 
 		if( nNotificationID > 0 )		nNotificationID = 0;
 	}

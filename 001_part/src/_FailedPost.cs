@@ -3,6 +3,13 @@
 /// </summary>
 public class _FailedPost
 {
+	/// <summary>
+	/// nID bands of the failed posts: below T_LEVEL a ruler level, from T_LEVEL a stage and from
+	/// T_CBT a win streak (CtrlConfirmFBShare.nType 1-5, 11-15 and 21-25).
+	/// </summary>
+	public const int T_LEVEL = 5;
+	public const int T_CBT = 10;
+
 	public int nID;
 	public Image2D[] imgs = new Image2D[ 2 ];
 	/// <summary>

@@ -1,6 +1,4 @@
 using System;
-using exKEYCODE = exInputEvent.exKEYCODE;
-using exTOUCH_PHASE = exInputEvent.exTOUCH_PHASE;
 public class CtrlLoadRes : CtrlScene {
     private Image2D[] imgs = new Image2D[2];
 

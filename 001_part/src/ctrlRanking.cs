@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using ex2D;
 
 public class CtrlRanking : CtrlClipScene
 {

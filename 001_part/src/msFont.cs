@@ -50,7 +50,7 @@ public class MSFont : CustomObject
         {
             GameObject.Destroy(textMesh);
             GameObject.Destroy(mr);
-            sysText.Pivot = SysFontText.PivotAlignment.UpperLeft;
+            sysText.Pivot = SysFontText.PivotAlignment.TopLeft;
         }
         setText(str);
         lastText = str;
@@ -107,7 +107,7 @@ public class MSFont : CustomObject
         return drawString(x, y, layer);
     }
 
-    public MSFont drawString(string str, float x, float y, exPlane.Anchor anchor, int layer = 0)
+    public MSFont drawString(string str, float x, float y, exPlane.Anchor anchor = exPlane.Anchor.TopLeft, int layer = 0)
     {
         setText(str);
         return drawString(x, y, anchor, layer);
@@ -169,16 +169,16 @@ public class MSFont : CustomObject
             SysFontText.PivotAlignment align;
             switch (anchor)
             {
-                case exPlane.Anchor.TopLeft: align = SysFontText.PivotAlignment.UpperLeft; break;
-                case exPlane.Anchor.TopRight: align = SysFontText.PivotAlignment.UpperRight; break;
-                case exPlane.Anchor.BotLeft: align = SysFontText.PivotAlignment.LowerLeft; break;
-                case exPlane.Anchor.BotRight: align = SysFontText.PivotAlignment.LowerRight; break;
-                case exPlane.Anchor.MidCenter: align = SysFontText.PivotAlignment.MiddleCenter; break;
-                case exPlane.Anchor.MidLeft: align = SysFontText.PivotAlignment.MiddleLeft; break;
-                case exPlane.Anchor.MidRight: align = SysFontText.PivotAlignment.MiddleRight; break;
-                case exPlane.Anchor.TopCenter: align = SysFontText.PivotAlignment.UpperCenter; break;
-                case exPlane.Anchor.BotCenter: align = SysFontText.PivotAlignment.LowerCenter; break;
-                default: align = SysFontText.PivotAlignment.UpperLeft; break;
+                case exPlane.Anchor.TopLeft: align = SysFontText.PivotAlignment.TopLeft; break;
+                case exPlane.Anchor.TopRight: align = SysFontText.PivotAlignment.TopRight; break;
+                case exPlane.Anchor.BotLeft: align = SysFontText.PivotAlignment.BottomLeft; break;
+                case exPlane.Anchor.BotRight: align = SysFontText.PivotAlignment.BottomRight; break;
+                case exPlane.Anchor.MidCenter: align = SysFontText.PivotAlignment.Center; break;
+                case exPlane.Anchor.MidLeft: align = SysFontText.PivotAlignment.Left; break;
+                case exPlane.Anchor.MidRight: align = SysFontText.PivotAlignment.Right; break;
+                case exPlane.Anchor.TopCenter: align = SysFontText.PivotAlignment.Top; break;
+                case exPlane.Anchor.BotCenter: align = SysFontText.PivotAlignment.Bottom; break;
+                default: align = SysFontText.PivotAlignment.TopLeft; break;
             }
             sysText.Pivot = align;
         }

@@ -1,0 +1,64 @@
+// Stands in for the ex2D plug-in (global namespace): exPlane with its Anchor and ClipInfo, exSpriteBase,
+// exSprite and exAtlas. A sprite holds what is set; Host.Screen lists it. The atlases are blank
+// placeholders: an atlas answers every element name with a 64x64 element.
+using UnityEngine;
+
+public class exPlane : MonoBehaviour
+{
+	public enum Anchor { TopLeft, TopCenter, TopRight, MidLeft, MidCenter, MidRight, BotLeft, BotCenter, BotRight }
+
+	public class ClipInfo
+	{
+		public bool clipped;
+		public float top, bottom, left, right;
+	}
+
+	public Anchor anchor = Anchor.MidCenter;
+	public float width, height;
+	public ClipInfo clipInfo = new ClipInfo();
+}
+
+public class exSpriteBase : exPlane
+{
+	public Color color = Color.white;
+	public bool customSize;
+}
+
+public class exSprite : exSpriteBase
+{
+	public exAtlas atlas;
+	public int index = -1;
+
+	// Shows element index of the atlas; a sprite without a forced size takes the element's size.
+	public void SetSprite(exAtlas atlas, int index)
+	{
+		this.atlas = atlas;
+		this.index = index;
+		if (!customSize)
+		{
+			width = atlas.elements[index].width;
+			height = atlas.elements[index].height;
+		}
+	}
+}
+
+public class exAtlas : UnityEngine.Object
+{
+	public class Element
+	{
+		public string name;
+		public int width, height;
+	}
+
+	public Element[] elements = new Element[0];
+
+	// The placeholder atlas holds every name: an unknown name is added as a blank element.
+	public int GetIndexByName(string name)
+	{
+		for (int i = 0; i < elements.Length; i++)
+			if (elements[i].name == name) return i;
+		System.Array.Resize(ref elements, elements.Length + 1);
+		elements[elements.Length - 1] = new Element { name = name, width = Resources.PlaceholderSize, height = Resources.PlaceholderSize };
+		return elements.Length - 1;
+	}
+}
