@@ -23,7 +23,8 @@ namespace GameServer
 		{
 			foreach (string f in Directory.GetFiles(dir)) {
 				string name = Path.GetFileName(f);
-				files[name] = File.ReadAllText(f).Replace("\r\n", "\n");
+				string text = File.ReadAllText(f).Replace("\r\n", "\n");
+				files[name] = text.Substring(text.IndexOf('<'));	// the first line says what the file is
 				seed[name] = Scene.Parse(files[name]);
 			}
 		}

@@ -19,7 +19,7 @@ namespace GameServer
 			public string Udid;
 		}
 
-		TcpListener tcp, http;
+		TcpListener tcp, tcp6, http;
 		readonly List<string> received = new List<string>();
 		readonly List<Session> sessions = new List<Session>();
 		byte[] pack;
@@ -38,16 +38,21 @@ namespace GameServer
 			loadSeed(Path.Combine(AppContext.BaseDirectory, "data"));
 			pack = makePack(8);
 			tcp = new TcpListener(IPAddress.Loopback, tcpPort);
+			// MSNetwork.Connect tries an IPv6 socket first, which on .NET reaches only an IPv6 address (::1).
+			tcp6 = new TcpListener(IPAddress.IPv6Loopback, tcpPort);
 			http = new TcpListener(IPAddress.Loopback, httpPort);
 			tcp.Start();
+			tcp6.Start();
 			http.Start();
 			new Thread(() => accept(tcp, serveGame)) { IsBackground = true }.Start();
+			new Thread(() => accept(tcp6, serveGame)) { IsBackground = true }.Start();
 			new Thread(() => accept(http, serveHttp)) { IsBackground = true }.Start();
 		}
 
 		public void Stop()
 		{
 			tcp.Stop();
+			tcp6.Stop();
 			http.Stop();
 			lock (sessions) {
 				foreach (Session s in sessions)

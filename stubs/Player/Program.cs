@@ -61,7 +61,7 @@ namespace Player
 							Console.WriteLine(s);
 						Console.WriteLine(".");
 						break;
-					case "quit": return;
+					case "quit": Environment.Exit(0); break;
 					}
 				}
 				Host.Frame(DT);
@@ -70,6 +70,7 @@ namespace Player
 				if (sleep > 0)
 					Thread.Sleep((int)sleep);
 			}
+			Environment.Exit(0);
 		}
 
 		static float F(string s)

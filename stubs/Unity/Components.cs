@@ -88,7 +88,7 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
+		internal string name;
 		public float speed = 1;
 	}
 

@@ -17,7 +17,7 @@ public class FBResult
 {
 	public string Error { get; private set; }
 	public string Text { get; private set; }
-	public FBResult(string text, string error = null) { Text = text; Error = error; }
+	internal FBResult(string text, string error = null) { Text = text; Error = error; }
 }
 
 public static class FB

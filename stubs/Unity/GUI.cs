@@ -9,11 +9,11 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		static GUISkin _skin = new GUISkin();
+		static readonly GUISkin _skin = new GUISkin();
 		internal static readonly Stack<Vector2> groups = new Stack<Vector2>();
 
 		public static Matrix4x4 matrix { get; set; }
-		public static GUISkin skin { get { return _skin; } set { _skin = value; } }
+		public static GUISkin skin { get { return _skin; } }
 
 		internal static Vector2 Origin() { return groups.Count > 0 ? groups.Peek() : Vector2.zero; }
 
@@ -34,8 +34,8 @@ namespace UnityEngine
 
 	public class GUIContent
 	{
-		public string text = string.Empty;
-		public GUIContent() { }
+		internal string text = string.Empty;
+		internal GUIContent() { }
 		public GUIContent(string text) { this.text = text ?? string.Empty; }
 		public static GUIContent none { get { return new GUIContent(); } }
 	}

@@ -33,10 +33,10 @@ namespace UnityEngine.StandIn
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Action> later = new List<Action>();
 		static readonly Queue<KeyValuePair<char, Vector2>> events = new Queue<KeyValuePair<char, Vector2>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static List<string> labels = new List<string>(), shownLabels = new List<string>();
 		static string pendingScene;
-		static bool inFrame;
+		static bool inFrame, clearing;
 		static long serial;
 		static int frameCount;
 		internal static TouchScreenKeyboard keyboard;
@@ -65,8 +65,10 @@ namespace UnityEngine.StandIn
 
 		static void DestroyAll()
 		{
+			clearing = true;
 			foreach (GameObject g in objects.ToArray())
 				if ((object)g.transform._parent == null) DestroyNow(g);
+			clearing = false;
 			objects.Clear();
 			coroutines.Clear();
 			toDestroy.Clear();
@@ -227,13 +229,14 @@ namespace UnityEngine.StandIn
 
 		internal static MethodInfo FindMethod(Type t, string name)
 		{
-			string key = t.FullName + ":" + name;
+			Dictionary<string, MethodInfo> byName;
+			if (!methods.TryGetValue(t, out byName)) methods[t] = byName = new Dictionary<string, MethodInfo>();
 			MethodInfo found;
-			if (methods.TryGetValue(key, out found)) return found;
+			if (byName.TryGetValue(name, out found)) return found;
 			for (Type b = t; found == null && b != null && b != typeof(MonoBehaviour); b = b.BaseType)
 				foreach (MethodInfo m in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (m.Name == name && m.GetParameters().Length <= 1 && (found == null || m.GetParameters().Length > 0)) found = m;
-			methods[key] = found;
+			byName[name] = found;
 			return found;
 		}
 
@@ -330,7 +333,7 @@ namespace UnityEngine.StandIn
 				{
 					t.destroyed = true;
 					foreach (Component c in t.components) c.destroyed = true;
-					objects.Remove(t);
+					if (!clearing) objects.Remove(t);
 				}
 			}
 			else if (comp != null)
@@ -455,7 +458,7 @@ namespace UnityEngine.StandIn
 			return g.name;
 		}
 
-		static string R(float f) { return ((int)Math.Round(f)).ToString(CultureInfo.InvariantCulture); }
+		static string R(float f) { return ((int)Math.Round(f, MidpointRounding.AwayFromZero)).ToString(CultureInfo.InvariantCulture); }
 
 		static string Txt(string text, float x, float y)
 		{

@@ -70,7 +70,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy
 		{
@@ -113,7 +112,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component AddComponent(Type t)
+		internal Component AddComponent(Type t)
 		{
 			Component c = (Component)Activator.CreateInstance(t, true);
 			c.go = this;
@@ -125,7 +124,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		public Component GetComponent(Type t)
+		internal Component GetComponent(Type t)
 		{
 			foreach (Component c in components)
 				if (t.IsInstanceOfType(c)) return c;
@@ -200,7 +199,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return go.renderer; } }
 		public Animation animation { get { return go.GetComponent<Animation>(); } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 
 		internal virtual Component CloneFor(GameObject g)
 		{

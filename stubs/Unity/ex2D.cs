@@ -26,8 +26,8 @@ public class exSpriteBase : exPlane
 
 public class exSprite : exSpriteBase
 {
-	public exAtlas atlas;
-	public int index = -1;
+	internal exAtlas atlas;
+	internal int index = -1;
 
 	// Shows element index of the atlas; a sprite without a forced size takes the element's size.
 	public void SetSprite(exAtlas atlas, int index)
