@@ -159,7 +159,7 @@ public class CtrlBandFriendList : CtrlClipScene
 				{
 					nSelected = nPressed;
 
-					Ctrl.theMainApp.callState(71);
+					Ctrl.theMainApp.callState(71,false);
 					Ctrl.theMainApp.strInviteName = fList[i].strName;
 					if (def.isBandApp())
 					{

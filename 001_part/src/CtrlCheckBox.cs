@@ -77,6 +77,7 @@ public class CtrlCheckBox : CtrlButton
 		bHighlight = false;
 		if (CtrlScene.selectedCtrl == this && inBound(px, py))
 		{
+			CtrlScene.selectedCtrl = null;
 			if (notification != null)
 			{
 				// The notification runs before the toggle, so its handler sees the previous

@@ -348,11 +348,13 @@ public class CtrlMainMenu : CtrlScene
             }
         }
 
-        // The roulette popup waits for all slide-ins to finish. Zeroing the first entry means it
-        // opens only once.
+        // The roulette popup (and the attendance popup over it, when the login gave one) waits for
+        // all slide-ins to finish. Zeroing the first entry means it opens only once.
         if (!isAnyChildMoving() && Ctrl.theMainApp.nRouletteBonus[0] > 0)
         {
             Ctrl.theMainApp.focusingCtrl(new CtrlRouletteBonus(Ctrl.theMainApp.nRouletteBonus));
+            if (Ctrl.theMainApp.nAttendacneBouns > 0)
+                Ctrl.theMainApp.focusingCtrl(new CtrlDailyBonus(Ctrl.theMainApp.nAttendacneBouns, Ctrl.theMainApp.strDailyBonusMsg));
             Ctrl.theMainApp.nRouletteBonus[0] = 0;
         }
 

@@ -735,7 +735,7 @@ public class MainApp : MainBase {
 				case 4099:
 					SystemQWindow (); 
 					break;
-				case 4100:
+				case 0x2000:
 					Tutorial ();
 					break;
 				}
@@ -952,7 +952,7 @@ public class MainApp : MainBase {
 		if(!bLoadRes) {
 			// Both are fixed-width yyyyMMdd digit strings, so string order equals date order.
 			// Resources are re-checked at most once per calendar day.
-			if(resCheckedDate.CompareTo(DateTime.Today.ToString("yyyyMMdd")) < 0) {
+			if(String.Compare(resCheckedDate,DateTime.Today.ToString("yyyyMMdd")) < 0) {
 				callState ((int)GState.DOWNLOAD, true);
 				// bLoadRes stops the title from sending to the download screen again in this
 				// session.

@@ -18,6 +18,7 @@ public partial class Image2D
         sprite.SetSprite(atlas, idx);
         sprite.width = atlas.elements[idx].width;
         sprite.height = atlas.elements[idx].height;
+        strImageName = str;
         init();
         return true;
     }

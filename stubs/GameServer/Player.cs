@@ -75,10 +75,10 @@ namespace GameServer
 	class Player
 	{
 		// Scene 100 of the ruler block (Ruler.setInfo).
-		public const int RID = 0, TYPE = 1, ATK = 2, ATK_WIN = 3, DEF = 4, DEF_WIN = 5, GOLD = 6, ELRORO = 8, PROTECTION = 9,
+		public const int RID = 0, TYPE = 1, ATK = 2, ATK_WIN = 3, DEF = 4, DEF_WIN = 5, GOLD = 6, ELRORO = 8, PROTECTION = 9, STATUS = 10,
 			EXP = 11, FAME = 12, TITLE = 13, MAXINVEN = 14, TURN = 16, NEXT_TURN = 17, NOTI_QUEST = 18, NOTI_MAIL = 19,
-			TR_ROOMS = 21, PURCHASED = 22, NOTI_BATTLE = 23, SORT = 24, REVIEW = 26, NOTI_DAILY = 28, PROTECT_TIME = 31,
-			INSTALLED = 33, FOCUS = 34;
+			TR_ROOMS = 21, PURCHASED = 22, NOTI_BATTLE = 23, SORT = 24, REVIEW = 26, BLOCK_LVUP = 27, NOTI_DAILY = 28, PROTECT_TIME = 31,
+			POSTING = 29, INSTALLED = 33, FOCUS = 34;
 		public string Udid, Name, Yell;
 		public long[] R = new long[36];
 		public List<Card> Cards = new List<Card>();
@@ -87,12 +87,17 @@ namespace GameServer
 		public DateTime[] RoomEnd = new DateTime[5];
 		public List<long> Quest = new List<long>(), Daily = new List<long>();
 		public List<Scene> Mail = new List<Scene>();
+		public List<Scene> Posts = new List<Scene>();	// failed Band postings: a0 the posting type, line 1 the text
+		public long Invited;	// the friends invited (Band or Kakao)
+		public string[] Auth = new string[4];	// the linked sign-in ids: 0 Facebook, 1 Google+, 2 Kakao, 3 Band or Kakao app
 		public List<BattleLog> Logs = new List<BattleLog>();
 		public long Single;
 		public long[] Stars = new long[250];
 		public long NextUid, NextLog = 501;
 		public int NextOpponent, NextHero;
 		public DateTime NextTurn, ProtectUntil;
+		public DateTime Attended;	// the day of the last attendance stamp
+		public long Days;	// the days attended
 
 		public Card Find(long uid)
 		{

@@ -16,6 +16,40 @@ namespace GameServer
 		readonly Dictionary<string, string> files = new Dictionary<string, string>();
 		readonly Dictionary<string, List<Scene>> seed = new Dictionary<string, List<Scene>>();
 		long nextRid = 1001;
+		/// <summary>The notice page the login reply names (scene 102), when set.</summary>
+		public string NoticeURL;
+
+		/// <summary>A test's own call: sets arg `field` of the ruler block (scene 100) in every player record.</summary>
+		public void SetRuler(int field, long value)
+		{
+			lock (players)
+				foreach (Player p in players.Values)
+					p.R[field] = value;
+		}
+
+		/// <summary>A test's own call: sets arg `field` of the card scene (Card: UID, hero number, the 22 attributes) of card `uid` in every player record.</summary>
+		public void SetCard(long uid, int field, long value)
+		{
+			lock (players)
+				foreach (Player p in players.Values)
+					if (p.Find(uid) != null)
+						p.Find(uid).A[field] = value;
+		}
+
+		/// <summary>A test's own call: the timers of every player record (training rooms, gold mines) run on by `t`.</summary>
+		public void Pass(TimeSpan t)
+		{
+			Func<DateTime, DateTime> back = d => d == default ? d : d - t;
+			lock (players)
+				foreach (Player p in players.Values) {
+					for (int i = 0; i < p.RoomEnd.Length; i++)
+						p.RoomEnd[i] = back(p.RoomEnd[i]);
+					foreach (Mine m in p.Mines) {
+						m.Since = back(m.Since);
+						m.UpEnd = back(m.UpEnd);
+					}
+				}
+		}
 		static readonly string[] dnFiles = { "DN_EXP", "DN_Tip", "DN_DicHero0", "DN_DicHero1", "DN_DicHero2",
 			"DN_DicRuler", "DN_DicSirTitle", "DN_DicTactics", "DN_DicHelp", "DN_DicList" };
 
@@ -35,6 +69,13 @@ namespace GameServer
 			foreach (long x in a)
 				sb.Append('+').Append(x);
 			return sb.Append('\n').ToString();
+		}
+
+		// A question popup (scene 10 in the layout of MainApp.CreatePopupString): the text, No and Yes.
+		static string question(string text)
+		{
+			return S(10, 11, 0, 12, 1, 13, 1) + S(11, 480, 220) + Esc(text) + "\n" + S(12, 300, 320, 2) + "cr_btnNO\n" +
+				S(13, 540, 320, 2) + "cr_btnOK\n";
 		}
 
 		// Text the client filters (TextFile.load): ';' would split the line and '<' start a scene.
@@ -112,7 +153,8 @@ namespace GameServer
 					return S(0, 1) + files["NewUser.txt"] + S(101, 3, 999);
 				p.R[INSTALLED] = num("is");
 				regen(p);
-				return S(0, 2) + ruler(p) + cards(p) + S(101, 100, 999);
+				string bonus = attend(p);
+				return S(0, 2) + ruler(p) + bonus + (NoticeURL != null ? S(102, 1) + NoticeURL + "\n" : "") + cards(p) + S(101, 100, 999);
 			}
 			if (name == "CreateRuler.asp") {
 				p = newPlayer(ss.Udid, b64("name"), num("RT"));
@@ -155,11 +197,11 @@ namespace GameServer
 				if (type == 1)
 					p.R[NOTI_BATTLE] = 0;
 				return S(0, 12, type, p.R[NOTI_BATTLE], p.Mail.Count, p.Quest.Count(x => x == 1), table(207, 1),
-					p.Daily.Count(x => x == 1), 0, 0);
+					p.Daily.Count(x => x == 1), p.Posts.Count, 0);
 			case "PostingList.asp":
-				return S(0, 18, 1);
+				return S(0, 18, 1) + string.Concat(p.Posts.Select((x, i) => S(1000 + i, x.A) + Esc(x.L[0]) + "\n"));
 			case "RegAuthID.asp":
-				return S(0, 14, type, 0);
+				return regAuth(ss, p, type, str("fb_id"));
 			case "DelUserAccount.asp":
 				players.Remove(p.Udid);
 				return S(0, 15);
@@ -180,7 +222,9 @@ namespace GameServer
 			case "Google_Purchase.asp":
 				p.R[ELRORO] += price(30, num("Type"));
 				return S(0, 7, 4, p.R[ELRORO]) + "Purchase complete.\n";
-			case "UpdateBtLog.asp":
+			case "UpdateBtLog.asp":	// the revenge is taken: the row's state hides its button
+				p.Logs.FindAll(l => l.A[0] == num("nUID")).ForEach(l => l.A[11] = -1);
+				return null;
 			case "SaveProfilePicURL.asp":
 			case "SaveProfilePicURL_FK.asp":
 			case "Band_Log.asp":
@@ -222,8 +266,29 @@ namespace GameServer
 			p.Quest.AddRange(seed["Quests.txt"].FindAll(s => s.No % 10 == 1).Select(s => s.Arg(2)));
 			p.Daily.AddRange(seed["Daily.txt"].Select(s => s.Arg(2)));
 			p.Mail.AddRange(seed["Mail.txt"]);
+			p.Posts.AddRange(seed["Postings.txt"]);
+			// The first seed opponent has attacked the new ruler once and won: a defence row of the log.
+			p.Logs.Add(log(p, seed["Opponents.txt"][0], 0, 0, battle(p, 1, seed["Opponents.txt"][0].Arg(0), "")));
 			players[udid] = p;
 			return p;
+		}
+
+		// RegAuthID: types 0..3 link the sign-in id to the record (a2 1: another record holds it, the
+		// client asks to take that one over), 10..13 take that record over on this device, 100..400
+		// unlink it and 401 (quit) too.
+		string regAuth(Session ss, Player p, long type, string id)
+		{
+			if (type < 10) {
+				Player o = players.Values.FirstOrDefault(x => x != p && x.Auth[type] == id);
+				if (o == null)
+					p.Auth[type] = id;
+				return S(0, 14, type, o == null ? 0 : 1);
+			}
+			if (type < 100)
+				players[ss.Udid] = players.Values.First(x => x.Auth[type - 10] == id);
+			else
+				p.Auth[type / 100 - 1] = null;
+			return S(0, 14, type);
 		}
 
 		Scene hero(long no)
@@ -241,7 +306,7 @@ namespace GameServer
 		Card newCard(long heroNo, long uid)
 		{
 			Scene t = D("Start.txt", 30), h = hero(heroNo);
-			Card c = new Card { Created = DateTime.Now.ToString("yyyyMMdd"), Name = h.L[0], Tactics = t.L[0] };
+			Card c = new Card { Created = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), Name = h.L[0], Tactics = t.L[0] };
 			t.A.CopyTo(c.A, 0);
 			c.A[Card.UID] = uid;
 			c.A[Card.HERO] = heroNo;
@@ -259,6 +324,19 @@ namespace GameServer
 			Card c = newCard(order.Arg(p.NextHero++ % order.A.Length), p.NextUid++);
 			p.Cards.Add(c);
 			return c;
+		}
+
+		// The first login of a day stamps the attendance (scene 200: stamps 1..7, "gold of Prices.txt
+		// scene 33/first day of the stamps") and offers the roulette (scene 201: on, slot, days).
+		string attend(Player p)
+		{
+			DateTime today = DateTime.UtcNow.Date;
+			if (p.Attended == today)
+				return "";
+			p.Attended = today;
+			long stamp = p.Days++ % 7 + 1;
+			return S(200, stamp) + take(p, 0, price(33, stamp - 1)) + "/" + today.AddDays(1 - stamp).ToString("yyyy-MM-dd") + "\n" +
+				S(201, 1, p.Days % 8, p.Days);
 		}
 
 		void regen(Player p)
@@ -281,11 +359,24 @@ namespace GameServer
 		{
 			long[] r = (long[])p.R.Clone();
 			r[PROTECTION] = secs(p.ProtectUntil);
+			if (r[PROTECTION] > 0)
+				r[STATUS] = 1;	// CtrlMyInfo.STATUS.PROTECTION: the bought shield runs
 			r[NEXT_TURN] = nextTurn(p);
 			r[NOTI_QUEST] = p.Quest.Count(x => x == 1);
 			r[NOTI_DAILY] = p.Daily.Count(x => x == 1);
 			r[NOTI_MAIL] = p.Mail.Count;
+			r[POSTING] = p.Posts.Count;
+			r[BLOCK_LVUP] = reach(p) > p.R[TITLE] ? reach(p) : 0;
 			return S(100, r) + Esc(p.Name) + "\n";
+		}
+
+		// The title the ruler exp reaches in DN_EXP scenes 1000+a.
+		int reach(Player p)
+		{
+			int t = 0;
+			while (t < 5 && D("DN_EXP", 1001 + t) != null && p.R[EXP] >= table(1001 + t, 0))
+				t++;
+			return t;
 		}
 
 		string cards(Player p)
@@ -347,7 +438,7 @@ namespace GameServer
 				sb.Append(S(0, 4, 3, 20));
 				for (int i = 0; i < p.Logs.Count; i++) {
 					BattleLog l = p.Logs[p.Logs.Count - 1 - i];
-					l.A[6] = (long)(DateTime.UtcNow - l.At).TotalSeconds;
+					l.A[6] = (long)(DateTime.UtcNow - l.At).TotalMinutes;	// Ext.drawTime2 reads minutes
 					sb.Append(S(1000 + i, l.A)).Append(Esc(l.Name)).Append('\n');
 				}
 				break;
@@ -398,12 +489,19 @@ namespace GameServer
 				sb.Append(files["GoldMine.txt"]);
 				break;
 			case 102:	// FINDOPPONENT_USETURN: gold of the DN_EXP table and one turn, the next seed opponent
+				if (p.R[GOLD] < table(204, param) || p.R[TURN] < 1) {	// -2: the question popup of scene 10 (shop)
+					sb.Append(S(0, 4, 102, -2)).Append(question("Not enough gold or turns. Go to the shop?"));
+					break;
+				}
 				p.R[GOLD] -= table(204, param);
 				p.R[TURN]--;
 				Scene op = seed["Opponents.txt"][p.NextOpponent++ % seed["Opponents.txt"].Count];
 				sb.Append(S(0, 4, 102, p.R[GOLD], p.R[TURN], nextTurn(p))).Append(S(1000, op.A)).Append(string.Concat(op.L.Select(x => x + "\n")));
 				break;
-			default:	// 9 INVITATION
+			case 9:	// INVITATION: the friends invited
+				sb.Append(S(0, 4, 9, p.Invited));
+				break;
+			default:
 				sb.Append(S(0, 4, type, 0));
 				break;
 			}
@@ -413,6 +511,9 @@ namespace GameServer
 		string account(Player p, long type, long n, string s)
 		{
 			long[] r = p.R;
+			long cost = type == 3 ? price(10, n) : type == 5 ? price(12, n) : type == 7 ? price(14, n) : type == 12 ? price(16, 0) : 0;
+			if (r[ELRORO] < cost)	// the shop items paid in elroro: a negative result and the text the client shows
+				return S(0, 7, type, -1) + "Not enough elroro.\n";
 			switch (type) {
 			case 1:	// USE_TURN
 				r[TURN] -= n;
@@ -460,12 +561,14 @@ namespace GameServer
 				r[TYPE] = n;
 				rulerCard(p.Cards.Find(c => c.A[Card.ISRULER] == 1), n);
 				return S(0, 7, 14, r[ELRORO], n) + "Ruler changed.\n";
-			case 15:	// INVITE_FRIEND
-				return S(0, 7, 15, 0) + S(1, r[GOLD], r[FAME], r[ELRORO]) + "Invitation sent.\n";
-			case 16:	// LV_UP: the title the ruler exp reaches in DN_EXP scenes 1000+a
-				int t = 0;
-				while (t < 5 && D("DN_EXP", 1001 + t) != null && r[EXP] >= table(1001 + t, 0))
-					t++;
+			case 15:	// INVITE_FRIEND: nParam friends more invited
+				p.Invited += n;
+				return S(0, 7, 15, p.Invited) + S(1, r[GOLD], r[FAME], r[ELRORO]) + "Invitation sent.\n";
+			case 16:	// LV_UP: to the title the exp reaches, for the fame the home screen's prompt names
+				int t = reach(p);
+				if (t <= r[TITLE] || r[FAME] < 1000L << t - 1)
+					return S(0, 7, 16, -1) + "Not enough fame for the promotion.\n";
+				r[FAME] -= 1000L << t - 1;
 				r[TITLE] = t;
 				return S(0, 7, 16, 0);
 			case 17:	// BAND_BUY_POSTING
@@ -512,19 +615,21 @@ namespace GameServer
 					sb.Append(handOut(p).Text(10001 + i, false));
 				return sb.ToString();
 			}
-			case 2:	// STR: "target^material^...", exp and gold from DN_EXP scenes 201 and 200
-			case 17: {	// DIRECT_STR: param is the card, elroro from Prices.txt, exp up to the next level
+			case 2:	// STR: "target^material^...", exp and gold per material as CtrlHeroManageTab2 shows them (DN_EXP scenes 201, 210, 200)
+			case 17: {	// DIRECT_STR: param is the card, exp up to the next level
 				c = p.Find(type == 2 ? u[0] : param);
 				List<long> mats = type == 2 ? u.Skip(1).ToList() : new List<long>();
 				long gold = 0, el = 0, exp = 0;
 				if (type == 2) {
-					gold = table(200, c.A[Card.GRADE] - 1);
 					foreach (long m in mats) {
-						exp += table(201, p.Find(m).A[Card.GRADE] - 1);
-						p.Cards.Remove(p.Find(m));
+						Card mc = p.Find(m);
+						long xp = (long)(table(201, mc.A[Card.GRADE] - 1) * (table(210, mc.A[Card.TRAINLV]) / 100f));
+						exp += (mc.A[Card.HERO] == c.A[Card.HERO] ? xp * 5 : xp) + mc.A[Card.ACCEXP] / 2;
+						gold += table(200, mc.A[Card.GRADE] - 1) * (c.A[Card.OVER_LV] > 0 ? 2 : 1) + mc.A[Card.ACCEXP] / 2;
+						p.Cards.Remove(mc);
 					}
 				} else {
-					el = price(17, 0);
+					el = Math.Max(1, (c.A[Card.NEXTLVEXP] - c.A[Card.EXP]) / (c.A[Card.OVER_LV] > 0 ? 10 : 20));	// the price CtrlDirectStrConfirm shows
 					exp = Math.Max(0, c.A[Card.NEXTLVEXP] - c.A[Card.ACCEXP]);
 				}
 				c.A[Card.EXP] += exp;
@@ -591,7 +696,7 @@ namespace GameServer
 			case 13:
 			case 14:
 				c = p.Find(param);
-				r[GOLD] -= price(17, 1);
+				r[GOLD] -= price(17, type == 11 ? 0 : 1);
 				if (type == 11 || type == 12)
 					c.A[Card.SB] = 0;
 				if (type == 11 || type == 13)
@@ -654,6 +759,18 @@ namespace GameServer
 			return S(0, 19, type, -1, 0) + S(10000) + "Not available.\n";
 		}
 
+		// A battle log row (MB_Row2) against a seed opponent; the reward is the one of Prices.txt scene 20/21
+		// in the order CtrlResult shows it (fame, gold, exp, RP), the text the stored battle on one line.
+		BattleLog log(Player p, Scene op, long attack, long win, string text)
+		{
+			Scene w = D("Prices.txt", win == 1 ? 20 : 21);
+			return new BattleLog {
+				A = new long[] { p.NextLog++, op.Arg(2), attack, win, w.Arg(0), w.Arg(1), 0, Math.Min(op.Arg(1), 5), 0, op.Arg(0), op.Arg(8), 0 },
+				Name = op.L[0], At = DateTime.UtcNow,
+				Reward = "+" + w.Arg(1) + "+" + w.Arg(0) + "+" + w.Arg(2) + "+0+" + win + "+0",
+				Text = text.Replace('<', '＜').Replace('>', '＞').Replace(';', '；').Replace('\n', '；') };
+		}
+
 		// text: for type 2 the decoded strParam2 "opUID^isWin^reply text^survivors", for type 3 the stars.
 		string battle(Player p, long type, long param, string text)
 		{
@@ -673,13 +790,9 @@ namespace GameServer
 				r[EXP] += w.Arg(2);
 				r[ATK]++;
 				r[ATK_WIN] += win;
-				string battleText = f.Length > 3 ? string.Join("^", f, 2, f.Length - 3) : "";
-				p.Logs.Add(new BattleLog {
-					A = new long[] { p.NextLog++, op.Arg(2), 1, win, w.Arg(0), w.Arg(1), 0, Math.Min(op.Arg(1), 5), 0, op.Arg(0), op.Arg(8), 0 },
-					Name = op.L[0], At = DateTime.UtcNow,
-					Reward = "+" + w.Arg(0) + "+" + w.Arg(1) + "+" + w.Arg(2) + "+0+" + win + "+0",
-					Text = battleText.Replace('<', '＜').Replace('>', '＞').Replace(';', '；').Replace('\n', '；') });
-				return S(0, 9, 2, w.Arg(0), w.Arg(1), w.Arg(2), 0, 0, 0, 0, 0, 0) + S(10, r[RID], op.Arg(0), 0) + Esc(p.Name) + "\n";
+				p.Logs.Add(log(p, op, 1, win, f.Length > 3 ? string.Join("^", f, 2, f.Length - 3) : ""));
+				// CtrlResult shows nReword 0..3 as fame, gold, exp and RP
+				return S(0, 9, 2, w.Arg(1), w.Arg(0), w.Arg(2), 0, 0, 0, 0, 0, 0) + S(10, r[RID], op.Arg(0), 0) + Esc(p.Name) + "\n";
 			}
 			// 3 single play won, 4 lost: param is the stage
 			Scene g = D("Prices.txt", type == 3 ? 22 : 23);

@@ -4,7 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 
@@ -91,6 +94,18 @@ namespace GameServer
 			w.Write((byte)50); w.Write((byte)0); w.Write((ushort)8);
 			w.Write(0x00099999); w.Write(secondsUntil); w.Write(totalSeconds);
 			push(m.ToArray());
+		}
+
+		/// <summary>Sends a reply frame (6) with the given text to every connected client, as the answer to a request.</summary>
+		public void PushReply(string text)
+		{
+			byte[] body = Encoding.UTF8.GetBytes(text);
+			def.encryptBuffer(body, 0, body.Length);
+			byte[] frame = new byte[4 + body.Length];
+			frame[0] = 6;
+			BitConverter.GetBytes((ushort)body.Length).CopyTo(frame, 2);
+			body.CopyTo(frame, 4);
+			push(frame);
 		}
 
 		void push(byte[] frame)
@@ -219,23 +234,55 @@ namespace GameServer
 			return m.ToArray();
 		}
 
-		// A proxy request names the whole URL: "GET http://host/path HTTP/1.1".
+		// Reads an HTTP head; the words of its first line ("GET url HTTP/1.1").
+		static string[] requestLine(Stream n)
+		{
+			StringBuilder head = new StringBuilder();
+			int ch;
+			while (!head.ToString().EndsWith("\r\n\r\n") && (ch = n.ReadByte()) >= 0)
+				head.Append((char)ch);
+			return head.ToString().Split("\r\n")[0].Split(' ');
+		}
+
+		// The stand-in's own certificate for the https tunnels (WWW's stand-in takes it).
+		static readonly Lazy<X509Certificate2> cert = new Lazy<X509Certificate2>(() => {
+			using (RSA k = RSA.Create(2048))
+				return new CertificateRequest("CN=resources.example", k, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+					.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+		});
+
+		// A proxy request names the whole URL: "GET http://host/path HTTP/1.1". An https URL comes as
+		// "CONNECT host:443": the tunnel is answered with TLS and the request inside served the same way.
 		void serveHttp(TcpClient c)
 		{
 			try {
-				NetworkStream n = c.GetStream();
-				StringBuilder head = new StringBuilder();
-				int ch;
-				while (!head.ToString().EndsWith("\r\n\r\n") && (ch = n.ReadByte()) >= 0)
-					head.Append((char)ch);
-				string[] line = head.ToString().Split("\r\n")[0].Split(' ');
+				Stream n = c.GetStream();
+				string[] line = requestLine(n);
 				if (line.Length < 2)
 					return;
+				if (line[0] == "CONNECT") {
+					string host = line[1].Split(':')[0];
+					byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+					n.Write(ok, 0, ok.Length);
+					SslStream tls = new SslStream(n);
+					tls.AuthenticateAsServer(cert.Value);
+					n = tls;
+					line = requestLine(n);
+					if (line.Length < 2)
+						return;
+					line[1] = "https://" + host + line[1];
+				}
 				log(line[0] + " " + line[1]);
-				string path = line[1].StartsWith("http://") ? new Uri(line[1]).AbsolutePath : line[1].Split('?')[0];
+				string path = line[1].StartsWith("http") ? new Uri(line[1]).AbsolutePath : line[1].Split('?')[0];
 				byte[] body = png;
 				string type = "image/png";
-				if (path.EndsWith(".txt")) {
+				if (path == "/3rd/v1/profile") {	// Band's profile lookup
+					body = Encoding.ASCII.GetBytes("{\"result_code\":1,\"result_data\":{\"profile_image_url\":\"http://pic.example/band_profile.png\"}}");
+					type = "application/json";
+				} else if (path.StartsWith("/plus/v1/people/")) {	// Google+'s profile lookup
+					body = Encoding.ASCII.GetBytes("{\"image\":{\"url\":\"http://pic.example/ggp_profile.png?sz=50\"}}");
+					type = "application/json";
+				} else if (path.EndsWith(".txt")) {
 					body = Encoding.ASCII.GetBytes("1\r\n" + pack.Length + "\r\n");
 					type = "text/plain";
 				} else if (path.EndsWith(".msr")) {

@@ -29,6 +29,7 @@ namespace Player
 				Camera cam = new GameObject("_PopupCam").AddComponent<Camera>();
 				cam.cullingMask = popup;
 				cam.depth = 1;
+				cam.orthographicSize = 290;	// the scene's own setting: the game sets only the main camera's size and the popup camera's aspect
 				new GameObject("_MSR").AddComponent<MSR>();
 				new GameObject("_SceneManager").AddComponent<SceneMainGame>();
 			});

@@ -84,6 +84,8 @@ namespace UnityEngine.StandIn
 					else Send(Target, "GoogleInAppCancel", string.Empty);
 					break;
 				case "showUnityAds": Send(Target, "VideoAdsCompleted", "NO"); return true;
+				// the shell asks whether to allow ads (the SetAdsReleaseTexts texts); the stand-in answers as a user who says yes
+				case "createAdsReleasePopup": Send(Target, "ReleaseAds", string.Empty); break;
 				case "GooglePlusLogin": googlePlus = Account() != null; Send(Target, "CB_GGLoginCompleted", Id("GGP_")); break;
 				case "KakaoLogin": kakao = Account() != null; Send(Target, "CB_KakaoLoginCompleted", Id("KKO_")); break;
 				case "loginBand": band = Account() != null; Send(Target, "CB_BandLoginCompleted", Id("BAND_")); break;

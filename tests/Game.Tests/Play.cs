@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine.StandIn;
 using Xunit;
@@ -34,8 +36,7 @@ public static class Play
 		Environment.SetEnvironmentVariable("GAME_MARKET", market);
 		Environment.SetEnvironmentVariable("GAME_ACCOUNT", account);
 		Host.Reset();
-		// A start is a new process on the device: the game's static state begins afresh.
-		MSR.bLoaded = false;
+		Fresh();
 		lock (Log) Log.Clear();
 		Host.LogSink = s => { lock (Log) Log.Add(s); };
 		Player.Scenes.Register();
@@ -57,6 +58,26 @@ public static class Play
 		Tap("cr_btnOK");
 		Assert.True(Until("mBtn4", 40), "no home screen:\n" + string.Join("\n", Screen()));
 		return data;
+	}
+
+	static Dictionary<FieldInfo, object> statics;
+
+	// A start is a new process on the device: the game's static fields begin with the values they
+	// had before the first start.
+	static void Fresh()
+	{
+		if (statics == null)
+		{
+			statics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(MainApp).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) statics[f] = f.GetValue(null);
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> f in statics) f.Key.SetValue(null, f.Value);
 	}
 
 	public static List<string> Screen() { return Host.Screen(); }

@@ -1,0 +1,298 @@
+using System;
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Accounts and social (JOBS.md 2, 26, 27, 31, 32, A.11, B): sign-ins through the shell and Facebook
+// stand-ins with the GAME_ACCOUNT account; the Band (market 7) and Kakao (8) builds.
+public class AccountTests
+{
+	static int from;	// the server stand-in's requests before the last start
+
+	// A start is a new process: the game's static state that these runs change begins afresh
+	// (Play.Start does it only for MSR.bLoaded).
+	static void Fresh()
+	{
+		from = Play.Server.Received.Count;
+		MainApp.resCheckedDate = MainApp.GGP_Account = MainApp.KakaoID = MainApp.BandID = MainApp.strSaveImgURL = string.Empty;
+		MainApp.noticeDate = "20141211";
+		MainApp.bGuest = MainApp.bOnUpdateMyFace = false;
+		MainApp.my = new Ruler();
+		MainApp.myFocusQuest = null;
+		CtrlMainCmdBtn.bKeyLock = WebView.bShow = false;
+		CtrlScene.selectedCtrl = null;
+	}
+
+	static string NewPlayer(string name, string account = null) { Fresh(); return Play.NewPlayer(name, account: account); }
+
+	// A new player of the Band or Kakao build: the title waits for the sign-in button.
+	static string NewSignedInPlayer(string name, string market, string account, string login)
+	{
+		Fresh();
+		string data = Play.Start(market: market, account: account);
+		Assert.True(Play.Until(login, 30));
+		Open(login, "cr_name");
+		Play.Tap("cr_name");
+		Assert.True(Play.Type(name));
+		Open("cr_btnNext", "cr_btnOK");
+		Play.Tap("cr_btnOK");
+		Assert.True(Play.Until("mBtn4", 40), "no home screen:\n" + string.Join("\n", Play.Screen()));
+		return data;
+	}
+
+	// Taps `name` once it has stood still (the game takes no taps while a control slides in) and
+	// runs frames until `next` shows.
+	static void Open(string name, string next)
+	{
+		string last = null;
+		int still = 0;
+		Assert.True(Play.Until(() => {
+			string l = Play.Screen().FirstOrDefault(x => x.StartsWith("img " + name + " ") || x.StartsWith("txt \"" + name + "\""));
+			still = l != null && l == last ? still + 1 : 0;
+			last = l;
+			return still >= 15;
+		}, 10), name + " did not show:\n" + string.Join("\n", Play.Screen()));
+		Play.Tap(name);
+		Assert.True(Play.Until(next, 10), next + " did not show:\n" + string.Join("\n", Play.Screen()));
+	}
+
+	static void Options() { Open("mBtn4", "en_sm_option"); Open("en_sm_option", "op_icon0"); }
+
+	// A later login of the day opens the home screen under the attendance stamp and the daily
+	// roulette: the player closes the one and spins the other.
+	static void CloseDailyPopups()
+	{
+		Open("cr_btnOK", "img c 420 230 120 120");
+		Play.Tap(480, 290);
+		Play.Tap(480, 290);
+		Sent("RewardDailyRoulette.asp");
+		Play.Tap(480, 290);
+	}
+
+	// The home screen offers the promotion (the ruler's experience reached the next title); after
+	// it comes the share question.
+	static void Promote()
+	{
+		Open("bt_promotion", "en_massage0");
+		Open("en_massage0", "You are promoted to Knight!!");
+	}
+
+	// The server stand-in received the request since the last start (within a few seconds: it
+	// reads on its own thread).
+	static bool Received(string part) { return Play.Server.Received.Skip(from).Any(r => r.Contains(part)); }
+
+	static void Sent(string part) { Assert.True(Play.Until(() => Received(part), 5), part + " not sent"); }
+
+	static void NoExceptions() { Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception")); }
+
+	// Job 31: from the options the Google+ sign-in sends RegAuthID type 1 and the button turns to
+	// logout; the logout sends type 200, signs out of the shell and restarts at the title.
+	[Fact]
+	public void GooglePlusSignInFromOptionsThenLogoutRestarts()
+	{
+		NewPlayer("Al", "alice");
+		Options();
+		Open("btnAuth_0", "fb_logout");
+		Sent("RegAuthID.asp?type=1&fb_id=GGP_alice");
+		Open("fb_logout", "Logout and restart the game.");
+		Sent("RegAuthID.asp?type=200");
+		Assert.True(Play.Logged("Shell: GooglePlusLogout"));
+		Assert.True(Play.Until("img en/BG/2 ", 5));
+		NoExceptions();
+	}
+
+	// Job 31: a Facebook id that another device's account holds brings the take-over question; OK
+	// sends RegAuthID type 10 and this device logs in again to that account.
+	[Fact]
+	public void FacebookIdLinkedElsewhereIsTakenOverAfterTheQuestion()
+	{
+		NewPlayer("Ann", "ann");
+		Options();
+		Open("btnAuth_1", "fb_logout");
+		Sent("RegAuthID.asp?type=0&fb_id=ann");
+
+		NewPlayer("Ben", "ann");
+		Options();
+		Open("btnAuth_1", "It's alredy registered ID.");
+		Open("cr_btnOK", "txt \"Ann\"");
+		Sent("RegAuthID.asp?type=10&fb_id=ann");
+		NoExceptions();
+	}
+
+	// Job 31: the withdrawal asks twice, sends DelUserAccount and ends at the title with the
+	// disconnect message.
+	[Fact]
+	public void WithdrawalAsksTwiceThenDisconnectsWithTheMessage()
+	{
+		NewPlayer("Cy");
+		Options();
+		Open("btnReset", "reset the data");
+		Open("cr_btnOK", "withdrawal account");
+		Open("cr_btnOK", "Account is deleted.");
+		Sent("DelUserAccount.asp");
+		Assert.True(Play.Until("img en/BG/2 ", 5));
+		NoExceptions();
+	}
+
+	// A.11: the player's picture is looked up (Google+, https through the proxy's tunnel), loaded
+	// and shown as the face on the home screen in place of the ruler's card.
+	[Fact]
+	public void SignedInPlayersPictureBecomesTheFace()
+	{
+		NewPlayer("Al", "amy");
+		Assert.True(Play.Shown("img en_672 8 8 50 60"));
+		Options();
+		Open("btnAuth_0", "fb_logout");
+		Open("mBtn0", "iconMail");
+		Assert.True(Play.Until(" 3 8 60 60", 5));
+		Sent("GET https://www.googleapis.com/plus/v1/people/amy?");
+		Sent("GET http://pic.example/ggp_profile.png?sz=128");
+		NoExceptions();
+	}
+
+	// Jobs 2 and 26, Band build: the title waits for the Band sign-in, then logs in; the invitation
+	// screen lists the band and the friends not yet playing (with their pictures); inviting one
+	// sends the invitation and the INVITE_FRIEND reply counts it.
+	[Fact]
+	public void BandBuildWaitsForSignInThenInvitesAFriend()
+	{
+		Fresh();
+		Play.Start(market: "7", account: "bob");
+		Assert.True(Play.Until("BAND_LOGIN", 30));
+		for (int i = 0; i < 150; i++)	// 5 s of game time: longer than the generic build's title wait
+			Host.Frame();
+		Assert.False(Received("Login.asp"));
+		Open("en/P/Band/BAND_LOGIN", "cr_name");
+		Sent("Login.asp?TM=7&");
+		Play.Tap("cr_name");
+		Assert.True(Play.Type("Bob"));
+		Open("cr_btnNext", "cr_btnOK");
+		Play.Tap("cr_btnOK");
+		Assert.True(Play.Until("mBtn4", 40));
+		Sent("RegAuthID.asp?type=3&fb_id=BAND_bob&bandName=Ym9i");
+
+		Open("en/p/Band/icon_band", "Friend Two");
+		Assert.True(Play.Shown("txt \"Band\""));
+		Assert.False(Play.Shown("Friend One"));
+		Assert.True(Play.Until("img c 556 176 53 53", 5));
+		Assert.True(Play.Shown("txt \"0\" 297 458"));
+		Open("en/P/Band/invite_on", "an invitation to Friend Two?");
+		Open("cr_btnOK", "Invitation sent.");
+		Assert.True(Play.Logged("Shell: sendInvitation friend2"));
+		Sent("UpdateUserAccount.asp?type=15&nParam=1");
+		Assert.True(Play.Until("txt \"1\" 297 458", 5));
+		NoExceptions();
+	}
+
+	// Jobs 2, 26 and 31, Kakao build: the Kakao sign-in logs in with the Kakao id as the device
+	// id; the invitation screen lists the Kakao friends and counts an invitation; the sharing
+	// consent's Withdraw leads to the withdrawal, which quits Kakao and deletes the account.
+	[Fact]
+	public void KakaoBuildInvitesAFriendThenSharingConsentLeadsToWithdrawal()
+	{
+		NewSignedInPlayer("Kim", "8", "kim", "kf_login");
+		Sent("Login.asp?TM=8&UDID=FK_kim&");
+		Open("en/p/Band/icon_band", "Friend Two");
+		Assert.True(Play.Shown("Friend One"));
+		Open("en/P/Band/invite_on", "invitation to Friend One");
+		Open("cr_btnOK", "Invitation sent.");
+		Assert.True(Play.Logged("Shell: sendInvitation friend1 Friend One"));
+		Assert.True(Play.Until("txt \"1\" 321 458", 5));
+
+		Open("qt_back", "iconMail");
+		Options();
+		Open("Permission to Public ", "Personal information sharing to a 3rd person");
+		Open("Withdraw", "withdrawal account");
+		Play.Tap("cr_btnOK");
+		Sent("DelUserAccount.asp");
+		Sent("RegAuthID.asp?type=401");
+		Assert.True(Play.Logged("Shell: quitKakao"));
+		NoExceptions();
+	}
+
+	// Job 27: signed in with Facebook, the promotion brings the share question; sharing posts to
+	// the wall and the ADDSTONE reply adds the 5 elroro.
+	[Fact]
+	public void PromotionSharedOnFacebookAddsElroro()
+	{
+		string data = NewPlayer("Al", "ava");
+		Play.Server.SetRuler(11, 300);
+		Fresh();
+		Play.Start(data: data, account: "ava");
+		Assert.True(Play.Until("mBtn4", 40));
+		CloseDailyPopups();
+		Options();
+		Open("btnAuth_1", "fb_logout");
+		Open("mBtn0", "bt_promotion");
+		Promote();
+		Open("btnShare", "You received 5 elroro.");
+		Assert.True(Play.Logged("FB.API POST /me/feed"));
+		Sent("UpdateUserAccount.asp?type=11&nParam=5&strName=");
+		Assert.True(Play.Until("txt \"55\" 864 39", 5));
+		NoExceptions();
+	}
+
+	// Job 27, Band build: the posting button opens the failed postings from PostingList.asp; after
+	// the promotion the share posts through Band and the ADDSTONE reply adds the 5 elroro.
+	[Fact]
+	public void BandPostingListAndPromotionPostedToBand()
+	{
+		string data = NewSignedInPlayer("Bea", "7", "bea", "en/P/Band/BAND_LOGIN");
+		Open("en/P/Band/icon_posting", "The promotion to Knight was not posted.");
+		Sent("PostingList.asp?type=1&param=0");
+		Play.Tap(900, 300);
+		Assert.True(Play.Until(() => !Play.Shown("bt_posting"), 5));
+
+		Play.Server.SetRuler(11, 300);
+		Fresh();
+		Play.Start(data: data, market: "7", account: "bea");
+		Assert.True(Play.Until("BAND_LOGIN", 30));
+		Open("en/P/Band/BAND_LOGIN", "cr_btnOK");
+		CloseDailyPopups();
+		Promote();
+		Open("btnShare2", "You received 5 elroro.");
+		Assert.True(Play.Logged("Shell: bandPosting [bea] is promoted to Knight"));
+		Sent("UpdateUserAccount.asp?type=11&nParam=5&strName=");
+		Assert.True(Play.Until("txt \"55\" 864 39", 5));
+		NoExceptions();
+	}
+
+	// Job 32: the board button of the home screen opens the community board in the web view, signed
+	// in with the ruler's id and name.
+	[Fact]
+	public void CommunityBoardOpensFromHome()
+	{
+		NewPlayer("Di");
+		Open("en/P/tactics_7", "btnWebClose");
+		string rid = "" + MainApp.my.RID;
+		Assert.True(Play.Logged("WebView: http://elroro.com/MobileBBS/Login.asp?param=" +
+			TextFile.StringToBase64URLSafe("100\b0\b" + rid + "\bDi\ben")));
+		Assert.True(Play.Shown("img c 40 85 880 480"));
+		NoExceptions();
+	}
+
+	// B: XcodeBinding's calls answer; getMarket reaches the iOS shell's native entry, which answers
+	// the market the shell stand-in is set to.
+	[Fact]
+	public void XcodeBindingAnswers()
+	{
+		try {
+			Environment.SetEnvironmentVariable("GAME_MARKET", "8");
+			Assert.Equal(8, XcodeBinding.getMarket());
+			Environment.SetEnvironmentVariable("GAME_MARKET", null);
+			Assert.Equal(4, XcodeBinding.getMarket());
+		} finally {
+			Environment.SetEnvironmentVariable("GAME_MARKET", null);
+		}
+		Assert.Equal("1.00.00", XcodeBinding.getVersionName());
+		Assert.Equal("20131120", XcodeBinding.getVersionCode());
+		Assert.Equal("ko", XcodeBinding.getLanguage());
+		Assert.Equal("KR", XcodeBinding.getCountry());
+		Assert.Equal(1, XcodeBinding.getInstalledGame());
+		Assert.Null(XcodeBinding.CallEx<string>("f", 1));
+		XcodeBinding.Call("f", 1);
+		XcodeBinding.UpdateGame();
+		XcodeBinding.ShowChartboost();
+		XcodeBinding.MakeMoney(1);
+	}
+}

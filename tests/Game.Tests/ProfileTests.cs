@@ -1,0 +1,247 @@
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Ruler profile and promotion, quests, mailbox, protection time, dictionary and options, from the
+// start as the player program does them, against the server stand-in.
+public class ProfileTests
+{
+	// Ruler block fields (scene 100) the server stand-in keeps: stand-in for battles fought meanwhile.
+	const int ATK = 2, ATK_WIN = 3, DEF = 4, DEF_WIN = 5, EXP = 11, FAME = 12, TITLE = 13;
+
+	[Fact]
+	public void RulerProfileShowsTheRecordAndPromotionLeadsToTheLevelUpScreen()
+	{
+		NewPlayer();
+		Play.Server.SetRuler(ATK, 10);
+		Play.Server.SetRuler(ATK_WIN, 7);
+		Play.Server.SetRuler(DEF, 4);
+		Play.Server.SetRuler(DEF_WIN, 1);
+		Play.Server.SetRuler(EXP, 300);
+		Play.Server.SetRuler(FAME, 500);
+		Play.Server.PushTalk(0, 1, "Bandit attacked you");	// the attack banner refreshes the record
+		Assert.True(Play.Until("You can promote to Knight.\\nNeeded Fame for promotion: 1000", 5));
+
+		Play.Tap("btnMyInfo");
+		Assert.True(Play.Until("txt \"7Win\"", 5));
+		Assert.True(Play.Shown("txt \"10R\"") && Play.Shown("txt \"3Lose\"") && Play.Shown("txt \"4R\"") && Play.Shown("txt \"1Win\""));
+		Play.Tap("qt_back");
+		Assert.True(Play.Until(() => !Play.Shown("RulerInfo"), 5));
+
+		Play.Tap("bt_promotion");
+		Assert.True(Play.Until("txt \"Not enough fame for the promotion.\"", 5));
+		Play.Server.SetRuler(FAME, 1000);
+		Idle();
+		Play.Tap("bt_promotion");
+		Assert.True(Play.Until("en_massage0", 5));
+		Assert.Equal(2, Play.Server.Received.Count(r => r.Contains("UpdateUserAccount.asp?type=16&nParam=0")));
+		Play.Tap(480, 290);
+		Assert.True(Play.Until("txt \"Knight(0%)\"", 5));
+		Assert.False(Play.Shown("bt_promotion"));
+	}
+
+	[Fact]
+	public void QuestListsGiveTheirRewardsAndTheFocusQuestShowsOnHome()
+	{
+		NewPlayer();
+		Play.Server.SetRuler(TITLE, 1);	// a Knight: the daily quests are open to him
+		Play.Tap("iconJob");
+		Assert.True(Play.Until("txt \"5/10\"", 5));
+		Assert.True(Play.Shown("txt \"First line-up\"") && Play.Shown("img qt_2 "));
+		Play.Tap("qt_2");
+		Assert.True(Play.Until("txt \"You received 1000 gold.\"", 5));
+		Assert.True(Play.Until(() => !Play.Shown("txt \"First line-up\""), 5));	// a taken reward leaves the list
+
+		Play.Tap("qt_4");	// the goal of "First attack": the focus quest
+		Assert.True(Play.Until(() => !Play.Shown("P/cr1") && Play.Shown("txt \"First attack\""), 5));
+		Assert.True(Play.Sent("Quest.asp?type=22&param=1"));
+
+		// The home screen built again (the refresh after the reward brought the title) has the daily quests.
+		Idle();
+		Play.Tap("mBtn4");
+		Assert.True(Play.Until("sm_option", 5));
+		Play.Tap("mBtn4");
+		Assert.True(Play.Until("tactics_14", 5));
+		Assert.True(Play.Shown("txt \"First attack\""));
+		Play.Tap("en/P/tactics_14");
+		Assert.True(Play.Until("txt \"Log in today 1 time\"", 5));
+		Assert.True(Play.Shown("txt \"Win 3 online battles\"") && Play.Shown("txt \"0/3\""));
+		Play.Tap("qt_2");
+		Assert.True(Play.Until("txt \"You received 500 gold.\"", 5));
+		Assert.True(Play.Until("img qt_3 ", 5));	// the row shows as done
+		Assert.True(Play.Sent("QuestDaily.asp?type=2&param=1"));
+	}
+
+	[Fact]
+	public void MailboxTakesOneMailThenAll()
+	{
+		NewPlayer();
+		Play.Tap("iconMail");
+		Assert.True(Play.Until("txt \"A small gift of elroro.\"", 5));
+		Assert.True(Play.Shown("txt \"Welcome! Here is some gold to start with.\""));
+		Play.Tap("mail_recv");
+		Assert.True(Play.Until("txt \"You received 2000 gold.\"", 5));
+		Assert.True(Play.Until(() => !Play.Shown("Welcome! Here") && Play.Shown("A small gift"), 5));
+		Assert.True(Play.Sent("Mail.asp?type=2&param=1"));
+
+		Idle();
+		Play.Tap("mail_recvAll");
+		Assert.True(Play.Until("txt \"You received 20 elroro.\"", 5));
+		Assert.True(Play.Until(() => !Play.Shown("A small gift"), 5));
+		Play.Tap("qt_back");
+		Assert.True(Play.Until(() => Play.Shown("txt \"12,000\"") && Play.Shown("txt \"70\""), 5));	// the refresh after them
+	}
+
+	[Fact]
+	public void ProtectionTimeSendsEachChoiceAndTheShieldShowsIt()
+	{
+		NewPlayer();
+		Play.Tap("iconProtection");
+		Assert.True(Play.Until("txt \"4Hour\"", 5));
+		Assert.True(Play.Shown("img sign 210 280 "));	// "None"
+		TapBox("1Hour");
+		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=19&nParam=1"), 5));
+		Idle();
+		TapBox("3Hour");
+		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=19&nParam=3"), 5));
+		Idle();
+		Play.Tap(50, 50);
+		Assert.True(Play.Until(() => !Play.Shown("3Hour"), 5));
+
+		Play.Tap("iconProtection");
+		Assert.True(Play.Until("txt \"3Hour\"", 5));
+		Assert.True(Play.Shown("img sign 612 280 "));
+		Assert.False(Play.Shown("img sign 210 280 ") || Play.Shown("img sign 344 280 "));
+	}
+
+	[Fact]
+	public void DictionaryShowsEachCategoryAndAnEntrysDescription()
+	{
+		NewPlayer();
+		OpenSub("en_sm_dictionary");
+		Assert.True(Play.Until("txt \"Collect hero cards and build a line-up of up to six.\"", 5));
+		Play.Tap("dic_cat1");
+		Assert.True(Play.Until("txt \"Knight: title 2 of 6.\"", 5));
+		Play.Tap("dic_cat2");
+		Assert.True(Play.Until("txt \"Roar\"", 5));
+		Assert.True(Play.Shown("txt \"A tactic used in battle.\""));
+
+		Play.Tap("dic_cat3");	// heroes by name: the first is chosen
+		Assert.True(Play.Until("txt \"Name:Border Rider(3☆)\\nSTR:50", 5));
+		Play.Tap("By strength");
+		Assert.True(Play.Until("STR:60,", 5));
+		Play.Tap("By name");
+		Assert.True(Play.Until("txt \"Name:Border Rider", 5));
+		string line = Play.Screen().First(l => l.StartsWith("txt \"Iron Guard\" "));
+		string[] f = line.Split(' ');
+		Play.Tap(float.Parse(f[f.Length - 2]), float.Parse(f[f.Length - 1]) - 40);
+		Assert.True(Play.Until("txt \"Name:Iron Guard(2☆)\\nSTR:40,INT:35,CHA:30\\nA steady shield bearer.", 5));
+
+		Play.Tap("dic_cat4");
+		Assert.True(Play.Until("txt \"Tap a menu button to open it.\\nCards in the line-up fight in battles.", 5));
+	}
+
+	[Fact]
+	public void OptionsAreSavedAndSentAndTheLanguageChoiceReconnects()
+	{
+		string data = NewPlayer();
+		OpenSub("en_sm_option");
+		Assert.True(Play.Until("txt \"Ver.1.02.02\"", 5));
+		Assert.True(Play.Shown("txt \"Show the tutorials at startup.\"") && Play.Shown("txt \"Block to receive the video ads\""));
+		Drag(145, 238, 115);	// BGM from 50 to 25
+		Drag(607, 238, 500);	// push off
+		Assert.True(Play.Until("img op_bar2 83 234 ", 5) && Play.Shown("img op_bar2 455 234 "));
+		Play.Tap(75, 305);	// tutorials off
+		Play.Tap(75, 345);	// ads off
+
+		Play.Tap("btnOp0");
+		Assert.True(Play.Logged("OpenURL mailto:help@elroro.example?subject=Issue%20Report"));
+		Play.Tap("btnOp1");
+		Assert.True(Play.Until("btnWebClose", 5));
+		Assert.True(Play.Logged("WebView: http://www.elroro.example/game/cardsam/android/privacy_eng.html"));
+
+		// Leaving closes the web page, sends the push switch and saves cbm.cfg. (The page's own close
+		// button takes presses only inside its top bar's art, which the placeholder makes 64x64.)
+		Play.Tap("mBtn0");
+		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=10&nParam=0"), 5));
+		Assert.False(Play.Shown("btnWebClose"));
+
+		OpenSub("en_sm_option");
+		Play.Tap("English");
+		Assert.True(Play.Until("txt \"한국어\"", 5));
+		// The popup's hit box is its frame's size, which the 64x64 placeholder art makes smaller
+		// than the buttons' rows: the choice goes through the button's own notification.
+		((CtrlScene)Ctrl.theMainApp.focusedCtrl).child[0].notification.ctrlNotified();
+		Assert.True(Play.Until("txt \"언어를 변경하여 재실행합니다.\"", 5));
+		Assert.True(Play.Until("txt \"RP:0(0등)\"", 20));
+		Assert.True(Play.Until(() => Play.Sent("CardSam/ko/UpdateUserAccount.asp?type=10&nParam=0"), 5));
+
+		// The next start reads them back from cbm.cfg.
+		int logins = Play.Server.Received.Count(r => r.StartsWith("CardSam/ko/Login.asp"));
+		Fresh();
+		Play.Start(data: data);
+		Assert.True(Play.Until(() => Play.Server.Received.Count(r => r.StartsWith("CardSam/ko/Login.asp")) > logins, 20));
+		Assert.Equal(25, Ctrl.theSoundMgr.volBGM);
+		Assert.Equal(50, Ctrl.theSoundMgr.volFX);
+		Assert.False(Ctrl.theMainApp.bPushNotify);
+		Assert.False(Ctrl.theMainApp.bDisplayTuto);
+		Assert.False(Ctrl.theMainApp.bBlockAds);
+	}
+
+	// A start is a new process: the game's static state that these jobs change begins afresh
+	// (Play.Start does it only for MSR.bLoaded).
+	static void Fresh()
+	{
+		MainApp.resCheckedDate = string.Empty;
+		MainApp.noticeDate = "20141211";
+		MainApp.myFocusQuest = null;
+		CtrlMainMenu.nNotiQuest = CtrlMainMenu.nNotiDailyQuest = -1;
+		CtrlMainCmdBtn.bKeyLock = WebView.bShow = false;
+	}
+
+	// A new player on the home screen once its buttons have slid in.
+	static string NewPlayer()
+	{
+		Fresh();
+		string data = Play.NewPlayer("Zed");
+		Play.Wait(1);
+		Idle();
+		return data;
+	}
+
+	// Waits for the reply the game waits for (its input is held meanwhile).
+	static void Idle()
+	{
+		Assert.True(Play.Until(() => !Ctrl.theMainApp.isWaitingData(), 5));
+	}
+
+	// Opens the settings sub-menu and the given entry of it, once it has slid in.
+	static void OpenSub(string entry)
+	{
+		Idle();
+		Play.Tap("mBtn4");
+		Assert.True(Play.Until(entry, 5));
+		Play.Wait(1);
+		Play.Tap(entry);
+		Assert.True(Play.Until(() => !Play.Shown(entry), 5));
+	}
+
+	// Taps the radio box left of a label.
+	static void TapBox(string label)
+	{
+		Play.Wait(0.3);
+		string[] f = Play.Screen().First(l => l.StartsWith("txt \"" + label + "\" ")).Split(' ');
+		Play.Tap(float.Parse(f[f.Length - 2]) - 42, float.Parse(f[f.Length - 1]));
+	}
+
+	static void Drag(float x, float y, float x2)
+	{
+		Host.Down(x, y);
+		Host.Frame();
+		Host.Move(x2, y);
+		Host.Frame();
+		Host.Up(x2, y);
+		Host.Frame();
+		Host.Frame();
+	}
+}
