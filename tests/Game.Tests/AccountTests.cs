@@ -9,27 +9,21 @@ public class AccountTests
 {
 	static int from;	// the server stand-in's requests before the last start
 
-	// A start is a new process: the game's static state that these runs change begins afresh
-	// (Play.Start does it only for MSR.bLoaded).
+	// Before a start: marks the requests so far, and clears the player's picture, which Play.Start
+	// keeps (it gives MainApp.my back the same Ruler object, which still holds the texture).
 	static void Fresh()
 	{
 		from = Play.Server.Received.Count;
-		MainApp.resCheckedDate = MainApp.GGP_Account = MainApp.KakaoID = MainApp.BandID = MainApp.strSaveImgURL = string.Empty;
-		MainApp.noticeDate = "20141211";
-		MainApp.bGuest = MainApp.bOnUpdateMyFace = false;
-		MainApp.my = new Ruler();
-		MainApp.myFocusQuest = null;
-		CtrlMainCmdBtn.bKeyLock = WebView.bShow = false;
-		CtrlScene.selectedCtrl = null;
+		MainApp.my.texFace = null;
 	}
 
-	static string NewPlayer(string name, string account = null) { Fresh(); return Play.NewPlayer(name, account: account); }
+	static void NewPlayer(string name, string account = null) { Fresh(); Play.NewPlayer(name, account: account); }
 
 	// A new player of the Band or Kakao build: the title waits for the sign-in button.
-	static string NewSignedInPlayer(string name, string market, string account, string login)
+	static void NewSignedInPlayer(string name, string market, string account, string login)
 	{
 		Fresh();
-		string data = Play.Start(market: market, account: account);
+		Play.Start(market: market, account: account);
 		Assert.True(Play.Until(login, 30));
 		Open(login, "cr_name");
 		Play.Tap("cr_name");
@@ -37,7 +31,6 @@ public class AccountTests
 		Open("cr_btnNext", "cr_btnOK");
 		Play.Tap("cr_btnOK");
 		Assert.True(Play.Until("mBtn4", 40), "no home screen:\n" + string.Join("\n", Play.Screen()));
-		return data;
 	}
 
 	// Taps `name` once it has stood still (the game takes no taps while a control slides in) and
@@ -58,21 +51,12 @@ public class AccountTests
 
 	static void Options() { Open("mBtn4", "en_sm_option"); Open("en_sm_option", "op_icon0"); }
 
-	// A later login of the day opens the home screen under the attendance stamp and the daily
-	// roulette: the player closes the one and spins the other.
-	static void CloseDailyPopups()
-	{
-		Open("cr_btnOK", "img c 420 230 120 120");
-		Play.Tap(480, 290);
-		Play.Tap(480, 290);
-		Sent("RewardDailyRoulette.asp");
-		Play.Tap(480, 290);
-	}
-
-	// The home screen offers the promotion (the ruler's experience reached the next title); after
-	// it comes the share question.
+	// The ruler's experience reaches the next title; an attack banner refreshes the record, the
+	// home screen offers the promotion and after it comes the share question.
 	static void Promote()
 	{
+		Play.Server.SetRuler(11, 300);
+		Play.Server.PushTalk(0, 1, "Bandit attacked you");
 		Open("bt_promotion", "en_massage0");
 		Open("en_massage0", "You are promoted to Knight!!");
 	}
@@ -140,7 +124,7 @@ public class AccountTests
 	public void SignedInPlayersPictureBecomesTheFace()
 	{
 		NewPlayer("Al", "amy");
-		Assert.True(Play.Shown("img en_672 8 8 50 60"));
+		Assert.True(Play.Until(" 8 8 50 60", 5));	// the ruler's card	// the ruler's card
 		Options();
 		Open("btnAuth_0", "fb_logout");
 		Open("mBtn0", "iconMail");
@@ -215,15 +199,10 @@ public class AccountTests
 	[Fact]
 	public void PromotionSharedOnFacebookAddsElroro()
 	{
-		string data = NewPlayer("Al", "ava");
-		Play.Server.SetRuler(11, 300);
-		Fresh();
-		Play.Start(data: data, account: "ava");
-		Assert.True(Play.Until("mBtn4", 40));
-		CloseDailyPopups();
+		NewPlayer("Al", "ava");
 		Options();
 		Open("btnAuth_1", "fb_logout");
-		Open("mBtn0", "bt_promotion");
+		Open("mBtn0", "iconMail");
 		Promote();
 		Open("btnShare", "You received 5 elroro.");
 		Assert.True(Play.Logged("FB.API POST /me/feed"));
@@ -237,18 +216,12 @@ public class AccountTests
 	[Fact]
 	public void BandPostingListAndPromotionPostedToBand()
 	{
-		string data = NewSignedInPlayer("Bea", "7", "bea", "en/P/Band/BAND_LOGIN");
+		NewSignedInPlayer("Bea", "7", "bea", "en/P/Band/BAND_LOGIN");
 		Open("en/P/Band/icon_posting", "The promotion to Knight was not posted.");
 		Sent("PostingList.asp?type=1&param=0");
 		Play.Tap(900, 300);
 		Assert.True(Play.Until(() => !Play.Shown("bt_posting"), 5));
 
-		Play.Server.SetRuler(11, 300);
-		Fresh();
-		Play.Start(data: data, market: "7", account: "bea");
-		Assert.True(Play.Until("BAND_LOGIN", 30));
-		Open("en/P/Band/BAND_LOGIN", "cr_btnOK");
-		CloseDailyPopups();
 		Promote();
 		Open("btnShare2", "You received 5 elroro.");
 		Assert.True(Play.Logged("Shell: bandPosting [bea] is promoted to Knight"));

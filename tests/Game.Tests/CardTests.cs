@@ -4,28 +4,27 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 // The card jobs (shared/JOBS.md 7-12) as the player does them, against the server stand-in.
 public class CardTests
 {
-	readonly ITestOutputHelper o;
-	public CardTests(ITestOutputHelper o) { this.o = o; }
-
 	// The seed's cards (stubs/GameServer/data/Start.txt; the ruler card named after the default
-	// ruler type): UID, name, S, I, C, grade, power, creation order.
-	static readonly (int uid, string name, int s, int i, int c, int g, int p, int t)[] seed = {
-		(1, "Lord of the Coast", 60, 60, 60, 5, 10000, 0), (2, "Iron Guard", 40, 35, 30, 2, 3000, 1),
-		(3, "River Scholar", 30, 45, 35, 2, 3000, 2), (4, "Hill Scout", 35, 30, 40, 1, 2000, 3),
-		(5, "Village Spear", 32, 28, 30, 1, 2000, 4) };
+	// ruler type), UIDs 1 to 5: name, then the keys of the sort choices 1 to 7 (grade, S, I, C,
+	// power, training level, creation order).
+	static readonly (string name, int[] key)[] seed = {
+		("Lord of the Coast", new[] { 0, 5, 60, 60, 60, 10000, 0, 0 }), ("Iron Guard", new[] { 0, 2, 40, 35, 30, 3000, 0, 1 }),
+		("River Scholar", new[] { 0, 2, 30, 45, 35, 3000, 0, 2 }), ("Hill Scout", new[] { 0, 1, 35, 30, 40, 2000, 0, 3 }),
+		("Village Spear", new[] { 0, 1, 32, 28, 30, 2000, 0, 4 }) };
 
-	static object Fd(object o, string n) { return o.GetType().GetField(n, System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Public|System.Reflection.BindingFlags.Instance).GetValue(o); }
-	void St(string t) { var m = Ctrl.theMainApp; o.WriteLine($"{t}: gs {m.nGameState} sc {m.nScene} last {m.nLastScene} lock {CtrlMainCmdBtn.bKeyLock} net {Fd(m,"bNetworking")} pop {Fd(m,"nPopupState")} focused {m.focusedCtrl} cmd {m.nMainCmd}"); }
-	void Dump(string t) { o.WriteLine("== " + t); foreach (string l in Play.Screen()) o.WriteLine(l); }
+	// The requests the server received since this test's player was made (Play.Sent sees the
+	// earlier tests' too).
+	static int mark;
+	static bool Sent(string part) { return Play.Server.Received.Skip(mark).Any(r => r.Contains(part)); }
 
 	// A new player on the home screen, once the requests of the first entry are answered.
 	static string Home(string name)
 	{
+		mark = Play.Server.Received.Count;
 		string data = Play.NewPlayer(name);
 		Play.Wait(1.5);
 		return data;
@@ -35,12 +34,13 @@ public class CardTests
 	// the roulette spun (job 28) as a player does.
 	static void Relogin(string data)
 	{
+		int spins = Play.Server.Received.Count;
 		Play.Start(data: data);
 		See("txt \"Attendance Bonus\"", 40);
 		Play.Tap(5, 5);
 		Play.Tap(480, 290);
 		Play.Tap(480, 290);
-		Assert.True(Play.Until(() => Play.Sent("RewardDailyRoulette") && !Ctrl.theMainApp.isWaitingData()));
+		Assert.True(Play.Until(() => Play.Server.Received.Skip(spins).Any(r => r.Contains("RewardDailyRoulette")) && !Ctrl.theMainApp.isWaitingData()));
 		Play.Tap(480, 290);
 	}
 
@@ -57,7 +57,7 @@ public class CardTests
 		Assert.True(Play.Until(part, seconds), "no " + part + ":\n" + string.Join("\n", Play.Screen()));
 	}
 
-	// The tutorial page n that a new player meets once, taken away with a tap.
+	// The tutorial page n, shown once after each start, taken away with a tap.
 	static void Tutorial(int n)
 	{
 		Assert.True(Play.Until("img en_" + n + " 0 0 64 64", 5), "no tutorial " + n + ":\n" + string.Join("\n", Play.Screen()));
@@ -101,14 +101,14 @@ public class CardTests
 	// type 10+n from low to high.
 	static bool Sorted(List<string> names, int type)
 	{
-		var cards = names.Select(n => seed.First(c => c.name == n)).ToList();
-		Func<(int uid, string name, int s, int i, int c, int g, int p, int t), (int uid, string name, int s, int i, int c, int g, int p, int t), int> cmp = (a, b) => (type % 10) switch {
-			0 => string.Compare(a.name, b.name, StringComparison.CurrentCulture),
-			1 => a.g.CompareTo(b.g), 2 => a.s.CompareTo(b.s), 3 => a.i.CompareTo(b.i), 4 => a.c.CompareTo(b.c),
-			5 => a.p.CompareTo(b.p), 6 => 0, _ => a.t.CompareTo(b.t) };
-		for (int k = 1; k < cards.Count; k++)
-			if (cmp(cards[k - 1], cards[k]) * (type < 10 ? -1 : 1) > 0)
+		var cards = names.Select(name => seed.First(c => c.name == name)).ToList();
+		int n = type % 10;
+		for (int k = 1; k < cards.Count; k++) {
+			int c = n == 0 ? string.Compare(cards[k - 1].name, cards[k].name, StringComparison.CurrentCulture)
+				: cards[k - 1].key[n].CompareTo(cards[k].key[n]);
+			if (c * (type < 10 ? -1 : 1) > 0)
 				return false;
+		}
 		return true;
 	}
 
@@ -126,7 +126,7 @@ public class CardTests
 		Play.Tap("cr_btnOK");
 		See("txt \"5/45\"");
 		Assert.True(Play.Shown("txt \"9,000\""));
-		Assert.True(Play.Sent("UpdateUserAccount.asp?type=6&nParam=0"));
+		Assert.True(Sent("UpdateUserAccount.asp?type=6&nParam=0"));
 
 		// The sort popup: the second choice (grade) orders the list from the highest grade down.
 		Play.Tap("btnListSort");
@@ -136,7 +136,7 @@ public class CardTests
 		Play.Wait(0.3);
 		Assert.True(Sorted(Order(), 1), string.Join(",", Order()));
 		Play.Tap(300, 450);
-		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=9&nParam=1"), 5));
+		Assert.True(Play.Until(() => Sent("UpdateUserAccount.asp?type=9&nParam=1"), 5));
 
 		// Selling: marking nothing is refused once; two cards marked show their price, and on the
 		// confirm they leave the list with the gold added.
@@ -155,7 +155,7 @@ public class CardTests
 		See("txt \"3/45\"");
 		Assert.True(Play.Shown("txt \"9,100\""));
 		Assert.Equal(new[] { "Iron Guard", "Lord of the Coast", "River Scholar" }, Order().OrderBy(n => n));
-		Assert.True(Play.Sent("UpdateCard.asp?type=4&param=0&strParam="));
+		Assert.True(Sent("UpdateCard.asp?type=4&param=0&strParam="));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
@@ -177,7 +177,7 @@ public class CardTests
 				Assert.True(Play.Until(() => Sorted(Order(), type), 1), type + ": " + string.Join(",", Order()));
 			}
 		Play.Tap(300, 450);
-		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=9&nParam=10"), 5));
+		Assert.True(Play.Until(() => Sent("UpdateUserAccount.asp?type=9&nParam=10"), 5));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
@@ -213,7 +213,7 @@ public class CardTests
 		See("txt \"Exp.(10%)\"");
 		Assert.True(Play.Shown("txt \"9,900\""));
 		Assert.False(Play.Shown("txt \"Hill Scout\""));
-		Assert.True(Play.Sent("UpdateCard.asp?type=2&param=0&strParam=5^4^"));
+		Assert.True(Sent("UpdateCard.asp?type=2&param=0&strParam=5^4^"));
 
 		// Direct strengthen: the confirm asks the elroro it shows, and the card reaches the next level.
 		Play.Tap("Promotion");
@@ -223,7 +223,7 @@ public class CardTests
 		Animation();
 		See("txt \"Lv 2(2K)\"");
 		Assert.True(Play.Shown("txt \"46\""));
-		Assert.True(Play.Sent("UpdateCard.asp?type=17&param=5"));
+		Assert.True(Sent("UpdateCard.asp?type=17&param=5"));
 
 		// Fusion: the three other cards go, and the new one comes.
 		Play.Tap(285, 36);
@@ -240,7 +240,7 @@ public class CardTests
 		See("txt \"Bronze Axe\"");
 		Assert.True(Play.Shown("txt \"Available Card: 1\""));
 		Assert.False(Play.Shown("txt \"Iron Guard\""));
-		Assert.True(Play.Sent("UpdateCard.asp?type=3&param=0&strParam=2^3^5^"));
+		Assert.True(Sent("UpdateCard.asp?type=3&param=0&strParam=2^3^5^"));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
@@ -296,7 +296,7 @@ public class CardTests
 		}
 		Assert.Equal(new[] { "Hill Scout", "Village Spear" }, LineUp());
 		Play.Tap("mBtn0");
-		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=3&strParam="), 5));
+		Assert.True(Play.Until(() => Sent("UpdateHero.asp?type=3&strParam="), 5));
 		string sent = Play.Server.Received.Last(r => r.Contains("UpdateHero.asp?type=3"));
 		Assert.Equal(new[] { "4,1", "5,2" }, sent.Substring(sent.IndexOf("strParam=") + 9).Split('/', StringSplitOptions.RemoveEmptyEntries).OrderBy(e => e));
 
@@ -311,29 +311,29 @@ public class CardTests
 	// Training room n (0-based): the trainee picked from the left list, the partner from the right.
 	static void Train(int room, string trainee, string partner, int tutorial = 0)
 	{
-		Assert.True(Play.Until("img en/P/tr0 " + (25 + 185 * room) + " 22 ", 5), "rooms:\n" + string.Join("\n", Play.Screen()));
+		See("img en/P/tr0 " + (25 + 185 * room) + " 22 ");
 		Play.Wait(0.5);
 		Play.Tap(57 + 185 * room, 54);
-		Assert.True(Play.Until("img en/P/tr2 ", 5), string.Join("\n", Play.Screen()));
+		See("img en/P/tr2 ");
 		Play.Wait(1);
 		TapCard(trainee);
 		if (tutorial > 0)
 			Tutorial(tutorial);
 		TapCard(partner, true);
-		See("img tr_btn2 795 438 ", 5);
+		See("img tr_btn2 795 438 ");
 	}
 
 	// Taps a room's button (tr_button0 cancel, 1 finish now, 2 collect), then the confirm's OK
-	// when one is asked, and waits for the reply's text.
-	static void RoomButton(int button, string question, string reply)
+	// when it asks, and waits for the reply's text.
+	static void RoomButton(int button, bool confirm, string reply)
 	{
-		Assert.True(Play.Until("img tr_button" + button + " ", 5), string.Join("\n", Play.Screen()));
+		See("img tr_button" + button + " ");
 		Play.Tap("tr_button" + button);
-		if (question != null) {
-			Assert.True(Play.Until("txt \"" + question));
+		if (confirm) {
+			See("img cr_btnOK ");
 			Play.Tap("cr_btnOK");
 		}
-		Assert.True(Play.Until("txt \"" + reply + "\"", 5));
+		See("txt \"" + reply + "\"");
 	}
 
 	// Training: the five rooms from GetInfo type 8, a room bought, a training started with a
@@ -349,7 +349,7 @@ public class CardTests
 		Relogin(data);
 		Menu("en_sm_training");
 		Tutorial(7);
-		Assert.True(Play.Sent("GetInfo.asp?type=8&param=0"));
+		Assert.True(Sent("GetInfo.asp?type=8&param=0"));
 		Assert.Equal(2, Play.Screen().Count(l => l.StartsWith("img en/P/tr0 ")));
 		Assert.Equal(3, Play.Screen().Count(l => l.StartsWith("img tr_add ")));
 
@@ -358,35 +358,35 @@ public class CardTests
 		Play.Tap("cr_btnOK");
 		See("txt \"Training room added.\"");
 		Assert.True(Play.Until(() => Play.Screen().Count(l => l.StartsWith("img en/P/tr0 ")) == 3, 5));
-		Assert.True(Play.Sent("UpdateUserAccount.asp?type=8&nParam=0"));
+		Assert.True(Sent("UpdateUserAccount.asp?type=8&nParam=0"));
 
 		// Cards of the line-up are refused once; released from it here, they train.
 		Train(0, "Iron Guard", "River Scholar", 8);
 		Play.Tap("tr_btn0");
 		Assert.Single(Play.Screen(), l => l.StartsWith("txt \"Please retry the Traning after\\ncancel the ready of card.\""));
 		Play.Tap("releaseDeploy");
-		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=3&strParam=1,1/3,3/") && !Ctrl.theMainApp.isWaitingData(), 5));
+		Assert.True(Play.Until(() => Sent("UpdateHero.asp?type=3&strParam=1,1/3,3/") && !Ctrl.theMainApp.isWaitingData(), 5));
 		Play.Tap("releaseDeploy");
 		Assert.True(Play.Until(() => Play.Server.Received.Last(r => r.Contains("UpdateHero.asp?type=3")).EndsWith("strParam=1,1/"), 5));
 		Play.Tap("tr_btn0");
-		See("txt \"Training started.\"", 5);
-		Assert.True(Play.Sent("UpdateCard.asp?type=5&param=0&strParam=1^2^3"));
+		See("txt \"Training started.\"");
+		Assert.True(Sent("UpdateCard.asp?type=5&param=0&strParam=1^2^3"));
 		See("txt \"Iron Guard\"");
 
-		RoomButton(0, "", "Training cancelled.");
-		Assert.True(Play.Sent("UpdateCard.asp?type=7&param=1"));
-		See("img tr_empty 29 92 ", 5);
+		RoomButton(0, true, "Training cancelled.");
+		Assert.True(Sent("UpdateCard.asp?type=7&param=1"));
+		See("img tr_empty 29 92 ");
 
 		Train(0, "Iron Guard", "Hill Scout");
 		Play.Tap("tr_btn0");
-		See("txt \"Training started.\"", 5);
-		RoomButton(1, "", "Training complete.");
-		Assert.True(Play.Sent("UpdateCard.asp?type=8&param=1"));
-		See("img tr_empty 29 92 ", 5);
+		See("txt \"Training started.\"");
+		RoomButton(1, true, "Training complete.");
+		Assert.True(Sent("UpdateCard.asp?type=8&param=1"));
+		See("img tr_empty 29 92 ");
 
 		Train(1, "Iron Guard+1", "Village Spear");
 		Play.Tap("tr_btn0");
-		See("txt \"Training started.\"", 5);
+		See("txt \"Training started.\"");
 		// Three hours on, the rooms shown again offer to collect.
 		See("img tr_do 219 182 ");
 		Idle();
@@ -398,8 +398,8 @@ public class CardTests
 		See("img en_sm_training 655 85 ");
 		Play.Wait(0.3);
 		Play.Tap("en_sm_training");
-		RoomButton(2, null, "Training complete.");
-		Assert.True(Play.Sent("UpdateCard.asp?type=6&param=2"));
+		RoomButton(2, false, "Training complete.");
+		Assert.True(Sent("UpdateCard.asp?type=6&param=2"));
 		See("img tr_empty 214 92 ");
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
@@ -415,7 +415,7 @@ public class CardTests
 		Relogin(data);
 		Mines();
 		See("txt \"Level.1\"");
-		Assert.True(Play.Sent("GetInfo.asp?type=15&param=0"));
+		Assert.True(Sent("GetInfo.asp?type=15&param=0"));
 		Assert.Equal(2, Play.Screen().Count(l => l.StartsWith("img en/P/mine ")));
 		Assert.Equal(3, Play.Screen().Count(l => l.StartsWith("img tr_add ")));
 		Assert.True(Play.Shown("txt \"+240\""));
@@ -423,12 +423,12 @@ public class CardTests
 		See("txt \"Select a card.\"");
 		TapCard("Village Spear", true);
 		See("txt \"Guard changed.\"");
-		Assert.True(Play.Sent("GoldMine.asp?type=6&param=1&strParam=5^1"));
+		Assert.True(Sent("GoldMine.asp?type=6&param=1&strParam=5^1"));
 		See("txt \"Village Spear\"");
 		Idle();
 		Play.Tap("tr_button3");
 		See("txt \"You mined 240 gold.\"");
-		Assert.True(Play.Sent("GoldMine.asp?type=5&param=1&strParam="));
+		Assert.True(Sent("GoldMine.asp?type=5&param=1&strParam="));
 		See("txt \"+0\"");
 		Idle();
 
@@ -436,7 +436,7 @@ public class CardTests
 		See("txt \"Current gold mine is lv.1.\\nDo you want to upgrade?\"");
 		Play.Tap("cr_btnOK");
 		See("txt \"Upgrade started.\"");
-		Assert.True(Play.Sent("GoldMine.asp?type=1&param=1&strParam="));
+		Assert.True(Sent("GoldMine.asp?type=1&param=1&strParam="));
 		See("img tr_button1 ");
 		Idle();
 		// An hour on, the mines shown again offer to collect the upgrade.
@@ -446,7 +446,7 @@ public class CardTests
 		See("img tr_button2 ");
 		Play.Tap("tr_button2");
 		See("txt \"Upgrade complete.\"");
-		Assert.True(Play.Sent("GoldMine.asp?type=2&param=1&strParam="));
+		Assert.True(Sent("GoldMine.asp?type=2&param=1&strParam="));
 		See("txt \"Level.2\"");
 		Idle();
 
@@ -454,7 +454,7 @@ public class CardTests
 		See("txt \"10,000\"");
 		Play.Tap("cr_btnOK");
 		See("txt \"Gold mine added.\"");
-		Assert.True(Play.Sent("UpdateUserAccount.asp?type=18&nParam=0"));
+		Assert.True(Sent("UpdateUserAccount.asp?type=18&nParam=0"));
 		Assert.True(Play.Until(() => Play.Screen().Count(l => l.StartsWith("img en/P/mine ")) == 3, 5));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
@@ -496,7 +496,7 @@ public class CardTests
 		See("img en/P/tactics_4 505 286 ");
 		Assert.True(Play.Shown("txt \"Lure\" 539 255"));
 		Play.Tap(20, 560);
-		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
+		Assert.True(Play.Until(() => Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
 		Idle();
 
 		// Training reset (all, for nothing): the card is back to its own strength.
@@ -510,7 +510,7 @@ public class CardTests
 		Play.Tap("cr_btnOK");
 		See("txt \"Training reset.\"");
 		See("txt \"STR:30\\nINT:45\\nCHA:35\\nPower:3000\"");
-		Assert.True(Play.Sent("UpdateCard.asp?type=11&param=3"));
+		Assert.True(Sent("UpdateCard.asp?type=11&param=3"));
 		Idle();
 
 		// Type change, after its confirm: the card's type turns from 1 to 2.
@@ -520,7 +520,7 @@ public class CardTests
 		Play.Tap("shop_btnBuy");
 		See("txt \"Card type changed.\"");
 		See("img cardType5 350 57 ");
-		Assert.True(Play.Sent("UpdateCard.asp?type=10&param=3"));
+		Assert.True(Sent("UpdateCard.asp?type=10&param=3"));
 		Play.Tap(20, 560);
 		Idle();
 
@@ -533,7 +533,7 @@ public class CardTests
 		See("txt \"Start the advance.");
 		Assert.True(Play.Shown("txt \"Village Spear\" 250 217"));
 		Play.Tap("cr_btnOK");
-		Assert.True(Play.Until(() => Play.Sent("UpdateCard.asp?type=15&param=2&strParam=5"), 5));
+		Assert.True(Play.Until(() => Sent("UpdateCard.asp?type=15&param=2&strParam=5"), 5));
 		See("txt \"STR:40\\nINT:35\\nCHA:30\\nPower:33000\"");
 		Assert.True(Play.Shown("txt \"Lv 1\" 435 255"));
 		Play.Tap(20, 560);

@@ -77,7 +77,14 @@ public static class Play
 					if (!f.IsLiteral && !f.IsInitOnly) statics[f] = f.GetValue(null);
 			}
 		}
-		foreach (KeyValuePair<FieldInfo, object> f in statics) f.Key.SetValue(null, f.Value);
+		foreach (KeyValuePair<FieldInfo, object> f in statics)
+		{
+			object v = f.Value;
+			if (v is Array a) v = a.Clone();
+			else if (v != null && v.GetType().Assembly == typeof(MainApp).Assembly && v.GetType().GetConstructor(System.Type.EmptyTypes) != null)
+				v = Activator.CreateInstance(v.GetType());
+			f.Key.SetValue(null, v);
+		}
 	}
 
 	public static List<string> Screen() { return Host.Screen(); }

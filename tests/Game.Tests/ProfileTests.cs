@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine.StandIn;
 using Xunit;
@@ -13,6 +14,7 @@ public class ProfileTests
 	public void RulerProfileShowsTheRecordAndPromotionLeadsToTheLevelUpScreen()
 	{
 		NewPlayer();
+		int from = Play.Server.Received.Count;
 		Play.Server.SetRuler(ATK, 10);
 		Play.Server.SetRuler(ATK_WIN, 7);
 		Play.Server.SetRuler(DEF, 4);
@@ -34,7 +36,7 @@ public class ProfileTests
 		Idle();
 		Play.Tap("bt_promotion");
 		Assert.True(Play.Until("en_massage0", 5));
-		Assert.Equal(2, Play.Server.Received.Count(r => r.Contains("UpdateUserAccount.asp?type=16&nParam=0")));
+		Assert.Equal(2, Play.Server.Received.Skip(from).Count(r => r.Contains("UpdateUserAccount.asp?type=16&nParam=0")));
 		Play.Tap(480, 290);
 		Assert.True(Play.Until("txt \"Knight(0%)\"", 5));
 		Assert.False(Play.Shown("bt_promotion"));
@@ -134,7 +136,7 @@ public class ProfileTests
 		Assert.True(Play.Until("txt \"Name:Border Rider", 5));
 		string line = Play.Screen().First(l => l.StartsWith("txt \"Iron Guard\" "));
 		string[] f = line.Split(' ');
-		Play.Tap(float.Parse(f[f.Length - 2]), float.Parse(f[f.Length - 1]) - 40);
+		Play.Tap(float.Parse(f[f.Length - 2], CultureInfo.InvariantCulture), float.Parse(f[f.Length - 1], CultureInfo.InvariantCulture) - 40);
 		Assert.True(Play.Until("txt \"Name:Iron Guard(2☆)\\nSTR:40,INT:35,CHA:30\\nA steady shield bearer.", 5));
 
 		Play.Tap("dic_cat4");
@@ -178,7 +180,6 @@ public class ProfileTests
 
 		// The next start reads them back from cbm.cfg.
 		int logins = Play.Server.Received.Count(r => r.StartsWith("CardSam/ko/Login.asp"));
-		Fresh();
 		Play.Start(data: data);
 		Assert.True(Play.Until(() => Play.Server.Received.Count(r => r.StartsWith("CardSam/ko/Login.asp")) > logins, 20));
 		Assert.Equal(25, Ctrl.theSoundMgr.volBGM);
@@ -188,21 +189,9 @@ public class ProfileTests
 		Assert.False(Ctrl.theMainApp.bBlockAds);
 	}
 
-	// A start is a new process: the game's static state that these jobs change begins afresh
-	// (Play.Start does it only for MSR.bLoaded).
-	static void Fresh()
-	{
-		MainApp.resCheckedDate = string.Empty;
-		MainApp.noticeDate = "20141211";
-		MainApp.myFocusQuest = null;
-		CtrlMainMenu.nNotiQuest = CtrlMainMenu.nNotiDailyQuest = -1;
-		CtrlMainCmdBtn.bKeyLock = WebView.bShow = false;
-	}
-
 	// A new player on the home screen once its buttons have slid in.
 	static string NewPlayer()
 	{
-		Fresh();
 		string data = Play.NewPlayer("Zed");
 		Play.Wait(1);
 		Idle();
@@ -231,7 +220,7 @@ public class ProfileTests
 	{
 		Play.Wait(0.3);
 		string[] f = Play.Screen().First(l => l.StartsWith("txt \"" + label + "\" ")).Split(' ');
-		Play.Tap(float.Parse(f[f.Length - 2]) - 42, float.Parse(f[f.Length - 1]));
+		Play.Tap(float.Parse(f[f.Length - 2], CultureInfo.InvariantCulture) - 42, float.Parse(f[f.Length - 1], CultureInfo.InvariantCulture));
 	}
 
 	static void Drag(float x, float y, float x2)

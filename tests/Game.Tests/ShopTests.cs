@@ -28,7 +28,7 @@ public class ShopTests
 	static void Titled(string name, int title)
 	{
 		string data = Home(name);
-		Play.Server.SetRuler(13, title);
+		Play.Server.SetRuler(13, title);	// ruler arg 13: nSirTitle
 		Play.Start(data: data);
 		Sees("Attendance Bonus", 40);
 		Play.Tap(5, 5);
@@ -108,7 +108,7 @@ public class ShopTests
 		Home("Mia");
 		Menu("mBtn3", "en_sm_manaShop", "img en_sm_manaShop 655 85 ");
 		Play.Tap("shop_btnBuy");
-		Assert.True(Play.Logged("Shell: doPurchase 0"), string.Join("\n", Play.Screen()));
+		Assert.True(Play.Logged("Shell: doPurchase 0"));
 		Assert.True(Play.Until(() => !Ctrl.theMainApp.isWaitingData()));
 		Assert.False(Play.Sent("Google_Purchase.asp"));
 		Shell.PayNextPurchase = true;
@@ -175,10 +175,10 @@ public class ShopTests
 		Sees("txt \"Attendance Bonus\"", 40);
 		Assert.True(Play.Shown("txt \"You received the 100 gold for the attendance!\""));
 		Assert.True(Play.Shown("txt \"10,100\" 512"));
-		Play.Tap(5, 5);
+		Play.Tap(5, 5);	// a tap outside closes it; the roulette is under it
 		Assert.False(Play.Shown("Attendance Bonus"));
-		Play.Tap(480, 290);
-		Play.Tap(480, 290);
+		Play.Tap(480, 290);	// spin
+		Play.Tap(480, 290);	// stop
 		Sees("txt \"You received 200 gold.\"");
 		Assert.True(Play.Sent("RewardDailyRoulette.asp?n=1&n2=1"));
 		Play.Tap(480, 290);
