@@ -14,7 +14,6 @@ public class AccountTests
 	static void Fresh()
 	{
 		from = Play.Server.Received.Count;
-		MainApp.my.texFace = null;
 	}
 
 	static void NewPlayer(string name, string account = null) { Fresh(); Play.NewPlayer(name, account: account); }

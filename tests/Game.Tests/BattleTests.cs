@@ -6,11 +6,8 @@ using Xunit;
 // result, the ranking; from the start as the player program does it.
 public class BattleTests
 {
-	// A start is a new process on the device: the day of the last resource check (static) begins
-	// empty, so the new data folder gets the resource pack (Play.Start resets only MSR.bLoaded).
 	static void NewPlayer(string name)
 	{
-		MainApp.resCheckedDate = "";
 		Play.NewPlayer(name);
 		mark = Play.Server.Received.Count;
 	}

@@ -10,23 +10,8 @@ using Xunit;
 // Launch, agreement, notice, the home screen and what runs behind it, as the player program does them.
 public class HomeTests
 {
-	// A start is a new process: the game's static fields these jobs use begin from their own
-	// values, which Play.Start leaves as the last start had them.
-	static void Fresh()
-	{
-		MainApp.noticeDate = "20141211";
-		MainApp.resCheckedDate = string.Empty;
-		MainApp.myFocusQuest = null;
-		MainApp.imgPopAtk = null;
-		MainApp.txtPopAtk = null;
-		MainApp.tmPopAttack = 0;
-		CtrlMainCmdBtn.bKeyLock = false;
-		WebView.bShow = false;
-	}
-
 	static string Start(string language = "English", string data = null)
 	{
-		Fresh();
 		return Play.Start(language, data: data);
 	}
 
@@ -34,7 +19,6 @@ public class HomeTests
 
 	static string Home(string name)
 	{
-		Fresh();
 		string data = Play.NewPlayer(name);
 		Assert.True(Play.Until(() => Play.Sent("Quest.asp?type=22") && !Ctrl.theMainApp.isWaitingData()));
 		return data;

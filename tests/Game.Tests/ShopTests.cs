@@ -5,11 +5,9 @@ using Xunit;
 // Shops, purchases, ads, rename and yell, roulette and attendance bonus, as the player does them.
 public class ShopTests
 {
-	// A new player on the home screen once its first requests are answered. A new data folder has
-	// no resource pack, so the day's pack check an earlier start in this process made is undone.
+	// A new player on the home screen once its first requests are answered.
 	static string Home(string name)
 	{
-		MainApp.resCheckedDate = string.Empty;
 		string data = Play.NewPlayer(name);
 		Assert.True(Play.Until(() => Play.Sent("Quest.asp?type=22") && !Ctrl.theMainApp.isWaitingData()));
 		return data;
