@@ -99,13 +99,19 @@ namespace GameServer
 		/// <summary>Sends a reply frame (6) with the given text to every connected client, as the answer to a request.</summary>
 		public void PushReply(string text)
 		{
+			push(replyFrame(text));
+		}
+
+		// A reply frame: cmd 6, the body's length, then the text encrypted.
+		static byte[] replyFrame(string text)
+		{
 			byte[] body = Encoding.UTF8.GetBytes(text);
 			def.encryptBuffer(body, 0, body.Length);
 			byte[] frame = new byte[4 + body.Length];
 			frame[0] = 6;
 			BitConverter.GetBytes((ushort)body.Length).CopyTo(frame, 2);
 			body.CopyTo(frame, 4);
-			push(frame);
+			return frame;
 		}
 
 		void push(byte[] frame)
@@ -206,13 +212,7 @@ namespace GameServer
 			}
 			if (text == null)
 				return;
-			byte[] body = Encoding.UTF8.GetBytes(text);
-			def.encryptBuffer(body, 0, body.Length);
-			byte[] frame = new byte[4 + body.Length];
-			frame[0] = 6;
-			BitConverter.GetBytes((ushort)body.Length).CopyTo(frame, 2);
-			body.CopyTo(frame, 4);
-			send(s, frame);
+			send(s, replyFrame(text));
 		}
 
 		// The resource pack (MSR.initialize): int32 count, count+1 int32 offsets, then the bundles.

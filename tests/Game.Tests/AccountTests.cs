@@ -7,21 +7,11 @@ using Xunit;
 // stand-ins with the GAME_ACCOUNT account; the Band (market 7) and Kakao (8) builds.
 public class AccountTests
 {
-	static int from;	// the server stand-in's requests before the last start
-
-	// Before a start: marks the requests so far, and clears the player's picture, which Play.Start
-	// keeps (it gives MainApp.my back the same Ruler object, which still holds the texture).
-	static void Fresh()
-	{
-		from = Play.Server.Received.Count;
-	}
-
-	static void NewPlayer(string name, string account = null) { Fresh(); Play.NewPlayer(name, account: account); }
+	static void NewPlayer(string name, string account = null) { Play.NewPlayer(name, account: account); }
 
 	// A new player of the Band or Kakao build: the title waits for the sign-in button.
 	static void NewSignedInPlayer(string name, string market, string account, string login)
 	{
-		Fresh();
 		Play.Start(market: market, account: account);
 		Assert.True(Play.Until(login, 30));
 		Open(login, "cr_name");
@@ -60,11 +50,7 @@ public class AccountTests
 		Open("en_massage0", "You are promoted to Knight!!");
 	}
 
-	// The server stand-in received the request since the last start (within a few seconds: it
-	// reads on its own thread).
-	static bool Received(string part) { return Play.Server.Received.Skip(from).Any(r => r.Contains(part)); }
-
-	static void Sent(string part) { Assert.True(Play.Until(() => Received(part), 5), part + " not sent"); }
+	static void Sent(string part) { Assert.True(Play.Until(() => Play.Sent(part), 5), part + " not sent"); }
 
 	static void NoExceptions() { Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception")); }
 
@@ -139,12 +125,11 @@ public class AccountTests
 	[Fact]
 	public void BandBuildWaitsForSignInThenInvitesAFriend()
 	{
-		Fresh();
 		Play.Start(market: "7", account: "bob");
 		Assert.True(Play.Until("BAND_LOGIN", 30));
 		for (int i = 0; i < 150; i++)	// 5 s of game time: longer than the generic build's title wait
 			Host.Frame();
-		Assert.False(Received("Login.asp"));
+		Assert.False(Play.Sent("Login.asp"));
 		Open("en/P/Band/BAND_LOGIN", "cr_name");
 		Sent("Login.asp?TM=7&");
 		Play.Tap("cr_name");

@@ -16,15 +16,10 @@ public class CardTests
 		("River Scholar", new[] { 0, 2, 30, 45, 35, 3000, 0, 2 }), ("Hill Scout", new[] { 0, 1, 35, 30, 40, 2000, 0, 3 }),
 		("Village Spear", new[] { 0, 1, 32, 28, 30, 2000, 0, 4 }) };
 
-	// The requests the server received since this test's player was made (Play.Sent sees the
-	// earlier tests' too).
-	static int mark;
-	static bool Sent(string part) { return Play.Server.Received.Skip(mark).Any(r => r.Contains(part)); }
 
 	// A new player on the home screen, once the requests of the first entry are answered.
 	static string Home(string name)
 	{
-		mark = Play.Server.Received.Count;
 		string data = Play.NewPlayer(name);
 		Play.Wait(1.5);
 		return data;
@@ -126,7 +121,7 @@ public class CardTests
 		Play.Tap("cr_btnOK");
 		See("txt \"5/45\"");
 		Assert.True(Play.Shown("txt \"9,000\""));
-		Assert.True(Sent("UpdateUserAccount.asp?type=6&nParam=0"));
+		Assert.True(Play.Sent("UpdateUserAccount.asp?type=6&nParam=0"));
 
 		// The sort popup: the second choice (grade) orders the list from the highest grade down.
 		Play.Tap("btnListSort");
@@ -136,7 +131,7 @@ public class CardTests
 		Play.Wait(0.3);
 		Assert.True(Sorted(Order(), 1), string.Join(",", Order()));
 		Play.Tap(300, 450);
-		Assert.True(Play.Until(() => Sent("UpdateUserAccount.asp?type=9&nParam=1"), 5));
+		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=9&nParam=1"), 5));
 
 		// Selling: marking nothing is refused once; two cards marked show their price, and on the
 		// confirm they leave the list with the gold added.
@@ -155,7 +150,7 @@ public class CardTests
 		See("txt \"3/45\"");
 		Assert.True(Play.Shown("txt \"9,100\""));
 		Assert.Equal(new[] { "Iron Guard", "Lord of the Coast", "River Scholar" }, Order().OrderBy(n => n));
-		Assert.True(Sent("UpdateCard.asp?type=4&param=0&strParam="));
+		Assert.True(Play.Sent("UpdateCard.asp?type=4&param=0&strParam="));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
@@ -177,7 +172,7 @@ public class CardTests
 				Assert.True(Play.Until(() => Sorted(Order(), type), 1), type + ": " + string.Join(",", Order()));
 			}
 		Play.Tap(300, 450);
-		Assert.True(Play.Until(() => Sent("UpdateUserAccount.asp?type=9&nParam=10"), 5));
+		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=9&nParam=10"), 5));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
@@ -213,7 +208,7 @@ public class CardTests
 		See("txt \"Exp.(10%)\"");
 		Assert.True(Play.Shown("txt \"9,900\""));
 		Assert.False(Play.Shown("txt \"Hill Scout\""));
-		Assert.True(Sent("UpdateCard.asp?type=2&param=0&strParam=5^4^"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=2&param=0&strParam=5^4^"));
 
 		// Direct strengthen: the confirm asks the elroro it shows, and the card reaches the next level.
 		Play.Tap("Promotion");
@@ -223,7 +218,7 @@ public class CardTests
 		Animation();
 		See("txt \"Lv 2(2K)\"");
 		Assert.True(Play.Shown("txt \"46\""));
-		Assert.True(Sent("UpdateCard.asp?type=17&param=5"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=17&param=5"));
 
 		// Fusion: the three other cards go, and the new one comes.
 		Play.Tap(285, 36);
@@ -240,7 +235,7 @@ public class CardTests
 		See("txt \"Bronze Axe\"");
 		Assert.True(Play.Shown("txt \"Available Card: 1\""));
 		Assert.False(Play.Shown("txt \"Iron Guard\""));
-		Assert.True(Sent("UpdateCard.asp?type=3&param=0&strParam=2^3^5^"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=3&param=0&strParam=2^3^5^"));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
@@ -296,7 +291,7 @@ public class CardTests
 		}
 		Assert.Equal(new[] { "Hill Scout", "Village Spear" }, LineUp());
 		Play.Tap("mBtn0");
-		Assert.True(Play.Until(() => Sent("UpdateHero.asp?type=3&strParam="), 5));
+		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=3&strParam="), 5));
 		string sent = Play.Server.Received.Last(r => r.Contains("UpdateHero.asp?type=3"));
 		Assert.Equal(new[] { "4,1", "5,2" }, sent.Substring(sent.IndexOf("strParam=") + 9).Split('/', StringSplitOptions.RemoveEmptyEntries).OrderBy(e => e));
 
@@ -349,7 +344,7 @@ public class CardTests
 		Relogin(data);
 		Menu("en_sm_training");
 		Tutorial(7);
-		Assert.True(Sent("GetInfo.asp?type=8&param=0"));
+		Assert.True(Play.Sent("GetInfo.asp?type=8&param=0"));
 		Assert.Equal(2, Play.Screen().Count(l => l.StartsWith("img en/P/tr0 ")));
 		Assert.Equal(3, Play.Screen().Count(l => l.StartsWith("img tr_add ")));
 
@@ -358,30 +353,30 @@ public class CardTests
 		Play.Tap("cr_btnOK");
 		See("txt \"Training room added.\"");
 		Assert.True(Play.Until(() => Play.Screen().Count(l => l.StartsWith("img en/P/tr0 ")) == 3, 5));
-		Assert.True(Sent("UpdateUserAccount.asp?type=8&nParam=0"));
+		Assert.True(Play.Sent("UpdateUserAccount.asp?type=8&nParam=0"));
 
 		// Cards of the line-up are refused once; released from it here, they train.
 		Train(0, "Iron Guard", "River Scholar", 8);
 		Play.Tap("tr_btn0");
 		Assert.Single(Play.Screen(), l => l.StartsWith("txt \"Please retry the Traning after\\ncancel the ready of card.\""));
 		Play.Tap("releaseDeploy");
-		Assert.True(Play.Until(() => Sent("UpdateHero.asp?type=3&strParam=1,1/3,3/") && !Ctrl.theMainApp.isWaitingData(), 5));
+		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=3&strParam=1,1/3,3/") && !Ctrl.theMainApp.isWaitingData(), 5));
 		Play.Tap("releaseDeploy");
 		Assert.True(Play.Until(() => Play.Server.Received.Last(r => r.Contains("UpdateHero.asp?type=3")).EndsWith("strParam=1,1/"), 5));
 		Play.Tap("tr_btn0");
 		See("txt \"Training started.\"");
-		Assert.True(Sent("UpdateCard.asp?type=5&param=0&strParam=1^2^3"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=5&param=0&strParam=1^2^3"));
 		See("txt \"Iron Guard\"");
 
 		RoomButton(0, true, "Training cancelled.");
-		Assert.True(Sent("UpdateCard.asp?type=7&param=1"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=7&param=1"));
 		See("img tr_empty 29 92 ");
 
 		Train(0, "Iron Guard", "Hill Scout");
 		Play.Tap("tr_btn0");
 		See("txt \"Training started.\"");
 		RoomButton(1, true, "Training complete.");
-		Assert.True(Sent("UpdateCard.asp?type=8&param=1"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=8&param=1"));
 		See("img tr_empty 29 92 ");
 
 		Train(1, "Iron Guard+1", "Village Spear");
@@ -399,7 +394,7 @@ public class CardTests
 		Play.Wait(0.3);
 		Play.Tap("en_sm_training");
 		RoomButton(2, false, "Training complete.");
-		Assert.True(Sent("UpdateCard.asp?type=6&param=2"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=6&param=2"));
 		See("img tr_empty 214 92 ");
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
@@ -415,7 +410,7 @@ public class CardTests
 		Relogin(data);
 		Mines();
 		See("txt \"Level.1\"");
-		Assert.True(Sent("GetInfo.asp?type=15&param=0"));
+		Assert.True(Play.Sent("GetInfo.asp?type=15&param=0"));
 		Assert.Equal(2, Play.Screen().Count(l => l.StartsWith("img en/P/mine ")));
 		Assert.Equal(3, Play.Screen().Count(l => l.StartsWith("img tr_add ")));
 		Assert.True(Play.Shown("txt \"+240\""));
@@ -423,12 +418,12 @@ public class CardTests
 		See("txt \"Select a card.\"");
 		TapCard("Village Spear", true);
 		See("txt \"Guard changed.\"");
-		Assert.True(Sent("GoldMine.asp?type=6&param=1&strParam=5^1"));
+		Assert.True(Play.Sent("GoldMine.asp?type=6&param=1&strParam=5^1"));
 		See("txt \"Village Spear\"");
 		Idle();
 		Play.Tap("tr_button3");
 		See("txt \"You mined 240 gold.\"");
-		Assert.True(Sent("GoldMine.asp?type=5&param=1&strParam="));
+		Assert.True(Play.Sent("GoldMine.asp?type=5&param=1&strParam="));
 		See("txt \"+0\"");
 		Idle();
 
@@ -436,7 +431,7 @@ public class CardTests
 		See("txt \"Current gold mine is lv.1.\\nDo you want to upgrade?\"");
 		Play.Tap("cr_btnOK");
 		See("txt \"Upgrade started.\"");
-		Assert.True(Sent("GoldMine.asp?type=1&param=1&strParam="));
+		Assert.True(Play.Sent("GoldMine.asp?type=1&param=1&strParam="));
 		See("img tr_button1 ");
 		Idle();
 		// An hour on, the mines shown again offer to collect the upgrade.
@@ -446,7 +441,7 @@ public class CardTests
 		See("img tr_button2 ");
 		Play.Tap("tr_button2");
 		See("txt \"Upgrade complete.\"");
-		Assert.True(Sent("GoldMine.asp?type=2&param=1&strParam="));
+		Assert.True(Play.Sent("GoldMine.asp?type=2&param=1&strParam="));
 		See("txt \"Level.2\"");
 		Idle();
 
@@ -454,7 +449,7 @@ public class CardTests
 		See("txt \"10,000\"");
 		Play.Tap("cr_btnOK");
 		See("txt \"Gold mine added.\"");
-		Assert.True(Sent("UpdateUserAccount.asp?type=18&nParam=0"));
+		Assert.True(Play.Sent("UpdateUserAccount.asp?type=18&nParam=0"));
 		Assert.True(Play.Until(() => Play.Screen().Count(l => l.StartsWith("img en/P/mine ")) == 3, 5));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
@@ -496,7 +491,7 @@ public class CardTests
 		See("img en/P/tactics_4 505 286 ");
 		Assert.True(Play.Shown("txt \"Lure\" 539 255"));
 		Play.Tap(20, 560);
-		Assert.True(Play.Until(() => Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
+		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
 		Idle();
 
 		// Training reset (all, for nothing): the card is back to its own strength.
@@ -510,7 +505,7 @@ public class CardTests
 		Play.Tap("cr_btnOK");
 		See("txt \"Training reset.\"");
 		See("txt \"STR:30\\nINT:45\\nCHA:35\\nPower:3000\"");
-		Assert.True(Sent("UpdateCard.asp?type=11&param=3"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=11&param=3"));
 		Idle();
 
 		// Type change, after its confirm: the card's type turns from 1 to 2.
@@ -520,7 +515,7 @@ public class CardTests
 		Play.Tap("shop_btnBuy");
 		See("txt \"Card type changed.\"");
 		See("img cardType5 350 57 ");
-		Assert.True(Sent("UpdateCard.asp?type=10&param=3"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=10&param=3"));
 		Play.Tap(20, 560);
 		Idle();
 
@@ -533,7 +528,7 @@ public class CardTests
 		See("txt \"Start the advance.");
 		Assert.True(Play.Shown("txt \"Village Spear\" 250 217"));
 		Play.Tap("cr_btnOK");
-		Assert.True(Play.Until(() => Sent("UpdateCard.asp?type=15&param=2&strParam=5"), 5));
+		Assert.True(Play.Until(() => Play.Sent("UpdateCard.asp?type=15&param=2&strParam=5"), 5));
 		See("txt \"STR:40\\nINT:35\\nCHA:30\\nPower:33000\"");
 		Assert.True(Play.Shown("txt \"Lv 1\" 435 255"));
 		Play.Tap(20, 560);

@@ -27,8 +27,11 @@ public static class Play
 
 	public static string Start(string language = "English", string market = null, string account = null, string data = null)
 	{
-		_ = Server;
-		data ??= Directory.CreateTempSubdirectory("game").FullName;
+		if (data == null)
+		{
+			from = Server.Received.Count;
+			data = Directory.CreateTempSubdirectory("game").FullName;
+		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", "::1");
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:17480");
 		Environment.SetEnvironmentVariable("GAME_DATA", data);
@@ -133,7 +136,11 @@ public static class Play
 
 	public static bool Type(string text) { return Until(() => Host.Type(text), 5); }
 
-	public static bool Sent(string part) { return Server.Received.Any(r => r.Contains(part)); }
+	static int from;
+
+	// The server received `part` from this player: since the last start with a fresh data folder
+	// (the server runs on from test to test).
+	public static bool Sent(string part) { return Server.Received.Skip(from).Any(r => r.Contains(part)); }
 
 	public static bool Logged(string part) { lock (Log) return Log.Any(l => l.Contains(part)); }
 
