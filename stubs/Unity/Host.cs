@@ -45,6 +45,9 @@ namespace UnityEngine.StandIn
 		// Set by Application.Quit; the player ends the run when it sees it.
 		public static bool QuitRequested;
 
+		// As Unity, an exception thrown on another thread (a socket callback) is logged and the run goes on.
+		static Host() { System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { LogException(e); return true; }); }
+
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
 		// At the end of the current frame, or now when no frame is running.

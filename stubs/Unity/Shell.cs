@@ -91,7 +91,9 @@ namespace UnityEngine.StandIn
 				case "loginBand": band = Account() != null; Send(Target, "CB_BandLoginCompleted", Id("BAND_")); break;
 				case "loginKakao": kakao = Account() != null; Send(Target, "CB_BandLoginCompleted", Id("FK_")); break;
 				case "GooglePlusLogout": googlePlus = false; break;
-				case "KakaoLogout": case "logoutKakao": case "quitKakao": kakao = false; break;
+				case "KakaoLogout": kakao = false; break;
+				// the Kakao build waits for the shell to say it has signed out
+				case "logoutKakao": case "quitKakao": kakao = false; Send(Target, "disconn", string.Empty); break;
 				case "logoutBand": case "quitBand": band = false; break;
 				case "getKakaoFriends":
 					Send(Target, "CB_GetKakaoFriendList",

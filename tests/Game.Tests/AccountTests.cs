@@ -10,9 +10,9 @@ public class AccountTests
 	static void NewPlayer(string name, string account = null) { Play.NewPlayer(name, account: account); }
 
 	// A new player of the Band or Kakao build: the title waits for the sign-in button.
-	static void NewSignedInPlayer(string name, string market, string account, string login)
+	static string NewSignedInPlayer(string name, string market, string account, string login)
 	{
-		Play.Start(market: market, account: account);
+		string data = Play.Start(market: market, account: account);
 		Assert.True(Play.Until(login, 30));
 		Open(login, "cr_name");
 		Play.Tap("cr_name");
@@ -20,6 +20,7 @@ public class AccountTests
 		Open("cr_btnNext", "cr_btnOK");
 		Play.Tap("cr_btnOK");
 		Assert.True(Play.Until("mBtn4", 40), "no home screen:\n" + string.Join("\n", Play.Screen()));
+		return data;
 	}
 
 	// Taps `name` once it has stood still (the game takes no taps while a control slides in) and
@@ -109,7 +110,7 @@ public class AccountTests
 	public void SignedInPlayersPictureBecomesTheFace()
 	{
 		NewPlayer("Al", "amy");
-		Assert.True(Play.Until(" 8 8 50 60", 5));	// the ruler's card	// the ruler's card
+		Assert.True(Play.Until(" 8 8 50 60", 5));	// the ruler's card
 		Options();
 		Open("btnAuth_0", "fb_logout");
 		Open("mBtn0", "iconMail");
@@ -154,11 +155,12 @@ public class AccountTests
 
 	// Jobs 2, 26 and 31, Kakao build: the Kakao sign-in logs in with the Kakao id as the device
 	// id; the invitation screen lists the Kakao friends and counts an invitation; the sharing
-	// consent's Withdraw leads to the withdrawal, which quits Kakao and deletes the account.
+	// consent's Withdraw leads to the withdrawal, which quits Kakao, deletes the account and, once
+	// the shell has signed out, returns to the title; the same device starts again as a new player.
 	[Fact]
 	public void KakaoBuildInvitesAFriendThenSharingConsentLeadsToWithdrawal()
 	{
-		NewSignedInPlayer("Kim", "8", "kim", "kf_login");
+		string data = NewSignedInPlayer("Kim", "8", "kim", "kf_login");
 		Sent("Login.asp?TM=8&UDID=FK_kim&");
 		Open("en/p/Band/icon_band", "Friend Two");
 		Assert.True(Play.Shown("Friend One"));
@@ -175,7 +177,10 @@ public class AccountTests
 		Sent("DelUserAccount.asp");
 		Sent("RegAuthID.asp?type=401");
 		Assert.True(Play.Logged("Shell: quitKakao"));
+		Assert.True(Play.Until("kf_login", 10));
 		NoExceptions();
+		Play.Start(market: "8", account: "kim", data: data);
+		Open("kf_login", "cr_name");
 	}
 
 	// Job 27: signed in with Facebook, the promotion brings the share question; sharing posts to

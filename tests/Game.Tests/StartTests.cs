@@ -19,5 +19,14 @@ public class StartTests
 		Assert.True(Play.Shown("txt \"Zed\""));
 		Assert.Equal(creates, Play.Server.Received.Count(r => r.Contains("CreateRuler.asp")));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
+
+		// Started with no server, the title's connects fail (logged) and the game runs on; once the
+		// server is back, the title logs in.
+		Play.Server.Stop();
+		Play.Start(data: data);
+		Assert.True(Play.Until(() => Play.Logged("SocketException"), 20));
+		Assert.True(Play.Shown("img en/BG/2 "));
+		Play.Server.Start();
+		Assert.True(Play.Until("mBtn4", 40));
 	}
 }
