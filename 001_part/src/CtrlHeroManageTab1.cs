@@ -171,6 +171,12 @@ public class CtrlHeroManageTab1 : CtrlScene
 		CtrlButton ctrlButton = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
 		ctrlButton.setNotify(new CtrlNotify(this, 1010L));
 		this.addChild(ctrlButton);
+		if (MainApp.my.nMaxInven < 200)
+		{
+			CtrlButton ctrlButton2 = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+			ctrlButton2.setNotify(new CtrlNotify(this, 1020L));
+			this.addChild(ctrlButton2);
+		}
 		this.bSellMode = false;
 		this.ctrlHeroList.resetChecked();
 	}

@@ -63,7 +63,7 @@ public class CtrlResult : CtrlScene
 
     public override void release()
     {
-        // A normal battle that gave a card (nReword[2] > 0) re-sorts the card list on leaving.
+        // A single battle that gave a card (nReword[2] > 0) re-sorts the card list on leaving.
         if(nPlayType == CtrlBattle.BtType.Single && nReword[2] > 0) {
             Ctrl.theMainApp.sortCard(MainApp.my.nSortyingType);
         }

@@ -204,7 +204,8 @@ public class def
 
 	/// <summary>
 	/// Encodes buf[off..off+len) in place: each byte gets a pad byte added, picked by the running
-	/// sum of the key bytes (the same keystream as RMS). Each call starts the keystream anew.
+	/// sum of the key bytes (RMS's way of picking, with the network key _k and the pad seeded by
+	/// 20120821). Each call starts the keystream anew.
 	/// </summary>
 	public static void encryptBuffer(byte[] buf, int off, int len)
 	{

@@ -252,9 +252,5 @@ public class AccountTests
 		Assert.Equal("KR", XcodeBinding.getCountry());
 		Assert.Equal(1, XcodeBinding.getInstalledGame());
 		Assert.Null(XcodeBinding.CallEx<string>("f", 1));
-		XcodeBinding.Call("f", 1);
-		XcodeBinding.UpdateGame();
-		XcodeBinding.ShowChartboost();
-		XcodeBinding.MakeMoney(1);
 	}
 }

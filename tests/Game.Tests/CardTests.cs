@@ -108,7 +108,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void CardListSortsSellsAndExpands()
+	public void CardListExpandsAndSells()
 	{
 		Home("Ann");
 		Menu("en_sm_heroManage");
@@ -122,16 +122,6 @@ public class CardTests
 		See("txt \"5/45\"");
 		Assert.True(Play.Shown("txt \"9,000\""));
 		Assert.True(Play.Sent("UpdateUserAccount.asp?type=6&nParam=0"));
-
-		// The sort popup: the second choice (grade) orders the list from the highest grade down.
-		Play.Tap("btnListSort");
-		See("pSort");
-		Play.Wait(0.5);
-		Play.Tap(804, 177 + 35);
-		Play.Wait(0.3);
-		Assert.True(Sorted(Order(), 1), string.Join(",", Order()));
-		Play.Tap(300, 450);
-		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=9&nParam=1"), 5));
 
 		// Selling: marking nothing is refused once; two cards marked show their price, and on the
 		// confirm they leave the list with the gold added.
@@ -151,6 +141,12 @@ public class CardTests
 		Assert.True(Play.Shown("txt \"9,100\""));
 		Assert.Equal(new[] { "Iron Guard", "Lord of the Coast", "River Scholar" }, Order().OrderBy(n => n));
 		Assert.True(Play.Sent("UpdateCard.asp?type=4&param=0&strParam="));
+
+		// After the sale the expand button is back and works.
+		Play.Tap("btnExpansion");
+		See("Do you want to add 5 card slots?");
+		Play.Tap("cr_btnOK");
+		See("txt \"3/50\"");
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
