@@ -79,7 +79,7 @@ namespace GameServer
 			EXP = 11, FAME = 12, TITLE = 13, MAXINVEN = 14, TURN = 16, NEXT_TURN = 17, NOTI_QUEST = 18, NOTI_MAIL = 19,
 			TR_ROOMS = 21, PURCHASED = 22, NOTI_BATTLE = 23, SORT = 24, REVIEW = 26, BLOCK_LVUP = 27, NOTI_DAILY = 28, PROTECT_TIME = 31,
 			POSTING = 29, INSTALLED = 33, FOCUS = 34;
-		public string Udid, Name, Yell;
+		public string Udid, Name;
 		public long[] R = new long[36];
 		public List<Card> Cards = new List<Card>();
 		public List<Mine> Mines = new List<Mine>();

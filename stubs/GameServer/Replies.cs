@@ -585,7 +585,6 @@ namespace GameServer
 				return S(0, 7, 20, r[GOLD]);
 			case 777:	// YELL
 				r[ELRORO] -= price(16, 1);
-				p.Yell = s;
 				return S(0, 7, 777, r[ELRORO]);
 			}
 			return S(0, 7, type);
