@@ -84,6 +84,7 @@ namespace GameServer
 		public List<Card> Cards = new List<Card>();
 		public List<Mine> Mines = new List<Mine>();
 		public long[] RoomCard = new long[5];
+		public long[] RoomType = new long[5];	// the option each room's training was started with
 		public DateTime[] RoomEnd = new DateTime[5];
 		public List<long> Quest = new List<long>(), Daily = new List<long>();
 		public List<Scene> Mail = new List<Scene>();

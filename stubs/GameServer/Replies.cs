@@ -16,7 +16,7 @@ namespace GameServer
 		readonly Dictionary<string, string> files = new Dictionary<string, string>();
 		readonly Dictionary<string, List<Scene>> seed = new Dictionary<string, List<Scene>>();
 		long nextRid = 1001;
-		/// <summary>The notice page the login reply names (scene 102), when set.</summary>
+		/// <summary>The notice page the login reply names (scene 102), when set; Start reads it from data/Notice.txt.</summary>
 		public string NoticeURL;
 
 		/// <summary>A test's own call: sets arg `field` of the ruler block (scene 100) in every player record.</summary>
@@ -154,7 +154,7 @@ namespace GameServer
 				p.R[INSTALLED] = num("is");
 				regen(p);
 				string bonus = attend(p);
-				return S(0, 2) + ruler(p) + bonus + (NoticeURL != null ? S(102, 1) + NoticeURL + "\n" : "") + cards(p) + S(101, 100, 999);
+				return S(0, 2) + ruler(p) + bonus + (!string.IsNullOrEmpty(NoticeURL) ? S(102, 1) + NoticeURL + "\n" : "") + cards(p) + S(101, 100, 999);
 			}
 			if (name == "CreateRuler.asp") {
 				p = newPlayer(ss.Udid, b64("name"), num("RT"));
@@ -464,7 +464,7 @@ namespace GameServer
 			case 8:	// TRAINING: one scene per room, then the tables
 				sb.Append(S(0, 4, 8, 0));
 				for (int n = 0; n < Math.Min(p.R[TR_ROOMS], 5); n++)
-					sb.Append(S(1000 + n, n + 1, p.RoomCard[n], p.RoomCard[n] > 0 ? secs(p.RoomEnd[n]) : 0, 0));
+					sb.Append(S(1000 + n, n + 1, p.RoomCard[n], p.RoomCard[n] > 0 ? secs(p.RoomEnd[n]) : 0, p.RoomType[n]));
 				sb.Append(files["Training.txt"]);
 				break;
 			case 11:	// RANKUSER_INFO: the opponent row as scene 1
@@ -574,6 +574,8 @@ namespace GameServer
 			case 17:	// BAND_BUY_POSTING
 				return S(0, 7, 17, 0) + S(1, r[GOLD], r[ELRORO]);
 			case 18:	// BUY_GOLDMINE
+				if (r[GOLD] < table(208, n))
+					return S(0, 7, 18, -1) + "Not enough gold.\n";
 				r[GOLD] -= table(208, n);
 				p.Mines.Add(new Mine { Id = p.Mines.Count + 1, Lv = 1, Since = DateTime.UtcNow });
 				return S(0, 7, 18, r[GOLD], 0, 1) + "Gold mine added.\n";
@@ -606,7 +608,9 @@ namespace GameServer
 			List<long> u = uids(s);
 			Card c;
 			switch (type) {
-			case 1: {	// GEN: pack price and card count from Prices.txt
+			case 1: {	// GEN: pack price and card count from Prices.txt; refused as account() refuses (no card, the text the client shows)
+				if (r[GOLD] < price(1, param) || r[ELRORO] < price(2, param))
+					return S(0, 8, 1, -1) + S(10000, 0) + (r[GOLD] < price(1, param) ? "Not enough gold.\n" : "Not enough elroro.\n");
 				r[GOLD] -= price(1, param);
 				r[ELRORO] -= price(2, param);
 				StringBuilder sb = new StringBuilder(S(0, 8, 1, 0) + S(10000, price(3, param)));
@@ -639,8 +643,8 @@ namespace GameServer
 				return S(0, 8, type, 1) + S(10000, c.A[Card.UID], c.A[Card.EXP], c.A[Card.LV], c.A[Card.CP], c.A[Card.NEXTLVEXP],
 					c.A[Card.ACCEXP], gold, 0, el) + lines(mats);
 			}
-			case 3: {	// FUSION: three cards out, one new card in
-				long gold = table(202, p.Find(u[0]).A[Card.GRADE] - 1);
+			case 3: {	// FUSION: three cards out, one new card in; gold per material as CtrlHeroManageTab3 shows it
+				long gold = u.Sum(m => table(202, p.Find(m).A[Card.GRADE] - 1));
 				r[GOLD] -= gold;
 				foreach (long m in u)
 					p.Cards.Remove(p.Find(m));
@@ -655,10 +659,11 @@ namespace GameServer
 				r[GOLD] += gold;
 				return S(0, 8, 4, gold) + S(10000) + lines(u);
 			}
-			case 5: {	// TRAINING: "room^card^material", time and fame from Training.txt by training level
+			case 5: {	// TRAINING: "room^card^material", param the option; time and fame from Training.txt by training level
 				c = p.Find(u[1]);
 				long mat = u.Count > 2 ? u[2] : 0;
 				p.RoomCard[u[0] - 1] = u[1];
+				p.RoomType[u[0] - 1] = param;
 				p.RoomEnd[u[0] - 1] = DateTime.UtcNow.AddMinutes(D("Training.txt", 2001).Arg((int)c.A[Card.TRAINLV]));
 				r[FAME] -= D("Training.txt", 2002).Arg((int)c.A[Card.TRAINLV]);
 				c.A[Card.ISTRAIN] = 1;
@@ -814,6 +819,8 @@ namespace GameServer
 			string tail = "";
 			if (type == 2 && param >= 0 && param < p.Quest.Count && p.Quest[(int)param] == 1) {
 				p.Quest[(int)param] = 2;
+				if (p.R[FOCUS] == param)	// a rewarded quest is no longer the focus
+					p.R[FOCUS] = -99;
 				Scene b = D("Quests.txt", 1001 + param * 10);
 				tail = S(10000, 0) + "You received " + take(p, b.Arg(0), b.Arg(1)) + ".\n";
 			}
@@ -853,6 +860,8 @@ namespace GameServer
 			int k = ds.FindIndex(d => d.Arg(6) == param);
 			if (type == 2 && k >= 0 && p.Daily[k] == 1) {
 				p.Daily[k] = 2;
+				if (p.R[FOCUS] == 100000 + param)
+					p.R[FOCUS] = -99;
 				tail = S(10000, 0) + "You received " + take(p, ds[k].Arg(0), ds[k].Arg(1)) + ".\n";
 			}
 			StringBuilder sb = new StringBuilder(S(0, 13, type, 0));

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
@@ -39,6 +40,7 @@ namespace GameServer
 		public void Start(int tcpPort = 17469, int httpPort = 17480)
 		{
 			loadSeed(Path.Combine(AppContext.BaseDirectory, "data"));
+			NoticeURL = D("Notice.txt", 102).L.FirstOrDefault();
 			pack = makePack(8);
 			tcp = new TcpListener(IPAddress.Loopback, tcpPort);
 			// MSNetwork.Connect tries an IPv6 socket first, which on .NET reaches only an IPv6 address (::1).
@@ -130,9 +132,11 @@ namespace GameServer
 			}
 		}
 
+		// Kept for Received and printed to standard error, one line each.
 		void log(string s)
 		{
 			lock (received) received.Add(s);
+			Console.Error.WriteLine(s.Replace("\n", "\\n"));
 		}
 
 		static void accept(TcpListener l, Action<TcpClient> serve)

@@ -207,8 +207,8 @@ public class BattleTests
 
 		Play.Tap("review2");
 		Assert.True(Play.Until(() => Play.Sent("ReviewBonus.asp?nType=1"), 5));
-		// Back where the battle started, with the bonus elroro (50 + Prices.txt scene 31).
-		Assert.True(Play.Until("txt \"60\"", 5), string.Join("\n", Play.Screen()));
+		// Back where the battle started, with the bonus elroro the prompt names (50 + Prices.txt scene 31).
+		Assert.True(Play.Until("txt \"55\"", 5), string.Join("\n", Play.Screen()));
 		Assert.True(Play.Shown("mb_Retry") && Play.Shown("txt \"1W/0L\"") && !Play.Shown("review2"));
 	}
 

@@ -396,7 +396,7 @@ public class CardTests
 	}
 
 	// Gold mines (a ruler of title 2 or more): the five mines from GetInfo type 15; a guard set,
-	// mining started, an upgrade started and collected, a mine bought.
+	// mining started, an upgrade started and collected, a mine bought, the next one refused.
 	[Fact]
 	public void GoldMinesGuardMineUpgradeAndBuy()
 	{
@@ -447,6 +447,17 @@ public class CardTests
 		See("txt \"Gold mine added.\"");
 		Assert.True(Play.Sent("UpdateUserAccount.asp?type=18&nParam=0"));
 		Assert.True(Play.Until(() => Play.Screen().Count(l => l.StartsWith("img en/P/mine ")) == 3, 5));
+
+		// The next mine costs 20,000, more than the 540 gold left: refused, no mine added, no gold taken.
+		Idle();
+		Play.Tap("tr_add");
+		See("txt \"20,000\"");
+		Play.Tap("cr_btnOK");
+		See("txt \"Not enough gold.\"");
+		Assert.True(Play.Sent("UpdateUserAccount.asp?type=18&nParam=1"));
+		Assert.Equal(3, Play.Screen().Count(l => l.StartsWith("img en/P/mine ")));
+		Play.Tap("mBtn0");
+		See("txt \"540\" 512");
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 

@@ -8,7 +8,7 @@ using Xunit;
 public class ProfileTests
 {
 	// Ruler block fields (scene 100) the server stand-in keeps: stand-in for battles fought meanwhile.
-	const int ATK = 2, ATK_WIN = 3, DEF = 4, DEF_WIN = 5, EXP = 11, FAME = 12, TITLE = 13;
+	const int ATK = 2, ATK_WIN = 3, DEF = 4, DEF_WIN = 5, EXP = 11, FAME = 12, TITLE = 13, FOCUS = 34;
 
 	[Fact]
 	public void RulerProfileShowsTheRecordAndPromotionLeadsToTheLevelUpScreen()
@@ -72,6 +72,36 @@ public class ProfileTests
 		Assert.True(Play.Until("txt \"You received 500 gold.\"", 5));
 		Assert.True(Play.Until("img qt_3 ", 5));	// the row shows as done
 		Assert.True(Play.Sent("QuestDaily.asp?type=2&param=1"));
+	}
+
+	// The record's focus quest has reached its goal meanwhile: at the next start it is the banner;
+	// its reward taken through the banner, the banner goes and the home screen answers taps.
+	[Fact]
+	public void FocusQuestRewardTakenFromTheBannerLeavesNoBanner()
+	{
+		string data = NewPlayer();
+		Play.Server.SetRuler(FOCUS, 0);	// "First line-up", its reward ready
+		Play.Start(data: data);
+		Assert.True(Play.Until("Attendance Bonus", 40));
+		Play.Tap(5, 5);	// the day's attendance bonus closed, the roulette spun and closed
+		Play.Tap(480, 290);
+		Play.Tap(480, 290);
+		Assert.True(Play.Until(" gold.\"", 5));
+		Play.Tap(480, 290);
+		Assert.True(Play.Until("txt \"First line-up\" 468 446", 5));
+		Idle();
+		Play.Tap(480, 468);	// the banner
+		Assert.True(Play.Until("img qt_2 ", 5));
+		Play.Tap("qt_2");
+		Assert.True(Play.Until("txt \"You received 1000 gold.\"", 5));
+		Assert.True(Play.Sent("Quest.asp?type=2&param=0"));
+		Idle();
+		Play.Tap(20, 560);	// outside the list: it closes
+		Assert.True(Play.Until(() => !Play.Shown("First line-up"), 5), string.Join("\n", Play.Screen()));
+		Idle();
+		Play.Tap(480, 468);
+		Play.Tap("mBtn4");
+		Assert.True(Play.Until("sm_option", 5));
 	}
 
 	[Fact]

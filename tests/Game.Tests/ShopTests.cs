@@ -66,6 +66,13 @@ public class ShopTests
 			Play.Tap(480, 300);
 		}
 		Sees("txt \"20\" 856");
+		// Pack 6 costs 50 elroro, more than the 20 left: refused, nothing taken, no card given.
+		Play.Tap("shop_c6");
+		Sees("txt \"Buy card pack 6?\"");
+		Play.Tap("cr_btnOK");
+		Sees("txt \"Not enough elroro.\"");
+		Assert.True(Play.Sent("UpdateCard.asp?type=1&param=5"));
+		Assert.True(Play.Shown("txt \"20\" 856"));
 		Menu("mBtn1", "en_sm_heroManage", "img en_sm_training 655 85 ");
 		Play.Tap(480, 290);
 		Play.Tap("en_sm_heroManage");
