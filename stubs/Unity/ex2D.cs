@@ -1,6 +1,7 @@
 // Stands in for the ex2D plug-in (global namespace): exPlane with its Anchor and ClipInfo, exSpriteBase,
 // exSprite and exAtlas. A sprite holds what is set; Host.Screen lists it. The atlases are blank
-// placeholders: an atlas answers every element name with a 64x64 element.
+// placeholders: an atlas answers every element name with a blank element (64x64, or the size
+// Resources.Sizes gives the name).
 using UnityEngine;
 
 public class exPlane : MonoBehaviour
@@ -58,7 +59,9 @@ public class exAtlas : UnityEngine.Object
 		for (int i = 0; i < elements.Length; i++)
 			if (elements[i].name == name) return i;
 		System.Array.Resize(ref elements, elements.Length + 1);
-		elements[elements.Length - 1] = new Element { name = name, width = Resources.PlaceholderSize, height = Resources.PlaceholderSize };
+		Element e = new Element { name = name };
+		Resources.PlaceholderOf(name, out e.width, out e.height);
+		elements[elements.Length - 1] = e;
 		return elements.Length - 1;
 	}
 }

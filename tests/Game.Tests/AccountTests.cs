@@ -200,22 +200,29 @@ public class AccountTests
 		NoExceptions();
 	}
 
-	// Job 27, Band build: the posting button opens the failed postings from PostingList.asp; after
-	// the promotion the share posts through Band and the ADDSTONE reply adds the 5 elroro.
+	// Job 27, Band build: the posting button opens the failed postings from PostingList.asp; a row's
+	// repost button posts it again through Band and the ADDSTONE reply adds the 5 elroro; so does the
+	// share after a promotion.
 	[Fact]
 	public void BandPostingListAndPromotionPostedToBand()
 	{
 		NewSignedInPlayer("Bea", "7", "bea", "en/P/Band/BAND_LOGIN");
 		Open("en/P/Band/icon_posting", "The promotion to Knight was not posted.");
 		Sent("PostingList.asp?type=1&param=0");
+		Open("en/P/Band/bt_posting", "btnShare2");
+		Open("btnShare2", "You received 5 elroro.");
+		Assert.True(Play.Logged("Shell: bandPosting [bea] is promoted to "));
+		Sent("UpdateUserAccount.asp?type=11&nParam=5&strName=");
+		Assert.True(Play.Until("bt_posting", 5));	// back to the list
 		Play.Tap(900, 300);
 		Assert.True(Play.Until(() => !Play.Shown("bt_posting"), 5));
+		Assert.True(Play.Until("txt \"55\" 864 39", 5));
+		Assert.True(Play.Until(() => !Play.Shown("You received 5 elroro."), 10));
 
 		Promote();
 		Open("btnShare2", "You received 5 elroro.");
 		Assert.True(Play.Logged("Shell: bandPosting [bea] is promoted to Knight"));
-		Sent("UpdateUserAccount.asp?type=11&nParam=5&strName=");
-		Assert.True(Play.Until("txt \"55\" 864 39", 5));
+		Assert.True(Play.Until("txt \"60\" 864 39", 5));
 		NoExceptions();
 	}
 

@@ -496,8 +496,8 @@ public class CardTests
 		Play.Wait(0.5);
 		Play.Tap("Traning Reset");
 		See("txt \"Are you sure want to initialize the Traning?\"");
-		Play.Tap(720, 300);
-		See("txt \"0\" 482 408");
+		Play.Tap("Are you sure want to initialize the Traning?");	// the first option
+		See("txt \"0\" 482 261");
 		Play.Tap("cr_btnOK");
 		See("txt \"Training reset.\"");
 		See("txt \"STR:30\\nINT:45\\nCHA:35\\nPower:3000\"");

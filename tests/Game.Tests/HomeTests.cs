@@ -75,7 +75,7 @@ public class HomeTests
 		Play.Tap("sign_box");
 		Play.Tap("btnNext");
 		Assert.True(Play.Shown("ko/P/agree"));
-		Play.Tap(515 + 32, 468 + 32);
+		Play.Tap(515 + 15, 468 + 15);
 		Assert.Equal(2, Play.Screen().Count(l => l.StartsWith("img sign ")));
 		Play.Tap("btnNext");
 		Assert.True(Play.Until(() => !Play.Shown("ko/P/agree"), 1));
@@ -90,16 +90,11 @@ public class HomeTests
 	public void NoticeFromLoginOpensAndDontShowTodaySkipsItOnTheNextStart()
 	{
 		string data = Home("Nia");
-		// The web view's top bar holds its buttons: its art spans the page (x+w-70 is the close
-		// button), which a 64x64 placeholder does not.
-		Texture2D bar = (Texture2D)Resources.Load("en/P/webViewTop", typeof(Texture2D));
-		Field(typeof(Texture), "w").SetValue(bar, 880);
-		Field(typeof(Texture), "h").SetValue(bar, 70);
 		Play.Server.NoticeURL = "http://notice.example/today";
 		try {
 			Start(data: data);
 			Assert.True(Play.Until("btnWebClose", 40));
-			Assert.Equal("http://notice.example/today", Field(typeof(WebViewObject), "url").GetValue(Ctrl.theMainApp.webView.objWebView));
+			Assert.True(Play.Logged("WebView: http://notice.example/today"));
 			Assert.True(Play.Shown(Txt("Don't show today.")));
 			Play.Tap("sign_box");
 			Assert.True(Play.Shown("img en/P/check"));
@@ -129,7 +124,7 @@ public class HomeTests
 		// a focus quest chosen in the quest list shows as the banner
 		Open("iconJob", "qt_4");
 		TapSteady("qt_4");
-		See(Txt("First attack") + " 468 446", 5);
+		See(Txt("First attack") + " 155 435", 5);
 
 		// a bought shield runs down on the home screen; tapping it asks for the protection time
 		Assert.False(Play.Shown("bgProtection"));
@@ -141,7 +136,7 @@ public class HomeTests
 		Open("mBtn0", "iconWarLog");
 		See("txt \"00:59:5", 5);
 		See("bgProtection", 0);
-		See(Txt("First attack") + " 468 446", 0);
+		See(Txt("First attack") + " 155 435", 0);
 		Idle();
 		Play.Tap("iconProtection");
 		See(Txt("Check your protection time you want."));

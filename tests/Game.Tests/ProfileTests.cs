@@ -100,20 +100,20 @@ public class ProfileTests
 		NewPlayer();
 		Play.Tap("iconProtection");
 		Assert.True(Play.Until("txt \"4Hour\"", 5));
-		Assert.True(Play.Shown("img sign 210 280 "));	// "None"
+		Assert.True(Play.Shown("img sign 193 263 "));	// "None"
 		TapBox("1Hour");
 		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=19&nParam=1"), 5));
 		Idle();
-		TapBox("3Hour");
-		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=19&nParam=3"), 5));
+		TapBox("4Hour");
+		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=19&nParam=4"), 5));
 		Idle();
 		Play.Tap(50, 50);
-		Assert.True(Play.Until(() => !Play.Shown("3Hour"), 5));
+		Assert.True(Play.Until(() => !Play.Shown("4Hour"), 5));
 
 		Play.Tap("iconProtection");
-		Assert.True(Play.Until("txt \"3Hour\"", 5));
-		Assert.True(Play.Shown("img sign 612 280 "));
-		Assert.False(Play.Shown("img sign 210 280 ") || Play.Shown("img sign 344 280 "));
+		Assert.True(Play.Until("txt \"4Hour\"", 5));
+		Assert.True(Play.Shown("img sign 593 263 "));
+		Assert.False(Play.Shown("img sign 193 263 ") || Play.Shown("img sign 293 263 "));
 	}
 
 	[Fact]
@@ -162,18 +162,17 @@ public class ProfileTests
 		Assert.True(Play.Until("btnWebClose", 5));
 		Assert.True(Play.Logged("WebView: http://www.elroro.example/game/cardsam/android/privacy_eng.html"));
 
-		// Leaving closes the web page, sends the push switch and saves cbm.cfg. (The page's own close
-		// button takes presses only inside its top bar's art, which the placeholder makes 64x64.)
+		Play.Tap("btnWebClose");
+		Assert.True(Play.Until(() => !Play.Shown("btnWebClose"), 5));
+
+		// Leaving sends the push switch and saves cbm.cfg.
 		Play.Tap("mBtn0");
 		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=10&nParam=0"), 5));
-		Assert.False(Play.Shown("btnWebClose"));
 
 		OpenSub("en_sm_option");
 		Play.Tap("English");
 		Assert.True(Play.Until("txt \"한국어\"", 5));
-		// The popup's hit box is its frame's size, which the 64x64 placeholder art makes smaller
-		// than the buttons' rows: the choice goes through the button's own notification.
-		((CtrlScene)Ctrl.theMainApp.focusedCtrl).child[0].notification.ctrlNotified();
+		Play.Tap("한국어");
 		Assert.True(Play.Until("txt \"언어를 변경하여 재실행합니다.\"", 5));
 		Assert.True(Play.Until("txt \"RP:0(0등)\"", 20));
 		Assert.True(Play.Until(() => Play.Sent("CardSam/ko/UpdateUserAccount.asp?type=10&nParam=0"), 5));
@@ -220,7 +219,7 @@ public class ProfileTests
 	{
 		Play.Wait(0.3);
 		string[] f = Play.Screen().First(l => l.StartsWith("txt \"" + label + "\" ")).Split(' ');
-		Play.Tap(float.Parse(f[f.Length - 2], CultureInfo.InvariantCulture) - 42, float.Parse(f[f.Length - 1], CultureInfo.InvariantCulture));
+		Play.Tap(float.Parse(f[f.Length - 2], CultureInfo.InvariantCulture) - 25, float.Parse(f[f.Length - 1], CultureInfo.InvariantCulture));
 	}
 
 	static void Drag(float x, float y, float x2)
