@@ -121,6 +121,12 @@ namespace GameServer
 			return string.Concat(u.Select(x => x + "\n"));
 		}
 
+		// What the record can't pay, as the text the client shows; null when it can.
+		static string lack(long[] r, long gold, long elroro, long fame = 0)
+		{
+			return r[GOLD] < gold ? "Not enough gold." : r[ELRORO] < elroro ? "Not enough elroro." : r[FAME] < fame ? "Not enough fame." : null;
+		}
+
 		static long secs(DateTime t)
 		{
 			return Math.Max(0, (long)Math.Ceiling((t - DateTime.UtcNow).TotalSeconds));
@@ -511,9 +517,12 @@ namespace GameServer
 		string account(Player p, long type, long n, string s)
 		{
 			long[] r = p.R;
-			long cost = type == 3 ? price(10, n) : type == 5 ? price(12, n) : type == 7 ? price(14, n) : type == 12 ? price(16, 0) : 0;
-			if (r[ELRORO] < cost)	// the shop items paid in elroro: a negative result and the text the client shows
-				return S(0, 7, type, -1) + "Not enough elroro.\n";
+			long cost = type == 3 ? price(10, n) : type == 5 ? price(12, n) : type == 7 ? price(14, n) : type == 12 ? price(16, 0) :
+				type == 13 ? price(16, 2) : type == 14 ? price(16, 3) : type == 777 ? price(16, 1) : 0;
+			long gold = type == 6 ? table(206, r[MAXINVEN] / 5 - 8) : type == 8 ? table(205, n) : type == 18 ? table(208, n) : type == 20 ? n : 0;
+			string no = lack(r, gold, cost);
+			if (no != null)	// a negative result and the text the client shows; YELL and USE_GOLD ask to go to the shop
+				return S(0, 7, type, -1) + (type == 777 || type == 20 ? question(no + " Go to the shop?") : no + "\n");
 			switch (type) {
 			case 1:	// USE_TURN
 				r[TURN] -= n;
@@ -574,8 +583,6 @@ namespace GameServer
 			case 17:	// BAND_BUY_POSTING
 				return S(0, 7, 17, 0) + S(1, r[GOLD], r[ELRORO]);
 			case 18:	// BUY_GOLDMINE
-				if (r[GOLD] < table(208, n))
-					return S(0, 7, 18, -1) + "Not enough gold.\n";
 				r[GOLD] -= table(208, n);
 				p.Mines.Add(new Mine { Id = p.Mines.Count + 1, Lv = 1, Since = DateTime.UtcNow });
 				return S(0, 7, 18, r[GOLD], 0, 1) + "Gold mine added.\n";
@@ -607,10 +614,13 @@ namespace GameServer
 			long[] r = p.R;
 			List<long> u = uids(s);
 			Card c;
+			string no;
+			// what the record can't pay is refused with -3 and the text (the handlers ask a question that sends again for -1 and -2)
+			Func<string, string> refuse = text => S(0, 8, type, -3) + S(10000) + text + "\n";
 			switch (type) {
 			case 1: {	// GEN: pack price and card count from Prices.txt; refused as account() refuses (no card, the text the client shows)
-				if (r[GOLD] < price(1, param) || r[ELRORO] < price(2, param))
-					return S(0, 8, 1, -1) + S(10000, 0) + (r[GOLD] < price(1, param) ? "Not enough gold.\n" : "Not enough elroro.\n");
+				if ((no = lack(r, price(1, param), price(2, param))) != null)
+					return S(0, 8, 1, -1) + S(10000, 0) + no + "\n";
 				r[GOLD] -= price(1, param);
 				r[ELRORO] -= price(2, param);
 				StringBuilder sb = new StringBuilder(S(0, 8, 1, 0) + S(10000, price(3, param)));
@@ -629,12 +639,14 @@ namespace GameServer
 						long xp = (long)(table(201, mc.A[Card.GRADE] - 1) * (table(210, mc.A[Card.TRAINLV]) / 100f));
 						exp += (mc.A[Card.HERO] == c.A[Card.HERO] ? xp * 5 : xp) + mc.A[Card.ACCEXP] / 2;
 						gold += table(200, mc.A[Card.GRADE] - 1) * (c.A[Card.OVER_LV] > 0 ? 2 : 1) + mc.A[Card.ACCEXP] / 2;
-						p.Cards.Remove(mc);
 					}
 				} else {
 					el = Math.Max(1, (c.A[Card.NEXTLVEXP] - c.A[Card.EXP]) / (c.A[Card.OVER_LV] > 0 ? 10 : 20));	// the price CtrlDirectStrConfirm shows
 					exp = Math.Max(0, c.A[Card.NEXTLVEXP] - c.A[Card.ACCEXP]);
 				}
+				if ((no = lack(r, gold, el)) != null)
+					return refuse(no);
+				mats.ForEach(m => p.Cards.Remove(p.Find(m)));
 				c.A[Card.EXP] += exp;
 				c.A[Card.ACCEXP] += exp;
 				setLevel(c);
@@ -645,6 +657,8 @@ namespace GameServer
 			}
 			case 3: {	// FUSION: three cards out, one new card in; gold per material as CtrlHeroManageTab3 shows it
 				long gold = u.Sum(m => table(202, p.Find(m).A[Card.GRADE] - 1));
+				if ((no = lack(r, gold, 0)) != null)
+					return refuse(no);
 				r[GOLD] -= gold;
 				foreach (long m in u)
 					p.Cards.Remove(p.Find(m));
@@ -662,6 +676,8 @@ namespace GameServer
 			case 5: {	// TRAINING: "room^card^material", param the option; time and fame from Training.txt by training level
 				c = p.Find(u[1]);
 				long mat = u.Count > 2 ? u[2] : 0;
+				if ((no = lack(r, 0, 0, D("Training.txt", 2002).Arg((int)c.A[Card.TRAINLV]))) != null)
+					return refuse(no);
 				p.RoomCard[u[0] - 1] = u[1];
 				p.RoomType[u[0] - 1] = param;
 				p.RoomEnd[u[0] - 1] = DateTime.UtcNow.AddMinutes(D("Training.txt", 2001).Arg((int)c.A[Card.TRAINLV]));
@@ -675,6 +691,8 @@ namespace GameServer
 			case 8: {
 				int room = (int)param - 1;
 				long left = secs(p.RoomEnd[room]);
+				if (type == 8 && (no = lack(r, 0, left > 0 ? left / table(207, 2) + 1 : 0)) != null)
+					return refuse(no);
 				c = p.Find(p.RoomCard[room]);
 				p.RoomCard[room] = 0;
 				c.A[Card.ISTRAIN] = 0;
@@ -692,6 +710,8 @@ namespace GameServer
 			}
 			case 10:	// CHANGE_TYPE: the next of types 0..2
 				c = p.Find(param);
+				if ((no = lack(r, 0, price(16, 4))) != null)
+					return refuse(no);
 				r[ELRORO] -= price(16, 4);
 				c.A[Card.TYPE] = (c.A[Card.TYPE] + 1) % 3;
 				return S(0, 8, 10, 0) + S(10000, r[ELRORO], param, c.A[Card.TYPE]) + "Card type changed.\n";
@@ -700,6 +720,8 @@ namespace GameServer
 			case 13:
 			case 14:
 				c = p.Find(param);
+				if ((no = lack(r, price(17, type == 11 ? 0 : 1), 0)) != null)
+					return refuse(no);
 				r[GOLD] -= price(17, type == 11 ? 0 : 1);
 				if (type == 11 || type == 12)
 					c.A[Card.SB] = 0;
@@ -729,6 +751,10 @@ namespace GameServer
 			Mine m = p.Mines.Find(x => x.Id == id);
 			string head = S(0, 19, type, 0, 0);
 			int top = D("GoldMine.txt", 2000).A.Length;
+			long left = m != null ? secs(m.UpEnd) : 0;
+			string no = type == 1 ? lack(r, 0, 0, D("GoldMine.txt", 2001).Arg((int)m.Lv - 1)) : type == 4 && m.Up && left > 0 ? lack(r, 0, left / table(207, 3) + 1) : null;
+			if (no != null)	// refused as the other cases that aren't available
+				return S(0, 19, type, -1, 0) + S(10000) + no + "\n";
 			switch (type) {
 			case 1:	// UPGRADE: fame and time from GoldMine.txt by level
 				r[FAME] -= D("GoldMine.txt", 2001).Arg((int)m.Lv - 1);
@@ -737,7 +763,6 @@ namespace GameServer
 				return head + S(10000, r[FAME]) + "Upgrade started.\n";
 			case 2:	// UP_COMPLETED
 			case 4:	// UP_NOWFINISH: the price CtrlConfirmGoldMine shows
-				long left = secs(m.UpEnd);
 				if (type == 4 && m.Up && left > 0)
 					r[ELRORO] -= left / table(207, 3) + 1;
 				m.Lv = Math.Min(m.Lv + 1, top);

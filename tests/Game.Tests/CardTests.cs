@@ -226,6 +226,13 @@ public class CardTests
 			TapCard(name, true);
 		See("txt \"3/3\"");
 		Play.Tap("mat_btn1");
+		// The record short of the 2,500 gold: refused, the cards and the gold stay.
+		Play.Server.SetRuler(6, 2000);
+		Play.Tap("btnFusion0");
+		See("txt \"Not enough gold.\"");
+		Play.Tap(480, 290);
+		Assert.True(Play.Shown("txt \"Iron Guard\"") && Play.Shown("txt \"9,900\""));
+		Play.Server.SetRuler(6, 9900);
 		Play.Tap("btnFusion0");
 		Animation();
 		See("txt \"Bronze Axe\"");
@@ -499,6 +506,22 @@ public class CardTests
 		Assert.True(Play.Shown("txt \"Lure\" 539 255"));
 		Play.Tap(20, 560);
 		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
+		Idle();
+
+		// The CHA reset (the fourth option) for 10,000 gold with 9,000: refused, the card keeps its training.
+		Play.Server.SetRuler(6, 9000);
+		TapCard("River Scholar+2");
+		See("txt \"Traning Reset\"");
+		Play.Wait(0.5);
+		Play.Tap("Traning Reset");
+		Play.Tap(475, 368);
+		See("txt \"10,000\" 460 261");
+		Play.Tap("cr_btnOK");
+		See("txt \"Not enough gold.\"");
+		Assert.True(Play.Sent("UpdateCard.asp?type=14&param=3"));
+		Play.Tap(480, 290);
+		See("txt \"STR:30+2\\nINT:45\\nCHA:35\\nPower:3000\"");
+		Play.Tap(20, 560);
 		Idle();
 
 		// Training reset (all, for nothing): the card is back to its own strength.
