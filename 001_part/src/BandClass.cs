@@ -14,10 +14,9 @@ public class BandClass
 		bIsGuildBand = is_guild_band;
 		strCoverImgURL = cover_image_url;
 		strBandKey = band_key;
-		// Names longer than 5 characters are cut to their first 4; a name of exactly 5 is kept
-		// whole.
+		// Names longer than 5 characters are cut to their first 5.
 		if(name.Length>5){
-			strName=name.Substring(0,4);
+			strName=name.Substring(0,5);
 		}else{
 			strName = name;
 		}

@@ -31,9 +31,6 @@ public class CtrlBandFriendList : CtrlClipScene
 	
 	public virtual void _prepareList() 
 	{
-		// With no members this returns before nCount is cleared and before nUpdate is reset.
-		if (Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count <= 0) return; 
-		
 		nCount = 0;
 		
 		if (def.isBandApp())

@@ -18,7 +18,7 @@ public class CtrlConfirmResetTR : CtrlScene
 		px = GameManager.cx - (int)popup.getOrgWidth() / 2;
 		py = GameManager.cy - (int)popup.getOrgHeight() / 2;
 
-		// Option i uses notify ID 1+i and text RESET_CONFIRM_TR+i, so IDs 1..4 map to option
+		// Option i uses notify ID 1+i and text RESET_TR_BTN0+i, so IDs 1..4 map to option
 		// indexes 0..3.
 		for (int i = 0; i < 4; ++i)
 		{
@@ -26,7 +26,7 @@ public class CtrlConfirmResetTR : CtrlScene
 			popup.setZ(zBase - 1);
 			CtrlButton	tb = new CtrlButton(px + 22, py + 25 + i * 65, popup);
 
-			tb.setText(def.getString(defText.Type.RESET_CONFIRM_TR + i), 0xffffffff);
+			tb.setText(def.getString(defText.Type.RESET_TR_BTN0 + i), 0xffffffff);
 			MainApp.change2PopLayer(tb);
 			tb.setNotify(new CtrlNotify(this, 1 + i));
 			addChild(tb);

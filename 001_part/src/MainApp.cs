@@ -295,11 +295,8 @@ public class MainApp : MainBase {
 			Ctrl.theSoundMgr.volFX=r.readInt();
 			Locale.setLocale(r.readInt());
 			bAgree=r.readBool();
+			// The bits of the tutorials already seen (setTutorial), so each shows once.
 			nTutorial=r.readInt ();
-			// The stored value is still read, because that keeps the stream positioned for the
-			// fields after it, but it is then discarded. Tutorial bits restart from zero on every
-			// launch.
-			nTutorial=0;
 			bPushNotify=r.readBool();
 			bDisplayTuto=r.readBool();
 			bBlockAds=r.readBool();

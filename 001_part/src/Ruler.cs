@@ -94,7 +94,6 @@ public class Ruler
 
 		nNotiDailyQuest	= txt.getIntArg(28);
 		nPosting		= txt.getIntArg(29);
-		// Overwritten to true at the end of this method, so this parsed value never survives.
 		bPurchased		= (txt.getIntArg(30)>0? true : false);
 		nProtectTime	= txt.getIntArg(31);
 		nLastSeasonRank	= txt.getIntArg(32);
@@ -126,8 +125,6 @@ public class Ruler
 			nLeftTrainingNoti=tmLastTime+nLeftTrainingNoti*1000;
 		if(nLeftProtection>0)
 			nLeftProtection=tmLastTime+nLeftProtection*1000;
-	
-		bPurchased=true;
 	}
 
 	public void calcLevel()

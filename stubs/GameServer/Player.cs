@@ -78,7 +78,7 @@ namespace GameServer
 		public const int RID = 0, TYPE = 1, ATK = 2, ATK_WIN = 3, DEF = 4, DEF_WIN = 5, GOLD = 6, ELRORO = 8, PROTECTION = 9, STATUS = 10,
 			EXP = 11, FAME = 12, TITLE = 13, MAXINVEN = 14, TURN = 16, NEXT_TURN = 17, NOTI_QUEST = 18, NOTI_MAIL = 19,
 			TR_ROOMS = 21, PURCHASED = 22, NOTI_BATTLE = 23, SORT = 24, REVIEW = 26, BLOCK_LVUP = 27, NOTI_DAILY = 28, PROTECT_TIME = 31,
-			POSTING = 29, INSTALLED = 33, FOCUS = 34;
+			POSTING = 29, PAID = 30, INSTALLED = 33, FOCUS = 34;
 		public string Udid, Name;
 		public long[] R = new long[36];
 		public List<Card> Cards = new List<Card>();

@@ -221,6 +221,7 @@ namespace GameServer
 				return S(0, 22) + "You received " + take(p, 0, price(32, num("n"))) + ".\n";
 			case "Google_Purchase.asp":
 				p.R[ELRORO] += price(30, num("Type"));
+				p.R[PAID] = 1;
 				return S(0, 7, 4, p.R[ELRORO]) + "Purchase complete.\n";
 			case "UpdateBtLog.asp":	// the revenge is taken: the row's state hides its button
 				p.Logs.FindAll(l => l.A[0] == num("nUID")).ForEach(l => l.A[11] = -1);

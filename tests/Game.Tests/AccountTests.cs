@@ -39,7 +39,19 @@ public class AccountTests
 		Assert.True(Play.Until(next, 10), next + " did not show:\n" + string.Join("\n", Play.Screen()));
 	}
 
-	static void Options() { Open("mBtn4", "en_sm_option"); Open("en_sm_option", "op_icon0"); }
+	// The options; the Google build shows a player who has not paid the sub-menu's buttons unnamed
+	// (Play.Item).
+	static void Options(bool google = true)
+	{
+		if (!google) {
+			Open("mBtn4", "en_sm_option");
+			Open("en_sm_option", "op_icon0");
+			return;
+		}
+		Open("mBtn4", Play.Item("en_sm_option"));
+		Play.TapItem("en_sm_option");
+		Assert.True(Play.Until("op_icon0", 10));
+	}
 
 	// The ruler's experience reaches the next title; an attack banner refreshes the record, the
 	// home screen offers the promotion and after it comes the share question.
@@ -170,7 +182,7 @@ public class AccountTests
 		Assert.True(Play.Until("txt \"1\" 321 458", 5));
 
 		Open("qt_back", "iconMail");
-		Options();
+		Options(false);
 		Open("Permission to Public ", "Personal information sharing to a 3rd person");
 		Open("Withdraw", "withdrawal account");
 		Play.Tap("cr_btnOK");

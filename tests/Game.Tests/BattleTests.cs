@@ -20,10 +20,10 @@ public class BattleTests
 	{
 		Play.Wait(1.5);
 		Play.Tap("mBtn2");
-		Assert.True(Play.Until(item, 5));
+		Assert.True(Play.Until(Play.Item(item), 5));
 		Play.Wait(1.5);	// the buttons slide in, then a first visit shows the tutorial picture
 		PastTutorial();
-		Play.Tap(item);
+		Play.TapItem(item);
 		Assert.True(Play.Until(shown, 5), shown + " not shown:\n" + string.Join("\n", Play.Screen()));
 		PastTutorial();
 	}

@@ -52,21 +52,21 @@ public class CardTests
 		Assert.True(Play.Until(part, seconds), "no " + part + ":\n" + string.Join("\n", Play.Screen()));
 	}
 
-	// The tutorial page n, shown once after each start, taken away with a tap.
+	// The tutorial page n, shown the first time its screen opens, taken away with a tap (pages 1
+	// and 2 are the Google build's own pictures for a player who has not paid).
 	static void Tutorial(int n)
 	{
-		Assert.True(Play.Until("img en_" + n + " 0 0 64 64", 5), "no tutorial " + n + ":\n" + string.Join("\n", Play.Screen()));
+		string pic = n < 3 ? "img en/P/tuto_" + n : "img en_" + n;
+		Assert.True(Play.Until(pic + " 0 0 64 64", 5), "no tutorial " + n + ":\n" + string.Join("\n", Play.Screen()));
 		Play.Tap(480, 300);
 	}
 
-	// Opens sub-menu 0 (card management) the first time after a start (its tutorial shows: the
-	// game forgets the tutorials seen at each start) and one of its buttons.
+	// Opens sub-menu 0 (card management) the first time (its tutorial shows) and one of its buttons.
 	static void Menu(string button)
 	{
 		Play.Tap("mBtn1");
 		Tutorial(1);
-		Play.Wait(0.3);
-		Play.Tap(button);
+		Play.TapItem(button);
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -291,10 +291,14 @@ public class CardTests
 		string sent = Play.Server.Received.Last(r => r.Contains("UpdateHero.asp?type=3"));
 		Assert.Equal(new[] { "4,1", "5,2" }, sent.Substring(sent.IndexOf("strParam=") + 9).Split('/', StringSplitOptions.RemoveEmptyEntries).OrderBy(e => e));
 
+		// The tutorials seen before (1 and 6) do not show again.
 		Relogin(data);
-		Menu("en_sm_troop");
-		Tutorial(6);
+		Play.Tap("mBtn1");
+		Play.Wait(1.5);
+		Assert.False(Play.Shown("img en/P/tuto_1 "));
+		Play.TapItem("en_sm_troop");
 		Assert.True(Play.Until(() => LineUp().Count == 2, 5));
+		Assert.False(Play.Shown("img en_6 "));
 		Assert.Equal(new[] { "Hill Scout", "Village Spear" }, LineUp());
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
@@ -386,9 +390,7 @@ public class CardTests
 		See("img iconMail ");
 		Idle();
 		Play.Tap("mBtn1");
-		See("img en_sm_training 655 85 ");
-		Play.Wait(0.3);
-		Play.Tap("en_sm_training");
+		Play.TapItem("en_sm_training");
 		RoomButton(2, false, "Training complete.");
 		Assert.True(Play.Sent("UpdateCard.asp?type=6&param=2"));
 		See("img tr_empty 214 92 ");
@@ -506,8 +508,11 @@ public class CardTests
 		See("txt \"Traning Reset\"");
 		Play.Wait(0.5);
 		Play.Tap("Traning Reset");
+		See("txt \"Reset all training. Cost: 0 Gold\"");
+		foreach (string s in new[] { "STR", "INT", "CHA" })
+			Assert.True(Play.Shown("txt \"Reset the " + s + " training. Cost: 10,000 Gold\""), s);
+		Play.Tap("Reset all training. Cost: 0 Gold");	// the first option
 		See("txt \"Are you sure want to initialize the Traning?\"");
-		Play.Tap("Are you sure want to initialize the Traning?");	// the first option
 		See("txt \"0\" 482 261");
 		Play.Tap("cr_btnOK");
 		See("txt \"Training reset.\"");

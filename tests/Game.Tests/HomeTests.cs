@@ -24,7 +24,7 @@ public class HomeTests
 		return data;
 	}
 
-	static bool Tutorial() { return Play.Screen().Any(l => Regex.IsMatch(l, @"^img en_\d+ 0 0 64 64$")); }
+	static bool Tutorial() { return Play.Screen().Any(l => Regex.IsMatch(l, @"^img (en_\d+|en/P/tuto_\d+) 0 0 64 64$")); }
 
 	// Lets `name` come to rest (buttons slide in).
 	static void Steady(string name)
@@ -39,16 +39,19 @@ public class HomeTests
 		Play.Tap(name);
 	}
 
-	// Taps `name` until `shown` is on the screen; a tutorial overlay that shows first is closed
-	// with a tap.
+	// Taps `name` (a sub-menu's button: Play.TapItem) until `shown` is on the screen; a tutorial
+	// overlay that shows first is closed with a tap.
 	static void Open(string name, string shown)
 	{
 		for (int i = 0; i < 6 && !Play.Shown(shown); i++) {
-			if (!Tutorial())
+			bool item = name.StartsWith("en_sm_");
+			if (!Tutorial() && !item)
 				Steady(name);
 			bool tutorial = Tutorial();
 			if (tutorial)
 				Play.Tap(480, 290);
+			else if (item)
+				Play.TapItem(name);
 			else
 				Play.Tap(name);
 			Play.Until(() => Play.Shown(shown) || Tutorial() != tutorial, 1.5);
@@ -128,7 +131,7 @@ public class HomeTests
 
 		// a bought shield runs down on the home screen; tapping it asks for the protection time
 		Assert.False(Play.Shown("bgProtection"));
-		Open("mBtn3", "en_sm_shop");
+		Open("mBtn3", Play.Item("en_sm_shop"));
 		Open("en_sm_shop", "tab_2");
 		Play.Tap("tab_2");
 		Play.Tap("en/P/shop/btn2_0");
@@ -153,11 +156,11 @@ public class HomeTests
 			new[] { "en_sm_cardShop", "title_buyCard", "en_sm_shop", "tab_0", "en_sm_manaShop", "title_ms" },
 			new[] { "en_sm_dictionary", "txtDic", "en_sm_option", "op_icon0" } };
 		for (int m = 0; m < menus.Length; m++) {
-			Open("mBtn" + (m + 1), menus[m][0]);
+			Open("mBtn" + (m + 1), Play.Item(menus[m][0]));
 			Open("mBtn" + (m + 1), "iconWarLog");
-			Assert.False(Play.Shown(menus[m][0]));
+			Assert.False(Play.Shown(" 280 400"));	// no sub-menu button
 			for (int b = 0; b < menus[m].Length; b += 2) {
-				Open("mBtn" + (m + 1), menus[m][b]);
+				Open("mBtn" + (m + 1), Play.Item(menus[m][b]));
 				Open(menus[m][b], menus[m][b + 1]);
 				Open("mBtn0", "iconWarLog");
 			}
@@ -170,14 +173,14 @@ public class HomeTests
 	{
 		Home("Tia");
 		Play.Tap("mBtn1");
-		Assert.True(Play.Until("img en_1 0 0 ", 5));
+		Assert.True(Play.Until("img en/P/tuto_1 0 0 ", 5));
 		Play.Tap(480, 290);
-		Assert.True(Play.Until(() => !Play.Shown("img en_1 0 0 "), 2));
-		Assert.True(Play.Shown("en_sm_heroManage"));
+		Assert.True(Play.Until(() => !Play.Shown("img en/P/tuto_1 0 0 "), 2));
+		Assert.True(Play.Shown(Play.Item("en_sm_heroManage")));
 		Open("mBtn1", "iconWarLog");
-		Open("mBtn1", "en_sm_heroManage");
-		Play.Until(() => Play.Shown("img en_1 0 0 "), 1);
-		Assert.False(Play.Shown("img en_1 0 0 "));
+		Open("mBtn1", Play.Item("en_sm_heroManage"));
+		Play.Until(() => Play.Shown("img en/P/tuto_1 0 0 "), 1);
+		Assert.False(Play.Shown("img en/P/tuto_1 0 0 "));
 	}
 
 	[Fact]
@@ -258,7 +261,7 @@ public class HomeTests
 		int downloads = Play.Server.Received.Count(r => r.Contains("GameRes.txt"));
 
 		// the option screen: music off, push off, no tutorials, ads not blocked
-		Open("mBtn4", "en_sm_option");
+		Open("mBtn4", Play.Item("en_sm_option"));
 		Open("en_sm_option", "op_icon0");
 		Steady("op_bar2");
 		foreach (int x in new[] { 85 + 60, 487 + 120 }) {	// the music and push sliders' knobs, dragged left

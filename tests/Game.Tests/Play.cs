@@ -134,6 +134,29 @@ public static class Play
 		Tap(x, y);
 	}
 
+	// The sub-menus' buttons (Resources/Text/en/SubMenu.txt). A player who has not paid sees them in
+	// the Google build as 280x400 pictures 300 apart about the middle (CtrlMainSubMenu.cs:52-63),
+	// listed as "c", the element Image2D.createEmpty gives them.
+	static readonly string[][] items = {
+		new[] { "en_sm_heroManage", "en_sm_troop", "en_sm_training" }, new[] { "en_sm_single", "en_sm_multi", "en_sm_ranking" },
+		new[] { "en_sm_cardShop", "en_sm_shop", "en_sm_manaShop" }, new[] { "en_sm_dictionary", "en_sm_option" } };
+
+	// The screen line of sub-menu button `name` (of a player who has not paid) once it has slid in.
+	public static string Item(string name)
+	{
+		string[] m = items.First(s => s.Contains(name));
+		return "img c " + (480 - (m.Length * 300 - 50) / 2 + Array.IndexOf(m, name) * 300) + " 70 280 400";
+	}
+
+	// Taps sub-menu button `name` (of a player who has not paid) once it has slid in.
+	public static void TapItem(string name)
+	{
+		string line = Item(name);
+		Assert.True(Until(line, 5), name + " is not on the screen:\n" + string.Join("\n", Host.Screen()));
+		for (int i = 0; i < 10; i++) Host.Frame();
+		Tap(F(line.Split(' ')[2]) + 140, 270);
+	}
+
 	public static bool Type(string text) { return Until(() => Host.Type(text), 5); }
 
 	static int from;

@@ -61,7 +61,7 @@ public class ProfileTests
 		// The home screen built again (the refresh after the reward brought the title) has the daily quests.
 		Idle();
 		Play.Tap("mBtn4");
-		Assert.True(Play.Until("sm_option", 5));
+		Assert.True(Play.Until(Play.Item("en_sm_option"), 5));
 		Play.Tap("mBtn4");
 		Assert.True(Play.Until("tactics_14", 5));
 		Assert.True(Play.Shown("txt \"First attack\""));
@@ -88,9 +88,9 @@ public class ProfileTests
 		Play.Tap(480, 290);
 		Assert.True(Play.Until(" gold.\"", 5));
 		Play.Tap(480, 290);
-		Assert.True(Play.Until("txt \"First line-up\" 468 446", 5));
+		Assert.True(Play.Until("txt \"First line-up\" 155 435", 5));
 		Idle();
-		Play.Tap(480, 468);	// the banner
+		Play.Tap(200, 462);	// the banner (690x75 from 135,425), away from its middle
 		Assert.True(Play.Until("img qt_2 ", 5));
 		Play.Tap("qt_2");
 		Assert.True(Play.Until("txt \"You received 1000 gold.\"", 5));
@@ -101,7 +101,7 @@ public class ProfileTests
 		Idle();
 		Play.Tap(480, 468);
 		Play.Tap("mBtn4");
-		Assert.True(Play.Until("sm_option", 5));
+		Assert.True(Play.Until(Play.Item("en_sm_option"), 5));
 	}
 
 	[Fact]
@@ -238,10 +238,8 @@ public class ProfileTests
 	{
 		Idle();
 		Play.Tap("mBtn4");
-		Assert.True(Play.Until(entry, 5));
-		Play.Wait(1);
-		Play.Tap(entry);
-		Assert.True(Play.Until(() => !Play.Shown(entry), 5));
+		Play.TapItem(entry);
+		Assert.True(Play.Until(() => !Play.Shown(Play.Item(entry)), 5));
 	}
 
 	// Taps the radio box left of a label.

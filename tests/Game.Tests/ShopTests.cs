@@ -14,19 +14,25 @@ public class ShopTests
 	}
 
 	// Opens a sub-menu from the command bar and taps its item once the items have slid in.
-	static void Menu(string bar, string item, string settled)
+	static void Menu(string bar, string item)
 	{
 		Play.Tap(bar);
-		Sees(settled);
-		Play.Tap(item);
+		Play.TapItem(item);
 	}
 
 	// A player of the given title (set on the server stand-in) back on the home screen after a new
-	// start; the start's attendance and roulette popups (job 28) are closed and spun as a player does.
+	// start.
 	static void Titled(string name, int title)
 	{
 		string data = Home(name);
 		Play.Server.SetRuler(13, title);	// ruler arg 13: nSirTitle
+		Restart(data);
+	}
+
+	// The next start with the data folder; its attendance and roulette popups (job 28) are closed
+	// and spun as a player does.
+	static void Restart(string data)
+	{
 		Play.Start(data: data);
 		Sees("Attendance Bonus", 40);
 		Play.Tap(5, 5);
@@ -55,7 +61,7 @@ public class ShopTests
 	public void CardPackIsConfirmedSearchedAndEachNewCardShownAndKept()
 	{
 		Home("Cara");
-		Menu("mBtn3", "en_sm_cardShop", "img en_sm_manaShop 655 85 ");
+		Menu("mBtn3", "en_sm_cardShop");
 		Play.Tap("shop_c5");
 		Sees("txt \"Buy card pack 5?\"");
 		Play.Tap("cr_btnOK");
@@ -73,9 +79,10 @@ public class ShopTests
 		Sees("txt \"Not enough elroro.\"");
 		Assert.True(Play.Sent("UpdateCard.asp?type=1&param=5"));
 		Assert.True(Play.Shown("txt \"20\" 856"));
-		Menu("mBtn1", "en_sm_heroManage", "img en_sm_training 655 85 ");
+		Play.Tap("mBtn1");
+		Sees("img en/P/tuto_1 ");	// the sub-menu's tutorial, closed with a tap
 		Play.Tap(480, 290);
-		Play.Tap("en_sm_heroManage");
+		Play.TapItem("en_sm_heroManage");
 		Sees("txt \"8/40\"");
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
@@ -84,7 +91,7 @@ public class ShopTests
 	public void ItemShopTabsBuyWithElroroAndTheStatusBarShowsTheReply()
 	{
 		Home("Ivo");
-		Menu("mBtn3", "en_sm_shop", "img en_sm_manaShop 655 85 ");
+		Menu("mBtn3", "en_sm_shop");
 		Buy("shop_1", "Buy gold pack 1?", "cr_btnOK", "Gold purchased.");
 		Sees("txt \"11,000\" 550");
 		Assert.True(Play.Shown("txt \"40\" 856"));
@@ -107,11 +114,18 @@ public class ShopTests
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
+	// A player who has not paid gets the interstitial at home and the banner in a sub-menu (Google
+	// build); once a purchase is paid, the next start has neither.
 	[Fact]
-	public void ManaPurchaseIsCancelledUnpaidAndPaysOnlyThroughTheTestsOwnCall()
+	public void ManaPurchaseIsCancelledUnpaidPaysOnlyThroughTheTestsOwnCallAndThePayerSeesNoAds()
 	{
-		Home("Mia");
-		Menu("mBtn3", "en_sm_manaShop", "img en_sm_manaShop 655 85 ");
+		string data = Home("Mia");
+		Assert.True(Play.Logged("Shell: nextInterstitial") && Play.Logged("Shell: displayInterstitial"));
+		Play.Tap("mBtn3");
+		Assert.True(Play.Until(() => Play.Logged("Shell: ShowBanner True"), 5));
+		Play.TapItem("en_sm_manaShop");
+		Sees("title_ms");
+		Assert.True(Play.Logged("Shell: ShowBanner False"));
 		Play.Tap("shop_btnBuy");
 		Assert.True(Play.Logged("Shell: doPurchase 0"));
 		Assert.True(Play.Until(() => !Ctrl.theMainApp.isWaitingData()));
@@ -123,6 +137,13 @@ public class ShopTests
 		Sees("txt \"60\" 856");
 		Assert.False(Shell.PayNextPurchase);
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
+
+		Restart(data);
+		Play.Tap("mBtn3");
+		Sees("img en_sm_manaShop 655 85 ");	// a payer's buttons
+		Play.Tap("en_sm_manaShop");
+		Sees("title_ms");
+		Assert.DoesNotContain(Play.Log, l => l.Contains("Interstitial") || l.StartsWith("Shell: ShowBanner"));
 	}
 
 	[Fact]
@@ -155,7 +176,7 @@ public class ShopTests
 		Assert.True(Play.Until(() => Play.Sent("UpdateUserAccount.asp?type=777&strName=SGVsbG8gYWxs")));
 		Sees("txt \"40\" 864");
 
-		Menu("mBtn3", "en_sm_shop", "img en_sm_manaShop 655 85 ");
+		Menu("mBtn3", "en_sm_shop");
 		Play.Tap("tab_3");
 		Play.Tap("en/P/shop/btn3_0");
 		Play.Tap("en/p/shop/btn5OK");
@@ -189,7 +210,7 @@ public class ShopTests
 		Play.Tap(480, 290);
 		Sees("txt \"10,300\" 512");
 		Play.Tap("mBtn3");
-		Sees("en_sm_cardShop");
+		Sees(Play.Item("en_sm_cardShop"));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 }
