@@ -510,13 +510,13 @@ public class CardTests
 		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
 		Idle();
 
-		// The CHA reset (the fourth option) for 10,000 gold with 9,000: refused, the card keeps its training.
+		// The CHA reset for 10,000 gold with 9,000: refused, the card keeps its training.
 		Play.Server.SetRuler(6, 9000);
 		TapCard("River Scholar+2");
 		See("txt \"Traning Reset\"");
 		Play.Wait(0.5);
 		Play.Tap("Traning Reset");
-		Play.Tap(475, 368);
+		Play.Tap("Reset the CHA training. Cost: 10,000 Gold");
 		See("txt \"10,000\" 460 261");
 		Play.Tap("cr_btnOK");
 		See("txt \"Not enough gold.\"");
