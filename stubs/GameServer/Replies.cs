@@ -520,10 +520,13 @@ namespace GameServer
 			long[] r = p.R;
 			long cost = type == 3 ? price(10, n) : type == 5 ? price(12, n) : type == 7 ? price(14, n) : type == 12 ? price(16, 0) :
 				type == 13 ? price(16, 2) : type == 14 ? price(16, 3) : type == 777 ? price(16, 1) : 0;
+			// BUY_SLOT's price from DN_EXP scene 206, indexed as the client shows it
 			long gold = type == 6 ? table(206, r[MAXINVEN] / 5 - 8) : type == 8 ? table(205, n) : type == 18 ? table(208, n) : type == 20 ? n : 0;
 			string no = lack(r, gold, cost);
 			if (no != null)	// a negative result and the text the client shows; YELL and USE_GOLD ask to go to the shop
 				return S(0, 7, type, -1) + (type == 777 || type == 20 ? question(no + " Go to the shop?") : no + "\n");
+			r[ELRORO] -= cost;	// the price, taken here for every case below
+			r[GOLD] -= gold;
 			switch (type) {
 			case 1:	// USE_TURN
 				r[TURN] -= n;
@@ -531,23 +534,18 @@ namespace GameServer
 			case 2:	// REFRESH: the ruler block; the client keeps its cards (no scene 1100)
 				return S(0, 7, 2) + ruler(p);
 			case 3:	// BUY_GOLD
-				r[ELRORO] -= price(10, n);
 				r[GOLD] += price(11, n);
 				return S(0, 7, 3, r[ELRORO], r[GOLD]) + "Gold purchased.\n";
 			case 5:	// BUY_PROTECTION
-				r[ELRORO] -= price(12, n);
 				p.ProtectUntil = (p.ProtectUntil > DateTime.UtcNow ? p.ProtectUntil : DateTime.UtcNow).AddSeconds(price(13, n));
 				return S(0, 7, 5, 0) + "Protection purchased.\n";
-			case 6:	// BUY_SLOT: price from DN_EXP scene 206, indexed as the client shows it
-				r[GOLD] -= table(206, r[MAXINVEN] / 5 - 8);
+			case 6:	// BUY_SLOT
 				r[MAXINVEN] += 5;
 				return S(0, 7, 6, r[GOLD], r[MAXINVEN]) + "Card slots added.\n";
 			case 7:	// BUY_TURN
-				r[ELRORO] -= price(14, n);
 				r[PURCHASED] += price(15, n);
 				return S(0, 7, 7, r[ELRORO], r[PURCHASED], r[TURN]) + "Turns purchased.\n";
 			case 8:	// BUYTRAININGROOM
-				r[GOLD] -= table(205, n);
 				r[TR_ROOMS]++;
 				return S(0, 7, 8, r[GOLD], r[TR_ROOMS], 1) + "Training room added.\n";
 			case 9:	// SORTINGTYPE, sent in the background: no reply
@@ -559,15 +557,12 @@ namespace GameServer
 				r[ELRORO] += n;
 				return S(0, 7, 11, r[ELRORO]) + "You received " + n + " elroro.\n";
 			case 12:	// RESET_WARINFO
-				r[ELRORO] -= price(16, 0);
 				r[ATK] = r[ATK_WIN] = r[DEF] = r[DEF_WIN] = 0;
 				return S(0, 7, 12, 0) + "War record reset.\n";
 			case 13:	// RENAME: line 1 is the new name
-				r[ELRORO] -= price(16, 2);
 				p.Name = s;
 				return S(0, 7, 13, r[ELRORO]) + Esc(s) + "\nName changed.\n";
 			case 14:	// CHANGERULER
-				r[ELRORO] -= price(16, 3);
 				r[TYPE] = n;
 				rulerCard(p.Cards.Find(c => c.A[Card.ISRULER] == 1), n);
 				return S(0, 7, 14, r[ELRORO], n) + "Ruler changed.\n";
@@ -584,17 +579,14 @@ namespace GameServer
 			case 17:	// BAND_BUY_POSTING
 				return S(0, 7, 17, 0) + S(1, r[GOLD], r[ELRORO]);
 			case 18:	// BUY_GOLDMINE
-				r[GOLD] -= table(208, n);
 				p.Mines.Add(new Mine { Id = p.Mines.Count + 1, Lv = 1, Since = DateTime.UtcNow });
 				return S(0, 7, 18, r[GOLD], 0, 1) + "Gold mine added.\n";
 			case 19:	// SET_PROTECT_TIME
 				r[PROTECT_TIME] = n;
 				return S(0, 7, 19, n);
 			case 20:	// USE_GOLD
-				r[GOLD] -= n;
 				return S(0, 7, 20, r[GOLD]);
 			case 777:	// YELL
-				r[ELRORO] -= price(16, 1);
 				return S(0, 7, 777, r[ELRORO]);
 			}
 			return S(0, 7, type);
@@ -677,12 +669,13 @@ namespace GameServer
 			case 5: {	// TRAINING: "room^card^material", param the option; time and fame from Training.txt by training level
 				c = p.Find(u[1]);
 				long mat = u.Count > 2 ? u[2] : 0;
-				if ((no = lack(r, 0, 0, D("Training.txt", 2002).Arg((int)c.A[Card.TRAINLV]))) != null)
+				long fame = D("Training.txt", 2002).Arg((int)c.A[Card.TRAINLV]);
+				if ((no = lack(r, 0, 0, fame)) != null)
 					return refuse(no);
 				p.RoomCard[u[0] - 1] = u[1];
 				p.RoomType[u[0] - 1] = param;
 				p.RoomEnd[u[0] - 1] = DateTime.UtcNow.AddMinutes(D("Training.txt", 2001).Arg((int)c.A[Card.TRAINLV]));
-				r[FAME] -= D("Training.txt", 2002).Arg((int)c.A[Card.TRAINLV]);
+				r[FAME] -= fame;
 				c.A[Card.ISTRAIN] = 1;
 				p.Cards.Remove(p.Find(mat));
 				return S(0, 8, 5, 0) + S(10000, u[1], mat, r[FAME]) + "Training started.\n";
@@ -692,15 +685,15 @@ namespace GameServer
 			case 8: {
 				int room = (int)param - 1;
 				long left = secs(p.RoomEnd[room]);
-				if (type == 8 && (no = lack(r, 0, left > 0 ? left / table(207, 2) + 1 : 0)) != null)
+				long el = type == 8 && left > 0 ? left / table(207, 2) + 1 : 0;	// the price CtrlConfirmTraining shows
+				if ((no = lack(r, 0, el)) != null)
 					return refuse(no);
 				c = p.Find(p.RoomCard[room]);
 				p.RoomCard[room] = 0;
 				c.A[Card.ISTRAIN] = 0;
 				if (type == 7)
 					return S(0, 8, 7, 0) + S(10000, c.A[Card.UID]) + "Training cancelled.\n";
-				if (type == 8 && left > 0)
-					r[ELRORO] -= left / table(207, 2) + 1;	// the price CtrlConfirmTraining shows
+				r[ELRORO] -= el;
 				Scene g = D("Prices.txt", 24);
 				c.A[Card.SB] += g.Arg(0);
 				c.A[Card.IB] += g.Arg(1);
@@ -721,9 +714,10 @@ namespace GameServer
 			case 13:
 			case 14:
 				c = p.Find(param);
-				if ((no = lack(r, price(17, type == 11 ? 0 : 1), 0)) != null)
+				long cost = price(17, type == 11 ? 0 : 1);
+				if ((no = lack(r, cost, 0)) != null)
 					return refuse(no);
-				r[GOLD] -= price(17, type == 11 ? 0 : 1);
+				r[GOLD] -= cost;
 				if (type == 11 || type == 12)
 					c.A[Card.SB] = 0;
 				if (type == 11 || type == 13)
@@ -752,20 +746,22 @@ namespace GameServer
 			Mine m = p.Mines.Find(x => x.Id == id);
 			string head = S(0, 19, type, 0, 0);
 			int top = D("GoldMine.txt", 2000).A.Length;
-			long left = m != null ? secs(m.UpEnd) : 0;
-			string no = type == 1 ? lack(r, 0, 0, D("GoldMine.txt", 2001).Arg((int)m.Lv - 1)) : type == 4 && m.Up && left > 0 ? lack(r, 0, left / table(207, 3) + 1) : null;
+			// UPGRADE's fame from GoldMine.txt by level; UP_NOWFINISH's elroro, the price CtrlConfirmGoldMine shows
+			long fame = type == 1 ? D("GoldMine.txt", 2001).Arg((int)m.Lv - 1) : 0;
+			long left = type == 4 && m.Up ? secs(m.UpEnd) : 0;
+			long el = left > 0 ? left / table(207, 3) + 1 : 0;
+			string no = lack(r, 0, el, fame);
 			if (no != null)	// refused as the other cases that aren't available
 				return S(0, 19, type, -1, 0) + S(10000) + no + "\n";
 			switch (type) {
 			case 1:	// UPGRADE: fame and time from GoldMine.txt by level
-				r[FAME] -= D("GoldMine.txt", 2001).Arg((int)m.Lv - 1);
+				r[FAME] -= fame;
 				m.Up = true;
 				m.UpEnd = DateTime.UtcNow.AddMinutes(D("GoldMine.txt", 2000).Arg((int)m.Lv - 1));
 				return head + S(10000, r[FAME]) + "Upgrade started.\n";
 			case 2:	// UP_COMPLETED
-			case 4:	// UP_NOWFINISH: the price CtrlConfirmGoldMine shows
-				if (type == 4 && m.Up && left > 0)
-					r[ELRORO] -= left / table(207, 3) + 1;
+			case 4:	// UP_NOWFINISH
+				r[ELRORO] -= el;
 				m.Lv = Math.Min(m.Lv + 1, top);
 				m.Up = false;
 				return head + S(10000, r[ELRORO]) + "Upgrade complete.\n";

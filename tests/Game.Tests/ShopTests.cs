@@ -73,10 +73,7 @@ public class ShopTests
 		}
 		Sees("txt \"20\" 856");
 		// Pack 6 costs 50 elroro, more than the 20 left: refused, nothing taken, no card given.
-		Play.Tap("shop_c6");
-		Sees("txt \"Buy card pack 6?\"");
-		Play.Tap("cr_btnOK");
-		Sees("txt \"Not enough elroro.\"");
+		Buy("shop_c6", "Buy card pack 6?", "cr_btnOK", "Not enough elroro.");
 		Assert.True(Play.Sent("UpdateCard.asp?type=1&param=5"));
 		Assert.True(Play.Shown("txt \"20\" 856"));
 		Play.Tap("mBtn1");
