@@ -272,7 +272,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 		resetMaterials();
 		for (int i = 0; i < checkedArr.Length; i++)
 		{
-			HeroCard hc = Ctrl.theMainApp.findHeroCard(int.Parse(checkedArr[i]));
+			HeroCard hc = Ctrl.theMainApp.findHeroCard(long.Parse(checkedArr[i]));
 			hc.bMaterial = true;
 
 			c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), hc.UID, 0.32f, 0);

@@ -157,7 +157,7 @@ public class CtrlHeroManageTab3 : CtrlScene
 		resetMaterials();
 		for(int i=0; i<token.Length; i++)
 		{
-			HeroCard o = Ctrl.theMainApp.findHeroCard(int.Parse(token[i]));
+			HeroCard o = Ctrl.theMainApp.findHeroCard(long.Parse(token[i]));
 			o.bMaterial = true;
 			
 			c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), o.UID, 0.6f);			

@@ -68,7 +68,7 @@ public class HeroCard : IComparable<HeroCard> {
 	public HeroCard () {}
 
 	public HeroCard(TextFile txt) {
-		UID = txt.getIntArg(0);
+		UID = txt.getLongArg(0);
 		_setText(txt, false);
 		this.initHP();	//처음 할당된 공격력 저장해두기.
 	}

@@ -3614,7 +3614,7 @@ public class MainApp : MainBase {
 				// The card uid and parsed parameter are kept so a later OVER_LV_GO can resend
 				// them. strParam must be an integer here.
 				nLastOverLvHeroUID[0]=nParam;
-				nLastOverLvHeroUID[1]=int.Parse(strParam);
+				nLastOverLvHeroUID[1]=long.Parse(strParam);
 			}
 			net.ReqURL(url+"&strParam="+strParam);
 			break;
@@ -4317,7 +4317,7 @@ public class MainApp : MainBase {
 				// Each removed uid has its own line, and the list ends at an empty or missing
 				// line.
 				while((s=SvrText.readNextLine())!=null && s.Length>0) {
-					removeHeroCard(int.Parse(s.Trim ()));
+					removeHeroCard(long.Parse(s.Trim ()));
 				}
 				if(SvrText.readScene(30000) && SvrText.getIntArg (0)>0) {
 					my.nNotiQuest=1;
@@ -4347,7 +4347,7 @@ public class MainApp : MainBase {
 				my.nFame-=SvrText.getIntArg(1);
 				string s;
 				while((s=SvrText.readNextLine())!=null && s.Length>0) {
-					removeHeroCard(int.Parse(s.Trim ()));
+					removeHeroCard(long.Parse(s.Trim ()));
 				}
 				SvrText.readScene (10001);
 				newHC=newHeroCard (SvrText);			
@@ -4392,7 +4392,7 @@ public class MainApp : MainBase {
 					                         Ext.convertMoney(nResult)));
 					string s;
 					while((s=SvrText.readNextLine())!=null && s.Length>0) {
-						removeHeroCard(int.Parse(s.Trim ()));
+						removeHeroCard(long.Parse(s.Trim ()));
 					}				
 					// Resetting the scene rebuilds the hero screen with the updated list.
 					Ctrl.theMainApp.nScene=0;

@@ -183,9 +183,16 @@ public class CardTests
 	[Fact]
 	public void StrengthenAndFusionTakeTheirMaterials()
 	{
-		Home("Cid");
+		string data = Home("Cid");
+		// Hill Scout and Iron Guard get UIDs past the 32-bit range (the game keeps card UIDs as long).
+		Play.Server.SetCard(4, 0, 4294967300);
+		Play.Server.SetCard(2, 0, 4294967298);
+		Relogin(data);
 		Menu("en_sm_heroManage");
 		Tutorial(3);
+		// The gold shown after the day's roulette, less the strengthen's 100.
+		int left = int.Parse(Play.Screen().First(l => l.EndsWith("\" 550 22")).Split('"')[1], NumberStyles.AllowThousands, CultureInfo.InvariantCulture) - 100;
+		string gold = "txt \"" + left.ToString("N0", CultureInfo.InvariantCulture) + "\"";
 		Play.Tap(178, 36);
 		Tutorial(4);
 		TapCard("Village Spear");
@@ -202,9 +209,9 @@ public class CardTests
 		Play.Tap("btnUpgrade0");
 		Animation();
 		See("txt \"Exp.(10%)\"");
-		Assert.True(Play.Shown("txt \"9,900\""));
+		Assert.True(Play.Shown(gold));
 		Assert.False(Play.Shown("txt \"Hill Scout\""));
-		Assert.True(Play.Sent("UpdateCard.asp?type=2&param=0&strParam=5^4^"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=2&param=0&strParam=5^4294967300^"));
 
 		// Direct strengthen: the confirm asks the elroro it shows, and the card reaches the next level.
 		Play.Tap("Promotion");
@@ -231,14 +238,14 @@ public class CardTests
 		Play.Tap("btnFusion0");
 		See("txt \"Not enough gold.\"");
 		Play.Tap(480, 290);
-		Assert.True(Play.Shown("txt \"Iron Guard\"") && Play.Shown("txt \"9,900\""));
-		Play.Server.SetRuler(6, 9900);
+		Assert.True(Play.Shown("txt \"Iron Guard\"") && Play.Shown(gold));
+		Play.Server.SetRuler(6, left);
 		Play.Tap("btnFusion0");
 		Animation();
 		See("txt \"Bronze Axe\"");
 		Assert.True(Play.Shown("txt \"Available Card: 1\""));
 		Assert.False(Play.Shown("txt \"Iron Guard\""));
-		Assert.True(Play.Sent("UpdateCard.asp?type=3&param=0&strParam=2^3^5^"));
+		Assert.True(Play.Sent("UpdateCard.asp?type=3&param=0&strParam=4294967298^3^5^"));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
