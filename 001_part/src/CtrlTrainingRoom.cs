@@ -109,8 +109,8 @@ public class CtrlTrainingRoom : CtrlScene {
 		}
 
 		for (int i = 0 ; i < 2 ; i++) {
-			if (ctrlList[i] != null && ctrlList[i].pCur != null) {
-				bool bEnabled = ctrlList[i].pCur.hc.getEntry() > 0;
+			if (ctrlList[i] != null && btnTraining[0] != null) {
+				bool bEnabled = ctrlList[i].pCur != null && ctrlList[i].pCur.hc.getEntry() > 0;
 
 				((CtrlOnOffButton)getChildByID(40 + (long)i)).bOn = bEnabled;
 				((CtrlOnOffButton)getChildByID(40 + (long)i)).bEnabled = bEnabled;

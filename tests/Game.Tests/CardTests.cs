@@ -371,6 +371,15 @@ public class CardTests
 
 		// Cards of the line-up are refused once; released from it here, they train.
 		Train(0, "Iron Guard", "River Scholar", 8);
+		// Another trainee picked: its new material list has no card picked, so the material's
+		// release button is off and a tap on it does nothing. Then the two cards again.
+		TapCard("Hill Scout");
+		Assert.True(Play.Until(() => !Play.Shown("img releaseDeploy "), 2), string.Join("\n", Play.Screen()));
+		Play.Tap(592 + 20, 450 + 20);
+		Play.Wait(0.5);
+		TapCard("Iron Guard");
+		TapCard("River Scholar", true);
+		See("img releaseDeploy 592 450 ");
 		Play.Tap("tr_btn0");
 		Assert.Single(Play.Screen(), l => l.StartsWith("txt \"Please retry the Traning after\\ncancel the ready of card.\""));
 		Play.Tap("releaseDeploy");
