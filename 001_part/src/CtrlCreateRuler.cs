@@ -92,7 +92,7 @@ public class CtrlCreateRuler : CtrlScene {
             if (xx < MIN_X - 50) {
                 xx = MAX_X - (MIN_X - 123 - xx);
             }
-            if (xx > MAX_X + 50) {
+            else if (xx > MAX_X + 50) {
                 xx = MIN_X + (xx - 123 - MAX_X);
             }
 

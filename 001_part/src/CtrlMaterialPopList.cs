@@ -84,11 +84,7 @@ public class CtrlMaterialPopList : CtrlScene
             float py = this.y + 8;
 
             cg.draw(2, "exp_bg", px, py).setZ(-12);
-            ((CtrlHeroManageTab2)parent).drawExp(ref cg, ref imgBar, ref imgBar2,
-                px + 9, py + 26, -13, excludeCard, upExp, ctrlList.hList.Count);
 
-            // upExp is rebuilt after drawExp has used it, so the bar shows the total from the
-            // previous paint.
             upExp = 0;
             if (ctrlList.hList.Count > 0)
             {
@@ -116,6 +112,8 @@ public class CtrlMaterialPopList : CtrlScene
                 }
             }
             MyDebug.Log("upExp:" + upExp.ToString());
+            ((CtrlHeroManageTab2)parent).drawExp(ref cg, ref imgBar, ref imgBar2,
+                px + 9, py + 26, -13, excludeCard, upExp, ctrlList.hList.Count);
         }
 
         procBtnNotification();
