@@ -175,10 +175,9 @@ public class Ctrl : CustomObject
 
 		for (int i = 0; i < child.Count; i++)
 		{
-			// The match is made by CTRL_ID rather than by reference, so the first child with an
-			// equal ID is the one removed. ctrl.release() is called on the argument, not on the
-			// child that was found.
-			if (ctrl.CTRL_ID == child[i].CTRL_ID)
+			// The match is made by reference, so children that share a CTRL_ID (0 when unset) are
+			// told apart.
+			if (ctrl == child[i])
 			{
 				ctrl.release();
 				child.RemoveAt(i);

@@ -118,7 +118,8 @@ public class GameManager : MonoBehaviour
 	// Pause
 	void OnApplicationPause(bool pauseStatus)
 	{
-		onPause();
+		if(pauseStatus) onPause();
+		else onResume();
 	}
 	
 	void OnApplicationResume(bool pauseStatus)

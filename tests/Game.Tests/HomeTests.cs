@@ -78,6 +78,11 @@ public class HomeTests
 		Play.Tap("sign_box");
 		Play.Tap("btnNext");
 		Assert.True(Play.Shown("ko/P/agree"));
+		// of the two text boxes (both ID 0), removing the second removes that one
+		Ctrl agree = Ctrl.theMainApp.focusedCtrl;
+		Ctrl[] boxes = agree.child.OfType<CtrlGUITextBox>().ToArray();
+		agree.removeChild(boxes[1]);
+		Assert.Equal(new[] { boxes[0] }, agree.child.OfType<CtrlGUITextBox>());
 		Play.Tap(515 + 15, 468 + 15);
 		Assert.Equal(2, Play.Screen().Count(l => l.StartsWith("img sign ")));
 		Play.Tap("btnNext");
@@ -150,6 +155,10 @@ public class HomeTests
 	public void CommandBarOpensAndClosesEachSubMenuAndEachButtonOpensItsScreen()
 	{
 		Home("Cid");
+		// sent to the background and back (Unity's OnApplicationPause, true then false), the game
+		// answers taps again
+		GameObject.Find("_SceneManager").SendMessage("OnApplicationPause", true);
+		GameObject.Find("_SceneManager").SendMessage("OnApplicationPause", false);
 		string[][] menus = {
 			new[] { "en_sm_heroManage", "en/P/hm0", "en_sm_troop", "en/P/tm0", "en_sm_training", "en/P/tr0" },
 			new[] { "en_sm_single", "3star_1", "en_sm_multi", "en/P/mb0", "en_sm_ranking", "en/P/rank " },
