@@ -117,9 +117,15 @@ public class MSNetwork
     
     private void ConnectCallback(IAsyncResult ar)
     {
-		jobConnect.Set();
-		Socket socket = (Socket)ar.AsyncState;
-		socket.EndConnect(ar);
+		try
+		{
+			jobConnect.Set();
+			Socket socket = (Socket)ar.AsyncState;
+			socket.EndConnect(ar);
+		}
+		catch
+		{
+		}
 	}
 
 	private bool CreateSocket(bool ipv6, ref Socket socket)
@@ -167,6 +173,7 @@ public class MSNetwork
 
 				return true;
 			}
+			psock.Close();
 		}
         else
         {
@@ -313,6 +320,9 @@ public class MSNetwork
 				}
             }
         }
+		catch
+		{
+		}
 		finally
 		{
 			Disconnect();

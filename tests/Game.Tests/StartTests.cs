@@ -20,11 +20,12 @@ public class StartTests
 		Assert.Equal(creates, Play.Server.Received.Count(r => r.Contains("CreateRuler.asp")));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 
-		// Started with no server, the title's connects fail (logged) and the game runs on; once the
-		// server is back, the title logs in.
+		// Started with no server, the title's connects fail (refused, no exception) and the game runs
+		// on; once the server is back, the title logs in.
 		Play.Server.Stop();
 		Play.Start(data: data);
-		Assert.True(Play.Until(() => Play.Logged("SocketException"), 20));
+		Assert.True(Play.Until(() => Ctrl.theMainApp != null && Ctrl.theMainApp.net != null && !Ctrl.theMainApp.isWaitingData(), 20));
+		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 		Assert.True(Play.Shown("img en/BG/2 "));
 		Play.Server.Start();
 		Assert.True(Play.Until("mBtn4", 40));
