@@ -100,6 +100,10 @@ public class CtrlButton : Ctrl
 			{
 				imgBtn.hide();
 			}
+			if (imgTemp != null)
+			{
+				imgTemp.hide();
+			}
 			if (txt != null)
 			{
 				txt.hide();

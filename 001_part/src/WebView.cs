@@ -107,7 +107,7 @@ public class WebView : CtrlScene
 			imgs[ i ] = null;
 		}
 		objWebView.SetVisibility(bShow = false);
-		GameObject.Destroy(objWebView);
+		GameObject.Destroy(objWebView.gameObject);
 		objWebView = null;
 	}
 
