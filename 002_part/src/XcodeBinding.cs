@@ -51,8 +51,7 @@ public class XcodeBinding : MonoBehaviour
 
 	public static void Call(string func, params object[] p)
 	{
-		// Concatenating the params array logs its type name, not its elements.
-		Debug.Log (">>> Call() >> " + func + ",p>>> " + p);
+		Debug.Log (">>> Call() >> " + func + ",p>>> " + string.Join(",", p));
 	}
 	
 	public static ReturnType CallEx<ReturnType>(string func, params object[] p)
@@ -61,7 +60,7 @@ public class XcodeBinding : MonoBehaviour
 		// types.
 		ReturnType returnValue = default (ReturnType);
 		
-		Debug.Log (">>> CallEx() >> " + func + ",p>>> " + p);
+		Debug.Log (">>> CallEx() >> " + func + ",p>>> " + string.Join(",", p));
 		
 		return returnValue;
 	}
