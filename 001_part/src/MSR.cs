@@ -95,6 +95,11 @@ public class MSR : MonoBehaviour {
                 www = new WWW(strUrl + strFileName + "?t=" + Random.value);
 
             yield return www;
+            if (null != www.error)
+            {
+                Ctrl.theMainApp.serverError();
+                yield break;
+            }
 
             FileStream f = new FileStream(Application.persistentDataPath + "/" + strFileName, FileMode.Create);
             f.Write(www.bytes, 0, www.bytes.Length);
@@ -167,6 +172,7 @@ public class MSR : MonoBehaviour {
         }
         catch
         {
+            Close();
             return false;
         }
         lPos = offset[0];
@@ -197,12 +203,12 @@ public class MSR : MonoBehaviour {
             hFile.Seek(lPos = offset[nIndex], SeekOrigin.Begin);
         }
 
-        int rt = 0;
+        int rt = 0, n;
         do
         {
-            rt += hFile.Read(buffer, rt, buffer.Length - rt);
+            rt += n = hFile.Read(buffer, rt, buffer.Length - rt);
             yield return null;
-        } while (rt < buffer.Length);
+        } while (0 < n && rt < buffer.Length);
 
         AssetBundleCreateRequest acr = AssetBundle.CreateFromMemory(buffer);
         yield return acr;
@@ -231,7 +237,7 @@ public class MSR : MonoBehaviour {
 
     public Texture2D LoadTexture2D(int nIndex, string name)
     {
-        if (null != assetBundle && null == assetBundle[nIndex]) return null;
+        if (null == assetBundle || null == assetBundle[nIndex]) return null;
         return assetBundle[nIndex].Load(name) as Texture2D;
     }
 

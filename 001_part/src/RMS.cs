@@ -277,7 +277,7 @@ public class RMS
 
     public void writeString( string strData, int nMAX ) {
         byte[] tmp = new byte[nMAX];
-        System.Array.Copy(System.Text.Encoding.Default.GetBytes( strData ), 0, tmp, 0, strData.Length );
+        System.Array.Copy(System.Text.Encoding.Default.GetBytes( strData ), 0, tmp, 0, Math.Min( nMAX, System.Text.Encoding.Default.GetByteCount( strData ) ) );
         writeByteArray( tmp );
     }
 
@@ -286,9 +286,9 @@ public class RMS
         byte[]   tmp   = null;
 
         if ( strData != null ) {
-            nSize = strData.Length;
+            nSize = System.Text.Encoding.Default.GetByteCount( strData );
             tmp   = new byte[nSize];
-            System.Array.Copy(System.Text.Encoding.Default.GetBytes( strData ), 0, tmp, 0, strData.Length );
+            System.Array.Copy(System.Text.Encoding.Default.GetBytes( strData ), 0, tmp, 0, nSize );
         }
 
         writeInt( nSize );

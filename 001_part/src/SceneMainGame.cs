@@ -325,9 +325,10 @@ public class SceneMainGame : GameManager
 
 		MyDebug.Log("GetTexture >> error >>>>>"+url.error);
 		// A failed download retries through LoadPicture with the default image; because the id is
-		// still uncached, that call is not skipped.
+		// still uncached, that call is not skipped. A failed default image is not retried.
 		if (url.error != null) {
-			LoadPicture(fid, "http://game.example/CardSam/base.png");
+			if (strUrl != "http://game.example/CardSam/base.png")
+				LoadPicture(fid, "http://game.example/CardSam/base.png");
 		}
 		else {
 			if (friendImages.ContainsKey(fid) == false) {

@@ -16,11 +16,13 @@ public class SoundManager : CustomObject
 		int idx = 0;
 		for ( ; idx < TACTICS_SND; idx ++ ) {
 			SoundClip clip = new SoundClip( idx, idx.ToString() );
+			soundClip[idx] = clip;
 			clip.obj.transform.name   = idx.ToString();
 			clip.obj.transform.parent = obj.transform;
 		}
 		foreach ( string str in strSoundFileName ) {
 			SoundClip clip = new SoundClip( idx, str );
+			soundClip[idx] = clip;
 			clip.obj.transform.name   = idx.ToString();
 			clip.obj.transform.parent = obj.transform;
 			idx ++;

@@ -283,7 +283,7 @@ public class TextFile
 			pos ++;
 			nLine --;
 			if ( nLine <= 0 ) {
-				strText.Remove( 0, pos -1 );
+				strText = strText.Remove( 0, pos -1 );
 				return;
 			}
 		}
@@ -322,7 +322,7 @@ public class TextFile
 	}
 	
 	private bool insertLineFeed( int nPos ) {
-		strText.Insert( nPos, "\n" );
+		strText = strText.Insert( nPos, "\n" );
 		return true;
 	}
 	

@@ -336,15 +336,13 @@ public partial class Image2D : CustomObject
     
     public void setTexture(AssetBundle ab, string resPath)
     {
-        // Assumes strImageName is non-null, which holds only after a texture-path load or
-        // construction.
-        if (strImageName.CompareTo(resPath) == 0) return;
+        if (resPath.CompareTo(strImageName) == 0) return;
         sprite.renderer.material.mainTexture = loadAssetBundleTexture(ab, resPath);
     }
 
     public void setTexture(string resPath)
     {
-        if (strImageName.CompareTo(resPath) == 0) return;
+        if (resPath.CompareTo(strImageName) == 0) return;
         sprite.renderer.material.mainTexture = loadTexture(resPath);
     }
 
@@ -363,6 +361,7 @@ public partial class Image2D : CustomObject
         Texture2D sTex = s.sprite.gameObject.renderer.material.GetTexture("_MainTex") as Texture2D;
         Color[] pixel = sTex.GetPixels(sx, sy, w, h);
         tex.SetPixels(dx, dy, w, h, pixel);
+        tex.Apply();
         sprite.gameObject.renderer.material.mainTexture = tex;
     }
 

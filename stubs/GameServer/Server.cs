@@ -37,6 +37,9 @@ namespace GameServer
 			get { lock (received) return new List<string>(received); }
 		}
 
+		/// <summary>When set, the resource pack is sent cut off: its whole length announced, half of it sent.</summary>
+		public bool CutPack;
+
 		public void Start(int tcpPort = 17469, int httpPort = 17480)
 		{
 			loadSeed(Path.Combine(AppContext.BaseDirectory, "data"));
@@ -299,7 +302,7 @@ namespace GameServer
 				byte[] h = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: " + type + "\r\nContent-Length: " +
 					body.Length + "\r\nConnection: close\r\n\r\n");
 				n.Write(h, 0, h.Length);
-				n.Write(body, 0, body.Length);
+				n.Write(body, 0, CutPack && body == pack ? body.Length / 2 : body.Length);
 			} catch (Exception) {
 			} finally {
 				c.Close();

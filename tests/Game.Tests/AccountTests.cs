@@ -130,6 +130,15 @@ public class AccountTests
 		Sent("GET https://www.googleapis.com/plus/v1/people/amy?");
 		Sent("GET http://pic.example/ggp_profile.png?sz=128");
 		NoExceptions();
+
+		// Offline, a picture that fails is tried once more with the default picture, not again and again.
+		int bases = Play.Server.Received.Count(r => r.Contains("CardSam/base.png"));
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
+		Ctrl.theMainApp.g_SceneMainGame.LoadPicture("GGP_off", "http://pic.example/off.png");
+		Play.Until(() => false, 2);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:17480");
+		Play.Until(() => false, 2);
+		Assert.Equal(bases, Play.Server.Received.Count(r => r.Contains("CardSam/base.png")));
 	}
 
 	// Jobs 2 and 26, Band build: the title waits for the Band sign-in, then logs in; the invitation

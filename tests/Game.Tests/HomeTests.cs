@@ -311,5 +311,16 @@ public class HomeTests
 		Assert.False(app.loadConfiguration());
 		Assert.Equal((50, 50, true), (Ctrl.theSoundMgr.volBGM, Ctrl.theSoundMgr.volFX, app.bBlockAds));
 		Assert.NotEqual(udid, app.UDID);
+
+		// a string of multi-byte characters (RMS.writeVarString, as cbm.dat's dates) reads back whole
+		RMS r = new RMS();
+		Assert.True(r.open("var.dat", true));
+		r.writeVarString("기사 Squire");
+		r.writeVarString("20141211");
+		r.close();
+		r = new RMS();
+		Assert.True(r.open("var.dat", false));
+		Assert.Equal(("기사 Squire", "20141211"), (r.readVarString(), r.readVarString()));
+		r.close();
 	}
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -20,6 +21,13 @@ public class StartTests
 		Assert.Equal(creates, Play.Server.Received.Count(r => r.Contains("CreateRuler.asp")));
 		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 
+		// The resource pack on the device cut short (shorter than its header says): it still loads.
+		string pack = Path.Combine(data, "GameRes.msr");
+		File.WriteAllBytes(pack, File.ReadAllBytes(pack).Take(100).ToArray());
+		Play.Start(data: data);
+		Assert.True(Play.Until("mBtn4", 40));
+		Assert.True(MSR.bLoaded);
+
 		// Started with no server, the title's connects fail (logged) and the game runs on; once the
 		// server is back, the title logs in.
 		Play.Server.Stop();
@@ -28,5 +36,17 @@ public class StartTests
 		Assert.True(Play.Shown("img en/BG/2 "));
 		Play.Server.Start();
 		Assert.True(Play.Until("mBtn4", 40));
+
+		// The resource pack's download cut off: the server error, and no pack kept; no pack loaded,
+		// a picture asked of it is none.
+		Play.Server.CutPack = true;
+		try {
+			string cut = Play.Start();
+			Assert.True(Play.Until("txt \"Server error.\\nPlease try again later.\"", 20));
+			Assert.False(File.Exists(Path.Combine(cut, "GameRes.msr")));
+			Assert.Null(Ctrl.theMSR.LoadTexture2D(MSR.H, "frame1"));
+		} finally {
+			Play.Server.CutPack = false;
+		}
 	}
 }
