@@ -1815,7 +1815,7 @@ public class CtrlBattle : CtrlScene
 
                 A = pl.getSA();
                 D = op.getSA();
-                if (nIA >= 80)
+                if (nIA >= 80 && nIA < 90)
                 {
                     if (D >= A + 5)
                     {

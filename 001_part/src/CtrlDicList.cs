@@ -57,8 +57,9 @@ public class CtrlDicList : CtrlScene
 		base.onPaint();
 	}
 	public int recalcH() {
-		// Height of all the headers plus the rows of the open category; list must not be empty.
-		int h = list.Count * list[0].getH();
+		// Height of all the headers, the open header's 8 extra pixels and the rows of the open
+		// category; list must not be empty.
+		int h = list.Count * list[0].getH() + 8;
 		if(list[nSelected].list.Count > 0) {
 			h += list[nSelected].list.Count * list[nSelected].list[0].getH();
 		}

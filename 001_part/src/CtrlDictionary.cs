@@ -218,11 +218,13 @@ public class CtrlDictionary : CtrlClipScene
 					nCount  = tf.getIntArg(0);
 					imgs    = new Image2D[nCount];
 					txts    = new MSFont[nCount];
+					strTitle = new string[nCount];
 					strDescription = new string[nCount];
 				}
 				
 				imgs[nn] = new Image2D("P/tactics_" + tf.getIntArg(1));
-				txts[nn] = new MSFont(tf.readNextLine());
+				strTitle[nn] = tf.readNextLine();
+				txts[nn] = new MSFont(strTitle[nn]);
 				strDescription[nn] = tf.readWholeSceneText();
 			}
 			break;
@@ -306,9 +308,9 @@ public class CtrlDictionary : CtrlClipScene
 			heroList.Add(c);
 		}
 		
-		// A record with no scene adds nothing, so the count never reaches the total and loading
-		// keeps going.
-		bReadHeroList = heroList.Count == nHeroCount;
+		// A record with no scene adds nothing, so the count may never reach the total; loading
+		// then stops after the last index the files can hold.
+		bReadHeroList = heroList.Count == nHeroCount || idx + 1 == heroText.Length * 100;
 	}
 	
 	public override void onPaint()
@@ -413,8 +415,7 @@ public class CtrlDictionary : CtrlClipScene
 					aSel.extraID = 10000;
 				}
 				
-				// The tactics path reads strTitle, which clearScreen leaves null, and curSelImg,
-				// which stays unset until an icon is drawn.
+				// The tactics path reads curSelImg, which stays unset until an icon is drawn.
 				aSel.draw(curSelImg.getPosX() - 6, curSelImg.getPosY() - 7, 0);
 				txtDescription.drawString(strDescription[curSelImg.extraID], 60, 323, exPlane.Anchor.TopLeft, 0).setFontSize(18);
 			}

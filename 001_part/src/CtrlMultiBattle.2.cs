@@ -71,17 +71,21 @@ public class MB_Row
                 // DN_DicHero0 and row 101 from DN_DicHero1.
                 TextFile tf = Ext.readDownTextFile("DN_DicHero" + ((nHeroRow - 1) / 100), true);
 
-                // If the file or scene is missing, the name text stays null while the face exists;
-                // draw() would then fail on that slot.
+                // If the file or scene is missing, the face is shown with an empty name.
                 if (tf != null
                     && tf.readScene(999 + nHeroRow))
                 {
                     txts[6 + i] = new MSFont(tf.readNextLine());
                 }
+                else
+                    txts[6 + i] = new MSFont(string.Empty);
 
                 // Inside-out shuffle: Range(0, i) excludes i, so for i = 0 it returns 0 and the
-                // slot maps to itself. Slots with no hero are skipped and keep 0 in _Random.
+                // slot maps to itself. Slots with no hero are skipped and keep 0 in _Random; a pick
+                // that lands on one keeps the slot in place, so only hero slots are exchanged.
                 int r = UnityEngine.Random.Range(0, i);
+                if (imgFace[r] == null)
+                    r = i;
 
                 _Random[i] = _Random[r];
                 _Random[r] = i;
@@ -180,7 +184,10 @@ public class MB_Row
     public void setBG(Image2D bg)
     {
         if (imgs[4] != null)
+        {
             imgs[4].destroy();
+            imgs[5].destroy();
+        }
 
         imgs[4] = bg;
         imgs[5] = Image2D.createEmpty((int)imgs[4].getWidth() + 10, (int)imgs[4].getHeight() + 10);
@@ -334,8 +341,7 @@ public class MB_Row
                     imgFaceCover[i].hide();
 
                 // While the lineup is hidden, open slots show faces in shuffled order so their
-                // position gives nothing away. A shuffled index that points at an empty slot would
-                // dereference null.
+                // position gives nothing away. Shuffled indices point only at hero slots.
                 int nIndex = CtrlMultiBattle.nRevealGold > 0 ? _Random[i] : i;
                 imgFace[nIndex].draw(px, py);
 
@@ -510,9 +516,11 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
                     }
                 }
             }
-
-            list[nPress].bPressReplay = list[nPress].bPressRevenge = false;
         }
+
+        // The pressed look is cleared also when the press turned into a scroll.
+        if (nPress >= 0)
+            list[nPress].bPressReplay = list[nPress].bPressRevenge = false;
 
         nType = 0;
         nPress = -1;

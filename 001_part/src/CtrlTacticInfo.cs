@@ -25,24 +25,26 @@ public class CtrlTacticInfo : CtrlScene
 		float orgWidth = image2D.getOrgWidth();
 		px = GameManager.cx - (int)(orgWidth / 2f);
 		py = GameManager.cy - (int)(image2D.getOrgHeight() / 2f) + 180;
-		// Fallback text stays when no scene's first argument matches the tactic id.
+		// Fallback text stays when no scene's argument 1 (the tactic index) matches the tactic id.
 		strTacticInfo = "Not Found";
-		// readDownTextFile returns null when the file is absent, and the next line uses the result
-		// without a check.
+		// readDownTextFile returns null when the file is absent; the fallback text then stays.
 		TextFile textFile = Ext.readDownTextFile("DN_DicTactics");
-		textFile.readScene(1000);
-		// do/while checks the scene already loaded by readScene(1000) before moving on to the next
-		// ones.
-		do
+		if (textFile != null)
 		{
-			int intArg = textFile.getIntArg(1);
-			if (intArg == hc.getSelTactics())
+			textFile.readScene(1000);
+			// do/while checks the scene already loaded by readScene(1000) before moving on to the
+			// next ones.
+			do
 			{
-				strTacticInfo = textFile.readWholeSceneText();
-				break;
+				int intArg = textFile.getIntArg(1);
+				if (intArg == hc.getSelTactics())
+				{
+					strTacticInfo = textFile.readWholeSceneText();
+					break;
+				}
 			}
+			while (textFile.readNextScene());
 		}
-		while (textFile.readNextScene());
 		image2D.setZ(zBase - 1f);
 		CtrlButton ctrlButton = new CtrlButton(px, py, image2D);
 		ctrlButton.setText(strTacticInfo, uint.MaxValue);

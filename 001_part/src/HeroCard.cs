@@ -172,7 +172,7 @@ public class HeroCard : IComparable<HeroCard> {
 	}
 	//영웅계략 이름으로, 계략인덱스 찾기.
 	private int findTacticsName (string s) {
-		for (int i = 0; i < defText.txtTactics.Length; i++) {
+		for (int i = 0; i < defText.txtTactics.GetLength(0); i++) {
 			// Only columns 1 to 19 are searched, so the result lies between 0 and 18, or -1 when
 			// nothing matches.
 			for (int j = 1; j < OVER_LV; j++)

@@ -150,6 +150,7 @@ public class CtrlRanking : CtrlClipScene
 							if( j < Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count-1) s+=",";
 						}
 					}
+					s = s.TrimEnd(',');
 					theMainApp.SVR_ReqInfo(MainApp.ReqInfo.BAND_RANKLIST, 0, TextFile.StringToBase64URLSafe(s));
 				}
 				CtrlBandFriendList.nUpdate = 0;
@@ -414,8 +415,8 @@ public class CtrlRanking : CtrlClipScene
 		
 		if( px > this.px + 17 && px < this.px + 17 + 340 &&
 		   py > this.py + 10 && py < this.py + 55) {
-			// Tabs are 170 wide. The hit range also allows index 2, which rebuild ignores.
-			rebuild((px - this.px) / 170);
+			// Tabs are 170 wide from 17 in, as drawn.
+			rebuild((px - this.px - 17) / 170);
 			return true;
 		}
 		return base.onReleased(px, py);		

@@ -36,6 +36,15 @@ namespace GameServer
 						p.Find(uid).A[field] = value;
 		}
 
+		/// <summary>A test's own call: sets the tactics line (a skipped field, then tactic names, comma-separated) of card `uid` in every player record.</summary>
+		public void SetTactics(long uid, string tactics)
+		{
+			lock (players)
+				foreach (Player p in players.Values)
+					if (p.Find(uid) != null)
+						p.Find(uid).Tactics = tactics;
+		}
+
 		/// <summary>A test's own call: the timers of every player record (training rooms, gold mines) run on by `t`.</summary>
 		public void Pass(TimeSpan t)
 		{

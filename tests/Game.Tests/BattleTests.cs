@@ -72,7 +72,10 @@ public class BattleTests
 	[Fact]
 	public void PvpSearchesRevealsAndAttacksIntoTheBattle()
 	{
-		Play.NewPlayer("Pax");
+		string data = Play.NewPlayer("Pax");
+		// The line-up's third hero (Bronze Axe) missing from the downloaded hero file.
+		string heroes = System.IO.Path.Combine(data, "DN_DicHero0_en");
+		System.IO.File.WriteAllText(heroes, System.IO.File.ReadAllText(heroes).Replace("<1004+", "<9004+"));
 		Battles("en_sm_multi", "mb_Retry");
 		Play.Tap("mb_Retry");
 		Assert.True(Play.Until("txt \"Red Banner(Yuan Shao)\"", 5));
@@ -83,7 +86,7 @@ public class BattleTests
 		Play.Tap("en/P/myButton");
 		Assert.True(Play.Until("txt \"Hill Scout\"", 5));
 		Assert.True(Play.Sent("UpdateUserAccount.asp?type=20&nParam=2000"));
-		Assert.True(Play.Shown("txt \"7,900\""));
+		Assert.True(Play.Shown("txt \"7,900\"") && Play.Shown("img en_504 ") && !Play.Shown("txt \"Bronze Axe\""));
 
 		Play.Tap("btnBattle");
 		Assert.True(Play.Until("bt_btn20", 5));
@@ -230,6 +233,11 @@ public class BattleTests
 		Play.Tap("rank_bar");
 		Assert.True(Play.Until("txt \"Blue Harbor(", 5));
 		Assert.True(Play.Sent("GetInfo.asp?type=11&param=2003"));
+		Play.Tap(480, 540);
+		// A hidden line-up with heroes only in the open fifth and sixth slots: both faces shown.
+		Play.Tap(48 + 32, 275 + 32);	// the fourth row's bar
+		Assert.True(Play.Until("txt \"Far Outpost(", 5));
+		Assert.True(Play.Shown("img en_503 ") && Play.Shown("img en_504 "));
 		Play.Tap(480, 540);
 
 		Play.Tap("en/P/Rank_Help");

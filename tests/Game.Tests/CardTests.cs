@@ -494,9 +494,11 @@ public class CardTests
 		Play.Server.SetCard(5, 1, 1);
 		Play.Server.SetCard(3, 19, 2);
 		Play.Server.SetCard(3, 6, 2);
+		Play.Server.SetTactics(4, "0,Raid,Sandstorm");	// Hill Scout with a tactic the game's table lacks
 		Relogin(data);
 		Menu("en_sm_heroManage");
 		Tutorial(3);
+		See("txt \"Hill Scout\"");
 		TapCard("River Scholar+2");
 		Tutorial(12);
 		See("txt \"STR:30+2\\nINT:45\\nCHA:35\\nPower:3000\"");
@@ -506,6 +508,12 @@ public class CardTests
 		Play.Tap(697 + 22, 105 + 22);
 		See("img en/P/tactics_4 505 286 ");
 		Assert.True(Play.Shown("txt \"Lure\" 539 255"));
+		// Its info with the tactics file gone from the device: the fallback text.
+		System.IO.File.Delete(System.IO.Path.Combine(data, "DN_DicTactics_en"));
+		Play.Tap("btnMyInfo");
+		See("txt \"Not Found\"");
+		Play.Tap("Not Found");
+		Assert.True(Play.Until(() => !Play.Shown("txt \"Not Found\""), 5));
 		Play.Tap(20, 560);
 		Assert.True(Play.Until(() => Play.Sent("UpdateHero.asp?type=1&UID=3&nParam=4"), 5));
 		Idle();

@@ -149,7 +149,12 @@ public class ProfileTests
 	[Fact]
 	public void DictionaryShowsEachCategoryAndAnEntrysDescription()
 	{
-		NewPlayer();
+		string data = NewPlayer();
+		// Downloaded files that declare more than they hold: a hero total of 18 over 17 records, a
+		// tactics count of 20 over 19 scenes.
+		string heroes = System.IO.Path.Combine(data, "DN_DicHero0_en"), tactics = System.IO.Path.Combine(data, "DN_DicTactics_en");
+		System.IO.File.WriteAllText(heroes, System.IO.File.ReadAllText(heroes).Replace("<0+6+1+1+17\n", "<0+6+1+1+18\n"));
+		System.IO.File.WriteAllText(tactics, System.IO.File.ReadAllText(tactics).Replace("<1000+19+0\n", "<1000+20+0\n"));
 		OpenSub("en_sm_dictionary");
 		Assert.True(Play.Until("txt \"Collect hero cards and build a line-up of up to six.\"", 5));
 		Play.Tap("dic_cat1");
@@ -171,6 +176,7 @@ public class ProfileTests
 
 		Play.Tap("dic_cat4");
 		Assert.True(Play.Until("txt \"Tap a menu button to open it.\\nCards in the line-up fight in battles.", 5));
+		Assert.DoesNotContain(Play.Log, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]
