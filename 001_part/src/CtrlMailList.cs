@@ -18,6 +18,7 @@ public class CtrlMailList : CtrlScene
     public CtrlClipScene clipScene = new CtrlClipScene();
     
 	private int nPressed = -1;
+	private int oy;
 
     //-----------------------------------------------------------
     public CtrlMailList() { }
@@ -112,8 +113,9 @@ public class CtrlMailList : CtrlScene
     //--------------------------------------------------
     public override bool onPressed(int px, int py)
     {
-        // A press on a row is consumed and dims that row until release.
-        for (int i = 0; i < list.Count; i++) { if (list[i].inBound(px, py)) { nPressed = i; return true; } }
+        // A press on a row shown in the clip area dims that row until release; it goes on to the
+        // scroll manager and the buttons, so a drag from a row scrolls the list.
+        for (int i = 0; i < list.Count; i++) { if (clipScene.inBound(px, py) && list[i].inBound(px, py)) { nPressed = i; oy = py; break; } }
         if (clipScene != null && clipScene.onPressed(px, py)) return true;
         // A press outside the window arms a close. It fires only if the release is also outside
         // (notification 99).
@@ -133,8 +135,9 @@ public class CtrlMailList : CtrlScene
 		{
 			for(int i=0; i<list.Count; i++)
 			{
-				// The mail is selected only if the release lands on the same row that was pressed.
-				if(i == nPressed && list[i].inBound(px, py))
+				// The mail is selected only if the release lands on the same row that was pressed,
+				// less than 10 from the press height (a drag scrolls the list instead).
+				if(i == nPressed && list[i].inBound(px, py) && Math.Abs(py - oy) < 10)
 				{
                     nNotificationID = 100;                
 					nSelectedMailID = list[i].nMailID;

@@ -428,7 +428,7 @@ public class CtrlMainMenu : CtrlScene
 
             case 3000:
                 // The fields are joined with '\b' and encoded as URL-safe Base64 in the query.
-                Ctrl.theMainApp.CallWeb("http://elroro.com/MobileBBS/Login.asp?param=" + TextFile.StringToBase64URLSafe("100" + "\b" + "0" + "\b" + MainApp.my.RID + "\b" + MainApp.my.strUserName + "\b" + Locale.getLanguage()), false);
+                Ctrl.theMainApp.CallWeb("https://elroro.com/MobileBBS/Login.asp?param=" + TextFile.StringToBase64URLSafe("100" + "\b" + "0" + "\b" + MainApp.my.RID + "\b" + MainApp.my.strUserName + "\b" + Locale.getLanguage()), false);
                 break;
 
             // Any other ID is the scene number itself, including 200 and 201 from onReleased.

@@ -504,7 +504,7 @@ public class CtrlOption : CtrlScene
 				else GameManager.CallAndroidFunc( "goFanBand" );
 				break;
 			case 73:
-				if( def.isBandApp() )
+				if( def.isBandApp() || def.isKakaoApp() )
 				{
 					GameManager.CallAndroidFunc( "goFanBand" );
 				}

@@ -62,6 +62,8 @@ public class CtrlPostingList : CtrlClipScene
 
 		// 다른 버튼들이 반응하도록한다
 		CtrlMainCmdBtn.bKeyLock = false;
+
+		base.release();
 	}
 
 	public override void onPaint()

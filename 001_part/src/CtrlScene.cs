@@ -1134,7 +1134,7 @@ public class CtrlShop : CtrlScene
                     else
                     {
                         cg.drawString(11, String.Format(def.getString(defText.Type.REFERRER_CNT_INFO), nReferrer[0]), GameManager.cx - 172, GameManager.cy + 76, exPlane.Anchor.TopCenter).setZ( -10.1f );
-                        cg.drawString(12, String.Format(def.getString(defText.Type.REFERRER_CNT_INFO), nReferrer[0]), GameManager.cx + 172, GameManager.cy + 76, exPlane.Anchor.TopCenter).setZ( -10.1f );
+                        cg.drawString(12, String.Format(def.getString(defText.Type.REFERRER_CNT_INFO), nReferrer[1]), GameManager.cx + 172, GameManager.cy + 76, exPlane.Anchor.TopCenter).setZ( -10.1f );
                     }
                 }
                 break;
@@ -1144,10 +1144,14 @@ public class CtrlShop : CtrlScene
 		
         base.onPaint();
 
-		// Once the deadline passes, tCalc turns negative and tab 4 is rebuilt. tCalc stays 0
+		// Once the deadline passes, tCalc turns negative: the post has ended, so its time is
+		// cleared (isPosting turns false) and tab 4 is rebuilt without the overlay. tCalc stays 0
 		// outside the posting view, so this cannot fire there.
 		if (tCalc < 0)
+		{
+			nReferrer[4] = 0;
 			rebuild (4);
+		}
 
         procBtnNotification();
     }

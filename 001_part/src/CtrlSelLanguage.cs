@@ -37,22 +37,22 @@ public class CtrlSelLanguage : CtrlScene
 		
 		int i_max = def.isKakaoApp() ? 2 : 5;
 		
-		int tx = 0;
+		int tx = 0, ty = 0;
 		for( int i = 0; i < i_max; i++ ){
 			Image2D img2 = Image2D.createEmpty( 130, 58 );
 			img2.setTexture( "P/myButton" );
 			img2.setColor( 0xFFA0A000 );
 			MainApp.change2PopLayer( img2 );
 			
-			// Buttons wrap after three per row, and py grows by 60 per full row, so it also moves
-			// the title. A final short row starts at 130 instead of 50 so it sits roughly centred.
-			CtrlButton b = new CtrlButton( px+ (( i_max -i >=3 ? 50 : 130) + tx * 162 ), py+190, img2 );
+			// Buttons wrap after three per row, each row 60 below the last. A final short row starts
+			// at 130 instead of 50 so it sits roughly centred.
+			CtrlButton b = new CtrlButton( px+ (( i_max -i >=3 ? 50 : 130) + tx * 162 ), py+190+ty, img2 );
 			
 			tx ++;
 			
 			if( tx >= 3 )
 			{
-				py += 60;
+				ty += 60;
 				tx = 0;
 			}
 			

@@ -5166,7 +5166,7 @@ public class MainApp : MainBase {
 			my.nTimeNextTurn=def.NEXT_TURNTIME;
 			my.tmLastTime=def.getSystemTime();
 				}
-		} else {
+		} else if(my.nLeftTurn<0) {
 			my.nLeftTurn=0;
 		}	
 	}

@@ -162,13 +162,20 @@ public class AccountTests
 		Assert.True(Play.Logged("Shell: sendInvitation friend2"));
 		Sent("UpdateUserAccount.asp?type=15&nParam=1");
 		Assert.True(Play.Until("txt \"1\" 297 458", 5));
+		// The shell answers the list again, empty: its rows go.
+		Assert.True(Play.Until(() => !Ctrl.theMainApp.isWaitingData() && CtrlBandFriendList.nUpdate == 0, 5));
+		Play.Wait(0.5);
+		Ctrl.theMainApp.g_SceneMainGame.CB_GetBandFriendList("[]");
+		Assert.True(Play.Until(() => !Play.Shown("Friend Two"), 5));
+		Play.Wait(0.3);
 		NoExceptions();
 	}
 
 	// Jobs 2, 26 and 31, Kakao build: the Kakao sign-in logs in with the Kakao id as the device
 	// id; the invitation screen lists the Kakao friends and counts an invitation; the sharing
 	// consent's Withdraw leads to the withdrawal, which quits Kakao, deletes the account and, once
-	// the shell has signed out, returns to the title; the same device starts again as a new player.
+	// the shell has signed out, returns to the title; the same device starts again as a new player,
+	// whose options in Korean have the board button.
 	[Fact]
 	public void KakaoBuildInvitesAFriendThenSharingConsentLeadsToWithdrawal()
 	{
@@ -193,6 +200,22 @@ public class AccountTests
 		NoExceptions();
 		Play.Start(market: "8", account: "kim", data: data);
 		Open("kf_login", "cr_name");
+
+		// The new player switches to Korean: the options' board button opens the fan page.
+		Play.Tap("cr_name");
+		Assert.True(Play.Type("Kim"));
+		Open("cr_btnNext", "cr_btnOK");
+		Play.Tap("cr_btnOK");
+		Assert.True(Play.Until("mBtn4", 40));
+		Options(false);
+		Open("English", "한국어");
+		Open("한국어", "RP:0(0등)");
+		Open("cr_btnOK", "img c 420 230 120 120");	// the attendance bonus, then the roulette
+		Assert.True(Play.Until(() => { Play.Tap(480, 290); return !Play.Shown("img c 280 90 400 400"); }, 10));
+		Open("mBtn4", "img sm_option ");
+		Open("sm_option", "op_icon0");
+		Play.Tap("btnBoard");
+		Assert.True(Play.Until(() => Play.Logged("Shell: goFanBand"), 2));
 	}
 
 	// Job 27: signed in with Facebook, the promotion brings the share question; sharing posts to
@@ -236,6 +259,19 @@ public class AccountTests
 		Assert.True(Play.Logged("Shell: bandPosting [bea] is promoted to Knight"));
 		Assert.True(Play.Until("txt \"60\" 864 39", 5));
 		NoExceptions();
+
+		// The shop's Band tab: a posting running (BAND_REF_POST_INFO with 2 s left) covers it with
+		// its countdown; once the time is up the tab shows the referrer counts again.
+		Play.Tap(480, 290);
+		Open("mBtn3", "en_sm_shop");
+		Open("en_sm_shop", "tab_1");
+		Play.Tap("tab_4");
+		Play.Server.PushReply("<0+4+13+0\n<10+3+5+1+2+2\n");
+		Assert.True(Play.Until("Rest of the time to next posting:00:00:0", 5));
+		Play.Wait(3.5);
+		Assert.True(Play.Until(() => !Play.Shown("img c 102 135 750 330") && Play.Shown("txt \"Tatal invited friends:3\""), 5),
+			string.Join("\n", Play.Screen()));
+		NoExceptions();
 	}
 
 	// Job 32: the board button of the home screen opens the community board in the web view, signed
@@ -246,7 +282,7 @@ public class AccountTests
 		NewPlayer("Di");
 		Open("en/P/tactics_7", "btnWebClose");
 		string rid = "" + MainApp.my.RID;
-		Assert.True(Play.Logged("WebView: http://elroro.com/MobileBBS/Login.asp?param=" +
+		Assert.True(Play.Logged("WebView: https://elroro.com/MobileBBS/Login.asp?param=" +
 			TextFile.StringToBase64URLSafe("100\b0\b" + rid + "\bDi\ben")));
 		Assert.True(Play.Shown("img c 40 85 880 480"));
 		NoExceptions();

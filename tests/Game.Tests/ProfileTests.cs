@@ -116,6 +116,30 @@ public class ProfileTests
 		Assert.True(Play.Until(() => !Play.Shown("Welcome! Here") && Play.Shown("A small gift"), 5));
 		Assert.True(Play.Sent("Mail.asp?type=2&param=1"));
 
+		// A full mailbox (45 more mails, ids 5000 on): a drag that starts on a mail's receive button
+		// scrolls the list and takes nothing; nor does a tap above the list on a mail scrolled away.
+		Assert.True(Play.Until(() => !Play.Shown("You received 2000 gold."), 10));
+		Idle();
+		Play.Server.PushReply("<0+11+1+0\n" + string.Concat(Enumerable.Range(0, 45).Select(i => "<" + (1000 + i) + "+" + (5000 + i) + "+1+10+0+0\nGame Master\nMail " + i + "\n")));
+		Assert.True(Play.Until("txt \"Mail 44\"", 5));
+		static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+		float Top() => Play.Screen().Where(l => l.StartsWith("img mail_recv 131 ")).Min(l => F(l.Split(' ')[3]));
+		float top = Top();
+		Host.Down(163, top + 32);
+		Host.Frame();
+		Host.Move(163, top - 8);
+		Host.Frame();
+		Host.Frame();
+		Host.Up(163, top - 8);
+		Host.Frame();
+		Play.Wait(1);
+		Assert.False(Play.Sent("Mail.asp?type=2&param=1001"), "the drag took a mail");
+		Assert.True(Top() < top - 30, "the list did not scroll");
+		float hidden = Play.Screen().Where(l => l.StartsWith("img mail_recv 131 ")).Select(l => F(l.Split(' ')[3])).First(y => y > 10 && y < 132);
+		Play.Tap(163, System.Math.Max(hidden + 5, 70));
+		Play.Wait(0.5);
+		Assert.False(Play.Sent("Mail.asp?type=2&param=50"));
+
 		Idle();
 		Play.Tap("mail_recvAll");
 		Assert.True(Play.Until("txt \"You received 20 elroro.\"", 5));
@@ -202,6 +226,11 @@ public class ProfileTests
 		OpenSub("en_sm_option");
 		Play.Tap("English");
 		Assert.True(Play.Until("txt \"한국어\"", 5));
+		// Five languages wrap to a second row; a tap on the popup's lower part leaves it open.
+		string[] pop = Play.Screen().First(l => l.StartsWith("img ConfirmPopup ")).Split(' ');
+		Play.Tap(int.Parse(pop[2]) + 20, int.Parse(pop[3]) + int.Parse(pop[5]) - 10);
+		Play.Wait(0.3);
+		Assert.True(Play.Shown("txt \"한국어\""));
 		Play.Tap("한국어");
 		Assert.True(Play.Until("txt \"언어를 변경하여 재실행합니다.\"", 5));
 		Assert.True(Play.Until("txt \"RP:0(0등)\"", 20));
