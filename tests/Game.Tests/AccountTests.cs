@@ -10,9 +10,9 @@ public class AccountTests
 	static void NewPlayer(string name, string account = null) { Play.NewPlayer(name, account: account); }
 
 	// A new player of the Band or Kakao build: the title waits for the sign-in button.
-	static string NewSignedInPlayer(string name, string market, string account, string login)
+	static string NewSignedInPlayer(string name, string market, string account, string login, string data = null)
 	{
-		string data = Play.Start(market: market, account: account);
+		data = Play.Start(market: market, account: account, data: data);
 		Assert.True(Play.Until(login, 30));
 		Open(login, "cr_name");
 		Play.Tap("cr_name");
@@ -207,15 +207,9 @@ public class AccountTests
 		Assert.True(Play.Logged("Shell: quitKakao"));
 		Assert.True(Play.Until("kf_login", 10));
 		NoExceptions();
-		Play.Start(market: "8", account: "kim", data: data);
-		Open("kf_login", "cr_name");
+		NewSignedInPlayer("Kim", "8", "kim", "kf_login", data);
 
 		// The new player switches to Korean: the options' board button opens the fan page.
-		Play.Tap("cr_name");
-		Assert.True(Play.Type("Kim"));
-		Open("cr_btnNext", "cr_btnOK");
-		Play.Tap("cr_btnOK");
-		Assert.True(Play.Until("mBtn4", 40));
 		Options(false);
 		Open("English", "한국어");
 		Open("한국어", "RP:0(0등)");

@@ -167,5 +167,5 @@ public static class Play
 
 	public static bool Logged(string part) { lock (Log) return Log.Any(l => l.Contains(part)); }
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	public static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 }

@@ -122,8 +122,7 @@ public class ProfileTests
 		Idle();
 		Play.Server.PushReply("<0+11+1+0\n" + string.Concat(Enumerable.Range(0, 45).Select(i => "<" + (1000 + i) + "+" + (5000 + i) + "+1+10+0+0\nGame Master\nMail " + i + "\n")));
 		Assert.True(Play.Until("txt \"Mail 44\"", 5));
-		static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
-		float Top() => Play.Screen().Where(l => l.StartsWith("img mail_recv 131 ")).Min(l => F(l.Split(' ')[3]));
+		float Top() => Play.Screen().Where(l => l.StartsWith("img mail_recv 131 ")).Min(l => Play.F(l.Split(' ')[3]));
 		float top = Top();
 		Host.Down(163, top + 32);
 		Host.Frame();
@@ -135,7 +134,7 @@ public class ProfileTests
 		Play.Wait(1);
 		Assert.False(Play.Sent("Mail.asp?type=2&param=1001"), "the drag took a mail");
 		Assert.True(Top() < top - 30, "the list did not scroll");
-		float hidden = Play.Screen().Where(l => l.StartsWith("img mail_recv 131 ")).Select(l => F(l.Split(' ')[3])).First(y => y > 10 && y < 132);
+		float hidden = Play.Screen().Where(l => l.StartsWith("img mail_recv 131 ")).Select(l => Play.F(l.Split(' ')[3])).First(y => y > 10 && y < 132);
 		Play.Tap(163, System.Math.Max(hidden + 5, 70));
 		Play.Wait(0.5);
 		Assert.False(Play.Sent("Mail.asp?type=2&param=50"));
