@@ -16,28 +16,28 @@ public class RMS
 
     public RMS( int nNewFileSize ) {
         RMS_MAX_SIZE = nNewFileSize;
-        _i();
+        initCipher();
     }
 
     public RMS() {
-        _i();
+        initCipher();
     }
     // =================================
 	
     public bool eof() { return nPosition >= iobuffer.Length; }
 	
     // 基本メソッド =============================================================
-    public void _i() {
-        if ( SECURE_LEVEL > 0 ) _h = 1801680230;
-        else					_h = uint.MaxValue;
-        _o = 20110420;
+    public void initCipher() {
+        if ( SECURE_LEVEL > 0 ) crcSeed = 1801680230;
+        else					crcSeed = uint.MaxValue;
+        otpSeed = 20110420;
 
-        if ( _k == null ) _k = Encoding.Default.GetBytes("FILE_KEY_PLACEHOLDER");
+        if ( cipherKey == null ) cipherKey = Encoding.Default.GetBytes("FILE_KEY_PLACEHOLDER");
     }
 
-    byte[] _k;
-    uint _h = uint.MaxValue;
-    uint _o = 20120821;
+    byte[] cipherKey;
+    uint crcSeed = uint.MaxValue;
+    uint otpSeed = 20120821;
                         
     public static int SECURE_LEVEL = 2;
 
@@ -78,7 +78,7 @@ public class RMS
                 
                 decryptBuffer( );
                 
-                if ( readInt() != def.crc( iobuffer, 4, (iobuffer.Length - 4), _h ) ) {
+                if ( readInt() != def.crc( iobuffer, 4, (iobuffer.Length - 4), crcSeed ) ) {
                     close();
                     return false; // チェックサムが合わないのでクローズして改竄を防ぐ
                 }
@@ -95,7 +95,7 @@ public class RMS
         try {
             if ( bWriteMode ) {
                 hFile = new FileStream(strKey,FileMode.Create);
-                writeInt( iobuffer, 0, def.crc( iobuffer, 4, (nPosition - 4), _h) );
+                writeInt( iobuffer, 0, def.crc( iobuffer, 4, (nPosition - 4), crcSeed) );
                 encryptBuffer();
                 
                 hFile.Write( iobuffer, 0, nPosition );
@@ -121,15 +121,15 @@ public class RMS
     private void decryptBuffer() {
         if ( SECURE_LEVEL < 2 ) return;
         
-        rnd         = new System.Random( (int) _o );
+        rnd         = new System.Random( (int) otpSeed );
 
         rnd.NextBytes(otp);
-        int kL = _k.Length;
-        int dy = 0;
+        int keyLen = cipherKey.Length;
+        int keySum = 0;
         for ( int i = 0; i < iobuffer.Length; i ++ ) {
             byte data =  iobuffer[i];
-            dy        += _k[i % kL];
-            data      -= otp[dy & 0xff];
+            keySum    += cipherKey[i % keyLen];
+            data      -= otp[keySum & 0xff];
             iobuffer[i] = data;
         }
     }
@@ -137,15 +137,15 @@ public class RMS
     // 暗号化関数！(単純に上と逆)
     private void encryptBuffer() {
         if ( SECURE_LEVEL < 2 ) return;
-        rnd         = new System.Random( (int) _o );
+        rnd         = new System.Random( (int) otpSeed );
 
         rnd.NextBytes(otp);
-        int kL = _k.Length;
-        int dy = 0;
+        int keyLen = cipherKey.Length;
+        int keySum = 0;
         for ( int i = 0; i < iobuffer.Length; i ++ ) {
             byte data =  iobuffer[i];
-            dy        += _k[i % kL];
-            data      += otp[dy & 0xff];
+            keySum    += cipherKey[i % keyLen];
+            data      += otp[keySum & 0xff];
             iobuffer[i] = data;
         }
     }
@@ -175,8 +175,7 @@ public class RMS
             return 0;
         }
         
-        int r = 0;
-        r   = (buffer[ offset         ] & 0xff) << 24;
+        int r = (buffer[ offset         ] & 0xff) << 24;
         r  += (buffer[ offset + 1 ] & 0xff) << 16;
         r  += (buffer[ offset + 2 ] & 0xff) << 8;
         r  += (buffer[ offset + 3 ] & 0xff);
@@ -214,7 +213,6 @@ public class RMS
     }
 
     public string readVarString() {
-        string r;
         int nSize = readInt();
         if ( nSize == 0 )
             return null;
@@ -222,20 +220,17 @@ public class RMS
         byte[] tmp = new byte[nSize];
         readByteArray( tmp );
         
-        r = System.Text.Encoding.Default.GetString( tmp ).Trim();
-        return r;
+        return System.Text.Encoding.Default.GetString( tmp ).Trim();
     }
 
     public string readUTF8VarString() {
-        string r;
         int nSize = readInt();
         if ( nSize == 0 ) return null;
         
         byte[] tmp = new byte[nSize];
         readByteArray( tmp );
         
-        r = System.Text.Encoding.UTF8.GetString( tmp ).Trim();
-        return r;
+        return System.Text.Encoding.UTF8.GetString( tmp ).Trim();
     }
 
 
