@@ -111,8 +111,8 @@ public class RMS
             }
         }
 
-        catch ( Exception o ) {
-            MyDebug.Log( "RMS.close():" + o );
+        catch ( Exception e ) {
+            MyDebug.Log( "RMS.close():" + e );
         }
     }
     

@@ -80,13 +80,13 @@ public class SysText: CustomObject {
     }
 
  	public SysText setColor( uint c ) {
-        UnityEngine.Color cc;
-        cc.r = (float) ((c >> 16) & 0xff) / 255;
-        cc.g = (float) ((c >> 8) & 0xff) / 255;
-        cc.b = (float) ((c) & 0xff) / 255;
-        cc.a = (float) ((c>>24) & 0xff) / 255;
+        UnityEngine.Color color;
+        color.r = (float) ((c >> 16) & 0xff) / 255;
+        color.g = (float) ((c >> 8) & 0xff) / 255;
+        color.b = (float) ((c) & 0xff) / 255;
+        color.a = (float) ((c>>24) & 0xff) / 255;
         
-        sysText.FontColor	= cc;
+        sysText.FontColor	= color;
 		return this;
     }
 	
@@ -104,11 +104,11 @@ public class SysText: CustomObject {
             return Image2D.createEmpty(80, 20);
         }
         if ( sysText.TextWidthPixels > 0 ) {
-            Image2D r = Image2D.createEmpty( sysText.TextWidthPixels,  sysText.TextHeightPixels );
-            r.sprite.gameObject.renderer.material		 = sysText.renderer.material;
-            r.sprite.gameObject.renderer.material.mainTexture = sysText.renderer.material.mainTexture;
+            Image2D img = Image2D.createEmpty( sysText.TextWidthPixels,  sysText.TextHeightPixels );
+            img.sprite.gameObject.renderer.material		 = sysText.renderer.material;
+            img.sprite.gameObject.renderer.material.mainTexture = sysText.renderer.material.mainTexture;
 
-            return r;
+            return img;
         }
         return null;
     }

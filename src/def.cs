@@ -192,7 +192,7 @@ public class def
 		return (int)(h ^ 0xFFFFFFFF);
 	}
 
-	static byte[] _k = Encoding.UTF8.GetBytes("NET_KEY_20120821");
+	static byte[] netKey = Encoding.UTF8.GetBytes("NET_KEY_20120821");
 	static byte[] otp = makeOtp(20120821);
 
 	static byte[] makeOtp(int seed)
@@ -204,17 +204,17 @@ public class def
 
 	/// <summary>
 	/// Encodes buf[off..off+len) in place: each byte gets a pad byte added, picked by the running
-	/// sum of the key bytes (RMS's way of picking, with the network key _k and the pad seeded by
+	/// sum of the key bytes (RMS's way of picking, with the network key netKey and the pad seeded by
 	/// 20120821). Each call starts the keystream anew.
 	/// </summary>
 	public static void encryptBuffer(byte[] buf, int off, int len)
 	{
-		int kL = _k.Length;
-		int dy = 0;
+		int keyLen = netKey.Length;
+		int keySum = 0;
 		for (int i = 0; i < len; i++)
 		{
-			dy += _k[i % kL];
-			buf[off + i] += otp[dy & 0xff];
+			keySum += netKey[i % keyLen];
+			buf[off + i] += otp[keySum & 0xff];
 		}
 	}
 
@@ -223,12 +223,12 @@ public class def
 	/// </summary>
 	public static void decryptBuffer(byte[] buf, int off, int len)
 	{
-		int kL = _k.Length;
-		int dy = 0;
+		int keyLen = netKey.Length;
+		int keySum = 0;
 		for (int i = 0; i < len; i++)
 		{
-			dy += _k[i % kL];
-			buf[off + i] -= otp[dy & 0xff];
+			keySum += netKey[i % keyLen];
+			buf[off + i] -= otp[keySum & 0xff];
 		}
 	}
 }
