@@ -42,34 +42,34 @@ public class TextFile
 	}
 
 	public bool load( Stream s , int nToRead, bool bEncrypted, bool bFilter ) {
-		int r = 0;
+		int nRead = 0;
 		int len = 0;
-		byte[] buib = new byte[nToRead];
+		byte[] buffer = new byte[nToRead];
 
 		while ( nToRead > 0 ) {
 			try {
-				r = s.Read( buib, len, nToRead );
+				nRead = s.Read( buffer, len, nToRead );
 			} catch (Exception e) {
 				nToRead	= 0;
-				r = 0;
+				nRead = 0;
 				if ( e.GetType() == typeof(System.IO.IOException) ) {
 					return false;
 				}
 			}
-			len += r;
-			nToRead -= r;
-			if ( r <= 0 ) break;
+			len += nRead;
+			nToRead -= nRead;
+			if ( nRead <= 0 ) break;
 		}
 
 		if ( bEncrypted ) {
-			def.decryptBuffer( buib, 0, len );	
+			def.decryptBuffer( buffer, 0, len );	
 		}
 		
 		string str;
 
 		UTF8Encoding encoding = new UTF8Encoding();
 		try {
-			str = encoding.GetString( buib, 0, len );
+			str = encoding.GetString( buffer, 0, len );
 			if ( bFilter ) {
 				str = str.Replace( "\r\n", string.Empty );
 				str = str.Replace( ';', '\n' );
@@ -117,9 +117,9 @@ public class TextFile
 		strText = string.Empty;
 	}
 
-	public void set( TextFile sb ) {
+	public void set( TextFile src ) {
 		nFilePos = 0;
-		strText = sb.strText;
+		strText = src.strText;
 		this.getTextInfo();
 	}
 
@@ -158,7 +158,7 @@ public class TextFile
 	/* 指定位置を数字として取る */
 	private long getLong( int nPos ) {
 		long l = 0;
-		bool bMa = false;
+		bool bMinus = false;
 
 		int i;
 		char ch;
@@ -172,7 +172,7 @@ public class TextFile
 				break;
 			} else {
 				if ( ch == '-' ) 
-					bMa = true;
+					bMinus = true;
 				
 				if ( ch >= '0' && ch <= '9' )	{
 					l *= 10;
@@ -180,24 +180,24 @@ public class TextFile
 				}
 			}
 		}
-		return bMa ? -l : l;
+		return bMinus ? -l : l;
 	}
 
 	private int getParam( int nPos ) {
-		int i = 0;
-		int j;		
+		int nValue = 0;
+		int pos;		
 		char ch;
-		for ( j = nPos; j < strText.Length; j ++ ) {
-			ch	= (strText.Substring(j,1).ToCharArray())[0];
+		for ( pos = nPos; pos < strText.Length; pos ++ ) {
+			ch	= (strText.Substring(pos,1).ToCharArray())[0];
 			if ( '0' <= ch && ch <= '9' ) {
-				i *= 10;
-				i += ( ch - '0' );
+				nValue *= 10;
+				nValue += ( ch - '0' );
 			} else {
 				break;
 			}
 		}
 		
-		return i;
+		return nValue;
 	}
 
 	private bool moveTo( char cKey ) {
@@ -218,30 +218,30 @@ public class TextFile
 	}
 
 	private int findScene( int nScene ) {
-		int i=0;
-		int j;
+		int nFound=0;
+		int pos;
 
 		arg.Clear();
 		if ( nScene < -1 || strText.Length == 0 ) return -1;
-		j = (nScene == -1) ? nFilePos : 0;
+		pos = (nScene == -1) ? nFilePos : 0;
 
-		while ( ( j = strText.IndexOf( '<', j ) ) >= 0 ) {
-			j ++;
-			long l = getLong( j );
+		while ( ( pos = strText.IndexOf( '<', pos ) ) >= 0 ) {
+			pos ++;
+			long nSceneNo = getLong( pos );
 			if ( nScene == -1 ) {
-				return j-1;
+				return pos-1;
 			}
-			if ( l == (long)nScene ) {
+			if ( nSceneNo == nScene ) {
 				if ( this.bQuickSearch ) {
-					return j - 1;
+					return pos - 1;
 				}
-				arg.Add( ( long )( j - 1 ) );
-				i ++;
+				arg.Add( ( long )( pos - 1 ) );
+				nFound ++;
 			}	
 		}
 
-		if ( i > 0 ) {
-			return ( int )arg[UnityEngine.Random.Range( 0, i )];
+		if ( nFound > 0 ) {
+			return ( int )arg[UnityEngine.Random.Range( 0, nFound )];
 		}
 		
 		return -1;
@@ -379,8 +379,7 @@ public class TextFile
 
     // base64された内容を読み込む
     public byte[] readWCT64() {
-        string strRaw;
-        strRaw = this.readWholeSceneText();
+        string strRaw = this.readWholeSceneText();
         
         if ( strRaw != null )
             return FromBase64URLSafe( strRaw.Trim() );
