@@ -41,9 +41,9 @@ public class MSR : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.1f);
         string strUrl = "http://resources.example/CardSam/";
-        WWW url = new WWW(strUrl + strVerFile);
-        yield return url;
-        if (null != url.error)
+        WWW wwwVer = new WWW(strUrl + strVerFile);
+        yield return wwwVer;
+        if (null != wwwVer.error)
         {
             if (FileIO.exists(strVerFile))
                 nFileCheck = 99; // 다운로드는 실패했지만 기존 파일을 이용한다.
@@ -53,12 +53,12 @@ public class MSR : MonoBehaviour {
             yield break;
         }
 
-        string s = url.text;
-        string[] ss = Regex.Split(s, "\r\n");
+        string s = wwwVer.text;
+        string[] strLines = Regex.Split(s, "\r\n");
 
         if (nFileCheck == 0)
         {
-            nTotalSize = int.Parse(ss[1]);
+            nTotalSize = int.Parse(strLines[1]);
             if (FileIO.exists(strVerFile))
             {
                 // check version
@@ -68,7 +68,7 @@ public class MSR : MonoBehaviour {
                 file.close();
                 file = null;
 
-                if (strVer != ss[0])
+                if (strVer != strLines[0])
                     nFileCheck = 1;
                 else
                     nFileCheck = 99;
@@ -84,7 +84,7 @@ public class MSR : MonoBehaviour {
             }
             else
             {
-                writeVer(ss[0]);
+                writeVer(strLines[0]);
                 nFileCheck = 1;
             }
         }
@@ -106,7 +106,7 @@ public class MSR : MonoBehaviour {
             f.Close();
 
             // write version
-            writeVer(ss[0]);
+            writeVer(strLines[0]);
 
             www = null;
             nFileCheck = 99;
@@ -131,7 +131,6 @@ public class MSR : MonoBehaviour {
         file.open(strVerFile, true);
         file.write(strVer);
         file.close();
-        file = null;
     }
 
     public int getSize()
@@ -203,12 +202,12 @@ public class MSR : MonoBehaviour {
             hFile.Seek(lPos = offset[nIndex], SeekOrigin.Begin);
         }
 
-        int rt = 0, n;
+        int nReadTotal = 0, nRead;
         do
         {
-            rt += n = hFile.Read(buffer, rt, buffer.Length - rt);
+            nReadTotal += nRead = hFile.Read(buffer, nReadTotal, buffer.Length - nReadTotal);
             yield return null;
-        } while (0 < n && rt < buffer.Length);
+        } while (0 < nRead && nReadTotal < buffer.Length);
 
         AssetBundleCreateRequest acr = AssetBundle.CreateFromMemory(buffer);
         yield return acr;
@@ -243,8 +242,7 @@ public class MSR : MonoBehaviour {
 
     public int readInt()
     {
-        int x = 0;
-        x = hFile.ReadByte();
+        int x = hFile.ReadByte();
         x |= hFile.ReadByte() << 8;
         x |= hFile.ReadByte() << 16;
         x |= hFile.ReadByte() << 24;
