@@ -15,7 +15,7 @@ public class MSNetwork
 	const int CMD_REQ_FURL		= 6;
 
 	const int CMD_REQ_TALKALL	= 7;
-	const int CMD_ECHO			= unchecked((int)0x7FFFFFFFL);
+	const int CMD_ECHO			= 0x7FFFFFFF;
 	
 	const int CMD_REQ_ENTERCHATROOM	= 40;
 	const int CMD_REQ_UPDATEDATA	= 48;
@@ -30,7 +30,7 @@ public class MSNetwork
 
 	const int TYPE_NOTIFY_CHAMPION = 20;				//챔피언 공지?
 	public const int TYPE_NOTIFY = 21;						//공격받았다는 통보?
-	const int NTF_SERVERDOWN	= unchecked((int)0x00099999);
+	const int NTF_SERVERDOWN	= 0x00099999;
 
 	const int MSBN_CBM			= 10;
     public static int nRoomID = 0;
@@ -272,14 +272,14 @@ public class MSNetwork
 				}
 				else
 				{
-					MSACK rh;
-					rh.command = ReadByte();
-					rh.cKey = ReadByte();
-					rh.dwSize = ReadUShort();
+					MSACK ack;
+					ack.command = ReadByte();
+					ack.cKey = ReadByte();
+					ack.dwSize = ReadUShort();
 
-                    MyDebug.Log(">>>>>>>>>>>>rh.command:" + rh.command);
+                    MyDebug.Log(">>>>>>>>>>>>rh.command:" + ack.command);
 
-                    switch (rh.command)
+                    switch (ack.command)
                     {
                         case CMD_ECHO:
                             SetResponseTimeOut(false);
@@ -288,15 +288,15 @@ public class MSNetwork
                         case CMD_REQ_FURL:
                         case CMD_REQ_URL:
                             SetResponseTimeOut(false);
-                            OnReqURL(rh.dwSize, rh.command == CMD_REQ_FURL);
+                            OnReqURL(ack.dwSize, ack.command == CMD_REQ_FURL);
                             break;
 
                         case CMD_REQ_TALKALL:
-                            OnTalkAll(rh.dwSize);
+                            OnTalkAll(ack.dwSize);
                             break;
 
                         case CMD_TALK:
-                            OnTalk(rh.dwSize);
+                            OnTalk(ack.dwSize);
                             break;
 
                         case CMD_TALKTO:
@@ -309,12 +309,12 @@ public class MSNetwork
                                     cbNotification(string.Format(def.getString(defText.Type.SERVER_WILL_MAINTENANCE), deltaM, totalM));
                             }
                             else
-                            	skipData(8 + rh.dwSize);
+                            	skipData(8 + ack.dwSize);
                             break;
 
                         default:
-                            if (rh.dwSize > 0)
-                                skipData(rh.dwSize);
+                            if (ack.dwSize > 0)
+                                skipData(ack.dwSize);
                             break;
                     }
 				}
@@ -431,18 +431,18 @@ public class MSNetwork
     {
         path = strDefaultPath + path;
         MyDebug.Log(">>> ReqURL : "+path);
-        byte[] bb = Encoding.UTF8.GetBytes(path);
-        def.encryptBuffer(bb, 0, bb.Length);
-        SendMsg(new MSMSG(CMD_REQ_FURL | ENCRYPTED, bb));
+        byte[] pathBytes = Encoding.UTF8.GetBytes(path);
+        def.encryptBuffer(pathBytes, 0, pathBytes.Length);
+        SendMsg(new MSMSG(CMD_REQ_FURL | ENCRYPTED, pathBytes));
     }
 
     //서버 그룹 이동 처리 후 디스 컨넥션하도록 통보
     public void ReqDisConURL(string path)
     {
         path = strDefaultPath + path;
-        byte[] bb = Encoding.UTF8.GetBytes(path);
-        def.encryptBuffer(bb, 0, bb.Length);
-        SendMsg(new MSMSG(CMD_DISCON_URL | ENCRYPTED, bb));
+        byte[] pathBytes = Encoding.UTF8.GetBytes(path);
+        def.encryptBuffer(pathBytes, 0, pathBytes.Length);
+        SendMsg(new MSMSG(CMD_DISCON_URL | ENCRYPTED, pathBytes));
         SetResponseTimeOut();
     }
 
@@ -684,7 +684,7 @@ public class MSNetwork
     public string ReadString(int nMaxLen)
     {
         if (nMaxLen == 0)
-            nMaxLen = (int)ReadShort();
+            nMaxLen = ReadShort();
         
         byte[] buf = new byte[nMaxLen];
         ReceiveFull(buf);
