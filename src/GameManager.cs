@@ -50,31 +50,31 @@ public class GameManager : MonoBehaviour
 	public static bool bPause = false;
 
 	// Send Android Java Callback
-	public static void CallAndroidFunc(string s, params object[] p)
+	public static void CallAndroidFunc(string func, params object[] p)
 	{
-		UnityMainActivity.Call(s,p);
+		UnityMainActivity.Call(func,p);
 	}
 	
 	// Send Android Java Callback
-	public static ReturnType CallAndroidFunc<ReturnType>(string s, params object[] p)
+	public static ReturnType CallAndroidFunc<ReturnType>(string func, params object[] p)
 	{
-		return UnityMainActivity.Call<ReturnType>(s,p);
+		return UnityMainActivity.Call<ReturnType>(func,p);
 	}
 	
 	/// <summary>
 	/// Synchronized because other threads enqueue work that Update runs on the main thread.
 	/// </summary>
-	private static Queue _threads = Queue.Synchronized(new Queue());
+	private static Queue _uiQueue = Queue.Synchronized(new Queue());
 	
 	public static void RunOnUIThread(_runOnUIthread proc)
 	{
-		_threads.Enqueue(proc);
+		_uiQueue.Enqueue(proc);
 	}
 	
 	void Update(){
 		// Drains queued work before the pause check, so it runs even while paused.
-		while(_threads.Count>0){
-			((_runOnUIthread)(_threads.Dequeue()))();
+		while(_uiQueue.Count>0){
+			((_runOnUIthread)(_uiQueue.Dequeue()))();
 		}
 		
 		if(bPause) return;
