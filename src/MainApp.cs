@@ -232,9 +232,9 @@ public class MainApp : MainBase {
 		if(!def.isBandApp() && !def.isKakaoApp()) {
 			CallFBInit();
 
-			SceneMainGame.cbCompletedGGLogin=(SceneMainGame.cb_CompletedGGLogin)GGP_LoginCallback;
-			SceneMainGame.cbCompletedKakaoLogin=(SceneMainGame.cb_CompletedKakaoLogin)Kakao_LoginCallback;
-			SceneMainGame.cbGetKakaoPic=(SceneMainGame.cb_GetKakaoPic)Kakao_GetPicCallback;
+			SceneMainGame.cbCompletedGGLogin=GGP_LoginCallback;
+			SceneMainGame.cbCompletedKakaoLogin=Kakao_LoginCallback;
+			SceneMainGame.cbGetKakaoPic=Kakao_GetPicCallback;
 		} else {
 			MyDebug.Log(" >>>>>>>>>>>>>>>>>>> Init!!");
 			if(bGuest) {
@@ -245,11 +245,11 @@ public class MainApp : MainBase {
 				}				
 			} else {
 				SceneMainGame.cbCompletedBandLogin=
-					(SceneMainGame.cb_CompletedBandLogin)Band_LoginCallback;
+					Band_LoginCallback;
 				SceneMainGame.cbCompletedBandPosting=
-					(SceneMainGame.cb_CompletedBandPosting)Band_PostingCallback;
+					Band_PostingCallback;
 				if(def.isKakaoApp()) {
-					SceneMainGame.cbGetKakaoPic=(SceneMainGame.cb_GetKakaoPic)Kakao_GetPicCallback;
+					SceneMainGame.cbGetKakaoPic=Kakao_GetPicCallback;
 				}
 			}
 		}
@@ -542,7 +542,6 @@ public class MainApp : MainBase {
 						if(txt.readScene (1000+idx-1)) {
 							strArg[3]=txt.readNextLine();
 						}
-						txt = null;
 					}
 				}
 				break;
@@ -3955,7 +3954,7 @@ public class MainApp : MainBase {
 
 		#region UPDATE MAIL
 		// Mail rows are read from consecutive scenes starting at 1000 until one is missing.
-		for(int i=0;SvrText.readScene(1000+i*1);i++) {
+		for(int i=0;SvrText.readScene(1000+i);i++) {
 			((CtrlMailList)focusedCtrl).addMail(SvrText.getLongArg (0),SvrText.readNextLine(),SvrText.readWholeSceneText (),SvrText.getIntArg(1),SvrText.getIntArg(2),SvrText.getIntArg(3),SvrText.getIntArg(4));
 		}
 		if(SvrText.readScene(10000)) {
@@ -3976,7 +3975,7 @@ public class MainApp : MainBase {
 		case 2 : 
 			#region UPDATE DAILY QUEST
 			((CtrlQuestList)focusedCtrl).beginAdd();
-			for(int i=0;SvrText.readScene(1000+i*1);i++) {
+			for(int i=0;SvrText.readScene(1000+i);i++) {
 				string s0=SvrText.readNextLine();
 			
 				s0=String.Format(s0,SvrText.getIntArg(4));
@@ -4010,7 +4009,7 @@ public class MainApp : MainBase {
 		switch (nMode) {
 		case 1 :
 			#region 
-			for(int i=0;SvrText.readScene(1000+i*1);i++) {
+			for(int i=0;SvrText.readScene(1000+i);i++) {
 				((CtrlPostingList)focusedCtrl).add(SvrText);
 			}
 			nScene=1;
@@ -4961,7 +4960,7 @@ public class MainApp : MainBase {
 				icy[i]=UnityEngine.Random.Range(0,80);
 			}
 
-			clouds[i].draw(icx[i],(float)icy[i],exPlane.Anchor.TopLeft).setColor(c1).setZ(199-i);
+			clouds[i].draw(icx[i],icy[i],exPlane.Anchor.TopLeft).setColor(c1).setZ(199-i);
 		}
 	}
 
