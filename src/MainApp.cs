@@ -725,10 +725,10 @@ public class MainApp : MainBase {
 				// These are the values 0x1000..0x1003 set by LoadQuestion and the server error and
 				// version popups.
 				switch(nPopupState) {
-				case 4096:
-				case 4097:
-				case 4098:
-				case 4099:
+				case 0x1000:
+				case 0x1001:
+				case 0x1002:
+				case 0x1003:
 					SystemQWindow (); 
 					break;
 				case 0x2000:
@@ -823,7 +823,7 @@ public class MainApp : MainBase {
 		// The sound is started through RunOnUIThread, so warningWnd may be called from network
 		// callbacks.
 		GameManager.RunOnUIThread(()=>{
-			Ctrl.theSoundMgr.playFX(29);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_DRUM);
 		});
 		strWarning=s;
 		tmKeepWarning=t;
@@ -2457,7 +2457,7 @@ public class MainApp : MainBase {
 			break;
 		case 100:
 			// wait about 2sec.
-			Ctrl.theSoundMgr.playFX(22);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_GACHA);
 			nScene++;
 			break;
 		case 101:
@@ -2980,7 +2980,7 @@ public class MainApp : MainBase {
 			}
 			net=null;
 
-			resetState(1);
+			resetState((int)GState.TITLE);
 
 			hideMyStatus(false);
 			nLastScene=-1;
@@ -3253,7 +3253,7 @@ public class MainApp : MainBase {
 
 	public void disconnected(string msg) {
 		// A silent disconnect (null message) before the main menu state (5) is ignored.
-		if(net==null || (msg==null && nGameState<5)) {
+		if(net==null || (msg==null && nGameState<(int)GState.MAINMENU)) {
 			return;
 		}
 		_disconnected (msg);
@@ -3267,10 +3267,10 @@ public class MainApp : MainBase {
 	public void _disconnected(string msg) {
 		hideMyStatus(true);
 		heroList.Clear ();
-		if(msg!=null && nGameState>=5) {
+		if(msg!=null && nGameState>=(int)GState.MAINMENU) {
 			warningWnd(msg,5);
 		}	
-		resetState(1);
+		resetState((int)GState.TITLE);
 		if(ctrlMainCmdBtn!=null) {
 			ctrlMainCmdBtn.release ();
 		}
@@ -3904,7 +3904,7 @@ public class MainApp : MainBase {
 			}
 			#endregion
 			break;
-		case 22:
+		case ReqQuest.FOCUS:
 			#region GetFocus
 			my.nFocusQuest=SvrText.getIntArg (2);
 			if(my.nFocusQuest!=-99 && SvrText.readScene(1000)) {
@@ -4847,7 +4847,7 @@ public class MainApp : MainBase {
 				// 999 means reset to that state, and state 1 also drops the connection. Otherwise
 				// the state is pushed.
 				if(txt.getIntArg(1)==999) {
-					if(nNextScene==1) {
+					if(nNextScene==(int)GState.TITLE) {
 						disconnect();
 					}
 					resetState(nNextScene);
