@@ -1021,9 +1021,9 @@ public class MainApp : MainBase {
 			break;
 		case 100:break;
 		default:
-			// BGIDX_HOME is used only as the number 10 here, which is scene 10 (start Band login).
+			// Scene 10 starts the Band login.
 			if(def.isBandApp () || def.isKakaoApp()) {
-				nScene=IsLoggedInBand()?BGIDX_HOME:1;
+				nScene=IsLoggedInBand()?10:1;
 			} else {
 				SVR_ReqLogin ();
 				nScene=100;
@@ -1040,8 +1040,8 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		// BGIDX_HOME stands for scene 10 (the cancel choice) in these scene switches.
-		case BGIDX_HOME:
+		// Scene 10 is the cancel choice in these scene switches.
+		case 10:
 			bGuest=false;
 			returnState();
 			break;
@@ -1073,7 +1073,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:			
 			break;
-		case BGIDX_HOME:
+		case 10:
 			callState((int)GState.CONFIRM_ACCOUNT,false);
 			break;
 		default:
@@ -1090,7 +1090,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 20:
@@ -1112,7 +1112,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			if(def.isKakaoApp()) {
 				CallKakaoLogout();
 			} else {
@@ -1151,7 +1151,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 11:
@@ -1164,7 +1164,7 @@ public class MainApp : MainBase {
 				// posting gets 2 and 23.
 				int a=0,b=0;
 				a=b=CtrlConfirmFBShare.nType;
-				a/=BGIDX_HOME;
+				a/=10;
 				CallBandPosting(((CtrlConfirmFBShare)focusedCtrl).str2+"\b"+
 				                def.getString(defText.Type.BAND_POSTING_SUBTITLE)+"\b"+
 				                def.getString(defText.Type.BAND_POSTING_SUBTEXT),a,b);
@@ -1187,7 +1187,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 11:
@@ -1216,7 +1216,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 11:
@@ -1253,7 +1253,7 @@ public class MainApp : MainBase {
 			nScene=1;
 			break;
 		case 1:break;
-		case BGIDX_HOME: returnState(); break;
+		case 10: returnState(); break;
 		case 20:
 			SVR_UpdateUserAccount(UpdateAccountInfo.RENAME,0,((CtrlRename)focusedCtrl).strName.getText());
 			returnState();
@@ -1272,7 +1272,7 @@ public class MainApp : MainBase {
 			nScene=1;
 			break;
 		case 1:break;
-		case BGIDX_HOME: returnState(); break;
+		case 10: returnState(); break;
 		case 20:
 			SVR_UpdateUserAccount(UpdateAccountInfo.YELL,0,((CtrlYell)focusedCtrl).strName.getText());
 			returnState();
@@ -1291,7 +1291,7 @@ public class MainApp : MainBase {
 			nScene=1;
 			break;
 		case 1:break;
-		case BGIDX_HOME: returnState(); break;
+		case 10: returnState(); break;
 		case 20:
 			SVR_UpdateUserAccount(UpdateAccountInfo.CHANGERULER,((CtrlChangeRuler)focusedCtrl).getIndex());
 			returnState();
@@ -1359,7 +1359,7 @@ public class MainApp : MainBase {
 			imgLoading[0].setZ(-10);
 			imgLoading[1].setZ(-10.1f);
 
-			drawBG(2);
+			drawBG(BGIDX_TITLE);
 
 			imgLoading[0].draw(ddy+430,dy+450,0);
 			imgLoading[1].setClipping(0,0,1,6);
@@ -1608,7 +1608,7 @@ public class MainApp : MainBase {
 		case 30: 
 			// 전투
 			nBattaleTab=1;
-			drawBG(0);
+			drawBG(BGIDX_MAIN);
 			hideMyStatus(false);
 			nMainSubMenu=1;
 			callState((int)GState.MAIN_SUB_MENU,true);
@@ -1794,19 +1794,19 @@ public class MainApp : MainBase {
 			if(nParam==0) {
 				((CtrlHeroManageTab1)(((CtrlHeroManage)focusedCtrl).curScene)).closePopup();
 			} else {
-				((CtrlHeroManageTab1)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(BGIDX_HOME);
+				((CtrlHeroManageTab1)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(10);
 			}
 			break;
 		case 777:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlHeroManageTab2)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(BGIDX_HOME);
+				((CtrlHeroManageTab2)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(10);
 			}
 			break;
 		case 888:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlHeroManageTab3)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(BGIDX_HOME);
+				((CtrlHeroManageTab3)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(10);
 			}
 			break;
 		default:
@@ -1878,7 +1878,7 @@ public class MainApp : MainBase {
 		case 777:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlTrainingRoom)focusedCtrl).gogo(BGIDX_HOME);
+				((CtrlTrainingRoom)focusedCtrl).gogo(10);
 			}
 			break;
 		case 1001:
@@ -1945,11 +1945,11 @@ public class MainApp : MainBase {
 			// Scenes 10..17 map to sort modes 0..7 and scenes 20..27 map to modes 10..17 in
 			// sortCard.
 			if(nScene>=10 && nScene<=17) {
-				sortCard((int)nScene-BGIDX_HOME);
+				sortCard((int)nScene-10);
 				getPrevCtrlScene().updateData(nCardSortType);
 				nScene=1;
 			} else if(nScene>=20 && nScene<=27) {
-				sortCard((int)nScene-BGIDX_HOME);
+				sortCard((int)nScene-10);
 				getPrevCtrlScene().updateData(nCardSortType);
 				nScene=1;
 			} 
@@ -2057,7 +2057,7 @@ public class MainApp : MainBase {
 		int idx;
 		switch (nScene) {
 		case 0: 
-			drawBG(3);
+			drawBG(BGIDX_SBT_BG);
 			SVR_ReqInfo (ReqInfo.SINGLEGAMEINFO,0);
 			nScene=100;
 			break;
@@ -2141,7 +2141,7 @@ public class MainApp : MainBase {
 					CtrlConfirmFBShare.bChangeBG=true;
 					// The share type gets 10 added before it goes to the share dialog, e.g. 3
 					// becomes 13.
-					nFBShare=BGIDX_HOME+nFBShare;
+					nFBShare=10+nFBShare;
 					CtrlConfirmFBShare.nType=nFBShare;
 				}
 				nFBShare=0;
@@ -3388,7 +3388,7 @@ public class MainApp : MainBase {
 
 			// Values below 10 are auth types to confirm. 100..401 are logouts or quits per
 			// provider. Anything else just disconnects.
-			if(n<BGIDX_HOME) {
+			if(n<10) {
 				nAuthType=SvrText.getIntArg (1);
 				if(SvrText.getIntArg (2)!=0) {					
 					callState((int)GState.CONFIRM_AUTHID,false);
@@ -3747,11 +3747,11 @@ public class MainApp : MainBase {
 			if(cnt<0) {
 				cnt=Mathf.Abs(cnt);
 
-				if(cnt>=BGIDX_HOME) {
+				if(cnt>=10) {
 					LoadQuestion(cnt,777);
 				} else if(cnt==2) {
 					nGoShop=1;
-					LoadQuestion(BGIDX_HOME,888);
+					LoadQuestion(10,888);
 				} else {
 					warningWnd(SvrText.readWholeSceneText());
 				}
@@ -3775,9 +3775,9 @@ public class MainApp : MainBase {
 				bRulerLevelup=true;
 				strLvUpMsg=SvrText.readWholeSceneText();
 			}
-			nFBShare=SvrText.getIntArg(BGIDX_HOME);
+			nFBShare=SvrText.getIntArg(10);
 
-			SvrText.readScene(BGIDX_HOME);
+			SvrText.readScene(10);
 			net.TalkTo(SvrText.getIntArg(1), SvrText.getIntArg(0), 1,
 			           System.Text.Encoding.UTF8.GetBytes(
 				String.Format(def.getString(SvrText.getIntArg(2),defText.Type.TALKTO_ATTACK),
@@ -4646,7 +4646,7 @@ public class MainApp : MainBase {
 			}
 			CtrlResult.bIsWin=(SvrText.getIntArg(6)==1);
 			CtrlBattle.nLogType = SvrText.getIntArg(7);
-			SvrText.readScene(BGIDX_HOME);
+			SvrText.readScene(10);
 			for(int i=0;i<2;i++) {
 				CtrlBattle.strBtUserName[i]=SvrText.readNextLine();
 			}
@@ -4666,7 +4666,7 @@ public class MainApp : MainBase {
 			for(int i=0;i<nSingleStageStar.Length;i++) {
 				nSingleStageStar[i]=0;
 			}
-			if(SvrText.readScene(BGIDX_HOME)) {
+			if(SvrText.readScene(10)) {
 				// Only the first nSingleStage star values are sent, and the rest stay 0.
 				for(int i=0;i<nSingleStage;i++) {
 					nSingleStageStar[i]=SvrText.getIntArg(i);
@@ -4789,7 +4789,7 @@ public class MainApp : MainBase {
 	}
 
 	void parseCreateRuler() {
-		if(SvrText.readScene (BGIDX_HOME)) {
+		if(SvrText.readScene (10)) {
 			warningWnd(SvrText.readWholeSceneText());
 			if(SvrText.getIntArg (0)==0) {
 				returnState();
@@ -4951,7 +4951,7 @@ public class MainApp : MainBase {
 				nCreate=2;
 			}
 			if(nCreate>0) {
-				ics[i]=UnityEngine.Random.Range(5,BGIDX_CLOUD_N);
+				ics[i]=UnityEngine.Random.Range(5,30);
 				if(nCreate==1) {
 					icx[i]=UnityEngine.Random.Range(-GameManager.cx,GameManager.ASW);
 				} else {
@@ -4977,7 +4977,7 @@ public class MainApp : MainBase {
 		}
 		int _idx=idx;
 		// The Kakao build uses its own title image, "BG/1002".
-		if(def.isKakaoApp() && _idx==2) {
+		if(def.isKakaoApp() && _idx==BGIDX_TITLE) {
 			_idx+=1000;
 		}
 
@@ -5085,7 +5085,7 @@ public class MainApp : MainBase {
 					CtrlButton b=new CtrlButton(375+lefts[i],9,
 					                        new Image2D(2,"btnAdd"));
 					b.setVirtualArea(b.x-100,b.y-5,100,55);
-					b.setNotify (new CtrlNotify((CtrlScene)focusedCtrl,BGIDX_CLOUD+i));
+					b.setNotify (new CtrlNotify((CtrlScene)focusedCtrl,20+i));
 					((CtrlScene)focusedCtrl).addChild(b);
 				}
 			}
