@@ -523,11 +523,11 @@ public class MainApp : MainBase {
 		News n=new News();
 		string[] strArg=s.Split ('\n');
 		// Field 0 must be an integer, or int.Parse throws.
-		int sel=int.Parse(strArg[0]);
+		int nKind=int.Parse(strArg[0]);
 		// For these kinds the hero index in field 4 is replaced by the hero's name from the
 		// downloaded dictionary, when field 4 is present and positive.
 		if(strArg.Length>4) {
-			switch(sel) {
+			switch(nKind) {
 			case 2:
 			case 3:
 			case 4:
@@ -548,9 +548,9 @@ public class MainApp : MainBase {
 			}
 		}
 
-		// The news line is split on '\n'. Field 0 picks the text template at 196+sel, and all
+		// The news line is split on '\n'. Field 0 picks the text template at 196+nKind, and all
 		// fields feed its {n} placeholders. The formatted result is then split on '&'.
-		string[] spl=string.Format(def.getString((defText.Type)(196+sel)),(object[])strArg).Split ('&');
+		string[] spl=string.Format(def.getString((defText.Type)(196+nKind)),(object[])strArg).Split ('&');
 		uint color=registerdColor[15];
 
 		// Pieces alternate between text and colour markers. Even entries are text. The odd entry
@@ -809,7 +809,7 @@ public class MainApp : MainBase {
 	public static void _change2PopLayer(GameObject o) {
 		o.layer=POPUP_LAYER;
 		// Recurses so that every descendant, not only direct children, moves to the popup layer.
-		for (int i=o.transform.childCount,j=0; j<i; j++) {
+		for (int nCount=o.transform.childCount,j=0; j<nCount; j++) {
 			_change2PopLayer(o.transform.GetChild(j).gameObject);
 			o.transform.GetChild(j).gameObject.layer=POPUP_LAYER;
 		}
@@ -1160,14 +1160,14 @@ public class MainApp : MainBase {
 			if(FB.IsLoggedIn) { 
 				CallFBPostMyWall (((CtrlConfirmFBShare)focusedCtrl).str);
 			} else if(IsLoggedInBand()) {
-				// a is the share type divided by 10 and b is the full type. With nType 23, the
+				// nType is the share type divided by 10 and nSubType is the full type. With 23, the
 				// posting gets 2 and 23.
-				int a=0,b=0;
-				a=b=CtrlConfirmFBShare.nType;
-				a/=10;
+				int nType,nSubType;
+				nType=nSubType=CtrlConfirmFBShare.nType;
+				nType/=10;
 				CallBandPosting(((CtrlConfirmFBShare)focusedCtrl).str2+"\b"+
 				                def.getString(defText.Type.BAND_POSTING_SUBTITLE)+"\b"+
-				                def.getString(defText.Type.BAND_POSTING_SUBTEXT),a,b);
+				                def.getString(defText.Type.BAND_POSTING_SUBTEXT),nType,nSubType);
 			}
 			nScene=12;
 			break;
@@ -1328,8 +1328,8 @@ public class MainApp : MainBase {
 	 */
 
 	public void gameSyncSvrFile() {
-		// ddy and dy are fixed offsets for the loading layout.
-		const int ddy=-180;
+		// dx and dy are fixed offsets for the loading layout.
+		const int dx=-180;
 		const int dy=44;
 		switch (nScene) {
 		case 0:
@@ -1361,10 +1361,10 @@ public class MainApp : MainBase {
 
 			drawBG(BGIDX_TITLE);
 
-			imgLoading[0].draw(ddy+430,dy+450,0);
+			imgLoading[0].draw(dx+430,dy+450,0);
 			imgLoading[1].setClipping(0,0,1,6);
 
-			strTip.drawStringZ(440+ddy,484+dy,-11);
+			strTip.drawStringZ(440+dx,484+dy,-11);
 
 			nScene=10;
 			// The list file is fetched first. Its reply, in parseDownload mode 0, fills downList
@@ -1373,12 +1373,12 @@ public class MainApp : MainBase {
 
 			break;
 		case 10 : 
-			int nn=nTotalDownCnt-downList.Count;
-			if(nn>0) { 
+			int nDoneCnt=nTotalDownCnt-downList.Count;
+			if(nDoneCnt>0) { 
 				// The bar grows to 684 px as files finish. With 11 files in total and 5 done, its
 				// width is 5*684/10 = 342.
-				imgLoading[1].setClipping(0,0,nn*684/(nTotalDownCnt-1),6);
-				imgLoading[1].draw(438+ddy,469+dy,0);
+				imgLoading[1].setClipping(0,0,nDoneCnt*684/(nTotalDownCnt-1),6);
+				imgLoading[1].draw(438+dx,469+dy,0);
 			}
 
 			if(downList.Count>0) {
@@ -1472,17 +1472,17 @@ public class MainApp : MainBase {
 					def.REWARD_ADS_MSG=txt.readWholeSceneText ();
 				}
 
-				int a=0;
+				int nLv=0;
 				// Level tables run over consecutive scenes from 1000 and from 2000, and stop at
 				// the first missing scene.
-				for (;txt.readScene (1000+a);a++) {
-					def.LVUP_RULEREXP[a]=txt.getIntArg(0);
-					defText.txtRulerLevel[a]=txt.readNextLine();
+				for (;txt.readScene (1000+nLv);nLv++) {
+					def.LVUP_RULEREXP[nLv]=txt.getIntArg(0);
+					defText.txtRulerLevel[nLv]=txt.readNextLine();
 				}
-				a=0;
-				for (;txt.readScene (2000+a);a++) {
-					def.LVUP_HEROEXP[a]=txt.getIntArg(0);
-					defText.txtHeroLevel[a]=txt.readNextLine();
+				nLv=0;
+				for (;txt.readScene (2000+nLv);nLv++) {
+					def.LVUP_HEROEXP[nLv]=txt.getIntArg(0);
+					defText.txtHeroLevel[nLv]=txt.readNextLine();
 				}
 
 				// A notice URL from login shows the notice screen before the main menu.
@@ -2191,10 +2191,10 @@ public class MainApp : MainBase {
 		dy+=20;
 		cg.drawString (2,my.strName,dx-15,dy,exPlane.Anchor.TopLeft).setFontSize(18);
 		dy+=46;
-		int a=my.nTotalAtk+my.nTotalDef;
-		int b=my.nAtkSuccess+my.nDefSuccess;
+		int nBattles=my.nTotalAtk+my.nTotalDef;
+		int nWins=my.nAtkSuccess+my.nDefSuccess;
 		cg.drawString (3,string.Format(def.getString(defText.Type.MYBATTLELOG),
-		                               Ext.convertMoney(b),Ext.convertMoney(a-b)),
+		                               Ext.convertMoney(nWins),Ext.convertMoney(nBattles-nWins)),
 		               dx,dy-10,exPlane.Anchor.TopCenter);
 
 		dy+=21;
@@ -3289,8 +3289,8 @@ public class MainApp : MainBase {
 		#region ERROR Check
 		// 서버에서 에러메세지 출력했을때
 		if(SvrText.readScene (1)) {
-			int nNextScene=SvrText.getIntArg (0);
-			switch(nNextScene) {
+			int nErrCode=SvrText.getIntArg (0);
+			switch(nErrCode) {
 			case 998:
 				serverError();
 				return;
@@ -3828,14 +3828,14 @@ public class MainApp : MainBase {
 	}
 
 	void parseQuest () {
-		int nresult=0;
+		int nAchievement=0;
 		int nMode=SvrText.getIntArg (1);
 		switch (nMode) {
 		case 1:
 		case 2:
 			#region UPDATE QUEST
 			if(nMode==2 && def.MARKET==GameManager.Market.GOOGLE && SvrText.getIntArg(2)>=0) {
-				nresult=SvrText.getIntArg (3);
+				nAchievement=SvrText.getIntArg (3);
 			}
 			if(SvrText.getIntArg(2)<0) {
 				if(SvrText.getIntArg(2)==-1) {
@@ -3884,13 +3884,13 @@ public class MainApp : MainBase {
 			}
 
 			((CtrlQuestList)focusedCtrl).endAdd();
-			int _r=0;
+			int nResult=0;
 			if(SvrText.readScene(10000)) {
 				string s=SvrText.readWholeSceneText();
-				_r=SvrText.getIntArg(0);
+				nResult=SvrText.getIntArg(0);
 				warningWnd(s);
 			}
-			if(_r==1 && SvrText.readScene(10001)) {
+			if(nResult==1 && SvrText.readScene(10001)) {
 				HeroCard newHC=newHeroCard(SvrText);
 				heroList.Add(newHC);
 				bRefreshSorting=true;
@@ -3898,8 +3898,8 @@ public class MainApp : MainBase {
 			nScene=1;
 			if(nMode==2) {
 				SVR_UpdateUserAccount (UpdateAccountInfo.REFRESH,0);
-				if(nresult>0) {
-					GameManager.CallAndroidFunc("Call_GGP_Achievement_Completed",nresult.ToString());
+				if(nAchievement>0) {
+					GameManager.CallAndroidFunc("Call_GGP_Achievement_Completed",nAchievement.ToString());
 				}
 			}
 			#endregion
@@ -3908,23 +3908,23 @@ public class MainApp : MainBase {
 			#region GetFocus
 			my.nFocusQuest=SvrText.getIntArg (2);
 			if(my.nFocusQuest!=-99 && SvrText.readScene(1000)) {
-				string s00=SvrText.readNextLine();
+				string strTitle=SvrText.readNextLine();
 				SvrText.readScene(1001);
-				string s01=SvrText.readWholeSceneText();
+				string strText=SvrText.readWholeSceneText();
 				// 달성률
-				s01=String.Format(s01,SvrText.getIntArg(4));
-				int nm=my.nFocusQuest;
+				strText=String.Format(strText,SvrText.getIntArg(4));
+				int nQuestID=my.nFocusQuest;
 				// Daily quest ids carry a 100000 offset, which is removed for display.
-				if(nm>100000) {
-					nm-=100000;
+				if(nQuestID>100000) {
+					nQuestID-=100000;
 				}
 				if(myFocusQuest==null) {
-					myFocusQuest=new QuestRow(null,nm,s00,s01,SvrText.getIntArg(0),
+					myFocusQuest=new QuestRow(null,nQuestID,strTitle,strText,SvrText.getIntArg(0),
 					                          SvrText.getIntArg(1),
 					                          SvrText.getIntArg(2),SvrText.getIntArg(3),
 					                          SvrText.getIntArg(4),SvrText.getIntArg(5));
 				} else {
-					myFocusQuest.Rebuild(nm,s00,s01,SvrText.getIntArg(0),
+					myFocusQuest.Rebuild(nQuestID,strTitle,strText,SvrText.getIntArg(0),
 				                     SvrText.getIntArg(1),
 				                     SvrText.getIntArg(2),SvrText.getIntArg(3),
 				                     SvrText.getIntArg(4),SvrText.getIntArg(5));
@@ -4975,16 +4975,16 @@ public class MainApp : MainBase {
 		if(imgStaticBG==null) {
 			imgStaticBG=new Image2D("BG/0",GameManager.ASW,GameManager.ASH);
 		}
-		int _idx=idx;
+		int nTexIdx=idx;
 		// The Kakao build uses its own title image, "BG/1002".
-		if(def.isKakaoApp() && _idx==BGIDX_TITLE) {
-			_idx+=1000;
+		if(def.isKakaoApp() && nTexIdx==BGIDX_TITLE) {
+			nTexIdx+=1000;
 		}
 
 		// Textures are swapped only when the index changes.
 		if(nBgIndex!=idx) {
 			nBgIndex=idx;
-			imgStaticBG.obj.name="BG/"+(_idx);
+			imgStaticBG.obj.name="BG/"+(nTexIdx);
 			// Indices up to BGIDX_TITLE come from named textures, the rest from the MSR pack.
 			if(idx<=BGIDX_TITLE) {
 				imgStaticBG.setTexture(imgStaticBG.obj.name);
