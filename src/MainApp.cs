@@ -180,13 +180,13 @@ public class MainApp : MainBase {
 
 	public static Ruler my=new Ruler ();
 	public static QuestRow myFocusQuest=null;
-	EffectParticle effWating;
+	EffectParticle effWaiting;
 
 	Image2D imgStaticBG;
 	int nBgIndex;
 
-	Image2D[] tmpImg=new Image2D[4];
-	MSFont[] tmpFont=new MSFont[7];
+	Image2D[] imgMyStatus=new Image2D[4];
+	MSFont[] txtMyStatus=new MSFont[7];
 
 	public static bool bRefreshSorting=false;
 	public static int POPUP_LAYER=0;
@@ -4874,13 +4874,13 @@ public class MainApp : MainBase {
 
 	public void _showWaitAni(bool b) {
 		if(b) {
-			if(effWating==null) {
-				effWating=new EffectParticle("loading");
-				change2PopLayer(effWating);
+			if(effWaiting==null) {
+				effWaiting=new EffectParticle("loading");
+				change2PopLayer(effWaiting);
 			}
-			effWating.play();
+			effWaiting.play();
 		}  else {
-			effWating.hide();
+			effWaiting.hide();
 		}
 	}
 
@@ -4888,20 +4888,20 @@ public class MainApp : MainBase {
 	/// <summary>
 	/// Season index for each month, January first.
 	/// </summary>
-	readonly int[] seasone={3,3,0,0,0
+	readonly int[] nMonthSeason={3,3,0,0,0
 		,1,1,1,2,2
 		,2,3
 	};
 
 	Image2D[] clouds=new Image2D[3];
-	static float[] icx=new float[3];
-	static int[] icy=new int[3];
-	static float[] ics=new float[3];
+	static float[] xCloud=new float[3];
+	static int[] yCloud=new int[3];
+	static float[] speedCloud=new float[3];
 	public void drawCityBG() {
 		int h=System.DateTime.Now.Hour;
 		// The background index is BGIDX_HOME + season*2 + night. In July at 20:00 that is 10+2+1 =
 		// 13.
-		int s=seasone[System.DateTime.Now.Month-1]*2;
+		int s=nMonthSeason[System.DateTime.Now.Month-1]*2;
 		int t=(h>=6 && h<18)?0:1;
 		float m=(System.DateTime.Now.Minute/60.0f);
 
@@ -4944,23 +4944,23 @@ public class MainApp : MainBase {
 				clouds[i]=new Image2D(Ctrl.theMSR.Get(0),(BGIDX_CLOUD+i).ToString());
 				nCreate=1;
 			}
-			icx[i]-=Time.deltaTime*ics[i];
+			xCloud[i]-=Time.deltaTime*speedCloud[i];
 			// A cloud that has left on the left comes back just past the right edge at a new speed
 			// and height.
-			if(icx[i]<-GameManager.ASW) {
+			if(xCloud[i]<-GameManager.ASW) {
 				nCreate=2;
 			}
 			if(nCreate>0) {
-				ics[i]=UnityEngine.Random.Range(5,30);
+				speedCloud[i]=UnityEngine.Random.Range(5,30);
 				if(nCreate==1) {
-					icx[i]=UnityEngine.Random.Range(-GameManager.cx,GameManager.ASW);
+					xCloud[i]=UnityEngine.Random.Range(-GameManager.cx,GameManager.ASW);
 				} else {
-					icx[i]=GameManager.ASW+UnityEngine.Random.Range(0,50);					
+					xCloud[i]=GameManager.ASW+UnityEngine.Random.Range(0,50);					
 				}
-				icy[i]=UnityEngine.Random.Range(0,80);
+				yCloud[i]=UnityEngine.Random.Range(0,80);
 			}
 
-			clouds[i].draw(icx[i],icy[i],exPlane.Anchor.TopLeft).setColor(c1).setZ(199-i);
+			clouds[i].draw(xCloud[i],yCloud[i],exPlane.Anchor.TopLeft).setColor(c1).setZ(199-i);
 		}
 	}
 
@@ -5003,73 +5003,73 @@ public class MainApp : MainBase {
 
 	public void drawMyStatus() {
 		if(bOnUpdateMyFace) {
-			for (int i=0; i<tmpImg.Length; i++) {
-				if(tmpImg[i]!=null) {
-					tmpImg[i].destroy();
-					tmpImg[i]=null;
+			for (int i=0; i<imgMyStatus.Length; i++) {
+				if(imgMyStatus[i]!=null) {
+					imgMyStatus[i].destroy();
+					imgMyStatus[i]=null;
 				}
 			}
-			for (int i=0; i<tmpFont.Length; i++) {
-				if(tmpFont[i]!=null) {
-					tmpFont[i].destroy();
-					tmpFont[i]=null;
+			for (int i=0; i<txtMyStatus.Length; i++) {
+				if(txtMyStatus[i]!=null) {
+					txtMyStatus[i].destroy();
+					txtMyStatus[i]=null;
 				}
 			}
 			playBG();
 			bOnUpdateMyFace=false;
 		}
 		float z=100;
-		if(tmpImg[0]==null) {
-			tmpImg[0]=new Image2D(2,"mmTopBG");
+		if(imgMyStatus[0]==null) {
+			imgMyStatus[0]=new Image2D(2,"mmTopBG");
 		}
-		if(tmpImg[1]==null) {
-			tmpImg[1]=my.texFace!=null?new Image2D(my.texFace).forceSize(60,60):new Image2D(Ctrl.theMSR.Get (1),""+my.nCardIndex,50,60);
+		if(imgMyStatus[1]==null) {
+			imgMyStatus[1]=my.texFace!=null?new Image2D(my.texFace).forceSize(60,60):new Image2D(Ctrl.theMSR.Get (1),""+my.nCardIndex,50,60);
 		}
-		if(tmpImg[2]==null) {
-			tmpImg[2]=new Image2D(2,"fntGrade_"+my.nRankGrade);
+		if(imgMyStatus[2]==null) {
+			imgMyStatus[2]=new Image2D(2,"fntGrade_"+my.nRankGrade);
 		}
 
 		// Each element is pushed slightly closer in z so that later ones draw on top.
-		tmpImg[0].draw(0,0,0).setZ(z-=0.00001f);
-		if(tmpImg[1]!=null) {
-			tmpImg[1].draw(33,8,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		imgMyStatus[0].draw(0,0,0).setZ(z-=0.00001f);
+		if(imgMyStatus[1]!=null) {
+			imgMyStatus[1].draw(33,8,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
 		}
 		for (int i=0; i<4; i++) {
-			if(tmpFont[i]==null) {
-				tmpFont[i]=new MSFont("");
+			if(txtMyStatus[i]==null) {
+				txtMyStatus[i]=new MSFont("");
 			}
 		}
 		string turn=getStringTurn();
 		int x=336;
 		int y=39;
-		tmpFont[0].drawString(turn,x,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
-		tmpFont[1].drawString(Ext.convertMoney(my.nGold),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
-		tmpFont[2].drawString(Ext.convertMoney(my.nFame),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
-		tmpFont[3].drawString(Ext.convertMoney(my.nElroro),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[0].drawString(turn,x,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[1].drawString(Ext.convertMoney(my.nGold),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[2].drawString(Ext.convertMoney(my.nFame),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[3].drawString(Ext.convertMoney(my.nElroro),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
 
-		if(tmpFont[4]==null) {
-			tmpFont[4]=new MSFont("");
-			tmpFont[4].setColor(0xFFFFFF00);
+		if(txtMyStatus[4]==null) {
+			txtMyStatus[4]=new MSFont("");
+			txtMyStatus[4].setColor(0xFFFFFF00);
 		}
-		if(tmpFont[5]==null) {
-			tmpFont[5]=new MSFont(my.strUserName);
+		if(txtMyStatus[5]==null) {
+			txtMyStatus[5]=new MSFont(my.strUserName);
 		}
-		if(tmpFont[6]==null) {
-			tmpFont[6]=new MSFont("");
+		if(txtMyStatus[6]==null) {
+			txtMyStatus[6]=new MSFont("");
 		}
 		for (int i=4; i<=6; i++) {
-			tmpFont[i].setFontSize(MSFont.DEFAULT_SIZE-2).setZ(z-=0.00001f);
+			txtMyStatus[i].setFontSize(MSFont.DEFAULT_SIZE-2).setZ(z-=0.00001f);
 		}
 		int expPercent=my.calcNextLevelExpRate();
 		if(expPercent==-1) {
-			tmpFont[4].drawString(defText.txtRulerLevel[my.nSirTitle],67,7,exPlane.Anchor.TopLeft);
+			txtMyStatus[4].drawString(defText.txtRulerLevel[my.nSirTitle],67,7,exPlane.Anchor.TopLeft);
 		} else {
-			tmpFont[4].drawString(defText.txtRulerLevel[my.nSirTitle]+"("+expPercent+"%)",67,7,exPlane.Anchor.TopLeft);			
+			txtMyStatus[4].drawString(defText.txtRulerLevel[my.nSirTitle]+"("+expPercent+"%)",67,7,exPlane.Anchor.TopLeft);			
 		}
-		tmpImg[2].setTexture(2,"fntGrade_"+my.nRankGrade);
-		tmpImg[2].draw(67+tmpFont[4].getTextWidth()+5,7,0).setZ(z-=0.00001f);
-		tmpFont[5].drawString(67,26,0);
-		tmpFont[6].drawString(String.Format(def.getString(defText.Type.MYRP_INFO),
+		imgMyStatus[2].setTexture(2,"fntGrade_"+my.nRankGrade);
+		imgMyStatus[2].draw(67+txtMyStatus[4].getTextWidth()+5,7,0).setZ(z-=0.00001f);
+		txtMyStatus[5].drawString(67,26,0);
+		txtMyStatus[6].drawString(String.Format(def.getString(defText.Type.MYRP_INFO),
 		                      		Ext.convertMoney(my.nRP),
 		                      		Ext.convertMoney(my.nRank)),
 		                      67,46,exPlane.Anchor.TopLeft,0);
@@ -5110,27 +5110,27 @@ public class MainApp : MainBase {
 
 	public void hideMyStatus(bool bFree=false) {
 		if(bFree) {
-			for (int i=0; i<tmpImg.Length; i++) {
-				if(tmpImg[i]!=null) {
-					tmpImg[i].destroy();
-					tmpImg[i]=null;
+			for (int i=0; i<imgMyStatus.Length; i++) {
+				if(imgMyStatus[i]!=null) {
+					imgMyStatus[i].destroy();
+					imgMyStatus[i]=null;
 				}
 			}
-			for (int i=0; i<tmpFont.Length; i++) {
-				if(tmpFont[i]!=null) {
-					tmpFont[i].destroy();
-					tmpFont[i]=null;
+			for (int i=0; i<txtMyStatus.Length; i++) {
+				if(txtMyStatus[i]!=null) {
+					txtMyStatus[i].destroy();
+					txtMyStatus[i]=null;
 				}
 			}
 		} else {
-		for (int i=0; i<tmpImg.Length; i++) {
-				if(tmpImg[i]!=null) {
-				tmpImg[i].hide();			
+		for (int i=0; i<imgMyStatus.Length; i++) {
+				if(imgMyStatus[i]!=null) {
+				imgMyStatus[i].hide();			
 			}
 		}
-		for (int i=0; i<tmpFont.Length; i++) {
-				if(tmpFont[i]!=null) {
-				tmpFont[i].hide();
+		for (int i=0; i<txtMyStatus.Length; i++) {
+				if(txtMyStatus[i]!=null) {
+				txtMyStatus[i].hide();
 			}
 		}
 		}
