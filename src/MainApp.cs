@@ -2054,7 +2054,7 @@ public class MainApp : MainBase {
 
 
 	void gameSinglePlay () {
-		int idx;
+		int nChapter;
 		switch (nScene) {
 		case 0: 
 			drawBG(BGIDX_SBT_BG);
@@ -2078,8 +2078,8 @@ public class MainApp : MainBase {
 			break;
 		case 11:
 			// 게임 시작 
-			idx=nSingleStage/50;
-			SVR_ReqInfo (ReqInfo.SINGLEGAME,my.nType*50+nSingleStage+idx*200);
+			nChapter=nSingleStage/50;
+			SVR_ReqInfo (ReqInfo.SINGLEGAME,my.nType*50+nSingleStage+nChapter*200);
 			nScene=1;
 			break;
 		case 200:
@@ -5139,15 +5139,15 @@ public class MainApp : MainBase {
 	string getStringTurn() {
 		string s=my.nLeftTurn.ToString();
 		if(my.nLeftTurn<def.MAX_TURN) {
-			long n=my.nTimeNextTurn-(def.getSystemTime()-my.tmLastTime)/1000;
-			if(n<0) {
+			long nSec=my.nTimeNextTurn-(def.getSystemTime()-my.tmLastTime)/1000;
+			if(nSec<0) {
 				// When the countdown runs out, a turn is added locally and the server is asked to
 				// refresh.
 				addClientTurn(1,true);
 				SVR_UpdateUserAccount (UpdateAccountInfo.REFRESH,0);
 			} else {
 				// The remaining seconds are shown as mm:ss: 125 gives "(02:05)".
-				s+=string.Format("({0:00}:{1:00})",n/60,n%60);
+				s+=string.Format("({0:00}:{1:00})",nSec/60,nSec%60);
 			}
 		} 
 		if(my.nPurchased>0) {
@@ -5489,13 +5489,13 @@ public class MainApp : MainBase {
 
 		// The reply is "STATUS,type,…". Types below 3 earn stones, and higher ones are bought
 		// postings.
-		int n=int.Parse (strArr[1]);
+		int nType=int.Parse (strArr[1]);
 
 		if(strArr[0].CompareTo("SUCCESSED")==0) {
-			if(n<3) {
+			if(nType<3) {
 				SVR_UpdateUserAccount (UpdateAccountInfo.ADDSTONE,5,strArr[2]);
 			} else {
-				SVR_UpdateUserAccount(UpdateAccountInfo.BAND_BUY_POSTING,n);
+				SVR_UpdateUserAccount(UpdateAccountInfo.BAND_BUY_POSTING,nType);
 			}
 			returnState();
 		}
