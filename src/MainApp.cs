@@ -180,13 +180,13 @@ public class MainApp : MainBase {
 
 	public static Ruler my=new Ruler ();
 	public static QuestRow myFocusQuest=null;
-	EffectParticle effWating;
+	EffectParticle effWaiting;
 
 	Image2D imgStaticBG;
 	int nBgIndex;
 
-	Image2D[] tmpImg=new Image2D[4];
-	MSFont[] tmpFont=new MSFont[7];
+	Image2D[] imgMyStatus=new Image2D[4];
+	MSFont[] txtMyStatus=new MSFont[7];
 
 	public static bool bRefreshSorting=false;
 	public static int POPUP_LAYER=0;
@@ -232,9 +232,9 @@ public class MainApp : MainBase {
 		if(!def.isBandApp() && !def.isKakaoApp()) {
 			CallFBInit();
 
-			SceneMainGame.cbCompletedGGLogin=(SceneMainGame.cb_CompletedGGLogin)GGP_LoginCallback;
-			SceneMainGame.cbCompletedKakaoLogin=(SceneMainGame.cb_CompletedKakaoLogin)Kakao_LoginCallback;
-			SceneMainGame.cbGetKakaoPic=(SceneMainGame.cb_GetKakaoPic)Kakao_GetPicCallback;
+			SceneMainGame.cbCompletedGGLogin=GGP_LoginCallback;
+			SceneMainGame.cbCompletedKakaoLogin=Kakao_LoginCallback;
+			SceneMainGame.cbGetKakaoPic=Kakao_GetPicCallback;
 		} else {
 			MyDebug.Log(" >>>>>>>>>>>>>>>>>>> Init!!");
 			if(bGuest) {
@@ -245,11 +245,11 @@ public class MainApp : MainBase {
 				}				
 			} else {
 				SceneMainGame.cbCompletedBandLogin=
-					(SceneMainGame.cb_CompletedBandLogin)Band_LoginCallback;
+					Band_LoginCallback;
 				SceneMainGame.cbCompletedBandPosting=
-					(SceneMainGame.cb_CompletedBandPosting)Band_PostingCallback;
+					Band_PostingCallback;
 				if(def.isKakaoApp()) {
-					SceneMainGame.cbGetKakaoPic=(SceneMainGame.cb_GetKakaoPic)Kakao_GetPicCallback;
+					SceneMainGame.cbGetKakaoPic=Kakao_GetPicCallback;
 				}
 			}
 		}
@@ -523,11 +523,11 @@ public class MainApp : MainBase {
 		News n=new News();
 		string[] strArg=s.Split ('\n');
 		// Field 0 must be an integer, or int.Parse throws.
-		int sel=int.Parse(strArg[0]);
+		int nKind=int.Parse(strArg[0]);
 		// For these kinds the hero index in field 4 is replaced by the hero's name from the
 		// downloaded dictionary, when field 4 is present and positive.
 		if(strArg.Length>4) {
-			switch(sel) {
+			switch(nKind) {
 			case 2:
 			case 3:
 			case 4:
@@ -542,16 +542,15 @@ public class MainApp : MainBase {
 						if(txt.readScene (1000+idx-1)) {
 							strArg[3]=txt.readNextLine();
 						}
-						txt = null;
 					}
 				}
 				break;
 			}
 		}
 
-		// The news line is split on '\n'. Field 0 picks the text template at 196+sel, and all
+		// The news line is split on '\n'. Field 0 picks the text template at 196+nKind, and all
 		// fields feed its {n} placeholders. The formatted result is then split on '&'.
-		string[] spl=string.Format(def.getString((defText.Type)(196+sel)),(object[])strArg).Split ('&');
+		string[] spl=string.Format(def.getString((defText.Type)(196+nKind)),(object[])strArg).Split ('&');
 		uint color=registerdColor[15];
 
 		// Pieces alternate between text and colour markers. Even entries are text. The odd entry
@@ -726,10 +725,10 @@ public class MainApp : MainBase {
 				// These are the values 0x1000..0x1003 set by LoadQuestion and the server error and
 				// version popups.
 				switch(nPopupState) {
-				case 4096:
-				case 4097:
-				case 4098:
-				case 4099:
+				case 0x1000:
+				case 0x1001:
+				case 0x1002:
+				case 0x1003:
 					SystemQWindow (); 
 					break;
 				case 0x2000:
@@ -810,7 +809,7 @@ public class MainApp : MainBase {
 	public static void _change2PopLayer(GameObject o) {
 		o.layer=POPUP_LAYER;
 		// Recurses so that every descendant, not only direct children, moves to the popup layer.
-		for (int i=o.transform.childCount,j=0; j<i; j++) {
+		for (int nCount=o.transform.childCount,j=0; j<nCount; j++) {
 			_change2PopLayer(o.transform.GetChild(j).gameObject);
 			o.transform.GetChild(j).gameObject.layer=POPUP_LAYER;
 		}
@@ -824,7 +823,7 @@ public class MainApp : MainBase {
 		// The sound is started through RunOnUIThread, so warningWnd may be called from network
 		// callbacks.
 		GameManager.RunOnUIThread(()=>{
-			Ctrl.theSoundMgr.playFX(29);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_DRUM);
 		});
 		strWarning=s;
 		tmKeepWarning=t;
@@ -1022,9 +1021,9 @@ public class MainApp : MainBase {
 			break;
 		case 100:break;
 		default:
-			// BGIDX_HOME is used only as the number 10 here, which is scene 10 (start Band login).
+			// Scene 10 starts the Band login.
 			if(def.isBandApp () || def.isKakaoApp()) {
-				nScene=IsLoggedInBand()?BGIDX_HOME:1;
+				nScene=IsLoggedInBand()?10:1;
 			} else {
 				SVR_ReqLogin ();
 				nScene=100;
@@ -1041,8 +1040,8 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		// BGIDX_HOME stands for scene 10 (the cancel choice) in these scene switches.
-		case BGIDX_HOME:
+		// Scene 10 is the cancel choice in these scene switches.
+		case 10:
 			bGuest=false;
 			returnState();
 			break;
@@ -1074,7 +1073,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:			
 			break;
-		case BGIDX_HOME:
+		case 10:
 			callState((int)GState.CONFIRM_ACCOUNT,false);
 			break;
 		default:
@@ -1091,7 +1090,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 20:
@@ -1113,7 +1112,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			if(def.isKakaoApp()) {
 				CallKakaoLogout();
 			} else {
@@ -1152,7 +1151,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 11:
@@ -1161,14 +1160,14 @@ public class MainApp : MainBase {
 			if(FB.IsLoggedIn) { 
 				CallFBPostMyWall (((CtrlConfirmFBShare)focusedCtrl).str);
 			} else if(IsLoggedInBand()) {
-				// a is the share type divided by 10 and b is the full type. With nType 23, the
+				// nType is the share type divided by 10 and nSubType is the full type. With 23, the
 				// posting gets 2 and 23.
-				int a=0,b=0;
-				a=b=CtrlConfirmFBShare.nType;
-				a/=BGIDX_HOME;
+				int nType,nSubType;
+				nType=nSubType=CtrlConfirmFBShare.nType;
+				nType/=10;
 				CallBandPosting(((CtrlConfirmFBShare)focusedCtrl).str2+"\b"+
 				                def.getString(defText.Type.BAND_POSTING_SUBTITLE)+"\b"+
-				                def.getString(defText.Type.BAND_POSTING_SUBTEXT),a,b);
+				                def.getString(defText.Type.BAND_POSTING_SUBTEXT),nType,nSubType);
 			}
 			nScene=12;
 			break;
@@ -1188,7 +1187,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 11:
@@ -1217,7 +1216,7 @@ public class MainApp : MainBase {
 			break;
 		case 1:
 			break;
-		case BGIDX_HOME:
+		case 10:
 			returnState();
 			break;
 		case 11:
@@ -1254,7 +1253,7 @@ public class MainApp : MainBase {
 			nScene=1;
 			break;
 		case 1:break;
-		case BGIDX_HOME: returnState(); break;
+		case 10: returnState(); break;
 		case 20:
 			SVR_UpdateUserAccount(UpdateAccountInfo.RENAME,0,((CtrlRename)focusedCtrl).strName.getText());
 			returnState();
@@ -1273,7 +1272,7 @@ public class MainApp : MainBase {
 			nScene=1;
 			break;
 		case 1:break;
-		case BGIDX_HOME: returnState(); break;
+		case 10: returnState(); break;
 		case 20:
 			SVR_UpdateUserAccount(UpdateAccountInfo.YELL,0,((CtrlYell)focusedCtrl).strName.getText());
 			returnState();
@@ -1292,7 +1291,7 @@ public class MainApp : MainBase {
 			nScene=1;
 			break;
 		case 1:break;
-		case BGIDX_HOME: returnState(); break;
+		case 10: returnState(); break;
 		case 20:
 			SVR_UpdateUserAccount(UpdateAccountInfo.CHANGERULER,((CtrlChangeRuler)focusedCtrl).getIndex());
 			returnState();
@@ -1329,8 +1328,8 @@ public class MainApp : MainBase {
 	 */
 
 	public void gameSyncSvrFile() {
-		// ddy and dy are fixed offsets for the loading layout.
-		const int ddy=-180;
+		// dx and dy are fixed offsets for the loading layout.
+		const int dx=-180;
 		const int dy=44;
 		switch (nScene) {
 		case 0:
@@ -1360,12 +1359,12 @@ public class MainApp : MainBase {
 			imgLoading[0].setZ(-10);
 			imgLoading[1].setZ(-10.1f);
 
-			drawBG(2);
+			drawBG(BGIDX_TITLE);
 
-			imgLoading[0].draw(ddy+430,dy+450,0);
+			imgLoading[0].draw(dx+430,dy+450,0);
 			imgLoading[1].setClipping(0,0,1,6);
 
-			strTip.drawStringZ(440+ddy,484+dy,-11);
+			strTip.drawStringZ(440+dx,484+dy,-11);
 
 			nScene=10;
 			// The list file is fetched first. Its reply, in parseDownload mode 0, fills downList
@@ -1374,12 +1373,12 @@ public class MainApp : MainBase {
 
 			break;
 		case 10 : 
-			int nn=nTotalDownCnt-downList.Count;
-			if(nn>0) { 
+			int nDoneCnt=nTotalDownCnt-downList.Count;
+			if(nDoneCnt>0) { 
 				// The bar grows to 684 px as files finish. With 11 files in total and 5 done, its
 				// width is 5*684/10 = 342.
-				imgLoading[1].setClipping(0,0,nn*684/(nTotalDownCnt-1),6);
-				imgLoading[1].draw(438+ddy,469+dy,0);
+				imgLoading[1].setClipping(0,0,nDoneCnt*684/(nTotalDownCnt-1),6);
+				imgLoading[1].draw(438+dx,469+dy,0);
 			}
 
 			if(downList.Count>0) {
@@ -1473,17 +1472,17 @@ public class MainApp : MainBase {
 					def.REWARD_ADS_MSG=txt.readWholeSceneText ();
 				}
 
-				int a=0;
+				int nLv=0;
 				// Level tables run over consecutive scenes from 1000 and from 2000, and stop at
 				// the first missing scene.
-				for (;txt.readScene (1000+a);a++) {
-					def.LVUP_RULEREXP[a]=txt.getIntArg(0);
-					defText.txtRulerLevel[a]=txt.readNextLine();
+				for (;txt.readScene (1000+nLv);nLv++) {
+					def.LVUP_RULEREXP[nLv]=txt.getIntArg(0);
+					defText.txtRulerLevel[nLv]=txt.readNextLine();
 				}
-				a=0;
-				for (;txt.readScene (2000+a);a++) {
-					def.LVUP_HEROEXP[a]=txt.getIntArg(0);
-					defText.txtHeroLevel[a]=txt.readNextLine();
+				nLv=0;
+				for (;txt.readScene (2000+nLv);nLv++) {
+					def.LVUP_HEROEXP[nLv]=txt.getIntArg(0);
+					defText.txtHeroLevel[nLv]=txt.readNextLine();
 				}
 
 				// A notice URL from login shows the notice screen before the main menu.
@@ -1609,7 +1608,7 @@ public class MainApp : MainBase {
 		case 30: 
 			// 전투
 			nBattaleTab=1;
-			drawBG(0);
+			drawBG(BGIDX_MAIN);
 			hideMyStatus(false);
 			nMainSubMenu=1;
 			callState((int)GState.MAIN_SUB_MENU,true);
@@ -1795,19 +1794,19 @@ public class MainApp : MainBase {
 			if(nParam==0) {
 				((CtrlHeroManageTab1)(((CtrlHeroManage)focusedCtrl).curScene)).closePopup();
 			} else {
-				((CtrlHeroManageTab1)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(BGIDX_HOME);
+				((CtrlHeroManageTab1)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(10);
 			}
 			break;
 		case 777:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlHeroManageTab2)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(BGIDX_HOME);
+				((CtrlHeroManageTab2)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(10);
 			}
 			break;
 		case 888:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlHeroManageTab3)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(BGIDX_HOME);
+				((CtrlHeroManageTab3)(((CtrlHeroManage)focusedCtrl).curScene)).Upgrade(10);
 			}
 			break;
 		default:
@@ -1879,7 +1878,7 @@ public class MainApp : MainBase {
 		case 777:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlTrainingRoom)focusedCtrl).gogo(BGIDX_HOME);
+				((CtrlTrainingRoom)focusedCtrl).gogo(10);
 			}
 			break;
 		case 1001:
@@ -1946,11 +1945,11 @@ public class MainApp : MainBase {
 			// Scenes 10..17 map to sort modes 0..7 and scenes 20..27 map to modes 10..17 in
 			// sortCard.
 			if(nScene>=10 && nScene<=17) {
-				sortCard((int)nScene-BGIDX_HOME);
+				sortCard((int)nScene-10);
 				getPrevCtrlScene().updateData(nCardSortType);
 				nScene=1;
 			} else if(nScene>=20 && nScene<=27) {
-				sortCard((int)nScene-BGIDX_HOME);
+				sortCard((int)nScene-10);
 				getPrevCtrlScene().updateData(nCardSortType);
 				nScene=1;
 			} 
@@ -2055,10 +2054,10 @@ public class MainApp : MainBase {
 
 
 	void gameSinglePlay () {
-		int idx;
+		int nChapter;
 		switch (nScene) {
 		case 0: 
-			drawBG(3);
+			drawBG(BGIDX_SBT_BG);
 			SVR_ReqInfo (ReqInfo.SINGLEGAMEINFO,0);
 			nScene=100;
 			break;
@@ -2079,8 +2078,8 @@ public class MainApp : MainBase {
 			break;
 		case 11:
 			// 게임 시작 
-			idx=nSingleStage/50;
-			SVR_ReqInfo (ReqInfo.SINGLEGAME,my.nType*50+nSingleStage+idx*200);
+			nChapter=nSingleStage/50;
+			SVR_ReqInfo (ReqInfo.SINGLEGAME,my.nType*50+nSingleStage+nChapter*200);
 			nScene=1;
 			break;
 		case 200:
@@ -2142,7 +2141,7 @@ public class MainApp : MainBase {
 					CtrlConfirmFBShare.bChangeBG=true;
 					// The share type gets 10 added before it goes to the share dialog, e.g. 3
 					// becomes 13.
-					nFBShare=BGIDX_HOME+nFBShare;
+					nFBShare=10+nFBShare;
 					CtrlConfirmFBShare.nType=nFBShare;
 				}
 				nFBShare=0;
@@ -2192,10 +2191,10 @@ public class MainApp : MainBase {
 		dy+=20;
 		cg.drawString (2,my.strName,dx-15,dy,exPlane.Anchor.TopLeft).setFontSize(18);
 		dy+=46;
-		int a=my.nTotalAtk+my.nTotalDef;
-		int b=my.nAtkSuccess+my.nDefSuccess;
+		int nBattles=my.nTotalAtk+my.nTotalDef;
+		int nWins=my.nAtkSuccess+my.nDefSuccess;
 		cg.drawString (3,string.Format(def.getString(defText.Type.MYBATTLELOG),
-		                               Ext.convertMoney(b),Ext.convertMoney(a-b)),
+		                               Ext.convertMoney(nWins),Ext.convertMoney(nBattles-nWins)),
 		               dx,dy-10,exPlane.Anchor.TopCenter);
 
 		dy+=21;
@@ -2458,7 +2457,7 @@ public class MainApp : MainBase {
 			break;
 		case 100:
 			// wait about 2sec.
-			Ctrl.theSoundMgr.playFX(22);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_GACHA);
 			nScene++;
 			break;
 		case 101:
@@ -2981,7 +2980,7 @@ public class MainApp : MainBase {
 			}
 			net=null;
 
-			resetState(1);
+			resetState((int)GState.TITLE);
 
 			hideMyStatus(false);
 			nLastScene=-1;
@@ -3254,7 +3253,7 @@ public class MainApp : MainBase {
 
 	public void disconnected(string msg) {
 		// A silent disconnect (null message) before the main menu state (5) is ignored.
-		if(net==null || (msg==null && nGameState<5)) {
+		if(net==null || (msg==null && nGameState<(int)GState.MAINMENU)) {
 			return;
 		}
 		_disconnected (msg);
@@ -3268,10 +3267,10 @@ public class MainApp : MainBase {
 	public void _disconnected(string msg) {
 		hideMyStatus(true);
 		heroList.Clear ();
-		if(msg!=null && nGameState>=5) {
+		if(msg!=null && nGameState>=(int)GState.MAINMENU) {
 			warningWnd(msg,5);
 		}	
-		resetState(1);
+		resetState((int)GState.TITLE);
 		if(ctrlMainCmdBtn!=null) {
 			ctrlMainCmdBtn.release ();
 		}
@@ -3290,8 +3289,8 @@ public class MainApp : MainBase {
 		#region ERROR Check
 		// 서버에서 에러메세지 출력했을때
 		if(SvrText.readScene (1)) {
-			int nNextScene=SvrText.getIntArg (0);
-			switch(nNextScene) {
+			int nErrCode=SvrText.getIntArg (0);
+			switch(nErrCode) {
 			case 998:
 				serverError();
 				return;
@@ -3389,7 +3388,7 @@ public class MainApp : MainBase {
 
 			// Values below 10 are auth types to confirm. 100..401 are logouts or quits per
 			// provider. Anything else just disconnects.
-			if(n<BGIDX_HOME) {
+			if(n<10) {
 				nAuthType=SvrText.getIntArg (1);
 				if(SvrText.getIntArg (2)!=0) {					
 					callState((int)GState.CONFIRM_AUTHID,false);
@@ -3748,11 +3747,11 @@ public class MainApp : MainBase {
 			if(cnt<0) {
 				cnt=Mathf.Abs(cnt);
 
-				if(cnt>=BGIDX_HOME) {
+				if(cnt>=10) {
 					LoadQuestion(cnt,777);
 				} else if(cnt==2) {
 					nGoShop=1;
-					LoadQuestion(BGIDX_HOME,888);
+					LoadQuestion(10,888);
 				} else {
 					warningWnd(SvrText.readWholeSceneText());
 				}
@@ -3776,9 +3775,9 @@ public class MainApp : MainBase {
 				bRulerLevelup=true;
 				strLvUpMsg=SvrText.readWholeSceneText();
 			}
-			nFBShare=SvrText.getIntArg(BGIDX_HOME);
+			nFBShare=SvrText.getIntArg(10);
 
-			SvrText.readScene(BGIDX_HOME);
+			SvrText.readScene(10);
 			net.TalkTo(SvrText.getIntArg(1), SvrText.getIntArg(0), 1,
 			           System.Text.Encoding.UTF8.GetBytes(
 				String.Format(def.getString(SvrText.getIntArg(2),defText.Type.TALKTO_ATTACK),
@@ -3829,14 +3828,14 @@ public class MainApp : MainBase {
 	}
 
 	void parseQuest () {
-		int nresult=0;
+		int nAchievement=0;
 		int nMode=SvrText.getIntArg (1);
 		switch (nMode) {
 		case 1:
 		case 2:
 			#region UPDATE QUEST
 			if(nMode==2 && def.MARKET==GameManager.Market.GOOGLE && SvrText.getIntArg(2)>=0) {
-				nresult=SvrText.getIntArg (3);
+				nAchievement=SvrText.getIntArg (3);
 			}
 			if(SvrText.getIntArg(2)<0) {
 				if(SvrText.getIntArg(2)==-1) {
@@ -3885,13 +3884,13 @@ public class MainApp : MainBase {
 			}
 
 			((CtrlQuestList)focusedCtrl).endAdd();
-			int _r=0;
+			int nResult=0;
 			if(SvrText.readScene(10000)) {
 				string s=SvrText.readWholeSceneText();
-				_r=SvrText.getIntArg(0);
+				nResult=SvrText.getIntArg(0);
 				warningWnd(s);
 			}
-			if(_r==1 && SvrText.readScene(10001)) {
+			if(nResult==1 && SvrText.readScene(10001)) {
 				HeroCard newHC=newHeroCard(SvrText);
 				heroList.Add(newHC);
 				bRefreshSorting=true;
@@ -3899,33 +3898,33 @@ public class MainApp : MainBase {
 			nScene=1;
 			if(nMode==2) {
 				SVR_UpdateUserAccount (UpdateAccountInfo.REFRESH,0);
-				if(nresult>0) {
-					GameManager.CallAndroidFunc("Call_GGP_Achievement_Completed",nresult.ToString());
+				if(nAchievement>0) {
+					GameManager.CallAndroidFunc("Call_GGP_Achievement_Completed",nAchievement.ToString());
 				}
 			}
 			#endregion
 			break;
-		case 22:
+		case ReqQuest.FOCUS:
 			#region GetFocus
 			my.nFocusQuest=SvrText.getIntArg (2);
 			if(my.nFocusQuest!=-99 && SvrText.readScene(1000)) {
-				string s00=SvrText.readNextLine();
+				string strTitle=SvrText.readNextLine();
 				SvrText.readScene(1001);
-				string s01=SvrText.readWholeSceneText();
+				string strText=SvrText.readWholeSceneText();
 				// 달성률
-				s01=String.Format(s01,SvrText.getIntArg(4));
-				int nm=my.nFocusQuest;
+				strText=String.Format(strText,SvrText.getIntArg(4));
+				int nQuestID=my.nFocusQuest;
 				// Daily quest ids carry a 100000 offset, which is removed for display.
-				if(nm>100000) {
-					nm-=100000;
+				if(nQuestID>100000) {
+					nQuestID-=100000;
 				}
 				if(myFocusQuest==null) {
-					myFocusQuest=new QuestRow(null,nm,s00,s01,SvrText.getIntArg(0),
+					myFocusQuest=new QuestRow(null,nQuestID,strTitle,strText,SvrText.getIntArg(0),
 					                          SvrText.getIntArg(1),
 					                          SvrText.getIntArg(2),SvrText.getIntArg(3),
 					                          SvrText.getIntArg(4),SvrText.getIntArg(5));
 				} else {
-					myFocusQuest.Rebuild(nm,s00,s01,SvrText.getIntArg(0),
+					myFocusQuest.Rebuild(nQuestID,strTitle,strText,SvrText.getIntArg(0),
 				                     SvrText.getIntArg(1),
 				                     SvrText.getIntArg(2),SvrText.getIntArg(3),
 				                     SvrText.getIntArg(4),SvrText.getIntArg(5));
@@ -3955,7 +3954,7 @@ public class MainApp : MainBase {
 
 		#region UPDATE MAIL
 		// Mail rows are read from consecutive scenes starting at 1000 until one is missing.
-		for(int i=0;SvrText.readScene(1000+i*1);i++) {
+		for(int i=0;SvrText.readScene(1000+i);i++) {
 			((CtrlMailList)focusedCtrl).addMail(SvrText.getLongArg (0),SvrText.readNextLine(),SvrText.readWholeSceneText (),SvrText.getIntArg(1),SvrText.getIntArg(2),SvrText.getIntArg(3),SvrText.getIntArg(4));
 		}
 		if(SvrText.readScene(10000)) {
@@ -3976,7 +3975,7 @@ public class MainApp : MainBase {
 		case 2 : 
 			#region UPDATE DAILY QUEST
 			((CtrlQuestList)focusedCtrl).beginAdd();
-			for(int i=0;SvrText.readScene(1000+i*1);i++) {
+			for(int i=0;SvrText.readScene(1000+i);i++) {
 				string s0=SvrText.readNextLine();
 			
 				s0=String.Format(s0,SvrText.getIntArg(4));
@@ -4010,7 +4009,7 @@ public class MainApp : MainBase {
 		switch (nMode) {
 		case 1 :
 			#region 
-			for(int i=0;SvrText.readScene(1000+i*1);i++) {
+			for(int i=0;SvrText.readScene(1000+i);i++) {
 				((CtrlPostingList)focusedCtrl).add(SvrText);
 			}
 			nScene=1;
@@ -4647,7 +4646,7 @@ public class MainApp : MainBase {
 			}
 			CtrlResult.bIsWin=(SvrText.getIntArg(6)==1);
 			CtrlBattle.nLogType = SvrText.getIntArg(7);
-			SvrText.readScene(BGIDX_HOME);
+			SvrText.readScene(10);
 			for(int i=0;i<2;i++) {
 				CtrlBattle.strBtUserName[i]=SvrText.readNextLine();
 			}
@@ -4667,7 +4666,7 @@ public class MainApp : MainBase {
 			for(int i=0;i<nSingleStageStar.Length;i++) {
 				nSingleStageStar[i]=0;
 			}
-			if(SvrText.readScene(BGIDX_HOME)) {
+			if(SvrText.readScene(10)) {
 				// Only the first nSingleStage star values are sent, and the rest stay 0.
 				for(int i=0;i<nSingleStage;i++) {
 					nSingleStageStar[i]=SvrText.getIntArg(i);
@@ -4790,7 +4789,7 @@ public class MainApp : MainBase {
 	}
 
 	void parseCreateRuler() {
-		if(SvrText.readScene (BGIDX_HOME)) {
+		if(SvrText.readScene (10)) {
 			warningWnd(SvrText.readWholeSceneText());
 			if(SvrText.getIntArg (0)==0) {
 				returnState();
@@ -4848,7 +4847,7 @@ public class MainApp : MainBase {
 				// 999 means reset to that state, and state 1 also drops the connection. Otherwise
 				// the state is pushed.
 				if(txt.getIntArg(1)==999) {
-					if(nNextScene==1) {
+					if(nNextScene==(int)GState.TITLE) {
 						disconnect();
 					}
 					resetState(nNextScene);
@@ -4875,13 +4874,13 @@ public class MainApp : MainBase {
 
 	public void _showWaitAni(bool b) {
 		if(b) {
-			if(effWating==null) {
-				effWating=new EffectParticle("loading");
-				change2PopLayer(effWating);
+			if(effWaiting==null) {
+				effWaiting=new EffectParticle("loading");
+				change2PopLayer(effWaiting);
 			}
-			effWating.play();
+			effWaiting.play();
 		}  else {
-			effWating.hide();
+			effWaiting.hide();
 		}
 	}
 
@@ -4889,20 +4888,20 @@ public class MainApp : MainBase {
 	/// <summary>
 	/// Season index for each month, January first.
 	/// </summary>
-	readonly int[] seasone={3,3,0,0,0
+	readonly int[] nMonthSeason={3,3,0,0,0
 		,1,1,1,2,2
 		,2,3
 	};
 
 	Image2D[] clouds=new Image2D[3];
-	static float[] icx=new float[3];
-	static int[] icy=new int[3];
-	static float[] ics=new float[3];
+	static float[] xCloud=new float[3];
+	static int[] yCloud=new int[3];
+	static float[] speedCloud=new float[3];
 	public void drawCityBG() {
 		int h=System.DateTime.Now.Hour;
 		// The background index is BGIDX_HOME + season*2 + night. In July at 20:00 that is 10+2+1 =
 		// 13.
-		int s=seasone[System.DateTime.Now.Month-1]*2;
+		int s=nMonthSeason[System.DateTime.Now.Month-1]*2;
 		int t=(h>=6 && h<18)?0:1;
 		float m=(System.DateTime.Now.Minute/60.0f);
 
@@ -4945,23 +4944,23 @@ public class MainApp : MainBase {
 				clouds[i]=new Image2D(Ctrl.theMSR.Get(0),(BGIDX_CLOUD+i).ToString());
 				nCreate=1;
 			}
-			icx[i]-=Time.deltaTime*ics[i];
+			xCloud[i]-=Time.deltaTime*speedCloud[i];
 			// A cloud that has left on the left comes back just past the right edge at a new speed
 			// and height.
-			if(icx[i]<-GameManager.ASW) {
+			if(xCloud[i]<-GameManager.ASW) {
 				nCreate=2;
 			}
 			if(nCreate>0) {
-				ics[i]=UnityEngine.Random.Range(5,BGIDX_CLOUD_N);
+				speedCloud[i]=UnityEngine.Random.Range(5,30);
 				if(nCreate==1) {
-					icx[i]=UnityEngine.Random.Range(-GameManager.cx,GameManager.ASW);
+					xCloud[i]=UnityEngine.Random.Range(-GameManager.cx,GameManager.ASW);
 				} else {
-					icx[i]=GameManager.ASW+UnityEngine.Random.Range(0,50);					
+					xCloud[i]=GameManager.ASW+UnityEngine.Random.Range(0,50);					
 				}
-				icy[i]=UnityEngine.Random.Range(0,80);
+				yCloud[i]=UnityEngine.Random.Range(0,80);
 			}
 
-			clouds[i].draw(icx[i],(float)icy[i],exPlane.Anchor.TopLeft).setColor(c1).setZ(199-i);
+			clouds[i].draw(xCloud[i],yCloud[i],exPlane.Anchor.TopLeft).setColor(c1).setZ(199-i);
 		}
 	}
 
@@ -4976,16 +4975,16 @@ public class MainApp : MainBase {
 		if(imgStaticBG==null) {
 			imgStaticBG=new Image2D("BG/0",GameManager.ASW,GameManager.ASH);
 		}
-		int _idx=idx;
+		int nTexIdx=idx;
 		// The Kakao build uses its own title image, "BG/1002".
-		if(def.isKakaoApp() && _idx==2) {
-			_idx+=1000;
+		if(def.isKakaoApp() && nTexIdx==BGIDX_TITLE) {
+			nTexIdx+=1000;
 		}
 
 		// Textures are swapped only when the index changes.
 		if(nBgIndex!=idx) {
 			nBgIndex=idx;
-			imgStaticBG.obj.name="BG/"+(_idx);
+			imgStaticBG.obj.name="BG/"+(nTexIdx);
 			// Indices up to BGIDX_TITLE come from named textures, the rest from the MSR pack.
 			if(idx<=BGIDX_TITLE) {
 				imgStaticBG.setTexture(imgStaticBG.obj.name);
@@ -5004,73 +5003,73 @@ public class MainApp : MainBase {
 
 	public void drawMyStatus() {
 		if(bOnUpdateMyFace) {
-			for (int i=0; i<tmpImg.Length; i++) {
-				if(tmpImg[i]!=null) {
-					tmpImg[i].destroy();
-					tmpImg[i]=null;
+			for (int i=0; i<imgMyStatus.Length; i++) {
+				if(imgMyStatus[i]!=null) {
+					imgMyStatus[i].destroy();
+					imgMyStatus[i]=null;
 				}
 			}
-			for (int i=0; i<tmpFont.Length; i++) {
-				if(tmpFont[i]!=null) {
-					tmpFont[i].destroy();
-					tmpFont[i]=null;
+			for (int i=0; i<txtMyStatus.Length; i++) {
+				if(txtMyStatus[i]!=null) {
+					txtMyStatus[i].destroy();
+					txtMyStatus[i]=null;
 				}
 			}
 			playBG();
 			bOnUpdateMyFace=false;
 		}
 		float z=100;
-		if(tmpImg[0]==null) {
-			tmpImg[0]=new Image2D(2,"mmTopBG");
+		if(imgMyStatus[0]==null) {
+			imgMyStatus[0]=new Image2D(2,"mmTopBG");
 		}
-		if(tmpImg[1]==null) {
-			tmpImg[1]=my.texFace!=null?new Image2D(my.texFace).forceSize(60,60):new Image2D(Ctrl.theMSR.Get (1),""+my.nCardIndex,50,60);
+		if(imgMyStatus[1]==null) {
+			imgMyStatus[1]=my.texFace!=null?new Image2D(my.texFace).forceSize(60,60):new Image2D(Ctrl.theMSR.Get (1),""+my.nCardIndex,50,60);
 		}
-		if(tmpImg[2]==null) {
-			tmpImg[2]=new Image2D(2,"fntGrade_"+my.nRankGrade);
+		if(imgMyStatus[2]==null) {
+			imgMyStatus[2]=new Image2D(2,"fntGrade_"+my.nRankGrade);
 		}
 
 		// Each element is pushed slightly closer in z so that later ones draw on top.
-		tmpImg[0].draw(0,0,0).setZ(z-=0.00001f);
-		if(tmpImg[1]!=null) {
-			tmpImg[1].draw(33,8,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		imgMyStatus[0].draw(0,0,0).setZ(z-=0.00001f);
+		if(imgMyStatus[1]!=null) {
+			imgMyStatus[1].draw(33,8,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
 		}
 		for (int i=0; i<4; i++) {
-			if(tmpFont[i]==null) {
-				tmpFont[i]=new MSFont("");
+			if(txtMyStatus[i]==null) {
+				txtMyStatus[i]=new MSFont("");
 			}
 		}
 		string turn=getStringTurn();
 		int x=336;
 		int y=39;
-		tmpFont[0].drawString(turn,x,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
-		tmpFont[1].drawString(Ext.convertMoney(my.nGold),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
-		tmpFont[2].drawString(Ext.convertMoney(my.nFame),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
-		tmpFont[3].drawString(Ext.convertMoney(my.nElroro),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[0].drawString(turn,x,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[1].drawString(Ext.convertMoney(my.nGold),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[2].drawString(Ext.convertMoney(my.nFame),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
+		txtMyStatus[3].drawString(Ext.convertMoney(my.nElroro),x+=176,y,exPlane.Anchor.TopCenter).setZ(z-=0.00001f);
 
-		if(tmpFont[4]==null) {
-			tmpFont[4]=new MSFont("");
-			tmpFont[4].setColor(0xFFFFFF00);
+		if(txtMyStatus[4]==null) {
+			txtMyStatus[4]=new MSFont("");
+			txtMyStatus[4].setColor(0xFFFFFF00);
 		}
-		if(tmpFont[5]==null) {
-			tmpFont[5]=new MSFont(my.strUserName);
+		if(txtMyStatus[5]==null) {
+			txtMyStatus[5]=new MSFont(my.strUserName);
 		}
-		if(tmpFont[6]==null) {
-			tmpFont[6]=new MSFont("");
+		if(txtMyStatus[6]==null) {
+			txtMyStatus[6]=new MSFont("");
 		}
 		for (int i=4; i<=6; i++) {
-			tmpFont[i].setFontSize(MSFont.DEFAULT_SIZE-2).setZ(z-=0.00001f);
+			txtMyStatus[i].setFontSize(MSFont.DEFAULT_SIZE-2).setZ(z-=0.00001f);
 		}
 		int expPercent=my.calcNextLevelExpRate();
 		if(expPercent==-1) {
-			tmpFont[4].drawString(defText.txtRulerLevel[my.nSirTitle],67,7,exPlane.Anchor.TopLeft);
+			txtMyStatus[4].drawString(defText.txtRulerLevel[my.nSirTitle],67,7,exPlane.Anchor.TopLeft);
 		} else {
-			tmpFont[4].drawString(defText.txtRulerLevel[my.nSirTitle]+"("+expPercent+"%)",67,7,exPlane.Anchor.TopLeft);			
+			txtMyStatus[4].drawString(defText.txtRulerLevel[my.nSirTitle]+"("+expPercent+"%)",67,7,exPlane.Anchor.TopLeft);			
 		}
-		tmpImg[2].setTexture(2,"fntGrade_"+my.nRankGrade);
-		tmpImg[2].draw(67+tmpFont[4].getTextWidth()+5,7,0).setZ(z-=0.00001f);
-		tmpFont[5].drawString(67,26,0);
-		tmpFont[6].drawString(String.Format(def.getString(defText.Type.MYRP_INFO),
+		imgMyStatus[2].setTexture(2,"fntGrade_"+my.nRankGrade);
+		imgMyStatus[2].draw(67+txtMyStatus[4].getTextWidth()+5,7,0).setZ(z-=0.00001f);
+		txtMyStatus[5].drawString(67,26,0);
+		txtMyStatus[6].drawString(String.Format(def.getString(defText.Type.MYRP_INFO),
 		                      		Ext.convertMoney(my.nRP),
 		                      		Ext.convertMoney(my.nRank)),
 		                      67,46,exPlane.Anchor.TopLeft,0);
@@ -5086,7 +5085,7 @@ public class MainApp : MainBase {
 					CtrlButton b=new CtrlButton(375+lefts[i],9,
 					                        new Image2D(2,"btnAdd"));
 					b.setVirtualArea(b.x-100,b.y-5,100,55);
-					b.setNotify (new CtrlNotify((CtrlScene)focusedCtrl,BGIDX_CLOUD+i));
+					b.setNotify (new CtrlNotify((CtrlScene)focusedCtrl,20+i));
 					((CtrlScene)focusedCtrl).addChild(b);
 				}
 			}
@@ -5111,27 +5110,27 @@ public class MainApp : MainBase {
 
 	public void hideMyStatus(bool bFree=false) {
 		if(bFree) {
-			for (int i=0; i<tmpImg.Length; i++) {
-				if(tmpImg[i]!=null) {
-					tmpImg[i].destroy();
-					tmpImg[i]=null;
+			for (int i=0; i<imgMyStatus.Length; i++) {
+				if(imgMyStatus[i]!=null) {
+					imgMyStatus[i].destroy();
+					imgMyStatus[i]=null;
 				}
 			}
-			for (int i=0; i<tmpFont.Length; i++) {
-				if(tmpFont[i]!=null) {
-					tmpFont[i].destroy();
-					tmpFont[i]=null;
+			for (int i=0; i<txtMyStatus.Length; i++) {
+				if(txtMyStatus[i]!=null) {
+					txtMyStatus[i].destroy();
+					txtMyStatus[i]=null;
 				}
 			}
 		} else {
-		for (int i=0; i<tmpImg.Length; i++) {
-				if(tmpImg[i]!=null) {
-				tmpImg[i].hide();			
+		for (int i=0; i<imgMyStatus.Length; i++) {
+				if(imgMyStatus[i]!=null) {
+				imgMyStatus[i].hide();			
 			}
 		}
-		for (int i=0; i<tmpFont.Length; i++) {
-				if(tmpFont[i]!=null) {
-				tmpFont[i].hide();
+		for (int i=0; i<txtMyStatus.Length; i++) {
+				if(txtMyStatus[i]!=null) {
+				txtMyStatus[i].hide();
 			}
 		}
 		}
@@ -5140,15 +5139,15 @@ public class MainApp : MainBase {
 	string getStringTurn() {
 		string s=my.nLeftTurn.ToString();
 		if(my.nLeftTurn<def.MAX_TURN) {
-			long n=my.nTimeNextTurn-(def.getSystemTime()-my.tmLastTime)/1000;
-			if(n<0) {
+			long nSec=my.nTimeNextTurn-(def.getSystemTime()-my.tmLastTime)/1000;
+			if(nSec<0) {
 				// When the countdown runs out, a turn is added locally and the server is asked to
 				// refresh.
 				addClientTurn(1,true);
 				SVR_UpdateUserAccount (UpdateAccountInfo.REFRESH,0);
 			} else {
 				// The remaining seconds are shown as mm:ss: 125 gives "(02:05)".
-				s+=string.Format("({0:00}:{1:00})",n/60,n%60);
+				s+=string.Format("({0:00}:{1:00})",nSec/60,nSec%60);
 			}
 		} 
 		if(my.nPurchased>0) {
@@ -5490,13 +5489,13 @@ public class MainApp : MainBase {
 
 		// The reply is "STATUS,type,…". Types below 3 earn stones, and higher ones are bought
 		// postings.
-		int n=int.Parse (strArr[1]);
+		int nType=int.Parse (strArr[1]);
 
 		if(strArr[0].CompareTo("SUCCESSED")==0) {
-			if(n<3) {
+			if(nType<3) {
 				SVR_UpdateUserAccount (UpdateAccountInfo.ADDSTONE,5,strArr[2]);
 			} else {
-				SVR_UpdateUserAccount(UpdateAccountInfo.BAND_BUY_POSTING,n);
+				SVR_UpdateUserAccount(UpdateAccountInfo.BAND_BUY_POSTING,nType);
 			}
 			returnState();
 		}
