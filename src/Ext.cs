@@ -2,9 +2,9 @@ using UnityEngine;
 
 public static class Ext
 {
-	private static char[] delimeter_en = new char[6] { ' ', ',', '.', ';', '?', '!' };
+	private static char[] delimeter_en = new char[] { ' ', ',', '.', ';', '?', '!' };
 
-	private static char[] delimeter_wide = new char[4] { '.', '?', '!', '。' };
+	private static char[] delimeter_wide = new char[] { '.', '?', '!', '。' };
 
 	/// <summary>
 	/// Breaks text into lines of at most len characters, preferring to cut after a delimiter found
@@ -18,18 +18,18 @@ public static class Ext
 		{
 			return _str;
 		}
-		int num = 0;
-		char[] anyOf = (Locale.isWideChar() ? delimeter_wide : delimeter_en);
-		string text = string.Empty;
-		while (num < _str.Length)
+		int nPos = 0;
+		char[] delimiters = (Locale.isWideChar() ? delimeter_wide : delimeter_en);
+		string strResult = string.Empty;
+		while (nPos < _str.Length)
 		{
-			int num2 = Mathf.Min(len, _str.Length - num);
-			int num3 = _str.Substring(num, num2).LastIndexOfAny(anyOf);
-			num2 = ((num3 < len * 1 / 2) ? num2 : Mathf.Min(num2, num3 + 1));
-			text = text + _str.Substring(num, num2).Trim() + "\n";
-			num += num2;
+			int nLineLen = Mathf.Min(len, _str.Length - nPos);
+			int idxDelim = _str.Substring(nPos, nLineLen).LastIndexOfAny(delimiters);
+			nLineLen = ((idxDelim < len / 2) ? nLineLen : Mathf.Min(nLineLen, idxDelim + 1));
+			strResult = strResult + _str.Substring(nPos, nLineLen).Trim() + "\n";
+			nPos += nLineLen;
 		}
-		return text;
+		return strResult;
 	}
 
 	public static TextFile readDownTextFile(string fileName, bool bAddLoc = true)
@@ -42,110 +42,108 @@ public static class Ext
 		{
 			return null;
 		}
-		TextFile textFile = null;
 		FileIO fileIO = new FileIO();
 		fileIO.open(fileName);
-		textFile = new TextFile();
-		string text = fileIO.readAll();
-		textFile.setText(text, false);
+		TextFile textFile = new TextFile();
+		string strAll = fileIO.readAll();
+		textFile.setText(strAll, false);
 		fileIO.close();
-		fileIO = null;
 		return textFile;
 	}
 
 	public static float getLength(int x, int y, int x2, int y2)
 	{
-		int num = Mathf.Abs(x - x2);
-		int num2 = Mathf.Abs(y - y2);
-		return Mathf.Sqrt(num * num + num2 * num2);
+		int dx = Mathf.Abs(x - x2);
+		int dy = Mathf.Abs(y - y2);
+		return Mathf.Sqrt(dx * dx + dy * dy);
 	}
 
 	public static int getCardSellPrice(HeroCard h)
 	{
-		int num = 0;
+		int nPrice = 0;
 		int grade = h.getGrade();
 		// Grade must be 1 or more, since it indexes SELL_AMOUNT at grade-1. The base price scales
 		// with over-level, e.g. base 100 at over-level 2 gives 300, plus half the accumulated exp.
-		num = def.SELL_AMOUNT[grade - 1] * (h.getOverLv() + 1);
+		nPrice = def.SELL_AMOUNT[grade - 1] * (h.getOverLv() + 1);
 		int accExp = h.getAccExp();
 		if (accExp > 0)
 		{
-			num += accExp / 2;
+			nPrice += accExp / 2;
 		}
-		return num;
+		return nPrice;
 	}
 
 	public static string convertMoney(this int n)
 	{
-		bool flag = false;
+		bool bNegative = false;
 		if (n < 0)
 		{
 			n = Mathf.Abs(n);
-			flag = true;
+			bNegative = true;
 		}
-		string text = n.ToString();
-		int num = 0;
+		string str = n.ToString();
+		int nDigits = 0;
 		// Walks right to left, putting a comma before every third digit, e.g. 1234567 becomes
 		// "1,234,567". int.MinValue is not made positive by Abs, so it would not reach the comma
 		// loop as a positive number.
-		for (int num2 = text.Length - 1; num2 >= 0; num2--)
+		for (int i = str.Length - 1; i >= 0; i--)
 		{
-			if (++num % 3 == 0 && num2 != 0)
+			if (++nDigits % 3 == 0 && i != 0)
 			{
-				text = text.Insert(num2, ",");
-				num = 0;
+				str = str.Insert(i, ",");
+				nDigits = 0;
 			}
 		}
-		if (flag)
+		if (bNegative)
 		{
-			text = text.Insert(0, "-");
+			str = str.Insert(0, "-");
 		}
-		return text;
+		return str;
 	}
 
 	public static string drawTime(long n)
 	{
-		string text = string.Empty;
+		string str = string.Empty;
 		// Above one day, the format strings at split parts 1 and 2 give days and, when nonzero,
 		// hours. Otherwise the result is HH:MM:SS, e.g. 3725 becomes "01:02:05".
 		if (n > 86400)
 		{
-			long num = n % 86400 / 3600;
-			string[] array = def.getString(defText.Type.LEFT_ATTENDANCE_EVT).Split('/');
-			text = string.Format(array[1], n / 86400);
-			if (num > 0)
+			long nHours = n % 86400 / 3600;
+			string[] strFormats = def.getString(defText.Type.LEFT_ATTENDANCE_EVT).Split('/');
+			str = string.Format(strFormats[1], n / 86400);
+			if (nHours > 0)
 			{
-				text = text + " " + string.Format(array[2], num);
+				str = str + " " + string.Format(strFormats[2], nHours);
 			}
 		}
 		else
 		{
-			text = $"{n / 3600:00}:{n % 3600 / 60:00}:{n % 60:00}";
+			str = $"{n / 3600:00}:{n % 3600 / 60:00}:{n % 60:00}";
 		}
-		return text;
+		return str;
 	}
 
 	public static string drawTime2(int n)
 	{
-		string text = string.Empty;
+		string str = string.Empty;
 		// n is in minutes: 5 or less, under an hour, under a day (1440), or days.
 		if (n <= 5)
 		{
-			text = def.getString(defText.Type.LOGTIME0);
+			str = def.getString(defText.Type.LOGTIME0);
 		}
 		else if (n < 60)
 		{
-			text = n + def.getString(defText.Type.LOGTIME1);
+			str = n + def.getString(defText.Type.LOGTIME1);
 		}
 		else if (n < 1440)
 		{
-			text = n / 60 + def.getString(defText.Type.LOGTIME2);
+			str = n / 60 + def.getString(defText.Type.LOGTIME2);
 		}
 		else
 		{
-			text = n / 1440 + def.getString(defText.Type.LOGTIME3);
+			str = n / 1440 + def.getString(defText.Type.LOGTIME3);
 		}
-		return text;
+		return str;
 	}
 
 	public static bool HaveBottom(string str)
