@@ -127,12 +127,12 @@ public class CtrlButton : Ctrl
 				}
 				imgBtn.setScale(fBtnScale * orgBtnScale);
 				imgBtn.setAlpha(0.5f);
-				imgBtn.draw((float)x + (float)w / 2f, (float)y + (float)h / 2f, exPlane.Anchor.MidCenter);
+				imgBtn.draw(x + w / 2f, y + h / 2f, exPlane.Anchor.MidCenter);
 				if (imgTemp != null)
 				{
 					imgTemp.setScale(fBtnScale * orgBtnScale);
 					imgTemp.setAlpha(0.5f);
-					imgTemp.draw(imgBtn.getPosX() + (float)xFG * fBtnScale, imgBtn.getPosY() + (float)yFG * fBtnScale, exPlane.Anchor.MidCenter);
+					imgTemp.draw(imgBtn.getPosX() + xFG * fBtnScale, imgBtn.getPosY() + yFG * fBtnScale, exPlane.Anchor.MidCenter);
 				}
 				if (txt != null)
 				{
@@ -148,12 +148,12 @@ public class CtrlButton : Ctrl
 				}
 				imgBtn.setScale(fBtnScale * orgBtnScale);
 				imgBtn.setAlpha(1f);
-				imgBtn.draw((float)x + (float)w / 2f, (float)y + (float)h / 2f, exPlane.Anchor.MidCenter);
+				imgBtn.draw(x + w / 2f, y + h / 2f, exPlane.Anchor.MidCenter);
 				if (imgTemp != null)
 				{
 					imgTemp.setScale(fBtnScale * orgBtnScale);
 					imgTemp.setAlpha(1f);
-					imgTemp.draw(imgBtn.getPosX() + (float)xFG * fBtnScale, imgBtn.getPosY() + (float)yFG * fBtnScale, exPlane.Anchor.MidCenter);
+					imgTemp.draw(imgBtn.getPosX() + xFG * fBtnScale, imgBtn.getPosY() + yFG * fBtnScale, exPlane.Anchor.MidCenter);
 				}
 				if (txt != null)
 				{
@@ -164,13 +164,13 @@ public class CtrlButton : Ctrl
 		else
 		{
 			imgBtn.setAlpha(0.7f);
-			imgBtn.draw((float)x + (float)w / 2f + movingVector.x, (float)y + (float)h / 2f + movingVector.y, exPlane.Anchor.MidCenter);
+			imgBtn.draw(x + w / 2f + movingVector.x, y + h / 2f + movingVector.y, exPlane.Anchor.MidCenter);
 		}
 		if (txt != null)
 		{
 			// Text is placed just in front of the button image so it is not hidden by it.
 			txt.drawString(imgBtn.getPosX(), imgBtn.getPosY(), exPlane.Anchor.MidCenter).setZ(imgBtn.getPosZf() - 0.0001f);
-			txt.forceWidth((float)w - 8f);
+			txt.forceWidth(w - 8f);
 		}
 		if (eff != null)
 		{
@@ -219,7 +219,7 @@ public class CtrlButton : Ctrl
 		// it.
 		if (xVirtual > 0f)
 		{
-			bIn = (float)px >= xVirtual && (float)px < xVirtual + wVirtual && (float)py >= yVirtual && (float)py < yVirtual + hVirtual;
+			bIn = px >= xVirtual && px < xVirtual + wVirtual && py >= yVirtual && py < yVirtual + hVirtual;
 		}
 		if (bIn)
 		{
@@ -229,8 +229,8 @@ public class CtrlButton : Ctrl
 		{
 			// The touch area grows by half of nExpandArea on every side; e.g. 20 adds 10 pixels
 			// each way.
-			int dif2 = nExpandArea / 2;
-			return px >= x - dif2 && px < x + w + dif2 && py >= y - dif2 && py < y + h + dif2;
+			int nHalfExpand = nExpandArea / 2;
+			return px >= x - nHalfExpand && px < x + w + nHalfExpand && py >= y - nHalfExpand && py < y + h + nHalfExpand;
 		}
 		return px >= x && px < x + w && py >= y && py < y + h;
 	}

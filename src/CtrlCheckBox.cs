@@ -43,7 +43,7 @@ public class CtrlCheckBox : CtrlButton
 		imgBtn.draw(x, y);
 		if (bChecked)
 		{
-			imgChecked.draw((float)x + imgBtn.getWidth() / 2f, (float)y + imgBtn.getHeight() / 2f, exPlane.Anchor.MidCenter);
+			imgChecked.draw(x + imgBtn.getWidth() / 2f, y + imgBtn.getHeight() / 2f, exPlane.Anchor.MidCenter);
 		}
 		else
 		{

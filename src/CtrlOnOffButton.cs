@@ -64,13 +64,13 @@ public class CtrlOnOffButton : CtrlButton
 		else if (bOn)
 		{
 			imgBtn.setAlpha(0.7f);
-			imgBtn.draw((float)x + movingVector.x, (float)y + movingVector.y);
+			imgBtn.draw(x + movingVector.x, y + movingVector.y);
 			imgOff.hide();
 		}
 		else
 		{
 			imgOff.setAlpha(0.7f);
-			imgOff.draw((float)x + movingVector.x, (float)y + movingVector.y);
+			imgOff.draw(x + movingVector.x, y + movingVector.y);
 			imgBtn.hide();
 		}
 	}
