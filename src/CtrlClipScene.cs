@@ -55,11 +55,11 @@ public class CtrlClipScene : CtrlScene
 		// Width and height are truncated to whole pixels after deriving them back from the camera.
 		h = (int)(cam.orthographicSize*2);
 		w = (int)(h * cam.aspect);
-		float tmpW = (float)w / GameManager.ASW;
-		float tmpH = (float)h / GameManager.ASH;
+		float wViewport = w / GameManager.ASW;
+		float hViewport = h / GameManager.ASH;
 		// Viewport rect is normalised to 0..1 and flipped vertically because y grows downward here
 		// but upward in Unity viewports.
-		cam.rect = new Rect(x / GameManager.ASW, (GameManager.ASH-(y+h)) / GameManager.ASH, tmpW, tmpH);
+		cam.rect = new Rect(x / GameManager.ASW, (GameManager.ASH-(y+h)) / GameManager.ASH, wViewport, hViewport);
 
      	// Centers the camera over the clipped region, e.g. ASW=960, x=100, w=200 gives x offset
      	// 100+(200-960)/2 = -280.
