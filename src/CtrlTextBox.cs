@@ -24,7 +24,7 @@ public class CtrlTextBox : CtrlScene
 	{
 		Graphics2D.fillScreen(0x80000000);
 		MainApp.change2PopLayer(Graphics2D.canvas);
-		bg=cg.draw(2,"ConfirmPopup",GameManager.cx,GameManager.cy,exPlane.Anchor.MidCenter);
+		bg=cg.draw(IMG.BTNS,"ConfirmPopup",GameManager.cx,GameManager.cy,exPlane.Anchor.MidCenter);
 		MainApp.change2PopLayer(bg);
 		bg.setZ(-20);
 		base.onPaint();
@@ -45,18 +45,18 @@ public class CtrlTextBox : CtrlScene
 			str=string.Format(str, strR);
 			strR=null;
 		}
-		int[] iv=new int[txt.nParamCount];
-		for(int i=0;i<iv.Length;i++){
-			iv[i]=txt.getIntArg(i);
+		int[] nArgs=new int[txt.nParamCount];
+		for(int i=0;i<nArgs.Length;i++){
+			nArgs[i]=txt.getIntArg(i);
 		}
 		//-----
-		int cbtn=0;
+		int nBtnCnt=0;
 		// Parameters come in pairs: a scene index and a kind (0 text, 1 button, 2 image). An odd
 		// parameter count would read past the array.
-		for(int i=0;i<iv.Length;i+=2){
-			txt.readScene(iv[i]);
+		for(int i=0;i<nArgs.Length;i+=2){
+			txt.readScene(nArgs[i]);
 			String s=txt.readWholeSceneText().TrimEnd('\r','\n');
-			switch(iv[i+1]){
+			switch(nArgs[i+1]){
 			case 0:
 				MyDebug.Log("txt.getIntArg(0):"+txt.getIntArg(0));
 				MyDebug.Log("txt.getIntArg(1):"+txt.getIntArg(1));
@@ -66,19 +66,19 @@ public class CtrlTextBox : CtrlScene
 				txtCnt++;
 				break;
 			case 1:
-				Image2D img0=new Image2D(txt.getIntArg(2),s.Trim());
-				MainApp.change2PopLayer(img0);
-				img0.setZ(zBase-=0.001f);
-				CtrlButton btn=new CtrlButton(txt.getIntArg(0),txt.getIntArg(1),img0);
+				Image2D imgBtn=new Image2D(txt.getIntArg(2),s.Trim());
+				MainApp.change2PopLayer(imgBtn);
+				imgBtn.setZ(zBase-=0.001f);
+				CtrlButton btn=new CtrlButton(txt.getIntArg(0),txt.getIntArg(1),imgBtn);
 				// Buttons are numbered from 10 in the order they appear, so nSelected becomes the
 				// button's position among them.
-				btn.setNotify(new CtrlNotify(this,10+cbtn++));
+				btn.setNotify(new CtrlNotify(this,10+nBtnCnt++));
 				addChild(btn);
 				break;
 			case 2:
-				Image2D img1=cg.draw(txt.getIntArg(2),s,txt.getIntArg(0),txt.getIntArg(1));
-				img1.setZ(zBase-=0.001f);
-				MainApp.change2PopLayer(img1);
+				Image2D img=cg.draw(txt.getIntArg(2),s,txt.getIntArg(0),txt.getIntArg(1));
+				img.setZ(zBase-=0.001f);
+				MainApp.change2PopLayer(img);
 				break;
 			}
 		}
