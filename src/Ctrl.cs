@@ -284,13 +284,13 @@ public class CtrlAgree : CtrlScene
 			theText.readScene(i);
 			// Boxes get IDs 10 and 11; procBtnNotification looks them up by those IDs, so the two
 			// must stay in step.
-			CtrlCheckBox chkBox = new CtrlCheckBox(15 + i * 500, py + 468, new Image2D(2, "sign_box"), new Image2D(2, "sign"));
+			CtrlCheckBox chkBox = new CtrlCheckBox(15 + i * 500, py + 468, new Image2D(IMG.BTNS, "sign_box"), new Image2D(IMG.BTNS, "sign"));
 			chkBox.CTRL_ID = (10 + i);
 			addChild(chkBox);
 			addChild(new CtrlGUITextBox(theText.readWholeSceneText(), 20 + i * 500, py + 100, 430, 330));
 		}
 		
-		CtrlButton ctrlBtnNext = new CtrlButton(GameManager.ASW - 176, GameManager.ASH - 60, new Image2D(2, "btnNext"));
+		CtrlButton ctrlBtnNext = new CtrlButton(GameManager.ASW - 176, GameManager.ASH - 60, new Image2D(IMG.BTNS, "btnNext"));
 		ctrlBtnNext.setNotify(new CtrlNotify(this, 100));
 		addChild(ctrlBtnNext);
 	}
