@@ -68,7 +68,7 @@ public partial class Image2D : CustomObject
         sprite.clipInfo.clipped = false;
         obj.name = str;
         // Slot 2 keeps its value for KO, so the KO atlas is slot 2 itself.
-        if (nAtlas == 2)
+        if (nAtlas == IMG.BTNS)
         {
             switch (Locale.getLocale())
             {
@@ -174,13 +174,11 @@ public partial class Image2D : CustomObject
 
     public Texture2D loadTexture(string resPath)
     {
-        Texture2D tex = null;
-
-        tex = (Texture2D)Resources.Load(Locale.getLanguage() + "/" + resPath, typeof(Texture2D)) as Texture2D;
+        Texture2D tex = (Texture2D)Resources.Load(Locale.getLanguage() + "/" + resPath, typeof(Texture2D));
         // EN is the last resort, so a missing EN texture is not looked up twice.
         if (tex == null && Locale.getLocale() != Locale.EN)
         {
-            tex = (Texture2D)Resources.Load("EN/" + resPath, typeof(Texture2D)) as Texture2D;
+            tex = (Texture2D)Resources.Load("EN/" + resPath, typeof(Texture2D));
         }
         if (tex == null)
         {
@@ -300,7 +298,7 @@ public partial class Image2D : CustomObject
     public void setTexture(int nAtlas, String str)
     {
         if (sprite == null) return;
-        if (nAtlas == 2)
+        if (nAtlas == IMG.BTNS)
         {
             switch (Locale.getLocale())
             {
@@ -346,9 +344,9 @@ public partial class Image2D : CustomObject
         sprite.renderer.material.mainTexture = loadTexture(resPath);
     }
 
-    public void copy(Image2D dImg)
+    public void copy(Image2D imgSrc)
     {
-        sprite.gameObject.renderer.material.mainTexture = dImg.sprite.gameObject.renderer.material.mainTexture;
+        sprite.gameObject.renderer.material.mainTexture = imgSrc.sprite.gameObject.renderer.material.mainTexture;
     }
 
     /// <summary>
@@ -439,10 +437,10 @@ public partial class Image2D : CustomObject
         if (w <= 0 || h <= 0) return this;
         w += x;
         h += y;
-        float left = (float)(x) / width;
-        float bottom = (float)(y) / height;
-        float right = 1f - (float)(w) / width;
-        float top = 1f - (float)(h) / height;
+        float left = x / width;
+        float bottom = y / height;
+        float right = 1f - w / width;
+        float top = 1f - h / height;
         if (sprite.clipInfo.clipped &&
             sprite.clipInfo.left == left &&
             sprite.clipInfo.bottom == bottom &&
@@ -475,8 +473,8 @@ public partial class Image2D : CustomObject
     public bool inBound(int px, int py)
     {
         if (isShow() == false) return false;
-        int x = (int)getPosX();
-        int y = (int)getPosY();
+        int x = getPosX();
+        int y = getPosY();
         int w = (int)getWidth();
         int h = (int)getHeight();
         return (px >= x && px < x + w &&
