@@ -257,11 +257,11 @@ public class MSFont : CustomObject
         if (orgW <= limit) return this;
         if (def.bEditor == true)
         {
-            ((Component)textMesh).transform.localScale *= limit / orgW;
+            textMesh.transform.localScale *= limit / orgW;
         }
         else
         {
-            ((Component)sysText).transform.localScale *= limit / orgW;
+            sysText.transform.localScale *= limit / orgW;
         }
         return this;
     }
@@ -325,12 +325,12 @@ public class MSFont : CustomObject
 
     public override int getPosX()
     {
-        return (int)base.getPosX();
+        return base.getPosX();
     }
 
     public override int getPosY()
     {
-        return (int)base.getPosY();
+        return base.getPosY();
     }
 
     /// <summary>
@@ -350,8 +350,7 @@ public class MSFont : CustomObject
         {
             // In the editor only an empty image of the text's bounds is returned, with no rendered
             // text.
-            Image2D img = Image2D.createEmpty((int)(textMesh.renderer.bounds.max.x - textMesh.renderer.bounds.min.x), (int)(textMesh.renderer.bounds.max.y - textMesh.renderer.bounds.min.y));
-            return img;
+            return Image2D.createEmpty((int)(textMesh.renderer.bounds.max.x - textMesh.renderer.bounds.min.x), (int)(textMesh.renderer.bounds.max.y - textMesh.renderer.bounds.min.y));
         }
         else
         {
