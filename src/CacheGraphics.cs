@@ -8,14 +8,14 @@ using System.Collections.Generic;
 public class _img
 {
 	public Image2D img;
-	public string  guid;
+	public string  strName;
 	public int     idxAtlas;
 
 	public _img()
 	{
 		idxAtlas = -1;
 		img	 = null;
-		guid = String.Empty;
+		strName = String.Empty;
 	}
 
 	/// <summary>
@@ -93,50 +93,50 @@ public class CacheGraphics
 	/// </summary>
 	public Image2D find(int nAtlas, string strImgName)
 	{
-		_img p = null;
+		_img entry = null;
 		if(nAtlas!=-1){
 			foreach(_img i in imgCache)
 			{	
-				if( i.idxAtlas == nAtlas && i.guid.CompareTo(strImgName)==0 ){
+				if( i.idxAtlas == nAtlas && i.strName.CompareTo(strImgName)==0 ){
 					return i.img;
 				}
 			}	
-			p=new _img();
-			p.img = new Image2D(nAtlas, strImgName);
-			p.idxAtlas = nAtlas;
-			p.guid = strImgName;
+			entry=new _img();
+			entry.img = new Image2D(nAtlas, strImgName);
+			entry.idxAtlas = nAtlas;
+			entry.strName = strImgName;
 		}else{
 			foreach(_img i in imgCache)
 			{	
-				if( i.guid.CompareTo(strImgName)==0 ){
+				if( i.strName.CompareTo(strImgName)==0 ){
 					return i.img;
 				}
 			}	
-			p=new _img();
-			p.img = new Image2D("P/"+strImgName);
-			p.guid = strImgName;
+			entry=new _img();
+			entry.img = new Image2D("P/"+strImgName);
+			entry.strName = strImgName;
 		}
 
-		imgCache.Add(p);
-		return p.img;
+		imgCache.Add(entry);
+		return entry.img;
 	}
 
 	public Image2D draw(int nAtlas, string _strImg, float x, float y, int layer=0 )
 	{
-		Image2D tmp = find(nAtlas, _strImg);
-		return tmp.draw(x,y,layer);
+		Image2D img = find(nAtlas, _strImg);
+		return img.draw(x,y,layer);
 	}
 
 	public Image2D draw(int nAtlas, string _strImg, float x, float y, float z)
 	{
-		Image2D tmp = find(nAtlas, _strImg);
-		return tmp.draw(x,y,z);
+		Image2D img = find(nAtlas, _strImg);
+		return img.draw(x,y,z);
 	}
 
 	public Image2D draw(int nAtlas, string _strImg, float x, float y, exPlane.Anchor anchor, int layer=0 )
 	{
-		Image2D tmp = find(nAtlas, _strImg);
-		return tmp.draw(x,y,anchor,layer);
+		Image2D img = find(nAtlas, _strImg);
+		return img.draw(x,y,anchor,layer);
 	}
 
 	public MSFont drawString( int idx, string s, float x, float y, exPlane.Anchor anchor = exPlane.Anchor.TopLeft, int layer = 0 )
