@@ -73,10 +73,10 @@ public class ScrollMgr {
             if ( bHorizontal ) py = px;
             ly = py;
             bGrab = false;
-            long p = def.getSystemTime() - tmGrab;
-            if ( oy < py ) p = -p;
+            long tmDrag = def.getSystemTime() - tmGrab;
+            if ( oy < py ) tmDrag = -tmDrag;
             overBound();
-            setScrollPower( p, Mathf.Abs(oy - ly));
+            setScrollPower( tmDrag, Mathf.Abs(oy - ly));
         }
     }
 
@@ -87,9 +87,9 @@ public class ScrollMgr {
         return (px >= x && px < x + h && py >= y && py < y + w);
     }
 
-    public void setScrollPower( long p, int d ) {
-        if (Mathf.Abs(p)>300) return;
-        yScrollPower = (float) d * p * 0.004f;
+    public void setScrollPower( long tmDrag, int nDist ) {
+        if (Mathf.Abs(tmDrag)>300) return;
+        yScrollPower = (float) nDist * tmDrag * 0.004f;
     }
 
     public void proc() {
