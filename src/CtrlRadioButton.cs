@@ -61,7 +61,7 @@ public class CtrlRadioButton : Ctrl {
 			if (i == 0) {
 				// Every option's cell width and height come from option 0, so the layout assumes
 				// equal-sized options.
-				imgW = (int)imgs[i].getWidth() + (int)txts[i].getTextWidth();
+				imgW = (int)imgs[i].getWidth() + txts[i].getTextWidth();
 				imgH = (int)imgs[i].getHeight();
 			}
 			for (int j = 0; j < 2; j++) {

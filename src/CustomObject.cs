@@ -20,11 +20,11 @@ public class CustomObject
 	public virtual void show(){	if( obj && !obj.activeSelf )	obj.SetActive( true );}
 	public bool isShow(){return (obj && obj.activeSelf);}
 
-	public void setObject( String str)
+	public void setObject( String strPrefab)
 	{
 		// A null name loads the empty prefab. The object starts inactive until show is called.
-		if( str==null ) obj = GameObject.Instantiate(Resources.Load("Prefabs/objEmpty")) as GameObject;
-		else obj = GameObject.Instantiate(Resources.Load("Prefabs/"+str)) as GameObject;
+		if( strPrefab==null ) obj = GameObject.Instantiate(Resources.Load("Prefabs/objEmpty")) as GameObject;
+		else obj = GameObject.Instantiate(Resources.Load("Prefabs/"+strPrefab)) as GameObject;
 
 		obj.SetActive(false);
 

@@ -18,16 +18,16 @@ public class FileIO
 	/// Paths are relative to persistentDataPath. Only read-open failures are caught; a failing
 	/// write-open throws.
 	/// </summary>
-	public  bool open(string str,bool bWrite=false)
+	public  bool open(string strFileName,bool bWrite=false)
 	{
-		str = Application.persistentDataPath+"/"+str;
+		strFileName = Application.persistentDataPath+"/"+strFileName;
 		if(bWrite){
-			sw		= new StreamWriter(str);
+			sw		= new StreamWriter(strFileName);
 			bW=true;
 			return true;
 		}
 		try{
-			sr		= new StreamReader(str);
+			sr		= new StreamReader(strFileName);
 		}catch(IOException e){
 			MyDebug.Log("[ERROR] open file failed. : " + e.ToString());
 			return false;
