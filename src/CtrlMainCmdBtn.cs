@@ -38,18 +38,18 @@ public class CtrlMainCmdBtn : CtrlScene
         /////////////////////////////////////////////////////////////
         if (_cmd >= 1000)
         {
-            Image2D ce = cg.find(2, "mBtnEff");
+            Image2D imgEff = cg.find(2, "mBtnEff");
             // Command 1000 (the first button) shows no highlight. The others draw it only when the
             // button is at rest scale 1.0.
             if (_cmd == 1000)
             {
-                ce.hide();
+                imgEff.hide();
             }
             else
             {
                 CtrlButton ctrl = (CtrlButton)getChildByID((int)_cmd);
                 if (ctrl != null && ctrl.fBtnScale == 1.0f)
-                    ce.draw(ctrl.x + ctrl.w / 2, ctrl.y + ctrl.h / 2, exPlane.Anchor.MidCenter).setZ(nImgZ - 0.00001f);
+                    imgEff.draw(ctrl.x + ctrl.w / 2, ctrl.y + ctrl.h / 2, exPlane.Anchor.MidCenter).setZ(nImgZ - 0.00001f);
             }
         }
         /////////////////////////////////////////////////////////////

@@ -71,10 +71,10 @@ public class CtrlMainMenu : CtrlScene
         {
             // Buttons start at the right edge (x = ASW) and slide 130 left, staggered 40 ms, at y
             // 80, 170 and 260. IDs 30–32 must match the SafeUpdateNoti calls in onPaint.
-            CtrlNotiButton npBtn = new CtrlNotiButton(GameManager.ASW, 80 + i * 90, new Image2D(2, arrIcons[i]).forceSize(80, 80), new Image2D("P/main_infoNoti"));
-            npBtn.prepareMove(-130, 0, 25, 0, 420, i * 40);
-            npBtn.setNotify(new CtrlNotify(this, 30 + i));
-            addChild(npBtn);
+            CtrlNotiButton notiBtn = new CtrlNotiButton(GameManager.ASW, 80 + i * 90, new Image2D(2, arrIcons[i]).forceSize(80, 80), new Image2D("P/main_infoNoti"));
+            notiBtn.prepareMove(-130, 0, 25, 0, 420, i * 40);
+            notiBtn.setNotify(new CtrlNotify(this, 30 + i));
+            addChild(notiBtn);
         }
 
         int ySub = 180;
@@ -104,10 +104,10 @@ public class CtrlMainMenu : CtrlScene
 
         if (MainApp.my.nSirTitle >= 1)
         {
-            CtrlNotiButton ntbtn = new CtrlNotiButton(xSub, ySub, new Image2D("P/tactics_14").forceSize(-1, 72), new Image2D("P/main_infoNoti"));
-            ntbtn.prepareMove(indent + 20, 0, -20, 0, 960, delay);
-            ntbtn.setNotify(new CtrlNotify(this, 50));
-            addChild(ntbtn);
+            CtrlNotiButton notiBtn = new CtrlNotiButton(xSub, ySub, new Image2D("P/tactics_14").forceSize(-1, 72), new Image2D("P/main_infoNoti"));
+            notiBtn.prepareMove(indent + 20, 0, -20, 0, 960, delay);
+            notiBtn.setNotify(new CtrlNotify(this, 50));
+            addChild(notiBtn);
 
             indent += 77; delay += 50;
         }

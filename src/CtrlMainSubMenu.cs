@@ -6,7 +6,7 @@ public class CtrlMainSubMenu : CtrlScene
 {
     int nType;
     int nBtnCnt;
-    int btnNoti;
+    int nBtnIDBase;
     bool bShowADS = true;
 
     public CtrlMainSubMenu(int type)
@@ -34,7 +34,7 @@ public class CtrlMainSubMenu : CtrlScene
 
         // Button IDs are (nType+1)*100 + i, e.g. type 1 gives 200, 201…, and they are used as
         // scene numbers.
-        btnNoti = (nType + 1) * 100;
+        nBtnIDBase = (nType + 1) * 100;
 
         switch (nType)
         {
@@ -59,7 +59,7 @@ public class CtrlMainSubMenu : CtrlScene
                 // Buttons start 500 below and slide up, staggered 40 ms each.
                 CtrlButton pBtn = new CtrlButton(GameManager.cx - indent + i * 300, y + 85 + 500, pImg);
                 pBtn.prepareMove(0, -550, 0, 35, 1550, i * 40);
-                pBtn.setNotify(new CtrlNotify(this, btnNoti + i));
+                pBtn.setNotify(new CtrlNotify(this, nBtnIDBase + i));
                 addChild(pBtn);
             }
         }
@@ -71,7 +71,7 @@ public class CtrlMainSubMenu : CtrlScene
                 CtrlButton pBtn = new CtrlButton(GameManager.cx - indent + i * 300, y + 85 + 500, new Image2D(Ctrl.theMSR.Get(MSR.S_2), Ctrl.theText.readNextLine().Trim()));
                 pBtn.prepareMove(0, -535, 0, 35, 1550, i * 40);
                 pBtn.setZ(153.0f);
-                pBtn.setNotify(new CtrlNotify(this, btnNoti + i));
+                pBtn.setNotify(new CtrlNotify(this, nBtnIDBase + i));
                 addChild(pBtn);
             }
         }
@@ -102,7 +102,7 @@ public class CtrlMainSubMenu : CtrlScene
 
         // Waits for the last button, the one with the longest delay. Requires at least one button,
         // or the lookup is null.
-        if (!((CtrlButton)getChildByID(btnNoti + nBtnCnt - 1)).isMoving())
+        if (!((CtrlButton)getChildByID(nBtnIDBase + nBtnCnt - 1)).isMoving())
         {
             // tutorial
             bool bShow = false;
