@@ -9,15 +9,15 @@ public class CtrlOption : CtrlScene
 {
 	private int px = 25, py = 40;
 	
-	private int ty = -12;
-	private int ty2 = 12;
+	private int dyVolume = -12;
+	private int dyAuth = 12;
 	
 	private Image2D imgFrame = new Image2D( "P/shop/bg" ).forceSize( 645, 446 );
 	
-	string		userkey = string.Empty;
+	string		strUserKey = string.Empty;
 	
-	bool bShowG = false; 
-	float ttt = 0;
+	bool bShowGPO = false; 
+	float fGPOTime = 0;
 	
 	/// <summary>
 	/// Cleared by the language popup, so release defers the push-alarm update to the main app
@@ -67,7 +67,7 @@ public class CtrlOption : CtrlScene
 		// 슬라이드 - Volume
 		for( int i = 0; i < 3; i++ ){
 			CtrlScrollBar s = new CtrlScrollBar( new Image2D( 2, "op_bar" ), new Image2D( 2, "op_bar2" ), 0);
-			s.setBounds( px + 60 + i * 201, py+206+ty, 120, 8 );
+			s.setBounds( px + 60 + i * 201, py+206+dyVolume, 120, 8 );
 			s.setNotify( new CtrlNotify( this, 1+i ) );
 			
 			switch( i )
@@ -169,26 +169,26 @@ public class CtrlOption : CtrlScene
 			addAuthBtns();
 			
 			if( def.isBandApp() ){
-				userkey = GameManager.CallAndroidFunc<string>( "GetBandUserKey" );
+				strUserKey = GameManager.CallAndroidFunc<string>( "GetBandUserKey" );
 				// The first five characters of the Band key and the first three of the Kakao ID
 				// are cut off before display; a key shorter than that makes Substring throw.
-				if( userkey != null && userkey.Length > 0 )
-					userkey = userkey.Substring(5);
+				if( strUserKey != null && strUserKey.Length > 0 )
+					strUserKey = strUserKey.Substring(5);
 			}
 			else if( def.isKakaoApp() ){
-				userkey = GameManager.CallAndroidFunc<string>( "GetKakaoUserID" );
-				if( userkey != null && userkey.Length > 0 )
-					userkey = userkey.Substring(3);
+				strUserKey = GameManager.CallAndroidFunc<string>( "GetKakaoUserID" );
+				if( strUserKey != null && strUserKey.Length > 0 )
+					strUserKey = strUserKey.Substring(3);
 			}
 		}
 		
 		if( def.MARKET == 4 || def.MARKET == 8 ){
-			int _w = 30, _h = 30;
+			int wBox = 30, hBox = 30;
 			
-			Image2D img = Image2D.createEmpty( _w, _h );
+			Image2D img = Image2D.createEmpty( wBox, hBox );
 			img.setTexture( "P/sign_box" );
 			
-			Image2D img2 = Image2D.createEmpty( _w, _h );
+			Image2D img2 = Image2D.createEmpty( wBox, hBox );
 			img2.setTexture( "P/check" );
 			
 			CtrlCheckBox c = new CtrlCheckBox( px+35, py+250, img, img2 );
@@ -197,10 +197,10 @@ public class CtrlOption : CtrlScene
 			c.str = def.getString( defText.Type.OP_DISPLAY_TUTO );
 			addChild( c );
 			
-			img = Image2D.createEmpty( _w, _h );
+			img = Image2D.createEmpty( wBox, hBox );
 			img.setTexture( "P/sign_box" );
 			
-			img2 = Image2D.createEmpty( _w, _h );
+			img2 = Image2D.createEmpty( wBox, hBox );
 			img2.setTexture( "P/check" );
 			
 			c = new CtrlCheckBox( px+35, py+250 + 40, img, img2 );
@@ -230,19 +230,19 @@ public class CtrlOption : CtrlScene
 	private void addAuthBtns()
 	{
 		if( def.isBandApp() || def.isKakaoApp() ){
-			Ctrl each = getChildByID( 150 );
-			if( each != null ){
+			Ctrl oldBtn = getChildByID( 150 );
+			if( oldBtn != null ){
 				removeChild( 150 );
 			}
 			
 			CtrlButton b;
 			if( def.isBandApp() )
 			{
-				b = new CtrlButton( px+393, py+ty2+343, new Image2D("P/Band/BAND_LOGOUT") );
+				b = new CtrlButton( px+393, py+dyAuth+343, new Image2D("P/Band/BAND_LOGOUT") );
 			}
 			else
 			{
-				b = new CtrlButton( px+393, py+ty2+347, new Image2D( 2, "kf_logout" ) );
+				b = new CtrlButton( px+393, py+dyAuth+347, new Image2D( 2, "kf_logout" ) );
 			}
 			
 			b.setNotify( new CtrlNotify( this, 150 ) );
@@ -251,8 +251,8 @@ public class CtrlOption : CtrlScene
 		else
 		{
 			for( int i = 0; i < 3; i++ ){
-				Ctrl each = getChildByID( 50 + i );
-				if( each != null ){
+				Ctrl oldBtn = getChildByID( 50 + i );
+				if( oldBtn != null ){
 					removeChild( 50 + i );
 				}
 			}
@@ -262,17 +262,17 @@ public class CtrlOption : CtrlScene
 			{
 				// Only one logout button is shown; its ID is 50 plus the provider, Google taking
 				// priority 0, then Facebook 1, then Kakao 2.
-				int type = 0;
+				int nProvider = 0;
 				if( FB.IsLoggedIn )
-					type = 1;
+					nProvider = 1;
 				else if( MainApp.IsLoggedInKakao() )
-					type = 2;
+					nProvider = 2;
 				
-				CtrlButton b = new CtrlButton( px+425, py+ty2+343, new Image2D( 2, "fb_logout" ) );
-				b.setNotify( new CtrlNotify( this, 50 + type ) );
+				CtrlButton b = new CtrlButton( px+425, py+dyAuth+343, new Image2D( 2, "fb_logout" ) );
+				b.setNotify( new CtrlNotify( this, 50 + nProvider ) );
 				addChild( b );
 				
-				nLast[ type ] = 1;
+				nLast[ nProvider ] = 1;
 				imgAuthBG.setTexture( 2, "authBG1" );
 			}
 			else
@@ -281,7 +281,7 @@ public class CtrlOption : CtrlScene
 				{
 					for( int i = 0; i < 3; i++ )
 					{
-						CtrlButton b = new CtrlButton( px+400+i*70, py+ty2+339 + (i==2?1:0), new Image2D( 2, "btnAuth_" + i ) );
+						CtrlButton b = new CtrlButton( px+400+i*70, py+dyAuth+339 + (i==2?1:0), new Image2D( 2, "btnAuth_" + i ) );
 						b.setNotify( new CtrlNotify( this, 50 + i ) );
 						addChild( b );
 						
@@ -294,7 +294,7 @@ public class CtrlOption : CtrlScene
 					// slots 0 and 1 are reset rather than 1 and 2.
 					for( int i = 0; i < 2; i++ )
 					{
-						CtrlButton b = new CtrlButton( px+430+i*70, py+ty2+339 + (i==1?1:0), new Image2D( 2, "btnAuth_" + (i+1) ) );
+						CtrlButton b = new CtrlButton( px+430+i*70, py+dyAuth+339 + (i==1?1:0), new Image2D( 2, "btnAuth_" + (i+1) ) );
 						b.setNotify( new CtrlNotify( this, 50 + 1 + i ) );
 						addChild( b );
 						
@@ -320,23 +320,23 @@ public class CtrlOption : CtrlScene
 		if( !MainApp.bGuest && MainApp.enableSNS )
 		{
 			if( def.isBandApp() ){
-				cg.drawString( 4, string.Format( def.getString( defText.Type.BAND_USER_KEY ), userkey ), px+607, py +440, exPlane.Anchor.BotRight, 0 ).setFontSize( 15 );
+				cg.drawString( 4, string.Format( def.getString( defText.Type.BAND_USER_KEY ), strUserKey ), px+607, py +440, exPlane.Anchor.BotRight, 0 ).setFontSize( 15 );
 			}
 			else if( def.isKakaoApp() )
 			{
-				cg.drawString( 4, string.Format( def.getString( defText.Type.KAKAO_USER_KEY ), userkey ), px+607, py +440, exPlane.Anchor.BotRight, 0 ).setFontSize( 15 );
+				cg.drawString( 4, string.Format( def.getString( defText.Type.KAKAO_USER_KEY ), strUserKey ), px+607, py +440, exPlane.Anchor.BotRight, 0 ).setFontSize( 15 );
 			}
 		}
 		
 		for( int i = 0; i < 3; i++ )
-			cg.draw( 2, "op_icon" + i, px+30 + (i)* 201, py+40 + ty, 0 );
+			cg.draw( 2, "op_icon" + i, px+30 + (i)* 201, py+40 + dyVolume, 0 );
 
 		if( def.bSupportLang )
 			cg.draw( 2, "op_lang", px+60, py+340, 0 );
 		
 		// Login calls finish asynchronously, so each frame compares the current state with nLast
 		// and rebuilds the buttons once it flips.
-		int btnst = 0;
+		int nLoginState = 0;
 		bool bToggled = false;
 		for( int i = 0; i < 3; i++ ){
 			CtrlButton b = (CtrlButton)getChildByID( 50 + i );
@@ -344,21 +344,21 @@ public class CtrlOption : CtrlScene
 			if( b != null ){
 				switch( i )
 				{
-				case 0: btnst = MainApp.IsLoggedInGGP() ? 1 : 0; break;
-				case 1: btnst = FB.IsLoggedIn ? 1 : 0; break;
-				case 2: btnst = MainApp.IsLoggedInKakao() ? 1 : 0; break;
+				case 0: nLoginState = MainApp.IsLoggedInGGP() ? 1 : 0; break;
+				case 1: nLoginState = FB.IsLoggedIn ? 1 : 0; break;
+				case 2: nLoginState = MainApp.IsLoggedInKakao() ? 1 : 0; break;
 				}
 				
-				if( btnst != nLast[ i ] )
+				if( nLoginState != nLast[ i ] )
 				{
-					nLast[ i ] = btnst;
+					nLast[ i ] = nLoginState;
 					bToggled = true;
 				}
 			}
 		}
 		
 		if( !MainApp.bGuest && MainApp.enableSNS )
-			imgAuthBG.draw( px+375, py+ty2+300 );
+			imgAuthBG.draw( px+375, py+dyAuth+300 );
 		
 		if( bToggled )
 			addAuthBtns();
@@ -405,17 +405,17 @@ public class CtrlOption : CtrlScene
 			return;
 		
 		if( bShow ){
-			ttt += Time.deltaTime;
-			if( ttt < 1 ) return;
+			fGPOTime += Time.deltaTime;
+			if( fGPOTime < 1 ) return;
 		}
 		
-		ttt = 0;
+		fGPOTime = 0;
 
 		if(def.MARKET == 4 && MainApp.IsLoggedInGGP() ){
 			
-			if( bShowG && bShow ) return;
+			if( bShowGPO && bShow ) return;
 			
-			bShowG = bShow;
+			bShowGPO = bShow;
 			
 			if( bShow ){
 				GameManager.CallAndroidFunc( "ShowGooglePlusOneButton", true, (int)(40 * GameManager.xScale), (int)(5 * GameManager.yScale) );
