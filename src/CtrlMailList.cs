@@ -18,7 +18,7 @@ public class CtrlMailList : CtrlScene
     public CtrlClipScene clipScene = new CtrlClipScene();
     
 	private int nPressed = -1;
-	private int oy;
+	private int yPressed;
 
     //-----------------------------------------------------------
     public CtrlMailList() { }
@@ -34,12 +34,12 @@ public class CtrlMailList : CtrlScene
 
         scrollMgr = new ScrollMgr();
         scrollMgr.setBounds(clipScene);
-        CtrlScrollBar ctrl = new CtrlScrollBar(new Image2D(2, "mail_scroll"), new Image2D(2, "qt_bar"), 0);
-        ctrl.setBounds(x + width - 50, y + 60 + 35 + 15, 32, 278);
-        ctrl.setNotify(new CtrlNotify(this, -1));
-        ctrl.bVetical = true;
-        ctrl.linkScrollMgr(scrollMgr);
-        addChild(ctrl);
+        CtrlScrollBar scrollBar = new CtrlScrollBar(new Image2D(2, "mail_scroll"), new Image2D(2, "qt_bar"), 0);
+        scrollBar.setBounds(x + width - 50, y + 60 + 35 + 15, 32, 278);
+        scrollBar.setNotify(new CtrlNotify(this, -1));
+        scrollBar.bVetical = true;
+        scrollBar.linkScrollMgr(scrollMgr);
+        addChild(scrollBar);
 
         CtrlButton ctrlRcvAll = new CtrlButton(x + 757 - 175, y + 50, new Image2D(2, "mail_recvAll"));
         ctrlRcvAll.setNotify(new CtrlNotify(this, 101));
@@ -62,10 +62,10 @@ public class CtrlMailList : CtrlScene
         base.release();
     }
     //-----------------------------------------------------------
-    public void addMail(long nMailID, string strSender, string content, int nType, int nReward, int nRead, int nExpiredTime)
+    public void addMail(long nMailID, string strSender, string strContent, int nType, int nReward, int nRead, int nExpiredTime)
     {
-        MailRow o = new MailRow(this, nMailID, strSender, content, nType, nReward, nRead, nExpiredTime);
-        list.Add(o);
+        MailRow row = new MailRow(this, nMailID, strSender, strContent, nType, nReward, nRead, nExpiredTime);
+        list.Add(row);
     }
     //--------------------------------------------------
     public void removeMail()
@@ -115,7 +115,7 @@ public class CtrlMailList : CtrlScene
     {
         // A press on a row shown in the clip area dims that row until release; it goes on to the
         // scroll manager and the buttons, so a drag from a row scrolls the list.
-        for (int i = 0; i < list.Count; i++) { if (clipScene.inBound(px, py) && list[i].inBound(px, py)) { nPressed = i; oy = py; break; } }
+        for (int i = 0; i < list.Count; i++) { if (clipScene.inBound(px, py) && list[i].inBound(px, py)) { nPressed = i; yPressed = py; break; } }
         if (clipScene != null && clipScene.onPressed(px, py)) return true;
         // A press outside the window arms a close. It fires only if the release is also outside
         // (notification 99).
@@ -137,7 +137,7 @@ public class CtrlMailList : CtrlScene
 			{
 				// The mail is selected only if the release lands on the same row that was pressed,
 				// less than 10 from the press height (a drag scrolls the list instead).
-				if(i == nPressed && list[i].inBound(px, py) && Math.Abs(py - oy) < 10)
+				if(i == nPressed && list[i].inBound(px, py) && Math.Abs(py - yPressed) < 10)
 				{
                     nNotificationID = 100;                
 					nSelectedMailID = list[i].nMailID;

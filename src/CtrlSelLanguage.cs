@@ -35,10 +35,10 @@ public class CtrlSelLanguage : CtrlScene
 		// order must match what Locale.setLocale expects.
 		string[] lang = new string[]{ "한국어", "English", "日本語", "中文(简体)", "中文(繁體)" };
 		
-		int i_max = def.isKakaoApp() ? 2 : 5;
+		int nLangCnt = def.isKakaoApp() ? 2 : 5;
 		
-		int tx = 0, ty = 0;
-		for( int i = 0; i < i_max; i++ ){
+		int nCol = 0, yRow = 0;
+		for( int i = 0; i < nLangCnt; i++ ){
 			Image2D img2 = Image2D.createEmpty( 130, 58 );
 			img2.setTexture( "P/myButton" );
 			img2.setColor( 0xFFA0A000 );
@@ -46,14 +46,14 @@ public class CtrlSelLanguage : CtrlScene
 			
 			// Buttons wrap after three per row, each row 60 below the last. A final short row starts
 			// at 130 instead of 50 so it sits roughly centred.
-			CtrlButton b = new CtrlButton( px+ (( i_max -i >=3 ? 50 : 130) + tx * 162 ), py+190+ty, img2 );
+			CtrlButton b = new CtrlButton( px+ (( nLangCnt -i >=3 ? 50 : 130) + nCol * 162 ), py+190+yRow, img2 );
 			
-			tx ++;
+			nCol ++;
 			
-			if( tx >= 3 )
+			if( nCol >= 3 )
 			{
-				ty += 60;
-				tx = 0;
+				yRow += 60;
+				nCol = 0;
 			}
 			
 			b.setText( lang[ i ], 0xFFFFFFFF );

@@ -5,14 +5,14 @@ public class MailRow {
     public long nMailID = -1;
     public long nTM = 0;
 
-    public MailRow(CtrlMailList p, long nID, string sender, string content, int nType, int rewardCnt, int nRead, int nExpiredTime) {
+    public MailRow(CtrlMailList p, long nID, string strSender, string strContent, int nType, int nRewardCnt, int nRead, int nExpiredTime) {
         parent  = p;
         nMailID = nID;
         imgs[0] = new Image2D(2, "mail_bar");
         imgs[1] = new Image2D(2, "mail_recv");
         imgs[2] = new Image2D(2, "rewardIcon" + nType);
-        txts[0] = new MSFont(sender.Trim());
-        txts[1] = new MSFont(content.Trim());
+        txts[0] = new MSFont(strSender.Trim());
+        txts[1] = new MSFont(strContent.Trim());
 
         if(nExpiredTime > 0) {
             // Expiry time is given in minutes and stored as an absolute time in ms, e.g. 90 gives
@@ -24,8 +24,8 @@ public class MailRow {
         }
 
         // Type 4 shows the count with the star label; other types use money formatting.
-        if(nType == 4) txts[2] = new MSFont(rewardCnt + def.getString(defText.Type.STAR));
-        else txts[2] = new MSFont(Ext.convertMoney(rewardCnt).Trim());
+        if(nType == 4) txts[2] = new MSFont(nRewardCnt + def.getString(defText.Type.STAR));
+        else txts[2] = new MSFont(Ext.convertMoney(nRewardCnt).Trim());
 
         // Without a parent, the parts are not added to any clip scene.
         if(p != null) {
@@ -68,10 +68,10 @@ public class MailRow {
         if(txts[3] != null) {
             // Seconds left, e.g. 9000 gives nH 2 and nM 30; 24 hours or more shows days, under one
             // hour shows minutes.
-            long nTM = (this.nTM - def.getSystemTime()) / 1000L;
+            long nLeftSec = (nTM - def.getSystemTime()) / 1000L;
 
-            long nH = nTM / 3600L;
-            long nM = nTM % 3600L / 60;
+            long nH = nLeftSec / 3600L;
+            long nM = nLeftSec % 3600L / 60;
             string str = string.Empty;
             if(nH > 0) {
                 if(nH >= 24) {
