@@ -13,8 +13,8 @@ public class CtrlConfirmInvite : CtrlScene
 	
 	private float	nImgZ = -2;
 
-	public CtrlConfirmInvite(string s) {
-		strFriend = s;
+	public CtrlConfirmInvite(string strFriendName) {
+		strFriend = strFriendName;
 	}
 	
 	public override void release() {

@@ -25,7 +25,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 	    CtrlMainCmdBtn.bKeyLock = true;
 		//==== btn
 		for (int i=0; i<2; i++) {
-			defText.Type[] txts = new defText.Type [] {defText.Type.AGREE, defText.Type.WITHDRAW};
+			defText.Type[] arrBtnText = new defText.Type [] {defText.Type.AGREE, defText.Type.WITHDRAW};
 			// Buttons are 130x58 tinted boxes with text instead of image buttons.
 			Image2D img = Image2D.createEmpty(130,58);
 			img.setTexture("P/myButton");
@@ -33,7 +33,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 		    MainApp.change2PopLayer(img);
 
 		    CtrlButton btn = new CtrlButton(px+50+i*320,py+210,img);
-			btn.setText(def.getString( txts[i]), 0xFFFFFFFF);
+			btn.setText(def.getString( arrBtnText[i]), 0xFFFFFFFF);
 			// Z is set on the whole button so its label stays with the box.
 			btn.setZ(zBase-0.2f);
 			MainApp.change2PopLayer(btn);

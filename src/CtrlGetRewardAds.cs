@@ -10,9 +10,9 @@ public class CtrlGetRewardAds : CtrlScene
 	private float          nImgZ = -2;
 	private string strMsg;
 
-	public CtrlGetRewardAds(string s) {
-		strMsg = s; 
-		MyDebug.Log(">>>>> s:"+s);
+	public CtrlGetRewardAds(string strMessage) {
+		strMsg = strMessage; 
+		MyDebug.Log(">>>>> s:"+strMessage);
 	}
 
 	public override void release() {

@@ -37,13 +37,13 @@ public class CtrlManaShop : CtrlScene
             addChild(btn);
         }
 
-        int max = 4;
-        for (int i = 0; i < max; i++)
+        int nPackCnt = 4;
+        for (int i = 0; i < nPackCnt; i++)
         {
             CtrlButton btn;
             btn = new CtrlButton(px + 40 + i * 190, py + 250, new Image2D(2, "shop_btnBuy"));
             // Buy buttons notify 10 to 13, one per pack index, apart from the back button's 999.
-            btn.setNotify(new CtrlNotify(this, (long)(10 + i)));
+            btn.setNotify(new CtrlNotify(this, 10 + i));
             addChild(btn);
         }
         Ctrl.theSoundMgr.playBG("BGM_dictionary");
@@ -51,13 +51,13 @@ public class CtrlManaShop : CtrlScene
 
     public override void onPaint()
     {
-        int max;
+        int nPackCnt;
         int i;
 
         cg.draw(-1, "shop/bg", px, py);
         cg.draw(-1, "shop/title_ms", px, py - 50);
-        max = 4;
-        for (i = 0; i < max; i++)
+        nPackCnt = 4;
+        for (i = 0; i < nPackCnt; i++)
         {
             cg.draw(-1, "shop/ms" + i, px + 25 + i * 190, py + 30);
 
