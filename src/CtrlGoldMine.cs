@@ -36,30 +36,30 @@ public class CtrlGoldMine : CtrlScene
         // Recounted from server records 1000–1004. A slot without a record stays disabled and gets
         // an add button.
         GOLDMINE_CNT = 0;
-        for (int a = 0; a < 5; a++)
+        for (int i = 0; i < 5; i++)
         {
-            btns[a] = new CtrlOnOffButton(px - 250 + 50, py,
+            btns[i] = new CtrlOnOffButton(px - 250 + 50, py,
                 new Image2D("P/mine"), new Image2D("P/tr1"));
-            btns[a].bReaction = false;
-            btns[a].prepareMove(250f + a * 185f, 0f, -50f, 0f, 1550 + a * 200, 0f);
-            btns[a].bOn = Ctrl.theMainApp.SvrText.readScene(1000 + a);
-            if (btns[a].bOn)
+            btns[i].bReaction = false;
+            btns[i].prepareMove(250f + i * nSpace, 0f, -50f, 0f, 1550 + i * 200, 0f);
+            btns[i].bOn = Ctrl.theMainApp.SvrText.readScene(1000 + i);
+            if (btns[i].bOn)
             {
                 GOLDMINE_CNT++;
                 // Argument 5 is the guard hero's UID. A positive UID whose card is found is marked
                 // as guarding and shown on the mine.
-                long UID = Ctrl.theMainApp.SvrText.getLongArg(5);
-                HeroCard c = null;
-                if (UID > 0L)
+                long nGuardUID = Ctrl.theMainApp.SvrText.getLongArg(5);
+                HeroCard card = null;
+                if (nGuardUID > 0L)
                 {
-                    c = Ctrl.theMainApp.findHeroCard(UID);
+                    card = Ctrl.theMainApp.findHeroCard(nGuardUID);
                 }
-                if (c != null)
+                if (card != null)
                 {
-                    c.setGuarder(1);
+                    card.setGuarder(1);
                 }
-                goldmine[a] = new _GoldMine(a,
-                    px + a * nSpace + 9, py + 60,
+                goldmine[i] = new _GoldMine(i,
+                    px + i * nSpace + 9, py + 60,
                     this,
                     Ctrl.theMainApp.SvrText.getIntArg(0),
                     Ctrl.theMainApp.SvrText.getIntArg(1),
@@ -68,14 +68,14 @@ public class CtrlGoldMine : CtrlScene
                     Ctrl.theMainApp.SvrText.getLongArg(4),
                     Ctrl.theMainApp.SvrText.getLongArg(6),
                     Ctrl.theMainApp.SvrText.getIntArg(7),
-                    (c == null) ? null : new HeroCardS((CtrlClipScene)null, c, false));
+                    (card == null) ? null : new HeroCardS((CtrlClipScene)null, card, false));
             }
             else
             {
-                btns[a].bEnabled = false;
+                btns[i].bEnabled = false;
             }
-            btns[a].setNotify(new CtrlNotify(this, 10 + a));
-            addChild(btns[a]);
+            btns[i].setNotify(new CtrlNotify(this, 10 + i));
+            addChild(btns[i]);
         }
         // The tables are static and allocated once, so a missing record 2000 or 2001 leaves the
         // values from an earlier load, or zeros.
@@ -86,16 +86,16 @@ public class CtrlGoldMine : CtrlScene
         }
         if (Ctrl.theMainApp.SvrText.readScene(2000))
         {
-            for (int d = 0; d < GOLDMINE_TIME.Length; d++)
+            for (int i = 0; i < GOLDMINE_TIME.Length; i++)
             {
-                GOLDMINE_TIME[d] = Ctrl.theMainApp.SvrText.getIntArg(d);
+                GOLDMINE_TIME[i] = Ctrl.theMainApp.SvrText.getIntArg(i);
             }
         }
         if (Ctrl.theMainApp.SvrText.readScene(2001))
         {
-            for (int e = 0; e < GOLDMINE_TIME.Length; e++)
+            for (int i = 0; i < GOLDMINE_TIME.Length; i++)
             {
-                GOLDMINE_NEEDGOLD[e] = Ctrl.theMainApp.SvrText.getIntArg(e);
+                GOLDMINE_NEEDGOLD[i] = Ctrl.theMainApp.SvrText.getIntArg(i);
             }
         }
         if (Ctrl.theMainApp.SvrText.readScene(2002))
@@ -107,11 +107,11 @@ public class CtrlGoldMine : CtrlScene
     public override void release()
     {
         freeHeroList();
-        for (int a = 0; a < goldmine.Length; a++)
+        for (int i = 0; i < goldmine.Length; i++)
         {
-            if (goldmine[a] != null)
+            if (goldmine[i] != null)
             {
-                goldmine[a].destroy();
+                goldmine[i].destroy();
             }
         }
         base.release();
@@ -135,20 +135,20 @@ public class CtrlGoldMine : CtrlScene
                         heroList = new CtrlGoldMineHeroList();
                         // Heroes already guarding other mines are excluded; empty slots contribute
                         // 0.
-                        int[] arr2 = new int[5];
-                        for (int info0 = 0; info0 < 5; info0++)
+                        int[] arrGuardHeroID = new int[5];
+                        for (int i = 0; i < 5; i++)
                         {
-                            if (goldmine[info0] != null && goldmine[info0].hc != null)
+                            if (goldmine[i] != null && goldmine[i].hc != null)
                             {
-                                HeroCard info = Ctrl.theMainApp.findHeroCard(goldmine[info0].hc.hc.UID);
-                                arr2[info0] = (info != null) ? info.heroID : 0;
+                                HeroCard card = Ctrl.theMainApp.findHeroCard(goldmine[i].hc.hc.UID);
+                                arrGuardHeroID[i] = (card != null) ? card.heroID : 0;
                             }
                             else
                             {
-                                arr2[info0] = 0;
+                                arrGuardHeroID[i] = 0;
                             }
                         }
-                        heroList.setExcludeCards(arr2);
+                        heroList.setExcludeCards(arrGuardHeroID);
                         heroList.bDrawArrow = false;
                         heroList.setBounds(GameManager.cx - 305f, GameManager.cy - 220f, 615f, 390f);
                         heroList.setSelHeroCB(onSelHero);
@@ -170,32 +170,32 @@ public class CtrlGoldMine : CtrlScene
         }
         else if (nNotificationID >= 10000L && nNotificationID < 20000L)
         {
-            long info3 = nNotificationID - 10000L;
+            long nCode = nNotificationID - 10000L;
             // Example: 10203 gives mine 2, action 3 (start mining). Actions outside 0–4 do
             // nothing.
-            long i = (long)(info3 / 100L);
-            int j = (int)(info3 % 100L);
-            if (goldmine[i] != null)
+            long nMine = nCode / 100L;
+            int nAction = (int)(nCode % 100L);
+            if (goldmine[nMine] != null)
             {
-                nSelectedGoldMineIndex = i;
-                switch (j)
+                nSelectedGoldMineIndex = nMine;
+                switch (nAction)
                 {
                     case 0:
-                        Ctrl.theMainApp.focusingCtrl(new CtrlConfirmGoldMine(this, j, goldmine[i].nLv));
+                        Ctrl.theMainApp.focusingCtrl(new CtrlConfirmGoldMine(this, nAction, goldmine[nMine].nLv));
                         break;
                     case 1:
-                        Ctrl.theMainApp.focusingCtrl(new CtrlConfirmGoldMine(this, j, (int)goldmine[i].nLeftTime));
+                        Ctrl.theMainApp.focusingCtrl(new CtrlConfirmGoldMine(this, nAction, (int)goldmine[nMine].nLeftTime));
                         break;
                     // Collecting and starting mining go straight to the server without a confirm
                     // dialog.
                     case 2:
-                        Ctrl.theMainApp.SVR_UpdateGoldMine(MainApp.UpdateGoldMine.UP_COMPLETED, goldmine[i].nID, string.Empty);
+                        Ctrl.theMainApp.SVR_UpdateGoldMine(MainApp.UpdateGoldMine.UP_COMPLETED, goldmine[nMine].nID, string.Empty);
                         break;
                     case 3:
-                        Ctrl.theMainApp.SVR_UpdateGoldMine(MainApp.UpdateGoldMine.MINING, goldmine[i].nID, string.Empty);
+                        Ctrl.theMainApp.SVR_UpdateGoldMine(MainApp.UpdateGoldMine.MINING, goldmine[nMine].nID, string.Empty);
                         break;
                     case 4:
-                        Ctrl.theMainApp.focusingCtrl(new CtrlConfirmGoldMine(this, j, goldmine[i].nLv));
+                        Ctrl.theMainApp.focusingCtrl(new CtrlConfirmGoldMine(this, nAction, goldmine[nMine].nLv));
                         break;
                 }
             }
@@ -211,7 +211,7 @@ public class CtrlGoldMine : CtrlScene
         {
             Ctrl.theMainApp.SVR_UpdateGoldMine(MainApp.UpdateGoldMine.SET_GUARDER,
                 goldmine[nSaveNoti - 10].nID,
-                (h.hc.UID + "^1").ToString());
+                h.hc.UID + "^1");
             h.hc.setGuarder(1);
             // The list is freed at the start of the next paint rather than inside this callback.
             bClose = true;
@@ -245,37 +245,37 @@ public class CtrlGoldMine : CtrlScene
             heroList.onPaint();
             return;
         }
-        bool flag = true;
-        for (int a = 0; a < 5; a++)
+        bool bSettled = true;
+        for (int i = 0; i < 5; i++)
         {
-            if (btns[a].isMoving())
+            if (btns[i].isMoving())
             {
-                flag = false;
+                bSettled = false;
                 break;
             }
         }
         switch (nOpenStep)
         {
             case 1:
-                for (int b = 0; b < 5; b++)
+                for (int i = 0; i < 5; i++)
                 {
-                    // Buttons slide up with the last one leaving first: the delay is (4 − b) × 30,
+                    // Buttons slide up with the last one leaving first: the delay is (4 − i) × 30,
                     // so button 0 waits 120 and button 4 waits 0.
-                    btns[b].prepareMove(0f, -400f, 0f, 0f, 2500f, (4 - b) * 30);
-                    if (goldmine[b] != null)
+                    btns[i].prepareMove(0f, -400f, 0f, 0f, 2500f, (4 - i) * 30);
+                    if (goldmine[i] != null)
                     {
-                        goldmine[b].hide();
+                        goldmine[i].hide();
                     }
-                    if (btnAdd[b] != null)
+                    if (btnAdd[i] != null)
                     {
-                        btnAdd[b].hide();
+                        btnAdd[i].hide();
                     }
                 }
                 nOpenStep = 2;
                 break;
             case 2:
                 // The scene switch waits until every button has stopped moving.
-                if (flag)
+                if (bSettled)
                 {
                     Ctrl.theMainApp.nScene = nSaveNoti;
                     nSaveNoti = -1;
@@ -285,21 +285,21 @@ public class CtrlGoldMine : CtrlScene
         base.onPaint();
         // Mines and add buttons are drawn only after the buttons settle and when no opening
         // sequence is running.
-        if (flag && nOpenStep == 0)
+        if (bSettled && nOpenStep == 0)
         {
-            for (int c = 0; c < 5; c++)
+            for (int i = 0; i < 5; i++)
             {
-                if (goldmine[c] != null)
+                if (goldmine[i] != null)
                 {
-                    goldmine[c].draw();
+                    goldmine[i].draw();
                 }
-                // An add button is created only when no child with ID 20 + c exists, so repeated
+                // An add button is created only when no child with ID 20 + i exists, so repeated
                 // frames do not stack them.
-                if (!btns[c].bOn && getChildByID(20 + c) == null)
+                if (!btns[i].bOn && getChildByID(20 + i) == null)
                 {
-                    btnAdd[c] = new CtrlButton(btns[c].x + 48f, btns[c].y + 150f, new Image2D(2, "tr_add"));
-                    btnAdd[c].setNotify(new CtrlNotify(this, 20 + c));
-                    addChild(btnAdd[c]);
+                    btnAdd[i] = new CtrlButton(btns[i].x + 48f, btns[i].y + 150f, new Image2D(2, "tr_add"));
+                    btnAdd[i].setNotify(new CtrlNotify(this, 20 + i));
+                    addChild(btnAdd[i]);
                 }
             }
         }
@@ -336,13 +336,13 @@ public class CtrlGoldMine : CtrlScene
     {
         if (heroList != null)
         {
-            bool flag = heroList.onReleased(px, py);
+            bool bHandled = heroList.onReleased(px, py);
             if (!heroList.inBound(px, py) && bBack)
             {
                 bClose = true;
             }
             bBack = false;
-            return flag;
+            return bHandled;
         }
         return base.onReleased(px, py);
     }

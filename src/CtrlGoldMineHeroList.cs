@@ -2,7 +2,7 @@ public class CtrlGoldMineHeroList : CtrlHeroList
 {
 	/// <summary>
 	/// Ids of the five cards already guarding mines; setExcludeCards reads exactly five entries
-	/// from c.
+	/// from arrHeroID.
 	/// </summary>
 	private long[] excludeCard = new long[5];
 
@@ -31,19 +31,19 @@ public class CtrlGoldMineHeroList : CtrlHeroList
 		}
 	}
 
-	public void setExcludeCards(int[] c)
+	public void setExcludeCards(int[] arrHeroID)
 	{
 		for (int i = 0; i < 5; i++)
 		{
-			excludeCard[i] = c[i];
+			excludeCard[i] = arrHeroID[i];
 		}
 	}
 
-	public bool isAlreadyCard(long n)
+	public bool isAlreadyCard(long nHeroID)
 	{
 		for (int i = 0; i < 5; i++)
 		{
-			if (excludeCard[i] == n)
+			if (excludeCard[i] == nHeroID)
 			{
 				return true;
 			}
@@ -53,7 +53,7 @@ public class CtrlGoldMineHeroList : CtrlHeroList
 
 	public override void onPaint()
 	{
-		cg.fillScreen(2684354560u, -100f);
+		cg.fillScreen(0xA0000000u, -100f);
 		// The frame and title show only once the last card's text is showing; until then the wait
 		// animation runs.
 		if (hList.Count == 0 || hList[hList.Count - 1].txts[0].isShow())
