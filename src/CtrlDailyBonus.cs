@@ -13,38 +13,38 @@ public class CtrlDailyBonus : CtrlScene
 	private int nCnt;
 	private string[] strReward = new string[2];
 	private Image2D[] imgs = new Image2D[7];
-	DateTime date;
-	DateTime date2;
+	DateTime dateEnd;
+	DateTime dateNow;
 
-	public CtrlDailyBonus(int n, string s) {
-		nCnt = n;
-		// s must look like "reward/date"; the event ends 6 days after that date.
-		string[] ss = s.Split(new char[]{'/'});
-		strReward[0] = ss[0];
-		date = Convert.ToDateTime(ss[1]);
-		date = date.AddDays(6);
+	public CtrlDailyBonus(int nStampCnt, string strInfo) {
+		nCnt = nStampCnt;
+		// strInfo must look like "reward/date"; the event ends 6 days after that date.
+		string[] arrPart = strInfo.Split(new char[]{'/'});
+		strReward[0] = arrPart[0];
+		dateEnd = Convert.ToDateTime(arrPart[1]);
+		dateEnd = dateEnd.AddDays(6);
 
-		date2 = DateTime.Now;
-		int day = (date.Date - date2.Date).Days;
+		dateNow = DateTime.Now;
+		int day = (dateEnd.Date - dateNow.Date).Days;
 		// Hours and minutes left until the end of today. With day 0 and hour 0 only minutes are
 		// shown, and days and hours are shown once day is above 0.
-		int hour = 23 - date2.Hour;
-		int min  = 59 - date2.Minute;
+		int hour = 23 - dateNow.Hour;
+		int min  = 59 - dateNow.Minute;
 
 		// The localized string must hold at least four '/'-separated parts: a prefix, then day,
 		// hour and minute formats.
-		ss = def.getString(defText.Type.LEFT_ATTENDANCE_EVT).Split(new char[]{'/'});
+		arrPart = def.getString(defText.Type.LEFT_ATTENDANCE_EVT).Split(new char[]{'/'});
 		if(day == 0){
 			if(hour == 0){
-				strReward[1] = ss[0] + string.Format(ss[3], min);
+				strReward[1] = arrPart[0] + string.Format(arrPart[3], min);
 			}else{
-				strReward[1] = ss[0] + string.Format(ss[2], hour) + string.Format(ss[3], min);
+				strReward[1] = arrPart[0] + string.Format(arrPart[2], hour) + string.Format(arrPart[3], min);
 			}
 		}else{
-			strReward[1] = ss[0] + string.Format(ss[1], day) + string.Format(ss[2], hour);
+			strReward[1] = arrPart[0] + string.Format(arrPart[1], day) + string.Format(arrPart[2], hour);
 		}
 
-		MyDebug.Log("date:"+date);
+		MyDebug.Log("date:"+dateEnd);
 	}
 
 	public override void release() {
@@ -89,10 +89,10 @@ public class CtrlDailyBonus : CtrlScene
 			.setZ(nImgZ-0.2f);
 
 		// From the fourth stamp on, each stamp is shifted 2 pixels right; nCnt must not exceed 7.
-		int[] tab = new int[]{ 0,0,0,2,2,2,2 };
+		int[] arrShiftX = new int[]{ 0,0,0,2,2,2,2 };
 
 		for (int i = 0; i < nCnt; i++) {
-			imgs[i].draw(px + 28 + i*71 + tab[i], py + 70, 0).setZ(nImgZ-0.3f);
+			imgs[i].draw(px + 28 + i*71 + arrShiftX[i], py + 70, 0).setZ(nImgZ-0.3f);
 		}
 		cg.drawString(23, string.Format(def.getString(defText.Type.ATTENDANCE_BONUS_MSG), strReward[0]), 
 		              GameManager.cx, py + 155, exPlane.Anchor.TopCenter, 0).setZ(nImgZ-0.2f);

@@ -11,10 +11,10 @@ public class CtrlNotiButton : CtrlButton
 	{
 	}
 
-	public CtrlNotiButton(int x, int y, Image2D img, Image2D img2)
+	public CtrlNotiButton(int x, int y, Image2D img, Image2D imgBadge)
 		: base(x, y, img)
 	{
-		imgNoti = img2;
+		imgNoti = imgBadge;
 	}
 
 	public override void release()
@@ -35,7 +35,7 @@ public class CtrlNotiButton : CtrlButton
 			if (bNoti && !bMove)
 			{
 				// The badge is hidden while the button moves.
-				imgNoti.draw((float)x + imgBtn.getOrgWidth(), y, exPlane.Anchor.TopRight);
+				imgNoti.draw(x + imgBtn.getOrgWidth(), y, exPlane.Anchor.TopRight);
 			}
 			else
 			{

@@ -36,25 +36,25 @@ public class CtrlRename : CtrlScene
         MainApp.change2PopLayer(img);
         img.setZ(nImgZ - 1);
 
-        CtrlButton ctrl = new CtrlButton(px + 50, py + 210, img);
-        ctrl.setNotify(new CtrlNotify(this, 10));
-        addChild(ctrl);
+        CtrlButton btn = new CtrlButton(px + 50, py + 210, img);
+        btn.setNotify(new CtrlNotify(this, 10));
+        addChild(btn);
 
 		img = new Image2D("p/shop/btn5OK");
         MainApp.change2PopLayer(img);
         img.setZ(nImgZ - 1);
 
-        ctrl = new CtrlButton(px + 370, py + 210, img);
-        ctrl.setNotify(new CtrlNotify(this, 20));
-        addChild(ctrl);
+        btn = new CtrlButton(px + 370, py + 210, img);
+        btn.setNotify(new CtrlNotify(this, 20));
+        addChild(btn);
 		
 		img = new Image2D("P/shop/name_box");
         MainApp.change2PopLayer(img);
         img.setZ(nImgZ - 1);
 		
-		ctrl = new CtrlButton(GameManager.cx - 150, GameManager.cy - 20, img);
-		ctrl.setNotify(new CtrlNotify(this, 1));
-		addChild(ctrl);
+		btn = new CtrlButton(GameManager.cx - 150, GameManager.cy - 20, img);
+		btn.setNotify(new CtrlNotify(this, 1));
+		addChild(btn);
 		
 		Ctrl.theText.open("ConfirmShop");
         Ctrl.theText.readScene(80);

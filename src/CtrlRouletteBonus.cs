@@ -3,7 +3,7 @@ using SmoothMoves;
 using UnityEngine;
 
 /// <summary>
-/// Bonus roulette. n[0] is offset by 100 to give the winning slot nV, and the wheel has 45-degree
+/// Bonus roulette. arrBonus[0] is offset by 100 to give the winning slot nV, and the wheel has 45-degree
 /// slots.
 /// </summary>
 public class CtrlRouletteBonus : CtrlScene
@@ -23,10 +23,10 @@ public class CtrlRouletteBonus : CtrlScene
 	private float nSum;
 	private int   nResult;
 
-	public CtrlRouletteBonus(int[] n) {
+	public CtrlRouletteBonus(int[] arrBonus) {
 		// nV also decides where the wheel stops and is sent to the server with nV2.
-		nV = n[0] - 100;
-		nV2 = n[1];
+		nV = arrBonus[0] - 100;
+		nV2 = arrBonus[1];
 	}
 
 	public override void release() {

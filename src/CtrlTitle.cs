@@ -18,9 +18,9 @@ public class CtrlTitle : CtrlScene
 		if (def.isBandApp() || def.isKakaoApp ()) {
 			// Child ID 10 is the login button. It is added only while the user is not logged in
 			// and is removed once the login succeeds.
-			Ctrl theObj = this.getChildByID (10);
+			Ctrl loginBtn = this.getChildByID (10);
 
-			if (theObj == null) {
+			if (loginBtn == null) {
 				if (!MainApp.IsLoggedInBand()) {
 					CtrlButton loginButton;
 

@@ -12,9 +12,9 @@ public class CtrlTutorial : CtrlScene
 			) {
 			img = new Image2D("P/tuto_"+Ctrl.theMainApp.nCurTutorial);
 		} else if (Ctrl.theMainApp.nCurTutorial == 14 && !def.isBandApp() && !def.isKakaoApp()) {
-			img = new Image2D(Ctrl.theMSR.Get(3), "14_google");
+			img = new Image2D(Ctrl.theMSR.Get(MSR.T), "14_google");
 		}else
-			img = new Image2D(Ctrl.theMSR.Get(3), Ctrl.theMainApp.nCurTutorial.ToString());
+			img = new Image2D(Ctrl.theMSR.Get(MSR.T), Ctrl.theMainApp.nCurTutorial.ToString());
 		MainApp.change2PopLayer(img);
 	}
 

@@ -28,30 +28,30 @@ public class CtrlYell : CtrlScene
 
 	public override void prepare()
 	{
-		Image2D image2D = cg.find(2, "ConfirmPopup");
-		MainApp.change2PopLayer(image2D);
-		px = GameManager.cx - (int)(image2D.getOrgWidth() / 2f);
-		py = GameManager.cy - (int)(image2D.getOrgHeight() / 2f);
-		image2D = new Image2D(2, "cr_btnNO");
-		MainApp.change2PopLayer(image2D);
-		image2D.setZ(nImgZ - 1f);
-		CtrlButton ctrlButton = new CtrlButton(px + 50, py + 210, image2D);
-		ctrlButton.setNotify(new CtrlNotify(this, 10L));
-		addChild(ctrlButton);
-		image2D = new Image2D("p/shop/btn5OK");
-		MainApp.change2PopLayer(image2D);
-		image2D.setZ(nImgZ - 1f);
-		ctrlButton = new CtrlButton(px + 370, py + 210, image2D);
-		ctrlButton.setNotify(new CtrlNotify(this, 20L));
-		addChild(ctrlButton);
-		image2D = new Image2D("P/shop/name_box").forceSize(400f, 0f);
-		MainApp.change2PopLayer(image2D);
-		image2D.setZ(nImgZ - 1f);
-		ctrlButton = new CtrlButton(GameManager.cx - 200, GameManager.cy - 20, image2D);
+		Image2D img = cg.find(2, "ConfirmPopup");
+		MainApp.change2PopLayer(img);
+		px = GameManager.cx - (int)(img.getOrgWidth() / 2f);
+		py = GameManager.cy - (int)(img.getOrgHeight() / 2f);
+		img = new Image2D(2, "cr_btnNO");
+		MainApp.change2PopLayer(img);
+		img.setZ(nImgZ - 1f);
+		CtrlButton btn = new CtrlButton(px + 50, py + 210, img);
+		btn.setNotify(new CtrlNotify(this, 10L));
+		addChild(btn);
+		img = new Image2D("p/shop/btn5OK");
+		MainApp.change2PopLayer(img);
+		img.setZ(nImgZ - 1f);
+		btn = new CtrlButton(px + 370, py + 210, img);
+		btn.setNotify(new CtrlNotify(this, 20L));
+		addChild(btn);
+		img = new Image2D("P/shop/name_box").forceSize(400f, 0f);
+		MainApp.change2PopLayer(img);
+		img.setZ(nImgZ - 1f);
+		btn = new CtrlButton(GameManager.cx - 200, GameManager.cy - 20, img);
 		// Tapping the name box sends id 1, which opens the keyboard. Every other id is passed on
 		// as a scene number.
-		ctrlButton.setNotify(new CtrlNotify(this, 1L));
-		addChild(ctrlButton);
+		btn.setNotify(new CtrlNotify(this, 1L));
+		addChild(btn);
 		// Locks the main command buttons while this popup is open. release() clears the lock.
 		CtrlMainCmdBtn.bKeyLock = true;
 		MainApp.change2PopLayer(cg.bg);
@@ -59,7 +59,7 @@ public class CtrlYell : CtrlScene
 
 	public override void onPaint()
 	{
-		cg.fillScreen(2147483648u, nImgZ);
+		cg.fillScreen(0x80000000u, nImgZ);
 		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
 		cg.drawString(1, def.getString(defText.Type.YELL), GameManager.cx, py + 70, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		if (strName.getText().Length > 0)
@@ -77,13 +77,13 @@ public class CtrlYell : CtrlScene
 		// the same text from being read again.
 		if (mKeyboard != null && mKeyboard.done && mKeyboard.text.Length > 0)
 		{
-			string text = mKeyboard.text.Trim();
+			string strInput = mKeyboard.text.Trim();
 			// Trimmed text is cut to 24 characters, e.g. a 30-character entry keeps its first 24.
-			if (text.Length > 24)
+			if (strInput.Length > 24)
 			{
-				text = text.Substring(0, 24);
+				strInput = strInput.Substring(0, 24);
 			}
-			strName.setText(text);
+			strName.setText(strInput);
 			mKeyboard = null;
 		}
 	}

@@ -29,9 +29,9 @@ public class CtrlLoadRes : CtrlScene {
         // other than 1 goes straight to scene 100.
         if(Ctrl.theMSR.nFileCheck > 0) {
             if(Ctrl.theMSR.nFileCheck == 1) {
-                int X = -180, Y= 44;
+                int dx = -180, dy= 44;
                 imgs[0].draw(x, y, 0);
-                imgs[0].draw(430 + X, 450 + Y, 0);
+                imgs[0].draw(430 + dx, 450 + dy, 0);
                 imgs[0].setZ(-10);
                 imgs[1].setZ(-10.1f);
 
@@ -40,13 +40,13 @@ public class CtrlLoadRes : CtrlScene {
                 if(Ctrl.theMSR.www != null) {
                     // Bar width scales 684 pixels by progress, e.g. 0.25 gives 171; zero is raised
                     // to 1 so the clip never has zero width.
-                    int w = (int) ((float) 684 * Ctrl.theMSR.www.progress);
+                    int w = (int) (684 * Ctrl.theMSR.www.progress);
                     if(w <= 0) w = 1;
                     imgs[1].setClipping(0, 0, w, 6);
-                    imgs[1].draw(438 + X, 469 + Y, 0);
+                    imgs[1].draw(438 + dx, 469 + dy, 0);
                     // Bytes shown are total size times progress, cut to an int, e.g. 4000 at 0.5
                     // reads 2000/4000.
-                    cg.drawString(1, string.Format(def.getString(defText.Type.RES_DOWNLOADING), (int) ((Ctrl.theMSR.nTotalSize) * Ctrl.theMSR.www.progress) + "/" + Ctrl.theMSR.nTotalSize), 440 + X, 484 + Y, 0, 0);
+                    cg.drawString(1, string.Format(def.getString(defText.Type.RES_DOWNLOADING), (int) ((Ctrl.theMSR.nTotalSize) * Ctrl.theMSR.www.progress) + "/" + Ctrl.theMSR.nTotalSize), 440 + dx, 484 + dy, 0, 0);
                         cg.txts[1].setZ(-11);
                         // Once the download completes, the next frame moves to scene 100.
                         if(Ctrl.theMSR.www.isDone) {
