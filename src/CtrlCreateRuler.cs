@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CtrlCreateRuler : CtrlScene {
 
-    MSFont txt = new MSFont(string.Empty);
+    MSFont txtDescription = new MSFont(string.Empty);
     MSFont strName = new MSFont(string.Empty);
     string[] strDescription;
 
@@ -23,10 +23,10 @@ public class CtrlCreateRuler : CtrlScene {
         for (int i = 0; tf.readScene(20000 + i); i++) {
             if (i == 0)
             {
-                int count = tf.getIntArg(0);
+                int nCount = tf.getIntArg(0);
 
-                imgs = new Image2D[count];
-                strDescription = new string[count];
+                imgs = new Image2D[nCount];
+                strDescription = new string[nCount];
             }
 
             imgs[i] = new Image2D(IMG.BTNS, tf.readNextLine().Trim());
@@ -40,9 +40,9 @@ public class CtrlCreateRuler : CtrlScene {
         addChild(btn);
 
 
-        CtrlButton btn2 = new CtrlButton(GameManager.cx -127 , GameManager.cy - 240, new Image2D(IMG.BTNS, "cr_name"));
-        btn2.setNotify(new CtrlNotify(this, 1));
-        addChild(btn2); 
+        CtrlButton btnName = new CtrlButton(GameManager.cx -127 , GameManager.cy - 240, new Image2D(IMG.BTNS, "cr_name"));
+        btnName.setNotify(new CtrlNotify(this, 1));
+        addChild(btnName); 
 
     }
 
@@ -50,7 +50,7 @@ public class CtrlCreateRuler : CtrlScene {
 
         strName.destroy();
 
-        txt.destroy();
+        txtDescription.destroy();
 
         // Assumes prepare ran, so imgs is not null.
         for (int i = 0; i < imgs.Length; i++) {
@@ -83,31 +83,31 @@ public class CtrlCreateRuler : CtrlScene {
         int MAX_X = GameManager.cx + 300;
         for (int i = 0; i < imgs.Length; i++) {
 
-            // Slots sit 150 px apart, shifted by the drag offset and by the snap offset _ax still
+            // Slots sit 150 px apart, shifted by the drag offset and by the snap offset (fSnapOffset) still
             // in progress.
-            int xx = MIN_X + i * 150 + (xScroll - (int)_ax);
+            int xSlot = MIN_X + i * 150 + (xScroll - (int)fSnapOffset);
 
-            // Wrap slots that leave the 600 px strip to the other end. For example, xx = MIN_X -
+            // Wrap slots that leave the 600 px strip to the other end. For example, xSlot = MIN_X -
             // 60 becomes MAX_X + 63.
-            if (xx < MIN_X - 50) {
-                xx = MAX_X - (MIN_X - 123 - xx);
+            if (xSlot < MIN_X - 50) {
+                xSlot = MAX_X - (MIN_X - 123 - xSlot);
             }
-            else if (xx > MAX_X + 50) {
-                xx = MIN_X + (xx - 123 - MAX_X);
+            else if (xSlot > MAX_X + 50) {
+                xSlot = MIN_X + (xSlot - 123 - MAX_X);
             }
 
 
 
             // Mathf.Abs on an int gives an int, so these divisions truncate. At 110 px from
-            // centre, a1 = 90 (scale 0.9) and a2 = 78 (alpha 0.78).
-            float a1 = 100f - Mathf.Abs(xx - GameManager.cx) / 11;
-            float a2 = 100f - Mathf.Abs(xx - GameManager.cx) / 5;
-            imgs[i].setAlpha(a2 / 100f);
-            imgs[i].setScale(a1 / 100f);
+            // centre, fScale = 90 (scale 0.9) and fAlpha = 78 (alpha 0.78).
+            float fScale = 100f - Mathf.Abs(xSlot - GameManager.cx) / 11;
+            float fAlpha = 100f - Mathf.Abs(xSlot - GameManager.cx) / 5;
+            imgs[i].setAlpha(fAlpha / 100f);
+            imgs[i].setScale(fScale / 100f);
             // Z follows scale, so the portrait nearest the centre gets the lowest z and draws in
             // front.
-            imgs[i].setZ(-1f - (a1 / 10000f));
-            imgs[i].draw(xx, GameManager.cy, exPlane.Anchor.MidCenter);
+            imgs[i].setZ(-1f - (fScale / 10000f));
+            imgs[i].draw(xSlot, GameManager.cy, exPlane.Anchor.MidCenter);
         }
         // This must run after the loop, because _getTopIndex reads the z values just set.
         nSelected = _getTopIndex();
@@ -115,32 +115,32 @@ public class CtrlCreateRuler : CtrlScene {
         // On release, measure how far the selected portrait is from centre so it can be animated
         // into place.
         if (bAuto) {
-            orgA = imgs[nSelected].getPosX() - GameManager.cx;
-            ax = _ax = 0;
+            nSnapDist = imgs[nSelected].getPosX() - GameManager.cx;
+            fSnapStep = fSnapOffset = 0;
             bAuto = false;
         }
         // The snap step grows by 3 px each frame. Once it passes the distance, the whole offset
         // moves into xScroll and the animation ends.
-        if (orgA != 0) {
-            ax += 3;
-            if (Mathf.Abs(orgA) < ax) {
-                _ax = ax = 0;
-                xScroll -= orgA;
-                orgA = 0;
+        if (nSnapDist != 0) {
+            fSnapStep += 3;
+            if (Mathf.Abs(nSnapDist) < fSnapStep) {
+                fSnapOffset = fSnapStep = 0;
+                xScroll -= nSnapDist;
+                nSnapDist = 0;
             }
             else {
-                _ax = ax;
-                if(orgA < 0)
-                    _ax = -_ax;
+                fSnapOffset = fSnapStep;
+                if(nSnapDist < 0)
+                    fSnapOffset = -fSnapOffset;
             }
         }
 
-        txt.drawString(strDescription[nSelected], 220, GameManager.ASH - 120).setFontSize(15);
+        txtDescription.drawString(strDescription[nSelected], 220, GameManager.ASH - 120).setFontSize(15);
 
 
-        Image2D img3 = cg.find(-1, "cr_selected");
-        img3.setScale(imgs[nSelected].obj.transform.localScale);
-        img3.draw(imgs[nSelected].getPosX(), imgs[nSelected].getPosY(), exPlane.Anchor.MidCenter).setZ(-1.5f);
+        Image2D imgSelected = cg.find(-1, "cr_selected");
+        imgSelected.setScale(imgs[nSelected].obj.transform.localScale);
+        imgSelected.draw(imgs[nSelected].getPosX(), imgs[nSelected].getPosY(), exPlane.Anchor.MidCenter).setZ(-1.5f);
 
 
 
@@ -185,22 +185,22 @@ public class CtrlCreateRuler : CtrlScene {
 
     string makeShort(string raw, int nLen)
     {
-        byte[] utf8_getBytes = System.Text.Encoding.Default.GetBytes(raw);
-        byte[] utf8_getBytes2 = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, utf8_getBytes);
-        string conv_str = System.Text.Encoding.UTF8.GetString(utf8_getBytes2);
-        if (conv_str.Length > nLen)
-            conv_str = conv_str.Substring(0, nLen);
+        byte[] arrBytes = System.Text.Encoding.Default.GetBytes(raw);
+        byte[] arrUtf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, arrBytes);
+        string strConv = System.Text.Encoding.UTF8.GetString(arrUtf8Bytes);
+        if (strConv.Length > nLen)
+            strConv = strConv.Substring(0, nLen);
 
-        return conv_str;
+        return strConv;
     }
 
     int getUTF8TextLength(string str)
     {
-        byte[] utf8_getBytes = System.Text.Encoding.Default.GetBytes(str);
-        byte[] utf8_getBytes2 = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, utf8_getBytes);
-        string conv_str = System.Text.Encoding.UTF8.GetString(utf8_getBytes2);
+        byte[] arrBytes = System.Text.Encoding.Default.GetBytes(str);
+        byte[] arrUtf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.UTF8, arrBytes);
+        string strConv = System.Text.Encoding.UTF8.GetString(arrUtf8Bytes);
 
-        return conv_str.Length;
+        return strConv.Length;
     }
 
     override public void procBtnNotification()
@@ -236,20 +236,20 @@ public class CtrlCreateRuler : CtrlScene {
     }
 
     int _getTopIndex() {
-        float z = 0;
-        int n = 0;
+        float fMinZ = 0;
+        int nTop = 0;
         for (int i = 0; i < imgs.Length; i++) {
-            float a = imgs[i].obj.transform.localPosition.z;
-            if (z > a) {
-                z = a;
-                n = i;
+            float fZ = imgs[i].obj.transform.localPosition.z;
+            if (fMinZ > fZ) {
+                fMinZ = fZ;
+                nTop = i;
             }
         }
-        return n;
+        return nTop;
     }
 
-    int orgA;
-    float ax, _ax;
+    int nSnapDist;
+    float fSnapStep, fSnapOffset;
 
     bool bAuto;
 
@@ -260,8 +260,8 @@ public class CtrlCreateRuler : CtrlScene {
             return base.onPressed(px, py);
 
         // A new drag cannot start while a snap is still running.
-        if (orgA == 0) {
-            ox = px;
+        if (nSnapDist == 0) {
+            xLast = px;
             bGrab = true;
         }
         return base.onPressed(px, py);
@@ -270,11 +270,11 @@ public class CtrlCreateRuler : CtrlScene {
     public override bool onDragged(int px, int py) {
         if (bGrab) {
 
-            if (px != ox) {
-                xScroll -= ox - px;
+            if (px != xLast) {
+                xScroll -= xLast - px;
                 // C# % keeps the sign, so xScroll stays within -600..600, one full strip width.
                 xScroll %= 600;
-                ox = px;
+                xLast = px;
             }
         }
 
@@ -290,6 +290,6 @@ public class CtrlCreateRuler : CtrlScene {
 
     bool bGrab;
     int xScroll;
-    int ox, lx;
+    int xLast, lx;
 
 }
