@@ -16,11 +16,11 @@ public class CtrlCardShop : CtrlScene
 		setBounds(0f, 0f, GameManager.ASW, GameManager.ASH);
 		for (int i = 0; i < 3; i++)
 		{
-			CtrlButton btn = new CtrlButton(px + 90 + i * 240, py + 245, new Image2D(2, "shop_c" + (1 + i)));
+			CtrlButton btn = new CtrlButton(px + 90 + i * 240, py + 245, new Image2D(IMG.BTNS, "shop_c" + (1 + i)));
 			// Top row sends IDs 10..12 and the row below sends 13..15, matching each column.
 			btn.setNotify(new CtrlNotify(this, 10 + i));
 			addChild(btn);
-			btn = new CtrlButton((int)btn.x, (int)btn.y + 80, new Image2D(2, "shop_c" + (4 + i)));
+			btn = new CtrlButton((int)btn.x, (int)btn.y + 80, new Image2D(IMG.BTNS, "shop_c" + (4 + i)));
 			btn.setNotify(new CtrlNotify(this, 10 + i + 3));
 			addChild(btn);
 		}

@@ -19,13 +19,13 @@ public class CtrlConfirmAccount : CtrlScene
 	}
 	public override void prepare()
 	{
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 		// Popup origin is derived by centering the original image size on the screen center.
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
 
 		//==== NO
-		backImg = new Image2D( 2, "cr_btnNO" );
+		backImg = new Image2D( IMG.BTNS, "cr_btnNO" );
 		backImg.setZ(nImgZ-1);
 		CtrlButton btnNo = new CtrlButton(px+50,py+210,backImg);
 		// NO notifies 10 and OK notifies 20; the handler must match these IDs.
@@ -33,7 +33,7 @@ public class CtrlConfirmAccount : CtrlScene
 		addChild(btnNo);
 		
 		//==== OK
-		backImg = new Image2D( 2, "cr_btnOK" );
+		backImg = new Image2D( IMG.BTNS, "cr_btnOK" );
 		backImg.setZ(nImgZ-1);
 		CtrlButton btnOk = new CtrlButton(px+370,py+210,backImg);
 		btnOk.setNotify(new CtrlNotify(this, 20));
@@ -48,8 +48,8 @@ public class CtrlConfirmAccount : CtrlScene
 		cg.fillScreen(0x80000000, nImgZ);
 		
 
-		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(nImgZ-0.1f);
-		cg.draw(2, "ConfirmTxt_make",      GameManager.cx, py+20, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(nImgZ-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmTxt_make",      GameManager.cx, py+20, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
 
 
 		int txtY = GameManager.cy-70;

@@ -19,19 +19,19 @@ public class CtrlConfirmAuthID : CtrlScene
 		base.release();
 	}
 	public override void prepare() {
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
 		
 		//==== NO
-		backImg = new Image2D( 2, "cr_btnNO" );
+		backImg = new Image2D( IMG.BTNS, "cr_btnNO" );
 		backImg.setZ(nImgZ-1);
 		CtrlButton btnNo = new CtrlButton(px+50,py+210,backImg);
 		btnNo.setNotify(new CtrlNotify(this, 10));
 		addChild(btnNo);
 		
 		//==== OK
-		backImg = new Image2D( 2, "cr_btnOK" );
+		backImg = new Image2D( IMG.BTNS, "cr_btnOK" );
 		backImg.setZ(nImgZ-1);
 		CtrlButton btnOk = new CtrlButton(px+370,py+210,backImg);
 		btnOk.setNotify(new CtrlNotify(this, 20));
@@ -44,9 +44,9 @@ public class CtrlConfirmAuthID : CtrlScene
 		cg.fillScreen(0x80000000, nImgZ);
 		
 
-		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(nImgZ-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(nImgZ-0.1f);
 
-		cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
+		cg.draw(IMG.BTNS, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter).setZ(nImgZ-0.2f);
 
 
 

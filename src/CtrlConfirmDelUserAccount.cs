@@ -20,7 +20,7 @@ public class CtrlConfirmDelUserAccount : CtrlScene
 	public override void prepare() {
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 	    MainApp.change2PopLayer(backImg);
 
 		px = GameManager.cx-(int)backImg.getOrgWidth()/2;
@@ -31,7 +31,7 @@ public class CtrlConfirmDelUserAccount : CtrlScene
 		//==== btn
 		for (int i=0; i<2; i++) {
 			string resStr = i==0 ? "cr_btnNO" : "cr_btnOK";
-			Image2D img = new Image2D( 2, resStr);
+			Image2D img = new Image2D( IMG.BTNS, resStr);
 			MainApp.change2PopLayer(img);
 			img.setZ(zBase-0.2f);
 			// NO sits at px+50 and OK at px+370; notify IDs are 10 (NO) and 11 (OK).
@@ -56,7 +56,7 @@ public class CtrlConfirmDelUserAccount : CtrlScene
         
 
 		cg.fillScreen(0x80000000, zBase);
-		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 
 		if (nType == 0) {
 			cg.drawString(0,def.getString(defText.Type.DEL_USERACCOUNT_MSG),  GameManager.cx, py+60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);

@@ -16,7 +16,7 @@ public class CtrlConfirmExpandSlot : CtrlScene
 	{
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 	    MainApp.change2PopLayer(backImg);
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
@@ -25,7 +25,7 @@ public class CtrlConfirmExpandSlot : CtrlScene
 		//==== btn
 		for (int i=0; i<2; i++) {
 			string resStr = i==0 ? "cr_btnNO" : "cr_btnOK";
-			Image2D img = new Image2D( 2, resStr);
+			Image2D img = new Image2D( IMG.BTNS, resStr);
 		    MainApp.change2PopLayer(img);
 			img.setZ(zBase-0.2f);
 			CtrlButton btn = new CtrlButton(px+50+i*320,py+210,img);
@@ -44,16 +44,16 @@ public class CtrlConfirmExpandSlot : CtrlScene
 	{
 		cg.fillScreen(0x80000000, zBase);
 		
-		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 		
-		cg.draw(2, "ConfirmTxt_buy",      GameManager.cx, py+20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.draw(IMG.BTNS, "ConfirmTxt_buy",      GameManager.cx, py+20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		// Price text is built once and cached; the index assumes nMaxInven is a multiple of 5,
 		// e.g. 45 slots gives 45/5-8 = 1.
 		if ( cg.txts[1] == null ) cg.txts[1] = new MSFont( Ext.convertMoney( def.SLOTEXPAND_AMOUNT[MainApp.my.nMaxInven/5-8] ) );
 		cg.drawString(2,def.getString(defText.Type.BUY_SLOT),  GameManager.cx, py+80, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		// Icon (35 px) plus text are centered together; the text starts 35 px right of the icon.
 		int txtX  = GameManager.cx - (cg.txts[1].getTextWidth()+35)/2;
-		cg.draw(2, "rewardIcon0",      txtX, py+140, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
+		cg.draw(IMG.BTNS, "rewardIcon0",      txtX, py+140, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		txtX += 35;
 		cg.drawString(1,txtX,  py+140, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase-0.2f);
 		

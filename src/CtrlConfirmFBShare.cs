@@ -18,7 +18,7 @@ public class CtrlConfirmFBShare : CtrlScene
 	public override void prepare() {
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 	    MainApp.change2PopLayer(backImg);
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
@@ -28,9 +28,9 @@ public class CtrlConfirmFBShare : CtrlScene
 		for (int i=0; i<2; i++) {
 			string resStr = i==0 ? "cr_btnNO" : "btnShare";
 			
-			Image2D img = new Image2D( 2, resStr);
+			Image2D img = new Image2D( IMG.BTNS, resStr);
 			// When logged into Band the share button uses the alternate texture.
-			if ( i == 1 && MainApp.IsLoggedInBand() ) img.setTexture(2, "btnShare2");
+			if ( i == 1 && MainApp.IsLoggedInBand() ) img.setTexture(IMG.BTNS, "btnShare2");
 		    MainApp.change2PopLayer(img);
 			img.setZ(zBase-0.2f);
 			CtrlButton btn = new CtrlButton(px+50+i*320,py+210,img);
@@ -53,7 +53,7 @@ public class CtrlConfirmFBShare : CtrlScene
 		cg.fillScreen(0x80000000, zBase);
 		
 		
-		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 
 		// Messages are built only once per popup; an nType outside the listed ranges leaves str
 		// null and nothing is drawn.

@@ -19,14 +19,14 @@ public class CtrlConfirmGoldMine : CtrlScene
 	public override void prepare() {
         setBounds(0, 0, GameManager.ASW,GameManager.ASH);
         //==== popup
-        Image2D backImg = cg.find(2, "ConfirmPopup");
+        Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
         px = GameManager.cx- (int)backImg.getOrgWidth()/2;
         py = GameManager.cy-(int)backImg.getOrgHeight()/2;
 
 		CtrlMainCmdBtn.bKeyLock = true;
         //==== btn
         for (int i=0; i<2; i++) {
-            CtrlButton btn = new CtrlButton(px+50+i*320, py+210, new Image2D(2, i==0?"cr_btnNO" : "cr_btnOK"));
+            CtrlButton btn = new CtrlButton(px+50+i*320, py+210, new Image2D(IMG.BTNS, i==0?"cr_btnNO" : "cr_btnOK"));
             // Notify ID is 10 + nType*2 + i, so after subtracting 10 even values are NO and odd
             // values are YES for that type, e.g. type 4 YES gives 9.
             btn.setNotify(new CtrlNotify(this, 10+nType*2+i));
@@ -58,23 +58,23 @@ public class CtrlConfirmGoldMine : CtrlScene
         cg.fillScreen(0x80000000);
 		
 		
-		cg.draw(2, "ConfirmPopup",      px, py, 0);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, 0);
 
 		int txtX = 0;
 		
 		switch ( nType ) {
 			case 0:
 				
-				cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
+				cg.draw(IMG.BTNS, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
 				cg.drawString(0,  def.getString(defText.Type.UP_GOLDMINE_CANCEL),   GameManager.cx, GameManager.cy-30, exPlane.Anchor.MidCenter);
 				
 				break;
 			case 1:
 				
-				cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
+				cg.draw(IMG.BTNS, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
 				// Icon and amount are centered together; the amount starts 35 px after the icon.
 				txtX = GameManager.cx - (cg.txts[0].getTextWidth()+35)/2;
-				cg.draw(2, "rewardIcon2",      txtX, py+140, exPlane.Anchor.MidLeft);
+				cg.draw(IMG.BTNS, "rewardIcon2",      txtX, py+140, exPlane.Anchor.MidLeft);
 				txtX += 35;
 				cg.drawString(0,txtX,  py+140, exPlane.Anchor.MidLeft);
 				cg.drawString(1,  def.getString(defText.Type.UP_GOLDMINE_NOWFINISH),   GameManager.cx, py+80, exPlane.Anchor.TopCenter);
@@ -82,26 +82,26 @@ public class CtrlConfirmGoldMine : CtrlScene
 				break;
 			case 4:	// 업그레이드 
 				txtX = GameManager.cx - (cg.txts[0].getTextWidth()+35)/2;
-				cg.draw(2, "rewardIcon1",      txtX-10, py+150, exPlane.Anchor.MidLeft);
+				cg.draw(IMG.BTNS, "rewardIcon1",      txtX-10, py+150, exPlane.Anchor.MidLeft);
 				txtX += 35;
 				cg.drawString(0,txtX-10,  py+150, exPlane.Anchor.MidLeft);
 				cg.drawString(1,  string.Format( def.getString(defText.Type.UPGRADE_GOLDMINE), nParam),   GameManager.cx, py+70, exPlane.Anchor.TopCenter);
 				break;
 			case 5: // 금광구입 
 				
-				cg.draw(2, "ConfirmTxt_buy",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
+				cg.draw(IMG.BTNS, "ConfirmTxt_buy",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
 				// The mine price is cached on first paint; the index is the current mine count
 				// minus 2.
 				if ( cg.txts[1] == null ) cg.txts[1] = new MSFont( Ext.convertMoney( def.GOLDMINE_AMOUNT[CtrlGoldMine.GOLDMINE_CNT-2] ) );
 				cg.drawString(2,def.getString(defText.Type.BUY_GOLDMINE),  GameManager.cx, py+80, exPlane.Anchor.TopCenter);
 				txtX = GameManager.cx - (cg.txts[1].getTextWidth()+35)/2;
-				cg.draw(2, "rewardIcon0",      txtX, py+140, exPlane.Anchor.MidLeft);
+				cg.draw(IMG.BTNS, "rewardIcon0",      txtX, py+140, exPlane.Anchor.MidLeft);
 				txtX += 35;
 				cg.drawString(1,txtX,  py+140, exPlane.Anchor.MidLeft);
 				break;
             case 6: // 수호신 해제
                 
-                cg.draw(2, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
+                cg.draw(IMG.BTNS, "ConfirmTxt_warning",      GameManager.cx, py+20, exPlane.Anchor.TopCenter);
                 cg.drawString(0,  def.getString(defText.Type.GM_GUARDER_CANCEL),   GameManager.cx, GameManager.cy-30, exPlane.Anchor.MidCenter);
                 
                 break;

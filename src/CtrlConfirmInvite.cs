@@ -22,13 +22,13 @@ public class CtrlConfirmInvite : CtrlScene
 	}
 	public override void prepare()
 	{
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
 	    MainApp.change2PopLayer(backImg);
 
 		//==== NO
-		backImg = new Image2D( 2, "cr_btnNO" );
+		backImg = new Image2D( IMG.BTNS, "cr_btnNO" );
 		// Buttons at nImgZ-1 sit in front of the popup image drawn at nImgZ-0.1.
 		backImg.setZ(nImgZ-1);
 		CtrlButton btnNo = new CtrlButton(px+50,py+210,backImg);
@@ -37,7 +37,7 @@ public class CtrlConfirmInvite : CtrlScene
 	    MainApp.change2PopLayer(backImg);
 		
 		//==== OK
-		backImg = new Image2D( 2, "cr_btnOK" );
+		backImg = new Image2D( IMG.BTNS, "cr_btnOK" );
 		backImg.setZ(nImgZ-1);
 		CtrlButton btnOk = new CtrlButton(px+370,py+210,backImg);
 		// Notify IDs are 10 (NO) and 20 (OK).
@@ -52,7 +52,7 @@ public class CtrlConfirmInvite : CtrlScene
 		cg.fillScreen(0x80000000, nImgZ);
 		
 
-		cg.draw(2, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ-0.1f);
 
 		int txtY = GameManager.cy-70;
 		// The Kakao build uses its own invite message.

@@ -17,7 +17,7 @@ public class CtrlConfirmLogout : CtrlScene
 	public override void prepare() {
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 	    MainApp.change2PopLayer(backImg);
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
@@ -27,7 +27,7 @@ public class CtrlConfirmLogout : CtrlScene
 		//==== btn
 		for (int i=0; i<2; i++) {
 			string resStr = i==0 ? "cr_btnNO" : "cr_btnOK";
-			Image2D img = new Image2D( 2, resStr);
+			Image2D img = new Image2D( IMG.BTNS, resStr);
 		    MainApp.change2PopLayer(img);
 			img.setZ(zBase-0.2f);
 			CtrlButton btn = new CtrlButton(px+50+i*320,py+210,img);
@@ -51,7 +51,7 @@ public class CtrlConfirmLogout : CtrlScene
 		cg.fillScreen(0x80000000, zBase);
 
         
-		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 
 		// Message sits at py+80, above the buttons at py+210.
 		cg.drawString(0,def.getString(defText.Type.LOGOUT_MSG),  GameManager.cx, py+80, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase-0.2f);

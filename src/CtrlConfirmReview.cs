@@ -16,14 +16,14 @@ public class CtrlConfirmReview : CtrlScene
 	{
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
 
 		//==== btn
 		for (int i=0; i<3; i++) {
 			// Buttons are spaced 178 px apart starting at px+30.
-			CtrlButton btn = new CtrlButton(px+30+i*178,py+210,new Image2D( 2, "review"+i));
+			CtrlButton btn = new CtrlButton(px+30+i*178,py+210,new Image2D( IMG.BTNS, "review"+i));
 			btn.setNotify(new CtrlNotify(this, 10+i));
 			addChild(btn);
 		}
@@ -42,7 +42,7 @@ public class CtrlConfirmReview : CtrlScene
 		cg.fillScreen(0x80000000);
 		
 		
-		cg.draw(2, "ConfirmPopup",      px, py, 0);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, 0);
 
 		cg.drawString(0,def.getString(defText.Type.REVIEW_TXT),  GameManager.cx, GameManager.cy-35, exPlane.Anchor.MidCenter);
 		

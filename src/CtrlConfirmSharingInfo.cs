@@ -17,7 +17,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 	public override void prepare() {
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 	    MainApp.change2PopLayer(backImg);
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
@@ -54,7 +54,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 		Ctrl.theMainApp.drawBG(0);
 		
 		cg.fillScreen(0x80000000, zBase);
-		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 		
 		// The title is tinted yellow to set it apart from the body text.
 		cg.drawString(0,def.getString(defText.Type.SHARING_INFO_TITLE),  GameManager.cx, py+50, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(0xFFFFFF00).setZ(zBase-0.2f);

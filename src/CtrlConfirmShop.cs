@@ -18,7 +18,7 @@ public class CtrlConfirmShop : CtrlScene {
 	{
 		setBounds(0, 0, GameManager.ASW, GameManager.ASH);
 
-		Image2D imgBack = cg.find(2, "ConfirmPopup");
+		Image2D imgBack = cg.find(IMG.BTNS, "ConfirmPopup");
 		// Centres the popup: px, py are its top-left corner, so all buttons and text below are
 		// offsets from it.
 		px = GameManager.cx - (int)imgBack.getOrgWidth() / 2;
@@ -29,12 +29,12 @@ public class CtrlConfirmShop : CtrlScene {
 		// sends 11.
 		for (int i = 0; i < 2; i++) {
 			Image2D img;
-			if(i == 0)	img = new Image2D(2, "cr_btnNO");
+			if(i == 0)	img = new Image2D(IMG.BTNS, "cr_btnNO");
 			else {
 				if(Ctrl.theMainApp.nBuyItem == 81){
 					img = new Image2D("P/shop/btn25OK");
 				}else{
-					img = new Image2D(2, "cr_btnOK");
+					img = new Image2D(IMG.BTNS, "cr_btnOK");
 				}
 			}
 			MainApp.change2PopLayer(img);
@@ -75,8 +75,8 @@ public class CtrlConfirmShop : CtrlScene {
 	public override void onPaint()
 	{
 		cg.fillScreen(0x80000000u);
-		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER);
-		cg.draw(2, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER);
+		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER);
+		cg.draw(IMG.BTNS, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER);
 		cg.drawString(0, strTxt, GameManager.cx, GameManager.cy - 30, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER);
 		if(strTxt2.Length > 0) {
 			cg.drawString(1, strTxt2, GameManager.cx, GameManager.cy + 15, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setColor(0xFFF0F000).setFontSize(MSFont.DEFAULT_SIZE - 2);			

@@ -57,13 +57,13 @@ public class CtrlDailyBonus : CtrlScene
 	}
 
 	public override void prepare() {
-		Image2D imgBack = cg.find(2, "ConfirmPopup");
+		Image2D imgBack = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx - (int)imgBack.getOrgWidth() / 2;
 		py = GameManager.cy - (int)imgBack.getOrgHeight() / 2;
 
 		setBounds(px, py, (int)imgBack.getOrgWidth(), (int)imgBack.getOrgHeight());
 
-		Image2D img = new Image2D(2, "cr_btnOK");
+		Image2D img = new Image2D(IMG.BTNS, "cr_btnOK");
 		img.setZ(nImgZ - 1);
 
 		CtrlButton btn = new CtrlButton(px + 210, py + 210, img);
@@ -79,7 +79,7 @@ public class CtrlDailyBonus : CtrlScene
 	{
 		cg.fillScreen(0x80000000u, nImgZ);
 
-		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0)
+		cg.draw(IMG.BTNS, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0)
 			.setZ(nImgZ-0.1f);
 		cg.drawString(22, "Attendance Bonus", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, 0)
 			.setColor(0xFFFFFF00)

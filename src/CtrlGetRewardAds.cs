@@ -20,11 +20,11 @@ public class CtrlGetRewardAds : CtrlScene
 	}
 
 	public override void prepare() {
-		Image2D imgBack = cg.find(2, "ConfirmPopup");
+		Image2D imgBack = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx - (int)imgBack.getOrgWidth() / 2;
 		py = GameManager.cy - (int)imgBack.getOrgHeight() / 2;
 
-		Image2D img = new Image2D(2, "cr_btnOK");
+		Image2D img = new Image2D(IMG.BTNS, "cr_btnOK");
 		img.setZ(nImgZ - 1);
 		
 		CtrlButton btn = new CtrlButton(px + 210, py + 210, img);
@@ -37,7 +37,7 @@ public class CtrlGetRewardAds : CtrlScene
 		// Every layer sits just in front of nImgZ, and the button at nImgZ - 1 is kept in front of
 		// all of them.
 		cg.fillScreen(0x80000000u, nImgZ);
-		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ-0.1f);
 		cg.drawString(23, strMsg, GameManager.cx, GameManager.cy-70, exPlane.Anchor.TopCenter, 0).setZ(nImgZ-0.2f);
 
 		base.onPaint();

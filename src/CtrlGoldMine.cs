@@ -297,7 +297,7 @@ public class CtrlGoldMine : CtrlScene
                 // frames do not stack them.
                 if (!btns[i].bOn && getChildByID(20 + i) == null)
                 {
-                    btnAdd[i] = new CtrlButton(btns[i].x + 48f, btns[i].y + 150f, new Image2D(2, "tr_add"));
+                    btnAdd[i] = new CtrlButton(btns[i].x + 48f, btns[i].y + 150f, new Image2D(IMG.BTNS, "tr_add"));
                     btnAdd[i].setNotify(new CtrlNotify(this, 20 + i));
                     addChild(btnAdd[i]);
                 }

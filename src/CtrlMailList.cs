@@ -34,18 +34,18 @@ public class CtrlMailList : CtrlScene
 
         scrollMgr = new ScrollMgr();
         scrollMgr.setBounds(clipScene);
-        CtrlScrollBar scrollBar = new CtrlScrollBar(new Image2D(2, "mail_scroll"), new Image2D(2, "qt_bar"), 0);
+        CtrlScrollBar scrollBar = new CtrlScrollBar(new Image2D(IMG.BTNS, "mail_scroll"), new Image2D(IMG.BTNS, "qt_bar"), 0);
         scrollBar.setBounds(x + width - 50, y + 60 + 35 + 15, 32, 278);
         scrollBar.setNotify(new CtrlNotify(this, -1));
         scrollBar.bVetical = true;
         scrollBar.linkScrollMgr(scrollMgr);
         addChild(scrollBar);
 
-        CtrlButton ctrlRcvAll = new CtrlButton(x + 757 - 175, y + 50, new Image2D(2, "mail_recvAll"));
+        CtrlButton ctrlRcvAll = new CtrlButton(x + 757 - 175, y + 50, new Image2D(IMG.BTNS, "mail_recvAll"));
         ctrlRcvAll.setNotify(new CtrlNotify(this, 101));
         addChild(ctrlRcvAll);
 
-        CtrlButton ctrlBack = new CtrlButton(x + 757 - 50, y + 8, new Image2D(2, "qt_back"));
+        CtrlButton ctrlBack = new CtrlButton(x + 757 - 50, y + 8, new Image2D(IMG.BTNS, "qt_back"));
         ctrlBack.nExpandArea = 30; 
         ctrlBack.setNotify(new CtrlNotify(this, 99));
         addChild(ctrlBack);

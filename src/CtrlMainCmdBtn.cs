@@ -15,7 +15,7 @@ public class CtrlMainCmdBtn : CtrlScene
         int px = 0;
         for (int i = 0; i < 5; i++)  /* px 조정하면서 하드코딩으로 넣음*/
         {            
-            Image2D img = new Image2D(2, "mBtn" + i);
+            Image2D img = new Image2D(IMG.BTNS, "mBtn" + i);
             // Each button gets a slightly different depth. The background sits one unit beyond,
             // and the highlight one step past the last button.
             img.setZ(nImgZ -= 0.00001f);
@@ -28,7 +28,7 @@ public class CtrlMainCmdBtn : CtrlScene
     }    
     public override void onPaint()
     {
-        Image2D imgBg = cg.find(2, "mBtnBG");
+        Image2D imgBg = cg.find(IMG.BTNS, "mBtnBG");
         imgBg.draw(x, y , 0).setZ(nImgZ + 1);
 
         // Pins the buttons back to the bar's row every frame.
@@ -38,7 +38,7 @@ public class CtrlMainCmdBtn : CtrlScene
         /////////////////////////////////////////////////////////////
         if (_cmd >= 1000)
         {
-            Image2D imgEff = cg.find(2, "mBtnEff");
+            Image2D imgEff = cg.find(IMG.BTNS, "mBtnEff");
             // Command 1000 (the first button) shows no highlight. The others draw it only when the
             // button is at rest scale 1.0.
             if (_cmd == 1000)

@@ -54,14 +54,14 @@ public class CtrlMainMenu : CtrlScene
 
     public override void prepare()
     {
-        imgs[IMGS_PRTN] = new Image2D(2, "iconProtection");
-        imgs[IMGS_PRTN_BG] = new Image2D(2, "bgProtection").forceSize(150, -1);
-        imgs[IMGS_PROMOTION_BTN] = new Image2D(2, "ConfirmPopup").forceSize(-1, 188);
+        imgs[IMGS_PRTN] = new Image2D(IMG.BTNS, "iconProtection");
+        imgs[IMGS_PRTN_BG] = new Image2D(IMG.BTNS, "bgProtection").forceSize(150, -1);
+        imgs[IMGS_PROMOTION_BTN] = new Image2D(IMG.BTNS, "ConfirmPopup").forceSize(-1, 188);
 
         setBounds(0, 0, GameManager.ASW, GameManager.ASH);
 
         CtrlButton pBtn;
-        pBtn = new CtrlButton(202, 10, new Image2D(2, "btnMyInfo"));
+        pBtn = new CtrlButton(202, 10, new Image2D(IMG.BTNS, "btnMyInfo"));
         pBtn.setNotify(new CtrlNotify(this, 10));
         addChild(pBtn);
 
@@ -71,7 +71,7 @@ public class CtrlMainMenu : CtrlScene
         {
             // Buttons start at the right edge (x = ASW) and slide 130 left, staggered 40 ms, at y
             // 80, 170 and 260. IDs 30–32 must match the SafeUpdateNoti calls in onPaint.
-            CtrlNotiButton notiBtn = new CtrlNotiButton(GameManager.ASW, 80 + i * 90, new Image2D(2, arrIcons[i]).forceSize(80, 80), new Image2D("P/main_infoNoti"));
+            CtrlNotiButton notiBtn = new CtrlNotiButton(GameManager.ASW, 80 + i * 90, new Image2D(IMG.BTNS, arrIcons[i]).forceSize(80, 80), new Image2D("P/main_infoNoti"));
             notiBtn.prepareMove(-130, 0, 25, 0, 420, i * 40);
             notiBtn.setNotify(new CtrlNotify(this, 30 + i));
             addChild(notiBtn);
@@ -250,7 +250,7 @@ public class CtrlMainMenu : CtrlScene
         {
             if (getChildByID(33) == null)
             {
-                CtrlNotiButton pBtn = new CtrlNotiButton(GameManager.ASW, 350, new Image2D(2, "iconGeneral").forceSize(-1, 80), new Image2D("P/main_infoNoti"));
+                CtrlNotiButton pBtn = new CtrlNotiButton(GameManager.ASW, 350, new Image2D(IMG.BTNS, "iconGeneral").forceSize(-1, 80), new Image2D("P/main_infoNoti"));
 
                 pBtn.bNoti = true;
                 pBtn.prepareMove(-130, 0, 25, 0, 420, 120);
@@ -277,7 +277,7 @@ public class CtrlMainMenu : CtrlScene
 
                 if (!bPromotionHide && getChildByID(708) == null)
                 {
-                    CtrlButton pBtn = new CtrlButton(GameManager.cx + 134, GameManager.cy - 142, new Image2D(2, "btnCancel"));
+                    CtrlButton pBtn = new CtrlButton(GameManager.cx + 134, GameManager.cy - 142, new Image2D(IMG.BTNS, "btnCancel"));
                     pBtn.setNotify(new CtrlNotify(this, 708));
                     addChild(pBtn);
                 }
@@ -296,7 +296,7 @@ public class CtrlMainMenu : CtrlScene
 
             if (getChildByID(707) == null)
             {
-                Image2D img = new Image2D(2, "bt_promotion").forceSize(-1, 51);
+                Image2D img = new Image2D(IMG.BTNS, "bt_promotion").forceSize(-1, 51);
                 int x2 = GameManager.cx - 70;
                 int y2 = GameManager.cy - 50;
                 // When rebuilt while hidden, the button is created straight at its collapsed spot.

@@ -32,7 +32,7 @@ public class CtrlManaShop : CtrlScene
         if (Ctrl.theMainApp.getLastState() != 11L)
         {
             CtrlButton btn;
-            btn = new CtrlButton(25, 8, new Image2D(2, "btnBack"));
+            btn = new CtrlButton(25, 8, new Image2D(IMG.BTNS, "btnBack"));
             btn.setNotify(new CtrlNotify(this, 999L));
             addChild(btn);
         }
@@ -41,7 +41,7 @@ public class CtrlManaShop : CtrlScene
         for (int i = 0; i < nPackCnt; i++)
         {
             CtrlButton btn;
-            btn = new CtrlButton(px + 40 + i * 190, py + 250, new Image2D(2, "shop_btnBuy"));
+            btn = new CtrlButton(px + 40 + i * 190, py + 250, new Image2D(IMG.BTNS, "shop_btnBuy"));
             // Buy buttons notify 10 to 13, one per pack index, apart from the back button's 999.
             btn.setNotify(new CtrlNotify(this, 10 + i));
             addChild(btn);

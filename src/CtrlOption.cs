@@ -66,7 +66,7 @@ public class CtrlOption : CtrlScene
 		
 		// 슬라이드 - Volume
 		for( int i = 0; i < 3; i++ ){
-			CtrlScrollBar s = new CtrlScrollBar( new Image2D( 2, "op_bar" ), new Image2D( 2, "op_bar2" ), 0);
+			CtrlScrollBar s = new CtrlScrollBar( new Image2D( IMG.BTNS, "op_bar" ), new Image2D( IMG.BTNS, "op_bar2" ), 0);
 			s.setBounds( px + 60 + i * 201, py+206+dyVolume, 120, 8 );
 			s.setNotify( new CtrlNotify( this, 1+i ) );
 			
@@ -96,7 +96,7 @@ public class CtrlOption : CtrlScene
 		// elsewhere and the rest move to a single column.
 		if( def.isBandApp() ){
 			for( int i = 0; i < 4; i++ ){
-				CtrlButton b = new CtrlButton( px+669 + (i%2)*118, py+55+ (i/2)* 50, new Image2D(2, "btnOp" + i ) );
+				CtrlButton b = new CtrlButton( px+669 + (i%2)*118, py+55+ (i/2)* 50, new Image2D(IMG.BTNS, "btnOp" + i ) );
 				b.setNotify( new CtrlNotify( this, 70 + i ) );
 				addChild( b );
 			}
@@ -104,21 +104,21 @@ public class CtrlOption : CtrlScene
 		else if( def.isKakaoApp() ){
 			if( Locale.isKorea() ){
 				for( int i = 0; i < 2; i++ ){
-					CtrlButton b = new CtrlButton( px+669 + (i%2)*118, py+55, new Image2D(2, "btnOp" + i ) );
+					CtrlButton b = new CtrlButton( px+669 + (i%2)*118, py+55, new Image2D(IMG.BTNS, "btnOp" + i ) );
 					b.setNotify( new CtrlNotify( this, 70 + i ) );
 					addChild( b );
 				}
 				
 				if( !MainApp.bGuest )
 				{
-					CtrlButton b = new CtrlButton( px+669, py+55 +50, new Image2D(2, "btnBoard") );
+					CtrlButton b = new CtrlButton( px+669, py+55 +50, new Image2D(IMG.BTNS, "btnBoard") );
 					b.setNotify( new CtrlNotify( this, 73 ) );
 					addChild( b );
 				}
 			}
 			else{
 				for( int i = 0; i < 2; i++ ){
-					CtrlButton b = new CtrlButton( px+725, py+55 + i * 50, new Image2D(2, "btnOp" + i ) );
+					CtrlButton b = new CtrlButton( px+725, py+55 + i * 50, new Image2D(IMG.BTNS, "btnOp" + i ) );
 					b.setNotify( new CtrlNotify( this, 70 + i ) );
 					addChild( b );
 				}
@@ -127,14 +127,14 @@ public class CtrlOption : CtrlScene
 		else{
 			if( Locale.isKorea() ){
 				for( int i = 0; i < 3; i++ ){
-					CtrlButton b = new CtrlButton( px+669 + (i%2)*118, py+55+ (i/2)* 50, new Image2D(2, "btnOp" + i ) );
+					CtrlButton b = new CtrlButton( px+669 + (i%2)*118, py+55+ (i/2)* 50, new Image2D(IMG.BTNS, "btnOp" + i ) );
 					b.setNotify( new CtrlNotify( this, 70 + i ) );
 					addChild( b );
 				}
 			}
 			else{
 				for( int i = 0; i < 2; i++ ){
-					CtrlButton b = new CtrlButton( px+725, py+55 + i * 50, new Image2D(2, "btnOp" + i ) );
+					CtrlButton b = new CtrlButton( px+725, py+55 + i * 50, new Image2D(IMG.BTNS, "btnOp" + i ) );
 					b.setNotify( new CtrlNotify( this, 70 + i ) );
 					addChild( b );
 				}
@@ -148,7 +148,7 @@ public class CtrlOption : CtrlScene
 			if( def.isBandApp() || def.isKakaoApp() )
 				 reset = new CtrlButton( px+695, py+300, new Image2D("P/Band/game_out") );
 			else
-				reset = new CtrlButton( px+683, py+300, new Image2D( 2, "btnReset" ) );
+				reset = new CtrlButton( px+683, py+300, new Image2D( IMG.BTNS, "btnReset" ) );
 			
 			reset.setNotify( new CtrlNotify( this, 80 ) );
 			addChild( reset );
@@ -210,7 +210,7 @@ public class CtrlOption : CtrlScene
 			addChild( c );
 		}
 		else{
-			CtrlCheckBox c = new CtrlCheckBox( px+35, py+258, new Image2D(2, "sign_box" ), new Image2D("P/check") );
+			CtrlCheckBox c = new CtrlCheckBox( px+35, py+258, new Image2D(IMG.BTNS, "sign_box" ), new Image2D("P/check") );
 			c.setNotify( new CtrlNotify( this, 10 ) );
 			c.bChecked = Ctrl.theMainApp.bDisplayTuto;
 			c.str = def.getString( defText.Type.OP_DISPLAY_TUTO );
@@ -242,7 +242,7 @@ public class CtrlOption : CtrlScene
 			}
 			else
 			{
-				b = new CtrlButton( px+393, py+dyAuth+347, new Image2D( 2, "kf_logout" ) );
+				b = new CtrlButton( px+393, py+dyAuth+347, new Image2D( IMG.BTNS, "kf_logout" ) );
 			}
 			
 			b.setNotify( new CtrlNotify( this, 150 ) );
@@ -268,12 +268,12 @@ public class CtrlOption : CtrlScene
 				else if( MainApp.IsLoggedInKakao() )
 					nProvider = 2;
 				
-				CtrlButton b = new CtrlButton( px+425, py+dyAuth+343, new Image2D( 2, "fb_logout" ) );
+				CtrlButton b = new CtrlButton( px+425, py+dyAuth+343, new Image2D( IMG.BTNS, "fb_logout" ) );
 				b.setNotify( new CtrlNotify( this, 50 + nProvider ) );
 				addChild( b );
 				
 				nLast[ nProvider ] = 1;
-				imgAuthBG.setTexture( 2, "authBG1" );
+				imgAuthBG.setTexture( IMG.BTNS, "authBG1" );
 			}
 			else
 			{
@@ -281,7 +281,7 @@ public class CtrlOption : CtrlScene
 				{
 					for( int i = 0; i < 3; i++ )
 					{
-						CtrlButton b = new CtrlButton( px+400+i*70, py+dyAuth+339 + (i==2?1:0), new Image2D( 2, "btnAuth_" + i ) );
+						CtrlButton b = new CtrlButton( px+400+i*70, py+dyAuth+339 + (i==2?1:0), new Image2D( IMG.BTNS, "btnAuth_" + i ) );
 						b.setNotify( new CtrlNotify( this, 50 + i ) );
 						addChild( b );
 						
@@ -294,7 +294,7 @@ public class CtrlOption : CtrlScene
 					// slots 0 and 1 are reset rather than 1 and 2.
 					for( int i = 0; i < 2; i++ )
 					{
-						CtrlButton b = new CtrlButton( px+430+i*70, py+dyAuth+339 + (i==1?1:0), new Image2D( 2, "btnAuth_" + (i+1) ) );
+						CtrlButton b = new CtrlButton( px+430+i*70, py+dyAuth+339 + (i==1?1:0), new Image2D( IMG.BTNS, "btnAuth_" + (i+1) ) );
 						b.setNotify( new CtrlNotify( this, 50 + 1 + i ) );
 						addChild( b );
 						
@@ -302,12 +302,12 @@ public class CtrlOption : CtrlScene
 					}
 				}
 				
-				imgAuthBG.setTexture( 2, "authBG0" );
+				imgAuthBG.setTexture( IMG.BTNS, "authBG0" );
 			}
 		}
 	}
 	
-	private Image2D imgAuthBG = new Image2D( 2, "authBG0" );
+	private Image2D imgAuthBG = new Image2D( IMG.BTNS, "authBG0" );
 	
 	public override void onPaint ()
 	{
@@ -329,10 +329,10 @@ public class CtrlOption : CtrlScene
 		}
 		
 		for( int i = 0; i < 3; i++ )
-			cg.draw( 2, "op_icon" + i, px+30 + (i)* 201, py+40 + dyVolume, 0 );
+			cg.draw( IMG.BTNS, "op_icon" + i, px+30 + (i)* 201, py+40 + dyVolume, 0 );
 
 		if( def.bSupportLang )
-			cg.draw( 2, "op_lang", px+60, py+340, 0 );
+			cg.draw( IMG.BTNS, "op_lang", px+60, py+340, 0 );
 		
 		// Login calls finish asynchronously, so each frame compares the current state with nLast
 		// and rebuilds the buttons once it flips.

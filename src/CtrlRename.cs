@@ -26,13 +26,13 @@ public class CtrlRename : CtrlScene
 
     public override void prepare()
     {
-        Image2D img = cg.find(2, "ConfirmPopup");
+        Image2D img = cg.find(IMG.BTNS, "ConfirmPopup");
         MainApp.change2PopLayer(img);
 		
 		px = GameManager.cx - ((int) img.getOrgWidth()) / 2;
 		py = GameManager.cy - ((int) img.getOrgHeight()) / 2;
 		
-		img = new Image2D(2, "cr_btnNO");
+		img = new Image2D(IMG.BTNS, "cr_btnNO");
         MainApp.change2PopLayer(img);
         img.setZ(nImgZ - 1);
 
@@ -70,7 +70,7 @@ public class CtrlRename : CtrlScene
     {
         cg.fillScreen(0x80000000, nImgZ);
 
-        cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
+        cg.draw(IMG.BTNS, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
 
 		cg.draw(-1, "shop/txt_nc", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		cg.drawString(1, strTxt, GameManager.cx, py + 70, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);

@@ -21,7 +21,7 @@ public class CtrlSelLanguage : CtrlScene
 	
 	public override void prepare ()
 	{
-		Image2D img = cg.find( 2, "ConfirmPopup" );
+		Image2D img = cg.find( IMG.BTNS, "ConfirmPopup" );
 		MainApp.change2PopLayer( img );
 		
 		px = GameManager.cx - (int)img.getOrgWidth()/2;
@@ -76,7 +76,7 @@ public class CtrlSelLanguage : CtrlScene
 	{
 		cg.fillScreen( 0x80000000, zBase );
 		
-		cg.draw( 2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER ).setZ( zBase-0.1f );
+		cg.draw( IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER ).setZ( zBase-0.1f );
 		
 		cg.drawString( 0, def.getString( defText.Type.SELECT_LANGUAGE ), GameManager.cx, py+40, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER ).setColor( 0xFFFFFF00 ).setZ( zBase-0.2f );
 		

@@ -28,11 +28,11 @@ public class CtrlYell : CtrlScene
 
 	public override void prepare()
 	{
-		Image2D img = cg.find(2, "ConfirmPopup");
+		Image2D img = cg.find(IMG.BTNS, "ConfirmPopup");
 		MainApp.change2PopLayer(img);
 		px = GameManager.cx - (int)(img.getOrgWidth() / 2f);
 		py = GameManager.cy - (int)(img.getOrgHeight() / 2f);
-		img = new Image2D(2, "cr_btnNO");
+		img = new Image2D(IMG.BTNS, "cr_btnNO");
 		MainApp.change2PopLayer(img);
 		img.setZ(nImgZ - 1f);
 		CtrlButton btn = new CtrlButton(px + 50, py + 210, img);
@@ -60,7 +60,7 @@ public class CtrlYell : CtrlScene
 	public override void onPaint()
 	{
 		cg.fillScreen(0x80000000u, nImgZ);
-		cg.draw(2, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
 		cg.drawString(1, def.getString(defText.Type.YELL), GameManager.cx, py + 70, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		if (strName.getText().Length > 0)
 		{

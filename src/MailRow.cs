@@ -8,9 +8,9 @@ public class MailRow {
     public MailRow(CtrlMailList p, long nID, string strSender, string strContent, int nType, int nRewardCnt, int nRead, int nExpiredTime) {
         parent  = p;
         nMailID = nID;
-        imgs[0] = new Image2D(2, "mail_bar");
-        imgs[1] = new Image2D(2, "mail_recv");
-        imgs[2] = new Image2D(2, "rewardIcon" + nType);
+        imgs[0] = new Image2D(IMG.BTNS, "mail_bar");
+        imgs[1] = new Image2D(IMG.BTNS, "mail_recv");
+        imgs[2] = new Image2D(IMG.BTNS, "rewardIcon" + nType);
         txts[0] = new MSFont(strSender.Trim());
         txts[1] = new MSFont(strContent.Trim());
 

@@ -8,8 +8,8 @@ public class CtrlLoadRes : CtrlScene {
 
     public override void prepare() {
         setBounds(180, 180, 600, 180);
-        imgs[0] = new Image2D(2, "loading_bg");
-        imgs[1] = new Image2D(2, "loading_bar");
+        imgs[0] = new Image2D(IMG.BTNS, "loading_bg");
+        imgs[1] = new Image2D(IMG.BTNS, "loading_bar");
         // Starts the bar one pixel wide; the clip width grows with download progress.
         imgs[1].setClipping(0, 0, 1, 6);
         Ctrl.theMSR.writeAssetBundle();
