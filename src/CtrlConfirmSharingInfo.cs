@@ -17,7 +17,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 	public override void prepare() {
 		setBounds(0, 0, GameManager.ASW,GameManager.ASH);
 		//==== popup
-		Image2D backImg = cg.find(2, "ConfirmPopup");
+		Image2D backImg = cg.find(IMG.BTNS, "ConfirmPopup");
 	    MainApp.change2PopLayer(backImg);
 		px = GameManager.cx- (int)backImg.getOrgWidth()/2;
 		py = GameManager.cy-(int)backImg.getOrgHeight()/2;
@@ -25,7 +25,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 	    CtrlMainCmdBtn.bKeyLock = true;
 		//==== btn
 		for (int i=0; i<2; i++) {
-			defText.Type[] txts = new defText.Type [] {defText.Type.AGREE, defText.Type.WITHDRAW};
+			defText.Type[] arrBtnText = new defText.Type [] {defText.Type.AGREE, defText.Type.WITHDRAW};
 			// Buttons are 130x58 tinted boxes with text instead of image buttons.
 			Image2D img = Image2D.createEmpty(130,58);
 			img.setTexture("P/myButton");
@@ -33,7 +33,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 		    MainApp.change2PopLayer(img);
 
 		    CtrlButton btn = new CtrlButton(px+50+i*320,py+210,img);
-			btn.setText(def.getString( txts[i]), 0xFFFFFFFF);
+			btn.setText(def.getString( arrBtnText[i]), 0xFFFFFFFF);
 			// Z is set on the whole button so its label stays with the box.
 			btn.setZ(zBase-0.2f);
 			MainApp.change2PopLayer(btn);
@@ -54,7 +54,7 @@ public class CtrlConfirmSharingInfo : CtrlScene
 		Ctrl.theMainApp.drawBG(0);
 		
 		cg.fillScreen(0x80000000, zBase);
-		cg.draw(2, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup",      px, py, MainApp.POPUP_LAYER).setZ(zBase-0.1f);
 		
 		// The title is tinted yellow to set it apart from the body text.
 		cg.drawString(0,def.getString(defText.Type.SHARING_INFO_TITLE),  GameManager.cx, py+50, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(0xFFFFFF00).setZ(zBase-0.2f);
