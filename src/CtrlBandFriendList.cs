@@ -94,14 +94,14 @@ public class CtrlBandFriendList : CtrlClipScene
 			imgWait.draw(x, y, 0).setZ(-2);
 
 			tm += Time.deltaTime*2;
-			// tm grows by 2 per second, so n cycles through 0 to 3 dots every 2 seconds.
-			int n = (int) (tm % 4);
+			// tm grows by 2 per second, so nDots cycles through 0 to 3 dots every 2 seconds.
+			int nDots = (int) (tm % 4);
 			
-			string str = "Loading";
-			for( int i = 0 ; i < n ; i++ )
-				str += ".";
+			string strLoading = "Loading";
+			for( int i = 0 ; i < nDots ; i++ )
+				strLoading += ".";
 
-			txtWait.drawString(str, x+w/2, y+h/2, exPlane.Anchor.MidCenter).setZ(-2.1f);
+			txtWait.drawString(strLoading, x+w/2, y+h/2, exPlane.Anchor.MidCenter).setZ(-2.1f);
 			// Rows, scrolling and button notifications are skipped while loading.
 			return;
 		}

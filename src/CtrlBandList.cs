@@ -8,7 +8,7 @@ using Random = UnityEngine.Random;
 public class CtrlBandList : CtrlClipScene 
 {
 	public		bool				bRefreshFriends;
-	public		static	string		nLastBankKey		= "";
+	public		static	string		strLastBandKey		= "";
 	public 		List<_Band>			bandList			= new List<_Band>();
 	public 		Image2D				imgOn				= new Image2D("P/Band/list_band_on");
 	int			nPressed			= -1;
@@ -114,7 +114,7 @@ public class CtrlBandList : CtrlClipScene
 					CtrlBandFriendList.nUpdate = 1;
 					Ctrl.theMainApp.CallBandFriends(bandList[i].bandKey);
 					// Keeps the key of the last group whose members were requested.
-					nLastBankKey = bandList[i].bandKey;
+					strLastBandKey = bandList[i].bandKey;
 					                                          
 					// Cleared so the request is sent once per refresh, not on every paint.
 					bRefreshFriends = false;
