@@ -6,7 +6,7 @@ using System.Collections;
 /// particle logo first.
 /// </summary>
 public class SceneBand : MonoBehaviour {
-	EffectParticle e;
+	EffectParticle effLogo;
 
 	void Start () 
 	{	
@@ -27,15 +27,15 @@ public class SceneBand : MonoBehaviour {
 		}
 		else
 		{
-			e = new EffectParticle("band");
-			e.play();
+			effLogo = new EffectParticle("band");
+			effLogo.play();
 		}
 	}
 
 	void Update () 
 	{
 		// Moves on once the logo effect has finished playing.
-		if (e != null && !e.isPlay())
+		if (effLogo != null && !effLogo.isPlay())
 		{
 			Application.LoadLevel("ElroRoLogo");
 		}

@@ -1,18 +1,18 @@
 using UnityEngine;
 
 public class SceneKakao : MonoBehaviour {
-	EffectParticle e;
+	EffectParticle effLogo;
 
 	void Start () 
 	{	
 		// Plays the Kakao logo effect, then moves to the company logo when it ends.
-		e = new EffectParticle("kakao");
-		e.play();
+		effLogo = new EffectParticle("kakao");
+		effLogo.play();
 	}
 
 	void Update () 
 	{
-		if (e != null && !e.isPlay())
+		if (effLogo != null && !effLogo.isPlay())
 		{
 			Application.LoadLevel("ElroRoLogo");
 		}
