@@ -107,14 +107,14 @@ public class SceneMainGame : GameManager
     /// </summary>
     public void GoogleInAppResult(string strComposition)
     {
-        string[] x = strComposition.Split(new char[]{'\b'});
-        int nCode = int.Parse(x[1]);
+        string[] strParts = strComposition.Split(new char[]{'\b'});
+        int nCode = int.Parse(strParts[1]);
 
         // A negative code means the purchase did not go through and is ignored here, so the wait
         // screen stays up.
         if (nCode >= 0)
         {
-            theMainApp.GoogleUpdatePurchased(nCode, x[0], x[2]);
+            theMainApp.GoogleUpdatePurchased(nCode, strParts[0], strParts[2]);
         }
     }
 
@@ -207,16 +207,16 @@ public class SceneMainGame : GameManager
 			strElroroPicURL = "http://game.example/CardSam/loadKakaoPic.asp";
 		}
 
-		WWW url;
+		WWW www;
 
 		if (fid.StartsWith("GGP_"))
 		{
 			// Strips the four-character "GGP_" prefix to get the account id.
 			string id = fid.Substring(4);
 			string GoogleAccountInfoURL = "https://www.googleapis.com/plus/v1/people/"+id+"?"+"fields=image&key=YOUR_GOOGLE_API_KEY";
-			url = new WWW(GoogleAccountInfoURL);
-			yield return url;
-			JsonData jData = JsonMapper.ToObject(url.text);			
+			www = new WWW(GoogleAccountInfoURL);
+			yield return www;
+			JsonData jData = JsonMapper.ToObject(www.text);			
 			// Asks for the 128-pixel variant by rewriting the size parameter, e.g. "sz=50" becomes
 			// "sz=128".
 			LoadPicture(fid, jData["image"]["url"].ToString().Replace("sz=50","sz=128"));
@@ -227,14 +227,14 @@ public class SceneMainGame : GameManager
 			string urlPic = string.Empty;
 
 			if (def.isBandApp()) {
-				string GGAccountURL = "http://gapi.band.us/3rd/v1/profile?access_token=" + theMainApp.GetBandAccessToken()
+				string strBandProfileURL = "http://gapi.band.us/3rd/v1/profile?access_token=" + theMainApp.GetBandAccessToken()
 						+ "&user_key=" + id;
 				
-				url = new WWW(GGAccountURL);
-				yield return url;			
-				if (url.text.Length > 0)
+				www = new WWW(strBandProfileURL);
+				yield return www;			
+				if (www.text.Length > 0)
 				{
-					JsonData jData = JsonMapper.ToObject(url.text);
+					JsonData jData = JsonMapper.ToObject(www.text);
 					string resultCode = jData["result_code"].ToString();
 					
 					if (resultCode == "1")
@@ -243,9 +243,9 @@ public class SceneMainGame : GameManager
 					}
 				}
 			} else {
-				url = new WWW(strElroroPicURL+"?id="+fid);
-				yield return url;
-				urlPic = url.text;
+				www = new WWW(strElroroPicURL+"?id="+fid);
+				yield return www;
+				urlPic = www.text;
 			}
 
 			// An empty lookup result falls back to the shared default picture so the slot is never
@@ -266,9 +266,9 @@ public class SceneMainGame : GameManager
 			string urlPic = string.Empty;
 			// The FK_ id is sent URL-safe Base64 encoded so non-ASCII names survive the query
 			// string.
-			url = new WWW("http://game.example/CardSam/loadKakaoPicUTF.asp?id="+TextFile.StringToBase64URLSafe(fid));
-			yield return url;
-			urlPic = url.text;
+			www = new WWW("http://game.example/CardSam/loadKakaoPicUTF.asp?id="+TextFile.StringToBase64URLSafe(fid));
+			yield return www;
+			urlPic = www.text;
 
 			if (urlPic.Length <= 0) {
 				urlPic = "http://game.example/CardSam/base.png";
@@ -279,9 +279,9 @@ public class SceneMainGame : GameManager
 		else if (fid.StartsWith("KKO_"))
 		{
 			string urlPic = string.Empty;
-			url = new WWW(strElroroPicURL+"?id="+fid);
-			yield return url;
-			urlPic = url.text;
+			www = new WWW(strElroroPicURL+"?id="+fid);
+			yield return www;
+			urlPic = www.text;
 			
 			if (urlPic.Length <= 0) {
 				urlPic = "http://game.example/CardSam/base.png";
@@ -292,27 +292,27 @@ public class SceneMainGame : GameManager
 		else
 		{
 			if (fid.StartsWith("http://")) {
-				url = new WWW(fid);
+				www = new WWW(fid);
 			} else {
 				// Ids of one character or less cannot be a profile id and get the default picture.
 				if (fid.Length > 1)
-					url = new WWW("http://graph.facebook.com/"+fid+"/picture?height=64&width=64");
+					www = new WWW("http://graph.facebook.com/"+fid+"/picture?height=64&width=64");
 				else
-					url = new WWW("http://game.example/CardSam/base.png");
+					www = new WWW("http://game.example/CardSam/base.png");
 			}
-			yield return url;
+			yield return www;
 			// The cache may already hold the id when two loads for it overlapped, so the entry is
 			// overwritten instead of added twice.
 			if (friendImages.ContainsKey(fid) == false) {
-				friendImages.Add(fid, url.texture);
+				friendImages.Add(fid, www.texture);
 			} else {
-				friendImages[fid] = url.texture;
+				friendImages[fid] = www.texture;
 			}
 			// When the picture belongs to the signed-in player under any login, it also becomes
 			// the player's own face and the UI is told to refresh.
 			if (fid == FB.UserId || fid == MainApp.KakaoID || fid == MainApp.GGP_Account || fid == MainApp.BandID )
 			{
-				MainApp.my.texFace = url.texture;
+				MainApp.my.texFace = www.texture;
 				MainApp.bOnUpdateMyFace = true;
 			}
 		}
@@ -320,13 +320,13 @@ public class SceneMainGame : GameManager
 
 	IEnumerator GetTexture(string fid, string strUrl) 
 	{
-		WWW url = new WWW(strUrl);
-		yield return url;
+		WWW www = new WWW(strUrl);
+		yield return www;
 
-		MyDebug.Log("GetTexture >> error >>>>>"+url.error);
+		MyDebug.Log("GetTexture >> error >>>>>"+www.error);
 		// A failed download retries through LoadPicture with the default image; because the id is
 		// still uncached, that call is not skipped. A failed default image is not retried.
-		if (url.error != null) {
+		if (www.error != null) {
 			if (strUrl != "http://game.example/CardSam/base.png")
 				LoadPicture(fid, "http://game.example/CardSam/base.png");
 		}
@@ -337,13 +337,13 @@ public class SceneMainGame : GameManager
 				{
 					MainApp.strSaveImgURL = strUrl;
 				}
-				friendImages.Add(fid, url.texture);
+				friendImages.Add(fid, www.texture);
 			} else {
-				friendImages[fid] = url.texture;
+				friendImages[fid] = www.texture;
 			}
 			if (fid == FB.UserId || fid == MainApp.KakaoID || fid == MainApp.GGP_Account || fid == MainApp.BandID )
 			{
-				MainApp.my.texFace = url.texture;
+				MainApp.my.texFace = www.texture;
 				MainApp.bOnUpdateMyFace = true;
 			}
 		}
@@ -361,10 +361,10 @@ public class SceneMainGame : GameManager
 			strUrl = str_Url;
 		}
 
-		WWW url = new WWW(strUrl);
-		yield return url;
+		WWW www = new WWW(strUrl);
+		yield return www;
 		
-		if (url.error != null) {
+		if (www.error != null) {
 			LoadPicture(fid, "http://game.example/CardSam/base.png");
 		}
 		else {
@@ -373,13 +373,13 @@ public class SceneMainGame : GameManager
 				{
 					MainApp.strSaveImgURL = strUrl;
 				}
-				friendImages.Add(fid, url.texture);
+				friendImages.Add(fid, www.texture);
 			} else {
-				friendImages[fid] = url.texture;
+				friendImages[fid] = www.texture;
 			}
 			if (fid == FB.UserId || fid == MainApp.KakaoID || fid == MainApp.GGP_Account || fid == MainApp.BandID )
 			{
-				MainApp.my.texFace = url.texture;
+				MainApp.my.texFace = www.texture;
 				MainApp.bOnUpdateMyFace = true;
 			}
 		}
@@ -410,17 +410,17 @@ public class SceneMainGame : GameManager
 		}
 	}
 
-	public void CB_GetBandFriendList(string s)
+	public void CB_GetBandFriendList(string strJson)
 	{
 		// Cleared first so an empty reply leaves an empty list, and nUpdate 2 still tells the list
 		// view to refresh.
 		bandFriends.Clear();
-		if (s == null || s.Length <= 0)
+		if (strJson == null || strJson.Length <= 0)
 		{
 			CtrlBandFriendList.nUpdate = 2;
 			return;		
 		}
-		JsonData jData = JsonMapper.ToObject(s);
+		JsonData jData = JsonMapper.ToObject(strJson);
 		
 		for(int i = 0; i < jData.Count; i++) {
 			bandFriends.Add(new BandFriend ( bool.Parse(jData[i]["is_app_member"].ToString()),
@@ -433,10 +433,10 @@ public class SceneMainGame : GameManager
 		CtrlBandFriendList.nUpdate = 2;
 	}
 
-	public void CB_GetBandList(string s)
+	public void CB_GetBandList(string strJson)
 	{
 		bandList.Clear();
-		JsonData jData = JsonMapper.ToObject(s);
+		JsonData jData = JsonMapper.ToObject(strJson);
 		
 		for(int i = 0; i < jData.Count; i++) {
 
@@ -477,46 +477,46 @@ public class SceneMainGame : GameManager
 	/// Each line is one friend with backspace-separated fields: key, name, a flag stored negated as
 	/// message_allowed, a flag, app membership, and picture URL. Empty lines are skipped.
 	/// </summary>
-	public void CB_GetKakaoFriendList( string s)
+	public void CB_GetKakaoFriendList( string strList)
 	{
 		bandFriends.Clear();
-		if (s == null)
+		if (strList == null)
 		{
 			CtrlBandFriendList.nUpdate = 2;
 			return;
 		}
 		
-		string[] arr = s.Split(new char[]{'\n'});
-		if (arr == null)
+		string[] strLines = strList.Split(new char[]{'\n'});
+		if (strLines == null)
 		{
 			CtrlBandFriendList.nUpdate = 2;
 			return;
 		}
 		
-		foreach (string str in arr)
+		foreach (string strLine in strLines)
 		{
-			if (str == null || str.Length <= 0)
+			if (strLine == null || strLine.Length <= 0)
 			{
 			}
 			else
 			{
-				string[] fr = str.Split(new char[]{'\b'});
+				string[] strFields = strLine.Split(new char[]{'\b'});
 
-				bandFriends.Add(new BandFriend ( bool.Parse(fr[4]),
-				                                 !bool.Parse(fr[2]),
-				                                 fr[5],
-				                                 fr[0],
-				                                 fr[1],
-				                                 bool.Parse(fr[3]) ));
+				bandFriends.Add(new BandFriend ( bool.Parse(strFields[4]),
+				                                 !bool.Parse(strFields[2]),
+				                                 strFields[5],
+				                                 strFields[0],
+				                                 strFields[1],
+				                                 bool.Parse(strFields[3]) ));
 			}
 		}
 		CtrlBandFriendList.nUpdate = 2;
 	}
 
-	public void CB_KakaoInviteResult(string str)
+	public void CB_KakaoInviteResult(string strResult)
 	{
 		int nAllResult = 0;
-		if (str.CompareTo("SUCCESSED") == 0)
+		if (strResult.CompareTo("SUCCESSED") == 0)
 		{
 			theMainApp.SVR_UpdateUserAccount(MainApp.UpdateAccountInfo.INVITE_FRIEND, 1, string.Empty, null);
 			nAllResult = 1;
@@ -531,13 +531,13 @@ public class SceneMainGame : GameManager
 
 	IEnumerator GetBandTexture(string bid, string strUrl) 
 	{
-		WWW url = new WWW(strUrl);
-		yield return url;
+		WWW www = new WWW(strUrl);
+		yield return www;
 
 		if (bandImages.ContainsKey(bid) == false) {
-			bandImages.Add(bid, url.texture);
+			bandImages.Add(bid, www.texture);
 		} else {
-			bandImages[bid] = url.texture;
+			bandImages[bid] = www.texture;
 		}
 	}
 
