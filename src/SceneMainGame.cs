@@ -22,12 +22,12 @@ public class SceneMainGame : GameManager
 	public List<BandFriend> 			bandFriends = new List<BandFriend>();
 	public List<BandClass> 		 	 	bandList = new List<BandClass>();
 
-    public delegate void cb_CompletedGGLogin(string a);
-    public delegate void cb_CompletedKakaoLogin(string a);
+    public delegate void cb_CompletedGGLogin(string accountName);
+    public delegate void cb_CompletedKakaoLogin(string accountName);
     public delegate void cb_GetKakaoPic(string url);
-	public delegate void cb_CompletedBandLogin(string a);
-	public delegate void cb_CompletedBandPosting(string a);
-	public delegate void cb_CompletedBandRefPosting(string a);
+	public delegate void cb_CompletedBandLogin(string accountName);
+	public delegate void cb_CompletedBandPosting(string msg);
+	public delegate void cb_CompletedBandRefPosting(string msg);
 
 
 	override public void onStart()
