@@ -40,7 +40,7 @@ public class CtrlDictionary : CtrlClipScene
 	
 	private int nLastSel = -1;
 	private bool bDirty = true;
-	private CtrlDescription ctrDescription;
+	private CtrlDescription ctrlDescription;
 	
 	private MSFont txtDescription = new MSFont(string.Empty);
 	#endregion
@@ -87,9 +87,9 @@ public class CtrlDictionary : CtrlClipScene
 	/// Only stores the choice and marks it dirty. The redraw happens in the next updateContent
 	/// call, so touch handling never rebuilds any sprites.
 	/// </summary>
-	public void onSelected(int n)
+	public void onSelected(int nSelID)
 	{
-		nSel = n;
+		nSel = nSelID;
 		nCategory = nSel / 1000;
 		nSub = nSel % 100;
 		
@@ -132,10 +132,10 @@ public class CtrlDictionary : CtrlClipScene
 		
 		imgTitle = null;
 		
-		if (ctrDescription != null)
-			ctrDescription.release();
+		if (ctrlDescription != null)
+			ctrlDescription.release();
 		
-		ctrDescription = null;
+		ctrlDescription = null;
 		
 		txtDescription.hide();
 		cg.releaseImageCache();
@@ -169,7 +169,7 @@ public class CtrlDictionary : CtrlClipScene
 		
 		txtDescription.setZ(-1);
 		
-		int nn = 0;
+		int nEntry = 0;
 		nCategory = nSel / 1000;
 		nSub = nSel % 100;
 		switch (nCategory)
@@ -182,10 +182,10 @@ public class CtrlDictionary : CtrlClipScene
 			
             // Rule rows sit in scenes 10, 11, 12 and onward until the first missing one. rList[0]
             // below assumes at least one scene exists.
-            for (; tf.readScene(10 + nn); nn ++)
+            for (; tf.readScene(10 + nEntry); nEntry ++)
 			{
-				_RowDicHero r = new _RowDicHero(this, new Image2D(2, tf.readNextLine()), new Image2D(2, "bgProtection").forceSize(614, 244).setColor((uint) 0xff000000), new MSFont(tf.readWholeSceneText()));
-				rList.Add(r);
+				_RowDicHero row = new _RowDicHero(this, new Image2D(2, tf.readNextLine()), new Image2D(2, "bgProtection").forceSize(614, 244).setColor(0xff000000), new MSFont(tf.readWholeSceneText()));
+				rList.Add(row);
 			}	
 			
 			scrollMgr.recalcMaxScroll(rList.Count * rList[0].getH());
@@ -198,10 +198,10 @@ public class CtrlDictionary : CtrlClipScene
 			
 			// Rank scenes are numbered (nSub + 1) * 1000 + n; for example, sub-entry 1 reads 2000,
 			// 2001 and so on.
-			for (; tf.readScene((nSub + 1) * 1000 + nn); nn ++)
+			for (; tf.readScene((nSub + 1) * 1000 + nEntry); nEntry ++)
 			{
-				_RowDic r = new _RowDic(this, null, new Image2D(2, "bgProtection").forceSize(614, 161).setColor((uint) 0xff000000), new MSFont(tf.readWholeSceneText()));
-				rList.Add(r);
+				_RowDic row = new _RowDic(this, null, new Image2D(2, "bgProtection").forceSize(614, 161).setColor(0xff000000), new MSFont(tf.readWholeSceneText()));
+				rList.Add(row);
 			}
 			
 			scrollMgr.recalcMaxScroll(rList.Count * rList[0].getH());
@@ -209,9 +209,9 @@ public class CtrlDictionary : CtrlClipScene
 		case 2://戰術載具
             tf = Ext.readDownTextFile("DN_DicTactics", true);
 			
-			for (; tf.readScene((nSub + 1) * 1000 + nn); nn ++)
+			for (; tf.readScene((nSub + 1) * 1000 + nEntry); nEntry ++)
 			{
-				if (nn == 0)
+				if (nEntry == 0)
 				{
 					// The first scene's argument 0 sizes all three arrays. A later scene past that
 					// count would index beyond them.
@@ -222,10 +222,10 @@ public class CtrlDictionary : CtrlClipScene
 					strDescription = new string[nCount];
 				}
 				
-				imgs[nn] = new Image2D("P/tactics_" + tf.getIntArg(1));
-				strTitle[nn] = tf.readNextLine();
-				txts[nn] = new MSFont(strTitle[nn]);
-				strDescription[nn] = tf.readWholeSceneText();
+				imgs[nEntry] = new Image2D("P/tactics_" + tf.getIntArg(1));
+				strTitle[nEntry] = tf.readNextLine();
+				txts[nEntry] = new MSFont(strTitle[nEntry]);
+				strDescription[nEntry] = tf.readWholeSceneText();
 			}
 			break;
 		case 3://英雄
@@ -302,10 +302,10 @@ public class CtrlDictionary : CtrlClipScene
 
 		if (tf.readScene(1000 + idx))
 		{
-			HeroCard c = new HeroCard();
-			c._setText(tf, idx);
+			HeroCard hero = new HeroCard();
+			hero._setText(tf, idx);
 			
-			heroList.Add(c);
+			heroList.Add(hero);
 		}
 		
 		// A record with no scene adds nothing, so the count may never reach the total; loading
@@ -357,7 +357,7 @@ public class CtrlDictionary : CtrlClipScene
 			
 			if (nCategory == 2)
 			{
-				Image2D aSel;
+				Image2D imgSel;
 				
 				for (int i = 0; i < nCount; i ++)
 				{
@@ -407,21 +407,21 @@ public class CtrlDictionary : CtrlClipScene
 					}
 				}
 				
-				aSel = cg.find(2, "dic_sel0");
+				imgSel = cg.find(2, "dic_sel0");
 				
-				if (aSel.extraID == -1)
+				if (imgSel.extraID == -1)
 				{
-					add2Clip(aSel);
-					aSel.extraID = 10000;
+					add2Clip(imgSel);
+					imgSel.extraID = 10000;
 				}
 				
 				// The tactics path reads curSelImg, which stays unset until an icon is drawn.
-				aSel.draw(curSelImg.getPosX() - 6, curSelImg.getPosY() - 7, 0);
+				imgSel.draw(curSelImg.getPosX() - 6, curSelImg.getPosY() - 7, 0);
 				txtDescription.drawString(strDescription[curSelImg.extraID], 60, 323, exPlane.Anchor.TopLeft, 0).setFontSize(18);
 			}
 			else
 			{
-				Image2D aSel;
+				Image2D imgSel;
 				
 				for (int i = 0; i < heroList.Count; i ++)
 				{
@@ -475,44 +475,44 @@ public class CtrlDictionary : CtrlClipScene
 					}
 				}
 				
-				aSel = cg.find(2, "dic_sel1");
+				imgSel = cg.find(2, "dic_sel1");
 				
-				if (aSel.extraID == -1)
+				if (imgSel.extraID == -1)
 				{
-					add2Clip(aSel);
-					aSel.extraID = 10000;
+					add2Clip(imgSel);
+					imgSel.extraID = 10000;
 				}
 				
-				aSel.draw(curSelImg.getPosX() - 6, curSelImg.getPosY() - 6, 0);
+				imgSel.draw(curSelImg.getPosX() - 6, curSelImg.getPosY() - 6, 0);
 					
 				
 				// curSelImg.extraID is the index into the sorted heroList, so the portrait and
 				// description follow the selected icon.
-				string strHeroIDStr = heroList[curSelImg.extraID].heroID + "";
+				string strHeroID = heroList[curSelImg.extraID].heroID + "";
 				if (imgTitle == null)
-					imgTitle = new Image2D(Ctrl.theMSR.Get(1), strHeroIDStr, 92, 120);
+					imgTitle = new Image2D(Ctrl.theMSR.Get(1), strHeroID, 92, 120);
 				else
-					imgTitle.setTexture(Ctrl.theMSR.Get(1), strHeroIDStr);
+					imgTitle.setTexture(Ctrl.theMSR.Get(1), strHeroID);
 				imgTitle.draw(59, 325, 0);
 				
-				if (ctrDescription == null)
+				if (ctrlDescription == null)
 				{
-					ctrDescription = new CtrlDescription();
+					ctrlDescription = new CtrlDescription();
 				}
 				
-				ctrDescription.onPaint(heroList[curSelImg.extraID].strDescription);
+				ctrlDescription.onPaint(heroList[curSelImg.extraID].strDescription);
 				scrollMgr.recalcMaxScroll(oldy);
 			}
 			
 			scrollMgr.proc();
 			break;
 		case 4:
-			if (ctrDescription == null)
+			if (ctrlDescription == null)
 			{
-				ctrDescription = new CtrlDescription2();
+				ctrlDescription = new CtrlDescription2();
 			}
 			
-			ctrDescription.onPaint(txtDescription.getText());
+			ctrlDescription.onPaint(txtDescription.getText());
 			break;
 		}
 		
@@ -539,8 +539,8 @@ public class CtrlDictionary : CtrlClipScene
 			}
 		}
 		
-		if (ctrDescription != null)
-			ctrDescription.onPressed(px, py);
+		if (ctrlDescription != null)
+			ctrlDescription.onPressed(px, py);
 		
 		return base.onPressed(px, py);
 	}
@@ -552,8 +552,8 @@ public class CtrlDictionary : CtrlClipScene
 		if (Mathf.Abs(oy - py) > 10)
 			pressImg = null;
 		
-		if (ctrDescription != null)
-			ctrDescription.onDragged(px, py);
+		if (ctrlDescription != null)
+			ctrlDescription.onDragged(px, py);
 		
 		return base.onDragged(px, py);
 	}
@@ -566,8 +566,8 @@ public class CtrlDictionary : CtrlClipScene
 		
 		pressImg = null;
 		
-		if (ctrDescription != null)
-			ctrDescription.onReleased(px, py);
+		if (ctrlDescription != null)
+			ctrlDescription.onReleased(px, py);
 		
 		return base.onReleased(px, py);
 	}
@@ -594,19 +594,19 @@ public class _RowDic
 {
 	public Image2D img;
 	public Image2D imgBG;
-	public MSFont str;
+	public MSFont txt;
 	
 	public _RowDic() {}
 	
-	public _RowDic(CtrlDictionary parent, Image2D i, Image2D ibg, MSFont f)
+	public _RowDic(CtrlDictionary parent, Image2D _img, Image2D _imgBG, MSFont _txt)
 	{
-		img = i;
-		str = f;
-		imgBG = ibg;
+		img = _img;
+		txt = _txt;
+		imgBG = _imgBG;
 		
 		parent.add2Clip(imgBG);
 		parent.add2Clip(img);
-		parent.add2Clip(str);
+		parent.add2Clip(txt);
 	}
 	
 	/// <summary>
@@ -626,8 +626,8 @@ public class _RowDic
 		if (imgBG != null)
 			imgBG.destroy();
 		
-		if (str != null)
-			str.destroy();
+		if (txt != null)
+			txt.destroy();
 	}
 	
 	public virtual void draw(float x, float y)
@@ -635,7 +635,7 @@ public class _RowDic
 		if (imgBG != null)
 			imgBG.draw(x, y, 0);
 		
-		if (str != null)
-			str.drawString(x + 15, y + 15, 0);
+		if (txt != null)
+			txt.drawString(x + 15, y + 15, 0);
 	}
 }

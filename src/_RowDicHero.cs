@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class _RowDicHero : _RowDic
 {
-    public _RowDicHero(CtrlDictionary parent, Image2D i, Image2D ibg, MSFont f) : base(parent, i, ibg, f)
+    public _RowDicHero(CtrlDictionary parent, Image2D _img, Image2D _imgBG, MSFont _txt) : base(parent, _img, _imgBG, _txt)
     {
     }
 
@@ -17,10 +17,10 @@ public class _RowDicHero : _RowDic
         {
             img.draw(x - 10f, y - 29f, 0);
         }
-        if (str != null)
+        if (txt != null)
         {
-            str.setFontSize(22f);
-            str.drawString(x + 230f, y + 25f, 0);
+            txt.setFontSize(22f);
+            txt.drawString(x + 230f, y + 25f, 0);
         }
     }
 }
