@@ -26,18 +26,18 @@ public class CtrlDicList : CtrlScene
 	void _prepare() {
 		// Categories are scenes 10, 11 and so on, read until one is missing. The first line is the
 		// image name and the rest is a comma-separated sub-list.
-		TextFile f = Ext.readDownTextFile("DN_DicList", true);
+		TextFile tf = Ext.readDownTextFile("DN_DicList", true);
 		int i = 0;
 		nSelected = 0;
-		while(f.readScene(10+i)) {
-			string s = f.readNextLine().Trim();
+		while(tf.readScene(10+i)) {
+			string strImg = tf.readNextLine().Trim();
 
-			string subs = f.readWholeSceneText();
-			if(subs != null) subs = subs.Trim();
+			string strSubs = tf.readWholeSceneText();
+			if(strSubs != null) strSubs = strSubs.Trim();
 
-			Image2D img  = new Image2D(2, s);
-			Image2D imgH = new Image2D(2, s+"0");
-			_DicData d = new _DicData(this, i, subs, img, imgH);
+			Image2D img  = new Image2D(2, strImg);
+			Image2D imgH = new Image2D(2, strImg+"0");
+			_DicData d = new _DicData(this, i, strSubs, img, imgH);
 			list.Add(d);
 			if(i == 0) d.open = true;
 
@@ -69,7 +69,7 @@ public class CtrlDicList : CtrlScene
 	public override void release() 
 	{
 		for(int i=0; i<list.Count; i++) {
-			list[i].destory();
+			list[i].destroy();
 		}
 		list.Clear();
 		list = null;
@@ -77,18 +77,18 @@ public class CtrlDicList : CtrlScene
 	}
 
 	public int getSelect() {
-		int n = 0;
+		int nSel = 0;
 		for(int i=0; i<list.Count; i++) {
 			if(list[i].open) {
 				// Encodes the choice as category*1000 + sub index, so category 2, sub 3 gives
 				// 2003.
-				n = i * 1000;
+				nSel = i * 1000;
 				for(int j=0; j<list[i].list.Count; j++) {
-					if(list[i].list[j].on)  return n + j;
+					if(list[i].list[j].on)  return nSel + j;
 				}
 			}
 		}
-		return n;
+		return nSel;
 	}
 
 	public override bool onPressed(int px, int py)
@@ -145,8 +145,8 @@ public class CtrlDicList : CtrlScene
 		if(curSD != null) {
 			if(curSD.inRect(px+ox, py+oy)) {
 				// Only one sub-item may be on at a time.
-				foreach(_DicSubData dd in list[nSelected].list) {
-					dd.on = false;
+				foreach(_DicSubData sub in list[nSelected].list) {
+					sub.on = false;
 				}
 				curSD.on = true;
 			}
@@ -179,28 +179,28 @@ public class _DicData  {
 	public List<_DicSubData> list = new List<_DicSubData>();
 	public int idx = -1;
 
-	public _DicData(CtrlDicList parent, int idx, string str, Image2D img, Image2D imgH) 
+	public _DicData(CtrlDicList parent, int idx, string strSubs, Image2D img, Image2D imgH) 
 	{
 		this.parent = parent;
 		this.idx  = idx;
 		this.img  = img;
 		this.imgH = imgH;
 
-		if(str != null) {
-			string[] ss = System.Text.RegularExpressions.Regex.Split(str, ",");
-			for(int i=0; i<ss.Length; i++) {
-				_DicSubData dd = new _DicSubData(ss[i]);
-				if(i == 0) dd.on = true;
-				list.Add(dd);
+		if(strSubs != null) {
+			string[] strSubNames = System.Text.RegularExpressions.Regex.Split(strSubs, ",");
+			for(int i=0; i<strSubNames.Length; i++) {
+				_DicSubData sub = new _DicSubData(strSubNames[i]);
+				if(i == 0) sub.on = true;
+				list.Add(sub);
 				nCnt ++;
 			}
 		}
 		dw = (int)img.getWidth();
 		dh = (int)img.getHeight();
 	}
-	public void destory() {
+	public void destroy() {
 		for(int i=0; i<list.Count; i++) {
-			list[i].destory();
+			list[i].destroy();
 		}
 		list.Clear();
 		list = null;
@@ -258,7 +258,7 @@ public class _DicData  {
 }
 
 public class _DicSubData  {
-	public MSFont f;
+	public MSFont txt;
 	
 	public Image2D[] img = new Image2D[2];
 	
@@ -267,16 +267,16 @@ public class _DicSubData  {
 	
 	private float dx, dy, dw, dh; 
 
-	public _DicSubData(string s)
+	public _DicSubData(string strName)
 	{
-		f = new MSFont(s);
+		txt = new MSFont(strName);
 		for(int i=0; i<2; i++) {
 			img[i] = new Image2D(2, "dic_s" + i);
 		}
 		dw = (int)img[0].getWidth();
 		dh = (int)img[0].getHeight();
 	}
-	public void destory() 
+	public void destroy() 
 	{
 		for(int i=0; i<2; i++) {
 			img[i].destroy();
@@ -284,8 +284,8 @@ public class _DicSubData  {
 		}
 		img = null;
 
-		if(f != null) f.destroy();
-		f = null;
+		if(txt != null) txt.destroy();
+		txt = null;
 	}
 	public int getH() {
 		// Each row is one pixel taller than its image, which leaves a gap between rows.
@@ -306,14 +306,14 @@ public class _DicSubData  {
 		dx = x;
 		dy = y;
 		
-		int n = bOn ? 1 : 0;
+		int nState = bOn ? 1 : 0;
 
 		// Shows the image for the current state and hides the other one.
-		img[(n+1)%2].hide();
-		img[n].setAlpha(press ? 0.5f : 1);
-		img[n].draw(x, y, 0);
+		img[(nState+1)%2].hide();
+		img[nState].setAlpha(press ? 0.5f : 1);
+		img[nState].draw(x, y, 0);
 		
-		f.drawString((int)(x + img[0].getWidth() / 2), (int)(y + img[0].getHeight() / 2), exPlane.Anchor.MidCenter, 0);
+		txt.drawString((int)(x + img[0].getWidth() / 2), (int)(y + img[0].getHeight() / 2), exPlane.Anchor.MidCenter, 0);
 
 		return true;
 	}
@@ -321,7 +321,7 @@ public class _DicSubData  {
 		for(int i=0; i<2; i++) {
 			img[i].hide();			
 		}
-		if(f != null) f.hide();
+		if(txt != null) txt.hide();
 	}
 	public bool inRect(int px, int py) {
 		return px > dx && px < dx + dw && py > dy && py < dy+dh;
