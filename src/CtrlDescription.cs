@@ -26,13 +26,13 @@ public class CtrlDescription : CtrlClipScene
         base.release();
     }
 
-    public void onPaint(string str)
+    public void onPaint(string strText)
     {
         // Only a changed string resets the text and the scroll, so repainting the same description
         // every frame keeps the user's scroll position.
-        if (txt.getText().CompareTo(str) != 0)
+        if (txt.getText().CompareTo(strText) != 0)
         {
-            txt.setText(str);
+            txt.setText(strText);
             scrollMgr.init();
         }
         txt.drawString(x, y - scrollMgr.yScroll, 0);

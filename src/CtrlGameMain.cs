@@ -69,10 +69,10 @@ public class CtrlGameMain : CtrlScene
 		// across frames.
 		if (keyArray.Count > 0)
 		{			
-			_key k = keyArray[0];
+			_key key = keyArray[0];
 			keyArray.RemoveAt(0);
-			def.KEY_ACTION ka = k.getAction();
-			switch (ka)
+			def.KEY_ACTION action = key.getAction();
+			switch (action)
 			{
 			case def.KEY_ACTION.PRESS:
 				break;

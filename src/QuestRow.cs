@@ -18,7 +18,7 @@ public class QuestRow {
 	private Image2D[] imgs = new Image2D[3];
 	private MSFont[] txts = new MSFont[5];
 
-	public QuestRow(CtrlQuestList p, int nID, string strTitle, string s, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
+	public QuestRow(CtrlQuestList p, int nID, string strTitle, string strSubTitle, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
         parent = p;
 		bModified	= true;
 		this.nID = nID;
@@ -47,7 +47,7 @@ public class QuestRow {
 		imgs[2] = new Image2D(2, "rewardIcon" + nType);
 
 		txts[0] = new MSFont(strTitle);
-		txts[1] = new MSFont(s);
+		txts[1] = new MSFont(strSubTitle);
 		if (nType == 4) {
 			txts[2] = new MSFont(nReward + def.getString(defText.Type.STAR));
 		} else {
@@ -76,7 +76,7 @@ public class QuestRow {
 		
 	}
 
-	public void Rebuild(int nID, string strTitle, string s, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
+	public void Rebuild(int nID, string strTitle, string strSubTitle, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
 		bModified	= true;
 		this.nID = nID;
 		this.nReward = nReward;
@@ -113,7 +113,7 @@ public class QuestRow {
 		imgs[2].setTexture(2, "rewardIcon" + nType);
 
 		txts[0].setText(strTitle);
-		txts[1].setText(s);
+		txts[1].setText(strSubTitle);
 		if (nType == 4) {
 			txts[2].setText(nReward + def.getString(defText.Type.STAR));
 		} else {
@@ -224,18 +224,18 @@ public class QuestRow {
 	/// is 1, 2 for a tap on the icon in any other state.
 	/// </summary>
 	public int inBound(int px, int py) {
-		int ret = 0;
+		int nHit = 0;
         if (nCompleted == 2)
-            return ret;
+            return nHit;
 
         if (imgs[1] != null) {
             // The y test is shifted by half the icon width because the icon is drawn left-centred,
             // not from its top.
-            ret = imgs[1].inBound(px, py + (int)imgs[1].getWidth() / 2) ? 1 : 0;
-            if (ret == 1 && nCompleted != 1) {
-                ret = 2;
+            nHit = imgs[1].inBound(px, py + (int)imgs[1].getWidth() / 2) ? 1 : 0;
+            if (nHit == 1 && nCompleted != 1) {
+                nHit = 2;
             }
         }
-		return ret;
+		return nHit;
 	}
 }

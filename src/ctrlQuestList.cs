@@ -40,12 +40,12 @@ public class CtrlQuestList : CtrlScene
 		scrollMgr = new ScrollMgr();
 		scrollMgr.setBounds(clipScene);
 		
-		CtrlScrollBar ctrl = new CtrlScrollBar(Image2D.createEmpty(8, ph).setColor(0x80000000), new Image2D(2, "qt_bar"), 0);
-		ctrl.setBounds((int)margin.xMax - 50, (int)margin.y + 15, 8, ph);
-		ctrl.setNotify(new CtrlNotify(this, -1));
-		ctrl.bVetical = true;
-		ctrl.linkScrollMgr(scrollMgr);
-		addChild(ctrl);
+		CtrlScrollBar scrollBar = new CtrlScrollBar(Image2D.createEmpty(8, ph).setColor(0x80000000), new Image2D(2, "qt_bar"), 0);
+		scrollBar.setBounds((int)margin.xMax - 50, (int)margin.y + 15, 8, ph);
+		scrollBar.setNotify(new CtrlNotify(this, -1));
+		scrollBar.bVetical = true;
+		scrollBar.linkScrollMgr(scrollMgr);
+		addChild(scrollBar);
 	}
 	
 	/// <summary>
@@ -144,16 +144,16 @@ public class CtrlQuestList : CtrlScene
 	private int nPressed = -1;
 	public override bool onPressed(int px, int py)
 	{
-		int n = 0;
+		int nHit = 0;
 		
 		for (int i = 0;i < list.Count;i++)
-			if ((n = list[i].inBound(px, py)) != 0)
+			if ((nHit = list[i].inBound(px, py)) != 0)
 			{
 				nPressed = i;
 
 				// A positive hit ends here. A negative one records the press and lets the clip
 				// scene and base handle it.
-				if (n > 0)
+				if (nHit > 0)
 					return true;	// quest info
 
 				break;
@@ -185,16 +185,16 @@ public class CtrlQuestList : CtrlScene
 		{
 			for (int i = 0;i < list.Count;i++)
 			{
-				int n = list[i].inBound(px, py);
+				int nHit = list[i].inBound(px, py);
 				if( i == nPressed )				// 눌린 퀘스트
 				{
-					if (n == 1) 				// 버튼 누름
+					if (nHit == 1) 				// 버튼 누름
 					{
 						nNotificationID = 100 + list[i].nID;
 						MainApp.refreshQuest();
 						break;
 					}
-					else if (n == 2) 			// 퀘스트 목표 누름
+					else if (nHit == 2) 			// 퀘스트 목표 누름
 					{
 						MyDebug.Log("[DEBUG] CtrlQuestList >> onReleased() >> hotkey >> " + list[i].nHotKey);
 						// For nType other than 0 the focus value is offset, e.g. quest 12 becomes
@@ -213,7 +213,7 @@ public class CtrlQuestList : CtrlScene
 						}
 						break;
 					}
-					else if (n == -1)
+					else if (nHit == -1)
 						break;
 				}
 			}
