@@ -35,8 +35,8 @@ public class CtrlDicList : CtrlScene
 			string strSubs = tf.readWholeSceneText();
 			if(strSubs != null) strSubs = strSubs.Trim();
 
-			Image2D img  = new Image2D(2, strImg);
-			Image2D imgH = new Image2D(2, strImg+"0");
+			Image2D img  = new Image2D(IMG.BTNS, strImg);
+			Image2D imgH = new Image2D(IMG.BTNS, strImg+"0");
 			_DicData d = new _DicData(this, i, strSubs, img, imgH);
 			list.Add(d);
 			if(i == 0) d.open = true;
@@ -271,7 +271,7 @@ public class _DicSubData  {
 	{
 		txt = new MSFont(strName);
 		for(int i=0; i<2; i++) {
-			img[i] = new Image2D(2, "dic_s" + i);
+			img[i] = new Image2D(IMG.BTNS, "dic_s" + i);
 		}
 		dw = (int)img[0].getWidth();
 		dh = (int)img[0].getHeight();

@@ -184,7 +184,7 @@ public class CtrlDictionary : CtrlClipScene
             // below assumes at least one scene exists.
             for (; tf.readScene(10 + nEntry); nEntry ++)
 			{
-				_RowDicHero row = new _RowDicHero(this, new Image2D(2, tf.readNextLine()), new Image2D(2, "bgProtection").forceSize(614, 244).setColor(0xff000000), new MSFont(tf.readWholeSceneText()));
+				_RowDicHero row = new _RowDicHero(this, new Image2D(IMG.BTNS, tf.readNextLine()), new Image2D(IMG.BTNS, "bgProtection").forceSize(614, 244).setColor(0xff000000), new MSFont(tf.readWholeSceneText()));
 				rList.Add(row);
 			}	
 			
@@ -200,7 +200,7 @@ public class CtrlDictionary : CtrlClipScene
 			// 2001 and so on.
 			for (; tf.readScene((nSub + 1) * 1000 + nEntry); nEntry ++)
 			{
-				_RowDic row = new _RowDic(this, null, new Image2D(2, "bgProtection").forceSize(614, 161).setColor(0xff000000), new MSFont(tf.readWholeSceneText()));
+				_RowDic row = new _RowDic(this, null, new Image2D(IMG.BTNS, "bgProtection").forceSize(614, 161).setColor(0xff000000), new MSFont(tf.readWholeSceneText()));
 				rList.Add(row);
 			}
 			
@@ -315,7 +315,7 @@ public class CtrlDictionary : CtrlClipScene
 	
 	public override void onPaint()
 	{
-        cg.draw(2, "txtDic", 805, 85, exPlane.Anchor.BotCenter, 0).setZ(90);
+        cg.draw(IMG.BTNS, "txtDic", 805, 85, exPlane.Anchor.BotCenter, 0).setZ(90);
 		
 		if (popBG[0] == null)
 		{
@@ -407,7 +407,7 @@ public class CtrlDictionary : CtrlClipScene
 					}
 				}
 				
-				imgSel = cg.find(2, "dic_sel0");
+				imgSel = cg.find(IMG.BTNS, "dic_sel0");
 				
 				if (imgSel.extraID == -1)
 				{
@@ -475,7 +475,7 @@ public class CtrlDictionary : CtrlClipScene
 					}
 				}
 				
-				imgSel = cg.find(2, "dic_sel1");
+				imgSel = cg.find(IMG.BTNS, "dic_sel1");
 				
 				if (imgSel.extraID == -1)
 				{

@@ -17,7 +17,7 @@ public class CtrlKakaoInvite : CtrlScene
 		int w = 759, h = 448;
 		setBounds(GameManager.cx-w/2, GameManager.cy-h/2, w, h);
 
-		CtrlButton b = new CtrlButton((int)x+757-50, (int)y+8, new Image2D(2, "qt_back"));
+		CtrlButton b = new CtrlButton((int)x+757-50, (int)y+8, new Image2D(IMG.BTNS, "qt_back"));
 		b.setNotify(new CtrlNotify(this, 9999));
 		b.nExpandArea = 30;
 		addChild(b);

@@ -29,14 +29,14 @@ public class CtrlPostingList : CtrlClipScene
 		scrollMgr			= new ScrollMgr();
 		scrollMgr.setBounds(x, y, w, h);
 
-		CtrlScrollBar	ctrl_scroll_bar			= new CtrlScrollBar(new Image2D(2, "qt_scroll"), new Image2D(2, "qt_bar"));
+		CtrlScrollBar	ctrl_scroll_bar			= new CtrlScrollBar(new Image2D(IMG.BTNS, "qt_scroll"), new Image2D(IMG.BTNS, "qt_bar"));
 		ctrl_scroll_bar.setBounds(x + w, y + 45, 32, 201);
 		ctrl_scroll_bar.setNotify(new CtrlNotify(this, -1));
 		ctrl_scroll_bar.bVetical	= true;
 		ctrl_scroll_bar.linkScrollMgr(scrollMgr);
 		addChild(ctrl_scroll_bar);
 
-		CtrlButton	ctrl_back			= new CtrlButton(x + 690, y - 45, new Image2D(2, "qt_back"));
+		CtrlButton	ctrl_back			= new CtrlButton(x + 690, y - 45, new Image2D(IMG.BTNS, "qt_back"));
 		ctrl_back.nExpandArea			= 30;
 		ctrl_back.setNotify(new CtrlNotify(this, 99));
 		addChild(ctrl_back);

@@ -18,9 +18,9 @@ public class CtrlRulerInfo : CtrlScene {
 			imgRuler = new Image2D(Ctrl.theMSR.Get(1), "" + MainApp.my.nCardIndex, 128, 160);
 		}
 		imgRuler.obj.name = "imgRuler";
-		initScale(new Image2D(2, "RulerInfo"), 0.5f, 200);
+		initScale(new Image2D(IMG.BTNS, "RulerInfo"), 0.5f, 200);
 
-		CtrlButton btnClose = new CtrlButton(x+437, y+10, new Image2D(2, "qt_back"));
+		CtrlButton btnClose = new CtrlButton(x+437, y+10, new Image2D(IMG.BTNS, "qt_back"));
 		btnClose.nExpandArea = 30;
 		btnClose.setNotify(new CtrlNotify(this, 99));
 		addChild(btnClose);
@@ -47,7 +47,7 @@ public class CtrlRulerInfo : CtrlScene {
 			// The 64 is half the 128-pixel portrait width, so the top-centre anchor lines the
 			// image up with the frame drawn at x+40.
 			imgRuler.draw(x + 50 + 64, y+70, exPlane.Anchor.TopCenter, 0);
-			cg.draw(2, "rulerFrame", x + 40, y+60, 0);
+			cg.draw(IMG.BTNS, "rulerFrame", x + 40, y+60, 0);
 		
 			float fx=x + 350f, fy=y+53;
 			cg.drawString(0, MainApp.my.strUserName, fx, fy, exPlane.Anchor.TopCenter, 0);
@@ -57,7 +57,7 @@ public class CtrlRulerInfo : CtrlScene {
             cg.drawString(2, defText.txtRulerLevel[MainApp.my.nSirTitle], fx, fy, exPlane.Anchor.TopCenter, 0);
 			// The grade image sits 15 pixels past the measured width of the title text, so it
 			// follows titles of any length.
-			cg.draw(2, "fntGrade_"+ MainApp.my.nRankGrade, fx + cg.txts[2].getTextWidth()+15, fy, exPlane.Anchor.TopCenter, 0);
+			cg.draw(IMG.BTNS, "fntGrade_"+ MainApp.my.nRankGrade, fx + cg.txts[2].getTextWidth()+15, fy, exPlane.Anchor.TopCenter, 0);
 			fy += 39f;
 			cg.drawString(3, "" + Ctrl.theMainApp.heroList.Count + "/" + MainApp.my.nMaxInven, fx, fy, exPlane.Anchor.TopCenter, 0);
             fy += 33f;
@@ -76,7 +76,7 @@ public class CtrlRulerInfo : CtrlScene {
 			cg.drawString(11, Ext.convertMoney(MainApp.my.nTotalDef - MainApp.my.nDefSuccess) + def.getString(defText.Type.LOSE), fx + 226, fy, exPlane.Anchor.TopCenter, 0);
 
 			fy += 39f;
-			cg.draw(2, "Ruler_" + MainApp.my.nType, fx-80, fy, 0);
+			cg.draw(IMG.BTNS, "Ruler_" + MainApp.my.nType, fx-80, fy, 0);
 		}
 		base.onPaint();
 		procBtnNotification();

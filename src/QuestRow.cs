@@ -33,18 +33,18 @@ public class QuestRow {
 
 		// The focused quest uses bar textures offset by 3, e.g. nCompleted 1 gives "qt_bar4"
 		// instead of "qt_bar1".
-		imgs[0] = new Image2D(2, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
+		imgs[0] = new Image2D(IMG.BTNS, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
         if (p != null) {
             // nCompleted 0 shows "qt_4", otherwise "qt_" + (nCompleted + 1), e.g. 2 gives "qt_3".
-            imgs[1] = new Image2D(2, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
+            imgs[1] = new Image2D(IMG.BTNS, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
         }
         else if (nCompleted > 0) {
             // 全部完成
-            imgs[0].setTexture(2, "qt_bar2");
-            imgs[1] = new Image2D(2, "qt_3");
+            imgs[0].setTexture(IMG.BTNS, "qt_bar2");
+            imgs[1] = new Image2D(IMG.BTNS, "qt_3");
         }
 
-		imgs[2] = new Image2D(2, "rewardIcon" + nType);
+		imgs[2] = new Image2D(IMG.BTNS, "rewardIcon" + nType);
 
 		txts[0] = new MSFont(strTitle);
 		txts[1] = new MSFont(strSubTitle);
@@ -87,30 +87,30 @@ public class QuestRow {
 
         if (parent != null) {
             // Assumes imgs[1] exists, which the constructor guarantees whenever a parent is set.
-            imgs[0].setTexture(2, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
-            imgs[1].setTexture(2, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
+            imgs[0].setTexture(IMG.BTNS, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
+            imgs[1].setTexture(IMG.BTNS, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
         }
         else if (nCompleted > 0) {
             // 全部完成
-            imgs[0].setTexture(2, "qt_bar2");
+            imgs[0].setTexture(IMG.BTNS, "qt_bar2");
             if (imgs[1] == null) {
-                imgs[1] = new Image2D(2, "qt_3");
+                imgs[1] = new Image2D(IMG.BTNS, "qt_3");
             }
             else {
-                imgs[1].setTexture(2, "qt_3");
+                imgs[1].setTexture(IMG.BTNS, "qt_3");
             }
         }
         else {
             // A standalone row that is no longer complete loses its status icon so draw and
             // inBound skip it.
-            imgs[0].setTexture(2, "qt_bar3");
+            imgs[0].setTexture(IMG.BTNS, "qt_bar3");
             if (imgs[1] != null) {
                 imgs[1].destroy();
                 imgs[1] = null;
             }
         }
 
-		imgs[2].setTexture(2, "rewardIcon" + nType);
+		imgs[2].setTexture(IMG.BTNS, "rewardIcon" + nType);
 
 		txts[0].setText(strTitle);
 		txts[1].setText(strSubTitle);
