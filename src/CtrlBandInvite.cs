@@ -18,10 +18,10 @@ public class CtrlBandInvite : CtrlScene
 		// Centres a 759x448 panel on screen; 759/2 rounds down to 379.
 		setBounds(GameManager.cx-w/2, GameManager.cy-h/2, w, h);
 		
-		CtrlButton b = new CtrlButton((int)x+757-50, (int)y+8, new Image2D(IMG.BTNS, "qt_back"));
-		b.setNotify(new CtrlNotify(this, 9999));
-		b.nExpandArea = 30;
-		addChild(b);
+		CtrlButton btnBack = new CtrlButton((int)x+757-50, (int)y+8, new Image2D(IMG.BTNS, "qt_back"));
+		btnBack.setNotify(new CtrlNotify(this, 9999));
+		btnBack.nExpandArea = 30;
+		addChild(btnBack);
 
 		
 		bandList = new CtrlBandList();

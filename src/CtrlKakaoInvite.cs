@@ -17,10 +17,10 @@ public class CtrlKakaoInvite : CtrlScene
 		int w = 759, h = 448;
 		setBounds(GameManager.cx-w/2, GameManager.cy-h/2, w, h);
 
-		CtrlButton b = new CtrlButton((int)x+757-50, (int)y+8, new Image2D(IMG.BTNS, "qt_back"));
-		b.setNotify(new CtrlNotify(this, 9999));
-		b.nExpandArea = 30;
-		addChild(b);
+		CtrlButton btnBack = new CtrlButton((int)x+757-50, (int)y+8, new Image2D(IMG.BTNS, "qt_back"));
+		btnBack.setNotify(new CtrlNotify(this, 9999));
+		btnBack.nExpandArea = 30;
+		addChild(btnBack);
 		
 		fList = new CtrlBandFriendList();
 		fList.setBounds((int)x+350, (int)y+105, 392, 300);

@@ -16,14 +16,14 @@ public class _FailedPost
 	/// Only txts[0] is ever set; the null checks skip the empty slot.
 	/// </summary>
 	public MSFont[] txts = new MSFont[ 2 ];
-	public _FailedPost( CtrlPostingList p ,int nID, string str )
+	public _FailedPost( CtrlPostingList p ,int nID, string strMsg )
 	{
 		this.nID = nID;
 		
 		imgs[ 0 ] = new Image2D( "P/Band/bar" );
 		imgs[ 1 ] = new Image2D( "P/Band/bt_posting" );
 		
-		txts[ 0 ] = new MSFont( str );
+		txts[ 0 ] = new MSFont( strMsg );
 		
 		// With no list given, the parts are not clipped but are still created.
 		if( p != null )
