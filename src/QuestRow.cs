@@ -18,7 +18,7 @@ public class QuestRow {
 	private Image2D[] imgs = new Image2D[3];
 	private MSFont[] txts = new MSFont[5];
 
-	public QuestRow(CtrlQuestList p, int nID, string strTitle, string s, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
+	public QuestRow(CtrlQuestList p, int nID, string strTitle, string strSubTitle, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
         parent = p;
 		bModified	= true;
 		this.nID = nID;
@@ -33,21 +33,21 @@ public class QuestRow {
 
 		// The focused quest uses bar textures offset by 3, e.g. nCompleted 1 gives "qt_bar4"
 		// instead of "qt_bar1".
-		imgs[0] = new Image2D(2, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
+		imgs[0] = new Image2D(IMG.BTNS, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
         if (p != null) {
             // nCompleted 0 shows "qt_4", otherwise "qt_" + (nCompleted + 1), e.g. 2 gives "qt_3".
-            imgs[1] = new Image2D(2, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
+            imgs[1] = new Image2D(IMG.BTNS, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
         }
         else if (nCompleted > 0) {
             // 全部完成
-            imgs[0].setTexture(2, "qt_bar2");
-            imgs[1] = new Image2D(2, "qt_3");
+            imgs[0].setTexture(IMG.BTNS, "qt_bar2");
+            imgs[1] = new Image2D(IMG.BTNS, "qt_3");
         }
 
-		imgs[2] = new Image2D(2, "rewardIcon" + nType);
+		imgs[2] = new Image2D(IMG.BTNS, "rewardIcon" + nType);
 
 		txts[0] = new MSFont(strTitle);
-		txts[1] = new MSFont(s);
+		txts[1] = new MSFont(strSubTitle);
 		if (nType == 4) {
 			txts[2] = new MSFont(nReward + def.getString(defText.Type.STAR));
 		} else {
@@ -76,7 +76,7 @@ public class QuestRow {
 		
 	}
 
-	public void Rebuild(int nID, string strTitle, string s, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
+	public void Rebuild(int nID, string strTitle, string strSubTitle, int nType, int nReward, int nCompleted, int nProgress, int nGoal, int hotKey) {
 		bModified	= true;
 		this.nID = nID;
 		this.nReward = nReward;
@@ -87,33 +87,33 @@ public class QuestRow {
 
         if (parent != null) {
             // Assumes imgs[1] exists, which the constructor guarantees whenever a parent is set.
-            imgs[0].setTexture(2, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
-            imgs[1].setTexture(2, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
+            imgs[0].setTexture(IMG.BTNS, "qt_bar" + (UID == MainApp.my.nFocusQuest ? (3 + nCompleted) : nCompleted));
+            imgs[1].setTexture(IMG.BTNS, "qt_" + (nCompleted > 0 ? nCompleted + 1 : 4));
         }
         else if (nCompleted > 0) {
             // 全部完成
-            imgs[0].setTexture(2, "qt_bar2");
+            imgs[0].setTexture(IMG.BTNS, "qt_bar2");
             if (imgs[1] == null) {
-                imgs[1] = new Image2D(2, "qt_3");
+                imgs[1] = new Image2D(IMG.BTNS, "qt_3");
             }
             else {
-                imgs[1].setTexture(2, "qt_3");
+                imgs[1].setTexture(IMG.BTNS, "qt_3");
             }
         }
         else {
             // A standalone row that is no longer complete loses its status icon so draw and
             // inBound skip it.
-            imgs[0].setTexture(2, "qt_bar3");
+            imgs[0].setTexture(IMG.BTNS, "qt_bar3");
             if (imgs[1] != null) {
                 imgs[1].destroy();
                 imgs[1] = null;
             }
         }
 
-		imgs[2].setTexture(2, "rewardIcon" + nType);
+		imgs[2].setTexture(IMG.BTNS, "rewardIcon" + nType);
 
 		txts[0].setText(strTitle);
-		txts[1].setText(s);
+		txts[1].setText(strSubTitle);
 		if (nType == 4) {
 			txts[2].setText(nReward + def.getString(defText.Type.STAR));
 		} else {
@@ -224,18 +224,18 @@ public class QuestRow {
 	/// is 1, 2 for a tap on the icon in any other state.
 	/// </summary>
 	public int inBound(int px, int py) {
-		int ret = 0;
+		int nHit = 0;
         if (nCompleted == 2)
-            return ret;
+            return nHit;
 
         if (imgs[1] != null) {
             // The y test is shifted by half the icon width because the icon is drawn left-centred,
             // not from its top.
-            ret = imgs[1].inBound(px, py + (int)imgs[1].getWidth() / 2) ? 1 : 0;
-            if (ret == 1 && nCompleted != 1) {
-                ret = 2;
+            nHit = imgs[1].inBound(px, py + (int)imgs[1].getWidth() / 2) ? 1 : 0;
+            if (nHit == 1 && nCompleted != 1) {
+                nHit = 2;
             }
         }
-		return ret;
+		return nHit;
 	}
 }
