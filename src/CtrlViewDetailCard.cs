@@ -60,12 +60,12 @@ public class CtrlViewDetailCard : CtrlScene
     {
         // Bounds are centred horizontally (137 is half of the 274 card width). The height of 467
         // leaves room below the 387-pixel card. The extra buttons shift the popup up by 20.
-        float num = (float)(GameManager.cy - 220);
+        float yTop = (float)(GameManager.cy - 220);
         if (CtrlViewDetailCard.bExtraBtn)
         {
-            num -= 20f;
+            yTop -= 20f;
         }
-        this.setBounds((float)(GameManager.cx - 137), num, 274f, 467f);
+        this.setBounds((float)(GameManager.cx - 137), yTop, CARD_SIZE_X, 467f);
         this._prepare();
         Ctrl.theSoundMgr.playFX(20);
     }
@@ -107,20 +107,20 @@ public class CtrlViewDetailCard : CtrlScene
         Image2D imgBack = null;
         // Below grade 5, the face image is drawn on a per-grade frame. From grade 5 up, one
         // whole-card image keyed by heroID - 499 is used instead (heroID 500 gives "1"), and
-        // imgs[0] stays null.
+        // imgs[FACE] stays null.
         if (this.hc.getGrade() < 5)
         {
-            this.imgs[0] = new Image2D(Ctrl.theMSR.Get(1), this.hc.heroID.ToString() + string.Empty);
-            this.imgs[0].setZ(this.z - 0.001f);
-            image2D = new Image2D(Ctrl.theMSR.Get(1), "frame" + this.hc.getGrade(), (int)(274f * this.fScale), (int)(387f * this.fScale));
+            this.imgs[FACE] = new Image2D(Ctrl.theMSR.Get(1), this.hc.heroID.ToString() + string.Empty);
+            this.imgs[FACE].setZ(this.z - 0.001f);
+            image2D = new Image2D(Ctrl.theMSR.Get(1), "frame" + this.hc.getGrade(), (int)(CARD_SIZE_X * this.fScale), (int)(CARD_SIZE_Y * this.fScale));
         }
         else
         {
-            this.imgs[0] = null;
-            image2D = new Image2D(Ctrl.theMSR.Get(4), (this.hc.heroID - 499).ToString() + string.Empty, (int)(274f * this.fScale), (int)(387f * this.fScale));
+            this.imgs[FACE] = null;
+            image2D = new Image2D(Ctrl.theMSR.Get(4), (this.hc.heroID - 499).ToString() + string.Empty, (int)(CARD_SIZE_X * this.fScale), (int)(CARD_SIZE_Y * this.fScale));
             if (this.hc.getOverLv() > 0)
             {
-                imgBack = new Image2D(Ctrl.theMSR.Get(5), "platinum_back", (int)(274f * this.fScale), (int)(387f * this.fScale));
+                imgBack = new Image2D(Ctrl.theMSR.Get(5), "platinum_back", (int)(CARD_SIZE_X * this.fScale), (int)(CARD_SIZE_Y * this.fScale));
             }
         }
         image2D.setZ(this.z - 0.002f);
@@ -135,20 +135,20 @@ public class CtrlViewDetailCard : CtrlScene
         {
             this.initScale(image2D, imgBack, 1f, 0L);
         }
-        this.imgs[1] = new Image2D(2, "cardType" + (3 + this.hc.getCType()));
-        this.imgs[1].setZ(this.z - 0.003f);
-        this.imgs[2] = new Image2D("P/tactics_0");
-        this.imgs[2].setZ(this.z - 0.003f);
+        this.imgs[TYPE] = new Image2D(2, "cardType" + (3 + this.hc.getCType()));
+        this.imgs[TYPE].setZ(this.z - 0.003f);
+        this.imgs[SEL_T] = new Image2D("P/tactics_0");
+        this.imgs[SEL_T].setZ(this.z - 0.003f);
         // The grade image is zero-based, so grade 1 uses "lv0".
-        this.imgs[3] = new Image2D(2, "lv" + (this.hc.getGrade() - 1));
-        this.imgs[3].setZ(this.z - 0.003f);
-        this.imgs[4] = new Image2D(2, "tt_0");
-        this.imgs[4].setZ(this.z - 0.003f);
-        // imgs[5] exists only for training level above 0, and drawing checks it for null.
+        this.imgs[GRADE] = new Image2D(2, "lv" + (this.hc.getGrade() - 1));
+        this.imgs[GRADE].setZ(this.z - 0.003f);
+        this.imgs[SEL_TT] = new Image2D(2, "tt_0");
+        this.imgs[SEL_TT].setZ(this.z - 0.003f);
+        // imgs[TR_LV] exists only for training level above 0, and drawing checks it for null.
         if (this.hc.getTrainingLv() > 0)
         {
-            this.imgs[5] = new Image2D(2, "tr+" + this.hc.getTrainingLv());
-            this.imgs[5].setZ(this.z - 0.003f);
+            this.imgs[TR_LV] = new Image2D(2, "tr+" + this.hc.getTrainingLv());
+            this.imgs[TR_LV].setZ(this.z - 0.003f);
         }
         this.txts[0] = new MSFont(string.Format(def.getString(defText.Type.BASE_ABILITY2), new object[]
 		{
@@ -173,15 +173,15 @@ public class CtrlViewDetailCard : CtrlScene
         {
             for (int j = 0; j < 2; j++)
             {
-                this.imgs[6 + j] = new Image2D(Ctrl.theMSR.Get(1), "c_info" + j);
+                this.imgs[LBG + j] = new Image2D(Ctrl.theMSR.Get(1), "c_info" + j);
                 if (this.hc.getOverLv() > 0)
                 {
-                    this.imgs[6 + j].setTexture(Ctrl.theMSR.Get(5), "c_info" + j);
+                    this.imgs[LBG + j].setTexture(Ctrl.theMSR.Get(5), "c_info" + j);
                 }
                 // this.z itself is lowered at each step, so every later element sits nearer the
                 // viewer. The lowered value carries into any later _prepare call, such as from
                 // replace.
-                this.imgs[6 + j].setZ(this.z -= 0.0001f);
+                this.imgs[LBG + j].setZ(this.z -= 0.0001f);
                 // Both panels start open with timers at 0, so they slide out on the first frames.
                 this.bOpen[j] = true;
             }
@@ -204,13 +204,13 @@ public class CtrlViewDetailCard : CtrlScene
             }
             MainApp.change2PopLayer(image2D);
             image2D.setZ(this.z -= 0.01f);
-            ctrlButton = new CtrlButton(this.x + 274f - 45f, this.y + 225f, image2D);
+            ctrlButton = new CtrlButton(this.x + CARD_SIZE_X - 45f, this.y + 225f, image2D);
             ctrlButton.snd = 21;
             ctrlButton.setNotify(new CtrlNotify(this, 11L));
             this.addChild(ctrlButton);
             image2D = new Image2D(3, "btnMyInfo");
             MainApp.change2PopLayer(image2D);
-            ctrlButton = new CtrlButton(this.x + 274f - 42f, this.y + 315f, image2D);
+            ctrlButton = new CtrlButton(this.x + CARD_SIZE_X - 42f, this.y + 315f, image2D);
             image2D.setZ(this.z -= 0.01f);
             ctrlButton.snd = 21;
             ctrlButton.setNotify(new CtrlNotify(this, 12L));
@@ -223,7 +223,7 @@ public class CtrlViewDetailCard : CtrlScene
                 image2D = new Image2D(Ctrl.theMSR.Get(1), "icon_upgrade");
                 MainApp.change2PopLayer(image2D);
                 image2D.setZ(this.z -= 0.01f);
-                ctrlButton = new CtrlButton(this.x + 274f - 67f, this.y + 30f, image2D);
+                ctrlButton = new CtrlButton(this.x + CARD_SIZE_X - 67f, this.y + 30f, image2D);
                 ctrlButton.setNotify(new CtrlNotify(this, 20L));
                 this.addChild(ctrlButton);
                 EffectParticle effectParticle = new EffectParticle("ShinyStar");
@@ -324,17 +324,17 @@ public class CtrlViewDetailCard : CtrlScene
         {
             MainApp.change2PopLayer(this.cg.bg);
             this.cg.fillScreen(3221225472u, 0f);
-            if (this.imgs[0] != null)
+            if (this.imgs[FACE] != null)
             {
                 // The face follows the background's current open-scale animation. Its top offset
                 // from the card centre is scaled by the same factor, so at scale 0.5 it sits half
                 // as far from the centre.
-                float x = this.imgBG.scale.x;
-                this.imgs[0].setScale(this.fScale * x);
-                float num = this.x + this.imgBG.getOrgWidth() / 2f;
-                float num2 = this.y + this.imgBG.getOrgHeight() / 2f;
-                float num3 = (this.y + 20f * this.fScale - num2) * x;
-                this.imgs[0].draw(num, num2 + num3, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(-9f);
+                float fOpenScale = this.imgBG.scale.x;
+                this.imgs[FACE].setScale(this.fScale * fOpenScale);
+                float xCenter = this.x + this.imgBG.getOrgWidth() / 2f;
+                float yCenter = this.y + this.imgBG.getOrgHeight() / 2f;
+                float yFaceOffset = (this.y + 20f * this.fScale - yCenter) * fOpenScale;
+                this.imgs[FACE].draw(xCenter, yCenter + yFaceOffset, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(-9f);
             }
         }
         base.onPaint();
@@ -347,11 +347,11 @@ public class CtrlViewDetailCard : CtrlScene
         {
             // Linear move over tmMaxMove ms. For example, at 100 of 200 ms the card has covered
             // half of xDestMove. The last frame snaps to the exact destination.
-            long num4 = def.getSystemTime() - this.tmMove;
-            if (num4 < this.tmMaxMove)
+            long tmElapsed = def.getSystemTime() - this.tmMove;
+            if (tmElapsed < this.tmMaxMove)
             {
-                this.x = this.xOrg + this.xDestMove * (float)num4 / (float)this.tmMaxMove;
-                this.y = this.yOrg + this.yDestMove * (float)num4 / (float)this.tmMaxMove;
+                this.x = this.xOrg + this.xDestMove * (float)tmElapsed / (float)this.tmMaxMove;
+                this.y = this.yOrg + this.yDestMove * (float)tmElapsed / (float)this.tmMaxMove;
             }
             else
             {
@@ -366,10 +366,10 @@ public class CtrlViewDetailCard : CtrlScene
 
     public void _onPaintCenter(float x, float y)
     {
-        float num = x - this.imgBG.getWidth() / 2f;
-        float num2 = y - this.imgBG.getHeight() / 2f;
-        this.imgBG.draw(num, num2, 0);
-        this._onPaint(num, num2);
+        float xLeft = x - this.imgBG.getWidth() / 2f;
+        float yTop = y - this.imgBG.getHeight() / 2f;
+        this.imgBG.draw(xLeft, yTop, 0);
+        this._onPaint(xLeft, yTop);
     }
 
     public void _onPaint(float x, float y)
@@ -385,32 +385,32 @@ public class CtrlViewDetailCard : CtrlScene
                 }
             }
         }
-        if (this.imgs[0] != null)
+        if (this.imgs[FACE] != null)
         {
-            this.imgs[0].draw(x + 73f * this.fScale, y + 20f * this.fScale, 0);
+            this.imgs[FACE].draw(x + 73f * this.fScale, y + 20f * this.fScale, 0);
         }
         // The type texture is reset every frame, so a type change shows without a rebuild.
-        this.imgs[1].setTexture(2, "cardType" + (3 + this.hc.getCType()));
-        this.imgs[1].draw(x + 7f, y + 7f, 0);
-        this.imgs[3].draw(x + 188f * this.fScale, y + 6f * this.fScale, 0);
+        this.imgs[TYPE].setTexture(2, "cardType" + (3 + this.hc.getCType()));
+        this.imgs[TYPE].draw(x + 7f, y + 7f, 0);
+        this.imgs[GRADE].draw(x + 188f * this.fScale, y + 6f * this.fScale, 0);
         // A tactic of -1 means none, and both tactic images are hidden.
         int selTactics = this.hc.getSelTactics();
         if (selTactics >= 0)
         {
-            this.imgs[2].setAlpha((!this.bPressTacticsIcon) ? 1f : 0.5f);
-            this.imgs[2].setTexture("P/tactics_" + selTactics);
-            this.imgs[2].draw(x + 162f * this.fScale, y + 236f * this.fScale, 0);
-            this.imgs[4].setTexture(2, "tt_" + selTactics);
-            this.imgs[4].draw(x + 15f * this.fScale, y + 322f * this.fScale, 0);
+            this.imgs[SEL_T].setAlpha((!this.bPressTacticsIcon) ? 1f : 0.5f);
+            this.imgs[SEL_T].setTexture("P/tactics_" + selTactics);
+            this.imgs[SEL_T].draw(x + 162f * this.fScale, y + 236f * this.fScale, 0);
+            this.imgs[SEL_TT].setTexture(2, "tt_" + selTactics);
+            this.imgs[SEL_TT].draw(x + 15f * this.fScale, y + 322f * this.fScale, 0);
         }
         else
         {
-            this.imgs[2].hide();
-            this.imgs[4].hide();
+            this.imgs[SEL_T].hide();
+            this.imgs[SEL_TT].hide();
         }
-        if (this.imgs[5] != null)
+        if (this.imgs[TR_LV] != null)
         {
-            this.imgs[5].draw(x + 183f * this.fScale, y + 135f * this.fScale, 0);
+            this.imgs[TR_LV].draw(x + 183f * this.fScale, y + 135f * this.fScale, 0);
         }
         this.txts[0].setFontSize(MSFont.DEFAULT_SIZE * 0.7f * this.fScale);
         this.txts[0].drawString(x + 50f * this.fScale, y + 252f * this.fScale, 0);
@@ -427,10 +427,10 @@ public class CtrlViewDetailCard : CtrlScene
         this.txts[4].drawString(x + 92f * this.fScale, y + 225f * this.fScale, exPlane.Anchor.TopCenter, 0);
         if (this.bBtnAdd)
         {
-            bool[] array = new bool[2];
+            bool[] bFullyOpen = new bool[2];
             for (int k = 0; k < 2; k++)
             {
-                array[k] = false;
+                bFullyOpen[k] = false;
                 if (this.bOpen[k])
                 {
                     this.fOpenTimer[k] += Time.deltaTime;
@@ -443,28 +443,28 @@ public class CtrlViewDetailCard : CtrlScene
                 // flag stays true on every frame of a fully open panel. The panel-content code
                 // below therefore runs each frame, and every piece it creates is guarded by a null
                 // check or getChildByID.
-                if (this.fOpenTimer[k] > 0.2f)
+                if (this.fOpenTimer[k] > tOpen)
                 {
-                    array[k] = true;
-                    this.fOpenTimer[k] = 0.2f;
+                    bFullyOpen[k] = true;
+                    this.fOpenTimer[k] = tOpen;
                 }
                 if (this.fOpenTimer[k] < 0f)
                 {
                     this.fOpenTimer[k] = 0f;
                 }
             }
-            int[] array2 = new int[2];
-            if (this.imgs[6] != null)
+            int[] xPanel = new int[2];
+            if (this.imgs[LBG] != null)
             {
                 // Panels ease out quadratically over 0.2 s by up to 174 px. The left panel goes
                 // from x to x-174; at 0.1 s it has moved 0.25 * 174 = 43.5 px. The right panel
                 // goes from x+97, behind the card, to x+271.
-                array2[0] = (int)(x - Mathf.Pow(this.fOpenTimer[0] / 0.2f, 2f) * 174f);
-                array2[1] = (int)(x - 3f + 274f - 174f * (1f - Mathf.Pow(this.fOpenTimer[1] / 0.2f, 2f)));
+                xPanel[0] = (int)(x - Mathf.Pow(this.fOpenTimer[0] / tOpen, 2f) * MAX_W);
+                xPanel[1] = (int)(x - 3f + CARD_SIZE_X - MAX_W * (1f - Mathf.Pow(this.fOpenTimer[1] / tOpen, 2f)));
                 for (int l = 0; l < 2; l++)
                 {
-                    this.imgs[6 + l].draw(((float)array2[l]), y + 10f, 0).setZ(-8f);
-                    if (!array[l])
+                    this.imgs[LBG + l].draw(((float)xPanel[l]), y + 10f, 0).setZ(-8f);
+                    if (!bFullyOpen[l])
                     {
                         continue;
                     }
@@ -487,13 +487,13 @@ public class CtrlViewDetailCard : CtrlScene
                                 if (this.hc.strDescription == null)
                                 {
                                     // Story text is looked up by offset id. For example, heroID
-                                    // 734 gives num 234, file "DN_DicHero2" and scene 1234, with
+                                    // 734 gives nDicIdx 234, file "DN_DicHero2" and scene 1234, with
                                     // the first two lines skipped. A successful read is cached on
                                     // the card, so later frames skip the file. A failed read is
                                     // retried every open frame.
-                                    int num = this.hc.heroID - 500;
-                                    TextFile textFile = Ext.readDownTextFile("DN_DicHero" + num / 100, true);
-                                    if (textFile != null && textFile.readScene(1000 + num))
+                                    int nDicIdx = this.hc.heroID - 500;
+                                    TextFile textFile = Ext.readDownTextFile("DN_DicHero" + nDicIdx / 100, true);
+                                    if (textFile != null && textFile.readScene(1000 + nDicIdx))
                                     {
                                         textFile.readNextLine();
                                         textFile.readNextLine();
@@ -504,10 +504,10 @@ public class CtrlViewDetailCard : CtrlScene
                                 {
                                     // Story lines wrap at 20 characters, or 12 in wide-character
                                     // locales.
-                                    float num2 = (!Locale.isWideChar()) ? 20f : 12f;
+                                    float fLineLen = (!Locale.isWideChar()) ? 20f : 12f;
                                     if (this.txts[5] == null)
                                     {
-                                        this.txts[5] = new MSFont(Ext.addLineFeed(this.hc.strDescription, (int)num2));
+                                        this.txts[5] = new MSFont(Ext.addLineFeed(this.hc.strDescription, (int)fLineLen));
                                         this.txts[5].drawString(x - 155f, y + 55f, exPlane.Anchor.TopLeft, 0);
                                         this.txts[5].setColor(0u);
                                         this.txts[5].setZ(-19f);
@@ -549,35 +549,35 @@ public class CtrlViewDetailCard : CtrlScene
                                     this.imgExp[0] = new Image2D(2, "exp_bg");
                                     MainApp.change2PopLayer(this.imgExp[0]);
                                 }
-                                int num3 = 396;
+                                int xExp = 396;
                                 this.imgExp[0].setZ(-20f);
-                                this.imgExp[0].draw((float)num3, y + 400f, 0);
-                                int num4;
+                                this.imgExp[0].draw((float)xExp, y + 400f, 0);
+                                int nExpRate;
                                 if (this.hc.getIsRuler())
                                 {
-                                    num4 = MainApp.my.calcNextLevelExpRate();
+                                    nExpRate = MainApp.my.calcNextLevelExpRate();
                                 }
                                 else
                                 {
                                     // Percent is integer-truncated; for example, 450 of 1200 exp
                                     // gives 37. A negative value shows MAX_UPGRADE instead, and no
                                     // bar is drawn.
-                                    num4 = 100 * this.hc.getCurExp() / this.hc.getNextLvExp();
+                                    nExpRate = 100 * this.hc.getCurExp() / this.hc.getNextLvExp();
                                 }
-                                if (num4 >= 0)
+                                if (nExpRate >= 0)
                                 {
-                                    this.cg.drawString(0, string.Format(def.getString(defText.Type.LVUP_EXP), num4), (float)(num3 + 9), y + 400f + 5f, exPlane.Anchor.TopLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
+                                    this.cg.drawString(0, string.Format(def.getString(defText.Type.LVUP_EXP), nExpRate), (float)(xExp + 9), y + 400f + 5f, exPlane.Anchor.TopLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
                                 }
                                 else
                                 {
-                                    this.cg.drawString(0, def.getString(defText.Type.MAX_UPGRADE), (float)(num3 + 9), y + 400f + 5f, exPlane.Anchor.TopLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
+                                    this.cg.drawString(0, def.getString(defText.Type.MAX_UPGRADE), (float)(xExp + 9), y + 400f + 5f, exPlane.Anchor.TopLeft, 0).setFontSize(MSFont.DEFAULT_SIZE - 5f).setZ(-21f);
                                 }
-                                if (num4 > 0)
+                                if (nExpRate > 0)
                                 {
                                     // The full bar is 162 px wide and is clipped to the
                                     // percentage; 37% gives 162 * 37 / 100 = 59 px.
-                                    int num5 = 162 * num4 / 100;
-                                    if (num5 > 0)
+                                    int nBarWidth = 162 * nExpRate / 100;
+                                    if (nBarWidth > 0)
                                     {
                                         if (this.imgExp[1] == null)
                                         {
@@ -585,7 +585,7 @@ public class CtrlViewDetailCard : CtrlScene
                                             MainApp.change2PopLayer(this.imgExp[1]);
                                         }
                                         this.imgExp[1].setZ(-21f);
-                                        this.imgExp[1].draw((float)(num3 + 9), y + 400f + 26f, 0).setClipping(0, 0, num5, 5);
+                                        this.imgExp[1].draw((float)(xExp + 9), y + 400f + 26f, 0).setClipping(0, 0, nBarWidth, 5);
                                     }
                                 }
                             }
@@ -618,17 +618,17 @@ public class CtrlViewDetailCard : CtrlScene
                                     MainApp.change2PopLayer(image2D);
                                     image2D.setScale(0.7f);
                                     image2D.setZ(-19f);
-                                    int num6 = (int)image2D.getWidth() + 24;
+                                    int nCellSize = (int)image2D.getWidth() + 24;
                                     // Two-column grid of tactic buttons, each cell being the
                                     // scaled icon width plus 24. Index 3 goes to column 1, row 1.
-                                    float num7 = (float)array2[l] + 15 + n % 2 * num6;
-                                    float num8 = y + 55f + n / 2 * num6;
-                                    CtrlButton ctrlButton = new CtrlButton(num7, num8, image2D);
+                                    float xBtn = (float)xPanel[l] + 15 + n % 2 * nCellSize;
+                                    float yBtn = y + 55f + n / 2 * nCellSize;
+                                    CtrlButton ctrlButton = new CtrlButton(xBtn, yBtn, image2D);
                                     ctrlButton.setNotify(new CtrlNotify(this, (long)(100 + n)));
                                     this.addChild(ctrlButton);
                                     this.strTactics[n] = new MSFont(def.getStringTacticsDisplay(this.hc.arrTactics[n] + 1));
                                     this.strTactics[n].setFontSize(12f);
-                                    this.strTactics[n].drawString(num7 + (int)image2D.getWidth() / 2, num8 + (int)image2D.getHeight(), exPlane.Anchor.TopCenter, 0).setZ(-19f);
+                                    this.strTactics[n].drawString(xBtn + (int)image2D.getWidth() / 2, yBtn + (int)image2D.getHeight(), exPlane.Anchor.TopCenter, 0).setZ(-19f);
                                 }
                             }
                         }
@@ -647,16 +647,16 @@ public class CtrlViewDetailCard : CtrlScene
             this.makePopLayer();
             if (this.strTactics != null)
             {
-                for (int num9 = 0; num9 < this.strTactics.Length; num9++)
+                for (int i = 0; i < this.strTactics.Length; i++)
                 {
-                    MainApp.change2PopLayer(this.strTactics[num9]);
+                    MainApp.change2PopLayer(this.strTactics[i]);
                 }
             }
             if (this.cg != null && this.cg.txts != null)
             {
-                for (int num10 = 0; num10 < this.cg.txts.Length; num10++)
+                for (int i = 0; i < this.cg.txts.Length; i++)
                 {
-                    MainApp.change2PopLayer(this.cg.txts[num10]);
+                    MainApp.change2PopLayer(this.cg.txts[i]);
                 }
             }
         }
@@ -722,18 +722,18 @@ public class CtrlViewDetailCard : CtrlScene
             this.nNotificationID = -1L;
             return;
         }
-        int num = 0;
-        long num2 = this.nNotificationID;
+        int nPanel = 0;
+        long nID = this.nNotificationID;
         // IDs 10 to 13 are dispatched by their offset from 10; 13 hides child 13.
-        if (num2 >= 10L && num2 <= 13L)
+        if (nID >= 10L && nID <= 13L)
         {
-            switch ((int)(num2 - 10L))
+            switch ((int)(nID - 10L))
             {
             case 0:
             case 1:
-                num = (int)(this.nNotificationID - 10L);
-                this.bOpen[num] = !this.bOpen[num];
-                this.btnSwitch(num);
+                nPanel = (int)(this.nNotificationID - 10L);
+                this.bOpen[nPanel] = !this.bOpen[nPanel];
+                this.btnSwitch(nPanel);
                 break;
             case 2:
                 if (this.hc.getSelTactics() >= 0)
@@ -746,7 +746,7 @@ public class CtrlViewDetailCard : CtrlScene
                 break;
             }
         }
-        else if (num2 == 500L)
+        else if (nID == 500L)
         {
             if (this.hc.getIsRuler())
             {
@@ -759,7 +759,7 @@ public class CtrlViewDetailCard : CtrlScene
                 Ctrl.theMainApp.focusingCtrl(new CtrlChangeTypeConfirm(this.hc));
             }
         }
-        else if (num2 == 501L)
+        else if (nID == 501L)
         {
             if (this.hc.getIsTraining() != 0)
             {
@@ -780,13 +780,13 @@ public class CtrlViewDetailCard : CtrlScene
                 Ctrl.theMainApp.nScene = 777L;
             }
         }
-        else if (num2 == 20L)
+        else if (nID == 20L)
         {
             Ctrl.theMainApp.focusingCtrl(new CtrlConfirmOverLv(this.hc));
         }
         else
         {
-            if (num2 != 600L)
+            if (nID != 600L)
             {
                 // IDs 100 to 150 are tactic buttons; the offset from 100 indexes hc.arrTactics.
                 // Any other unmatched ID, including 999 from onReleased, is handed to nScene.
@@ -835,11 +835,11 @@ public class CtrlViewDetailCard : CtrlScene
     {
         if (this.bBtnAdd)
         {
-            if (this.bOpen[0] && this.imgs[6].inBound(px, py))
+            if (this.bOpen[0] && this.imgs[LBG].inBound(px, py))
             {
                 return true;
             }
-            if (this.bOpen[1] && this.imgs[7].inBound(px, py))
+            if (this.bOpen[1] && this.imgs[RBG].inBound(px, py))
             {
                 return true;
             }
@@ -856,7 +856,7 @@ public class CtrlViewDetailCard : CtrlScene
 
     public override bool onPressed(int px, int py)
     {
-        if (this.hc.getSelTactics() >= 0 && this.imgs[2].inBound(px, py))
+        if (this.hc.getSelTactics() >= 0 && this.imgs[SEL_T].inBound(px, py))
         {
             this.bPressTacticsIcon = true;
         }
@@ -869,7 +869,7 @@ public class CtrlViewDetailCard : CtrlScene
     /// </summary>
     public override bool onReleased(int px, int py)
     {
-        if (this.bPressTacticsIcon && this.imgs[2].inBound(px, py))
+        if (this.bPressTacticsIcon && this.imgs[SEL_T].inBound(px, py))
         {
             this.hc.setSelTactics(-1);
         }
