@@ -26,9 +26,9 @@ public class CtrlHeroList : CtrlClipScene
 
 	private int oy;
 
-	private cb_onSelHero cb;
+	private cb_onSelHero cbSel;
 
-	private cb_onPickHero cb2;
+	private cb_onPickHero cbPick;
 
 	public CtrlHeroList()
 	{
@@ -104,28 +104,28 @@ public class CtrlHeroList : CtrlClipScene
 
 	public int countChecked()
 	{
-		int num = 0;
+		int nCount = 0;
 		for (int i = 0; i < this.hList.Count; i++)
 		{
 			if (this.hList[i].bChecked)
 			{
-				num++;
+				nCount++;
 			}
 		}
-		return num;
+		return nCount;
 	}
 
 	public string getCheckedList()
 	{
-		string text = string.Empty;
+		string strList = string.Empty;
 		for (int i = 0; i < this.hList.Count; i++)
 		{
 			if (this.hList[i].bChecked)
 			{
-				object obj = text;
-				text = string.Concat(new object[]
+				object objList = strList;
+				strList = string.Concat(new object[]
 				{
-					obj,
+					objList,
 					this.hList[i].hc.UID,
 					"^"
 				});
@@ -133,24 +133,24 @@ public class CtrlHeroList : CtrlClipScene
 		}
 		// Drops the trailing '^', so UIDs 5 and 9 give "5^9". If nothing is checked, the result is
 		// the empty string.
-		if (text.Length > 0)
+		if (strList.Length > 0)
 		{
-			text = text.Substring(0, text.Length - 1);
+			strList = strList.Substring(0, strList.Length - 1);
 		}
-		return text;
+		return strList;
 	}
 
 	public int getSellPrice()
 	{
-		int num = 0;
+		int nPrice = 0;
 		for (int i = 0; i < this.hList.Count; i++)
 		{
 			if (this.hList[i].bChecked)
 			{
-				num += Ext.getCardSellPrice(this.hList[i].hc);
+				nPrice += Ext.getCardSellPrice(this.hList[i].hc);
 			}
 		}
-		return num;
+		return nPrice;
 	}
 
 	public virtual void rebuild(bool bPreserve)
@@ -168,7 +168,7 @@ public class CtrlHeroList : CtrlClipScene
 		}
 		this.hList.Clear();
 		this._prepareList();
-		bool flag = false;
+		bool bFound = false;
 		if (uid >= 0L)
 		{
 			for (int j = 0; j < this.hList.Count; j++)
@@ -176,12 +176,12 @@ public class CtrlHeroList : CtrlClipScene
 				if (uid == this.hList[j].hc.UID)
 				{
 					this.pCur = this.hList[j];
-					flag = true;
+					bFound = true;
 					break;
 				}
 			}
 		}
-		if (!flag && this.hList.Count > 0)
+		if (!bFound && this.hList.Count > 0)
 		{
 			this.pCur = this.hList[0];
 		}
@@ -202,72 +202,72 @@ public class CtrlHeroList : CtrlClipScene
 		// Cells flow left to right with a 20px column gap and a 10px row gap. Every cell uses the
 		// first card's size. Example: w=700 and card width 100 give offsets 2,122,242,362,482;
 		// after the fifth card 602+100>700, so each row holds 5.
-		float num = this.x + 2f;
-		float num2 = this.y;
-		float num3 = num2;
-		float num4 = num;
-		int num5 = 0;
-		int num6 = 0;
-		int num7 = 0;
-		int num8 = 0;
-		int num9 = 0;
-		while (num9 < this.hList.Count)
+		float xStart = this.x + 2f;
+		float yStart = this.y;
+		float yRow = yStart;
+		float xCell = xStart;
+		int nCardW = 0;
+		int nCardH = 0;
+		int nShown = 0;
+		int nCol = 0;
+		int i = 0;
+		while (i < this.hList.Count)
 		{
-			if (num9 == 0)
+			if (i == 0)
 			{
-				num5 = (int)this.hList[num9].getW();
-				num6 = (int)this.hList[num9].getH();
+				nCardW = (int)this.hList[i].getW();
+				nCardH = (int)this.hList[i].getH();
 			}
-			float alpha = (this.pickMgr.pPress != null && this.hList[num9] == this.pickMgr.pPress.Data) ? 0.5f : 1f;
-			this.hList[num9].setAlpha(alpha);
+			float alpha = (this.pickMgr.pPress != null && this.hList[i] == this.pickMgr.pPress.Data) ? 0.5f : 1f;
+			this.hList[i].setAlpha(alpha);
 			// Filtered cards take no slot.
-			if (!this.bDrawEntry && this.hList[num9].hc.getEntry() > 0)
+			if (!this.bDrawEntry && this.hList[i].hc.getEntry() > 0)
 			{
-				this.hList[num9].hide();
+				this.hList[i].hide();
 			}
-			else if (!this.bDrawMaterial && this.hList[num9].hc.bMaterial)
+			else if (!this.bDrawMaterial && this.hList[i].hc.bMaterial)
 			{
-				this.hList[num9].hide();
+				this.hList[i].hide();
 			}
 			else
 			{
 				// The dragged card is hidden but keeps its slot.
-				if (this.pickMgr.pPick == null || this.pickMgr.pPick.Data != this.hList[num9])
+				if (this.pickMgr.pPick == null || this.pickMgr.pPick.Data != this.hList[i])
 				{
-					this.hList[num9].draw(num4, num3 - this.scrollMgr.yScroll);
+					this.hList[i].draw(xCell, yRow - this.scrollMgr.yScroll);
 				}
 				else
 				{
-					this.hList[num9].hide();
+					this.hList[i].hide();
 				}
-				num4 += (float)num5 + 20f;
-				if (num4 + (float)num5 > this.x + this.w)
+				xCell += (float)nCardW + 20f;
+				if (xCell + (float)nCardW > this.x + this.w)
 				{
-					num8 = 0;
-					num4 = num;
+					nCol = 0;
+					xCell = xStart;
 					// No new row is opened after the last card, so the height is not overcounted.
-					if (num9 + 1 != this.hList.Count)
+					if (i + 1 != this.hList.Count)
 					{
-						num3 += (float)num6 + 10f;
+						yRow += (float)nCardH + 10f;
 					}
 				}
 				else
 				{
-					num8++;
+					nCol++;
 				}
-				num7++;
+				nShown++;
 			}
-			num9++;
+			i++;
 		}
 		// If the last card was filtered out right after a wrap, the empty row added for it is
 		// taken back.
-		if (this.hList.Count > 0 && !this.hList[this.hList.Count - 1].isShow() && num8 == 0 && this.pickMgr.pPick == null)
+		if (this.hList.Count > 0 && !this.hList[this.hList.Count - 1].isShow() && nCol == 0 && this.pickMgr.pPick == null)
 		{
-			num3 -= (float)num6 + 10f;
+			yRow -= (float)nCardH + 10f;
 		}
 		// Max scroll is the content height from the top of the first row to the bottom of the last
 		// row.
-		this.scrollMgr.recalcMaxScroll(num3 - num2 + (float)num6);
+		this.scrollMgr.recalcMaxScroll(yRow - yStart + (float)nCardH);
 		this.scrollMgr.proc();
 		this.drawArrow();
 		base.onPaint();
@@ -285,33 +285,33 @@ public class CtrlHeroList : CtrlClipScene
 		// when already at that end.
 		if (this.fTm < 0.5f)
 		{
-			Image2D image2D = this.cg.find(2, "up");
-			image2D.setZ(this.z - 1f);
-			Image2D image2D2 = this.cg.find(2, "down");
-			image2D2.setZ(this.z - 1f);
+			Image2D imgUp = this.cg.find(2, "up");
+			imgUp.setZ(this.z - 1f);
+			Image2D imgDown = this.cg.find(2, "down");
+			imgDown.setZ(this.z - 1f);
 			if (this.fTm < 0.25f)
 			{
 				if (this.scrollMgr.isTop())
 				{
-					image2D.hide();
+					imgUp.hide();
 				}
 				else
 				{
-					image2D.draw(this.x + this.w / 2f, this.y - 5f, exPlane.Anchor.BotCenter, 0);
+					imgUp.draw(this.x + this.w / 2f, this.y - 5f, exPlane.Anchor.BotCenter, 0);
 				}
 				if (this.scrollMgr.isBottom())
 				{
-					image2D2.hide();
+					imgDown.hide();
 				}
 				else
 				{
-					image2D2.draw(this.x + this.w / 2f, this.y + this.h + 5f, exPlane.Anchor.TopCenter, 0);
+					imgDown.draw(this.x + this.w / 2f, this.y + this.h + 5f, exPlane.Anchor.TopCenter, 0);
 				}
 			}
 			else
 			{
-				image2D.hide();
-				image2D2.hide();
+				imgUp.hide();
+				imgDown.hide();
 			}
 		}
 		else
@@ -357,9 +357,9 @@ public class CtrlHeroList : CtrlClipScene
 		{
 			this.pickMgr.pPress = null;
 		}
-		if (this.nEnabelPick != 0 && this.pickMgr.onDragged(px, py) && this.cb2 != null)
+		if (this.nEnabelPick != 0 && this.pickMgr.onDragged(px, py) && this.cbPick != null)
 		{
-			this.cb2(this.pickMgr.pPick.Data);
+			this.cbPick(this.pickMgr.pPick.Data);
 		}
 		// While a card is dragged, the list itself doesn't scroll.
 		if (this.pickMgr.pPick != null)
@@ -375,22 +375,22 @@ public class CtrlHeroList : CtrlClipScene
 		if (this.pickMgr.pPress != null && this.pickMgr.pPress.Data.inBound(px, py))
 		{
 			this.pCur = this.pickMgr.pPress.Data;
-			if (this.cb != null)
+			if (this.cbSel != null)
 			{
-				this.cb(this.pCur);
+				this.cbSel(this.pCur);
 			}
 		}
 		this.pickMgr.onReleased();
 		return base.onReleased(px, py);
 	}
 
-	public void setSelHeroCB(cb_onSelHero cb)
+	public void setSelHeroCB(cb_onSelHero cbSel)
 	{
-		this.cb = cb;
+		this.cbSel = cbSel;
 	}
 
-	public void setPickHeroCB(cb_onPickHero cb2)
+	public void setPickHeroCB(cb_onPickHero cbPick)
 	{
-		this.cb2 = cb2;
+		this.cbPick = cbPick;
 	}
 }
