@@ -33,19 +33,19 @@ public class CtrlHeroManageTab1 : CtrlScene
 		ctrlScrollBar.bVetical = true;
 		ctrlScrollBar.linkScrollMgr(this.ctrlHeroList.scrollMgr);
 		this.addChild(ctrlScrollBar);
-		CtrlButton ctrlButton = new CtrlButton((float)(this.px + 852), (float)(this.py + 50), new Image2D(2, "btnListSort"));
-		ctrlButton.setNotify(new CtrlNotify(this, 1000L));
-		this.addChild(ctrlButton);
-		CtrlButton ctrlButton2 = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
-		ctrlButton2.setNotify(new CtrlNotify(this, 1010L));
-		this.addChild(ctrlButton2);
+		CtrlButton btnSort = new CtrlButton((float)(this.px + 852), (float)(this.py + 50), new Image2D(2, "btnListSort"));
+		btnSort.setNotify(new CtrlNotify(this, 1000L));
+		this.addChild(btnSort);
+		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
+		btnSell.setNotify(new CtrlNotify(this, 1010L));
+		this.addChild(btnSell);
 		// The expand button exists only below 200 slots. onPaint also hides it once capacity
 		// reaches 200.
 		if (MainApp.my.nMaxInven < 200)
 		{
-			CtrlButton ctrlButton3 = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
-			ctrlButton3.setNotify(new CtrlNotify(this, 1020L));
-			this.addChild(ctrlButton3);
+			CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+			btnExpand.setNotify(new CtrlNotify(this, 1020L));
+			this.addChild(btnExpand);
 		}
 		CtrlOnOffButton ctrlOnOffButton = new CtrlOnOffButton(this.px + 210, this.py + 50, new Image2D(2, "btnStatOn").forceSize(-1f, 43f), new Image2D(2, "btnTacticsOn").forceSize(-1f, 43f));
 		ctrlOnOffButton.setNotify(new CtrlNotify(this, 23L));
@@ -108,25 +108,25 @@ public class CtrlHeroManageTab1 : CtrlScene
 			{
 				Ctrl.theMainApp.hideIncon();
 				this.ctrlHeroList.resetChecked();
-				CtrlButton ctrlButton = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
-				ctrlButton.setNotify(new CtrlNotify(this, 1010L));
-				this.addChild(ctrlButton);
+				CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
+				btnSell.setNotify(new CtrlNotify(this, 1010L));
+				this.addChild(btnSell);
 				if (MainApp.my.nMaxInven < 200)
 				{
-					CtrlButton ctrlButton2 = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
-					ctrlButton2.setNotify(new CtrlNotify(this, 1020L));
-					this.addChild(ctrlButton2);
+					CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+					btnExpand.setNotify(new CtrlNotify(this, 1020L));
+					this.addChild(btnExpand);
 				}
 			}
 			else
 			{
-				CtrlButton ctrlButton3 = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnCancel"));
-				ctrlButton3.setNotify(new CtrlNotify(this, 1010L));
-				this.addChild(ctrlButton3);
+				CtrlButton btnCancel = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnCancel"));
+				btnCancel.setNotify(new CtrlNotify(this, 1010L));
+				this.addChild(btnCancel);
 				// The sell confirm button takes the expand button's spot.
-				CtrlButton ctrlButton4 = new CtrlButton((float)(this.px + 645), (float)(this.py + 50), new Image2D(2, "Sell_BtnDo"));
-				ctrlButton4.setNotify(new CtrlNotify(this, 1011L));
-				this.addChild(ctrlButton4);
+				CtrlButton btnSellDo = new CtrlButton((float)(this.px + 645), (float)(this.py + 50), new Image2D(2, "Sell_BtnDo"));
+				btnSellDo.setNotify(new CtrlNotify(this, 1011L));
+				this.addChild(btnSellDo);
 			}
 			this.bSellMode = !this.bSellMode;
 		}
@@ -168,14 +168,14 @@ public class CtrlHeroManageTab1 : CtrlScene
 		Ctrl.theMainApp.hideIncon();
 		this.removeChild(1010);
 		this.removeChild(1011);
-		CtrlButton ctrlButton = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
-		ctrlButton.setNotify(new CtrlNotify(this, 1010L));
-		this.addChild(ctrlButton);
+		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
+		btnSell.setNotify(new CtrlNotify(this, 1010L));
+		this.addChild(btnSell);
 		if (MainApp.my.nMaxInven < 200)
 		{
-			CtrlButton ctrlButton2 = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
-			ctrlButton2.setNotify(new CtrlNotify(this, 1020L));
-			this.addChild(ctrlButton2);
+			CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+			btnExpand.setNotify(new CtrlNotify(this, 1020L));
+			this.addChild(btnExpand);
 		}
 		this.bSellMode = false;
 		this.ctrlHeroList.resetChecked();
@@ -197,10 +197,10 @@ public class CtrlHeroManageTab1 : CtrlScene
 		{
 			this.cg.txts[1].hide();
 		}
-		Ctrl childByID = this.getChildByID(1020L);
-		if (childByID != null && MainApp.my.nMaxInven >= 200)
+		Ctrl btnExpand = this.getChildByID(1020L);
+		if (btnExpand != null && MainApp.my.nMaxInven >= 200)
 		{
-			childByID.bVisible = false;
+			btnExpand.bVisible = false;
 		}
 		base.onPaint();
 		this.procBtnNotification();
