@@ -110,8 +110,8 @@ public class _GoldMine
 		txts[0] = new MSFont(string.Empty);
 		txts[1] = new MSFont(string.Empty);
 		txts[2] = new MSFont(string.Empty);
-		// Offset pairs (dx, dy) for each of the five buttons, read as array[i*2] and array[i*2+1].
-		int[] array = new int[10]
+		// Offset pairs (dx, dy) for each of the five buttons, read as nBtnOffset[i*2] and nBtnOffset[i*2+1].
+		int[] nBtnOffset = new int[10]
 		{
 			12,
 			220,
@@ -126,7 +126,7 @@ public class _GoldMine
 		};
 		for (int i = 0; i < btns.Length; i++)
 		{
-			btns[i] = new CtrlButton(x + array[i * 2], y + array[i * 2 + 1], new Image2D(2, "tr_button" + i));
+			btns[i] = new CtrlButton(x + nBtnOffset[i * 2], y + nBtnOffset[i * 2 + 1], new Image2D(2, "tr_button" + i));
 			// Notify id encodes slot and button: slot 2, button 3 gives 10203.
 			btns[i].setNotify(new CtrlNotify(parent, 10000 + idx * 100 + i));
 			btns[i].bVisible = false;
@@ -173,8 +173,8 @@ public class _GoldMine
 			if (nUpgradeLeftTime > 0)
 			{
 				// Countdown runs from the construction snapshot, so it needs no server round trip.
-				long num = (def.getSystemTime() - tm) / 1000;
-				nLeftTime = nUpgradeLeftTime - num;
+				long tmPassed = (def.getSystemTime() - tm) / 1000;
+				nLeftTime = nUpgradeLeftTime - tmPassed;
 				if (nLeftTime > 0)
 				{
 					txts[0].drawString(Ext.drawTime(nLeftTime), x + 80, y + 20, exPlane.Anchor.TopCenter).setColor(4294967040u).setFontSize(MSFont.DEFAULT_SIZE + 3f);
@@ -209,11 +209,11 @@ public class _GoldMine
 		}
 		else
 		{
-			long num2 = (def.getSystemTime() - tm) / 1000;
-			long num3 = tmMining + num2;
-			long num4 = tmCard + num2;
+			long tmPassed = (def.getSystemTime() - tm) / 1000;
+			long tmMined = tmMining + tmPassed;
+			long tmCardMined = tmCard + tmPassed;
 			txts[0].drawString("Level." + nLv, x + 78, y + 13, exPlane.Anchor.MidCenter);
-			bool flag = false;
+			bool bUnderMinute = false;
 			if (imgs[0] == null)
 			{
 				imgs[0] = new Image2D("P/gmBar0");
@@ -223,8 +223,8 @@ public class _GoldMine
 			}
 			imgs[0].draw(x, y + 30);
 			// 157 px spans 240 minutes: 120 minutes elapsed (7200 s) gives 78 px.
-			int num5 = (int)(num3 * 157 / 240 / 60);
-			if (num5 < 0)
+			int nBarW = (int)(tmMined * 157 / 240 / 60);
+			if (nBarW < 0)
 			{
 				imgs[0].hide();
 				imgs[1].hide();
@@ -232,51 +232,51 @@ public class _GoldMine
 			else
 			{
 				// The +1 keeps the clip width above zero at the start.
-				imgs[1].setClipping(0, 0, num5 + 1, 12);
+				imgs[1].setClipping(0, 0, nBarW + 1, 12);
 				imgs[1].draw(x, y + 30);
-				if (num3 < 60)
+				if (tmMined < 60)
 				{
-					flag = true;
+					bUnderMinute = true;
 				}
 			}
 			imgs[2].draw(x, y + 80);
-			if (num3 < CtrlGoldMine.MAX_TIME * 60)
+			if (tmMined < CtrlGoldMine.MAX_TIME * 60)
 			{
-				long num6 = num3 / 3600;
-				long num7 = num3 % 3600 / 60;
-				long num8 = num3 % 60;
-				txts[2].drawString(string.Format("({0}:{1:00}:{2:00})", num6, num7, num8), x + 80, y + 50, exPlane.Anchor.MidCenter).setFontSize(MSFont.DEFAULT_SIZE - 2f);
+				long nHour = tmMined / 3600;
+				long nMin = tmMined % 3600 / 60;
+				long nSec = tmMined % 60;
+				txts[2].drawString(string.Format("({0}:{1:00}:{2:00})", nHour, nMin, nSec), x + 80, y + 50, exPlane.Anchor.MidCenter).setFontSize(MSFont.DEFAULT_SIZE - 2f);
 			}
 			else
 			{
 				// Clamp so the reward stops growing once mining is complete.
-				num3 = CtrlGoldMine.MAX_TIME * 60;
+				tmMined = CtrlGoldMine.MAX_TIME * 60;
 				txts[2].drawString(def.getString(defText.Type.GM_MINING_COMPLETED), x + 80, y + 50, exPlane.Anchor.MidCenter).setFontSize(MSFont.DEFAULT_SIZE - 2f);
 			}
 			// Card bonus time can never exceed mining time.
-			if (num4 > num3)
+			if (tmCardMined > tmMined)
 			{
-				num4 = num3;
+				tmCardMined = tmMined;
 			}
-			long num9 = num3 / 60;
+			long nReward = tmMined / 60;
 			// Bonus scales with the card's share of MAX_TIME minutes; base is one unit per minute.
-			num9 += cardMaxBonus * ((int)num4 / 60) / CtrlGoldMine.MAX_TIME;
-			txts[1].drawString(string.Format("+{0:N0}", num9 * nLv * 2), x + 40, y + 95, exPlane.Anchor.MidLeft).setFontSize(30f).setColor(4294967040u);
+			nReward += cardMaxBonus * ((int)tmCardMined / 60) / CtrlGoldMine.MAX_TIME;
+			txts[1].drawString(string.Format("+{0:N0}", nReward * nLv * 2), x + 40, y + 95, exPlane.Anchor.MidLeft).setFontSize(30f).setColor(4294967040u);
 			// Level 12 uses its own button row 4, the others row 2; the under-a-minute case takes
 			// the next row.
-			int num10 = ((nLv != 12) ? 2 : 4);
-			if (flag)
+			int nRow = ((nLv != 12) ? 2 : 4);
+			if (bUnderMinute)
 			{
 				for (int l = 0; l < 5; l++)
 				{
-					btns[l].bVisible = bVisble[num10 + 1, l];
+					btns[l].bVisible = bVisble[nRow + 1, l];
 				}
 			}
 			else
 			{
 				for (int m = 0; m < 5; m++)
 				{
-					btns[m].bVisible = bVisble[num10, m];
+					btns[m].bVisible = bVisble[nRow, m];
 				}
 			}
 		}
