@@ -45,12 +45,12 @@ public class CtrlChangeTypeConfirm : CtrlScene
 		// frame, title, text and buttons above the dimmed background.
 		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
 		cg.draw(2, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
-		int num = py + 60;
-		cg.drawString(0, def.getString(defText.Type.CHANGE_TYPE), GameManager.cx, num, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(4294967040u).setZ(zBase - 0.5f);
-		cg.drawString(1, def.getString(defText.Type.CHANGE_TYPE_CONFIRM), GameManager.cx, num + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
-		cg.draw(2, "rewardIcon2", GameManager.cx, num + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+		int yText = py + 60;
+		cg.drawString(0, def.getString(defText.Type.CHANGE_TYPE), GameManager.cx, yText, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(4294967040u).setZ(zBase - 0.5f);
+		cg.drawString(1, def.getString(defText.Type.CHANGE_TYPE_CONFIRM), GameManager.cx, yText + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+		cg.draw(2, "rewardIcon2", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		// The shown cost is the literal "10", drawn just right of the reward icon that ends at cx.
-		cg.drawString(2, "10", GameManager.cx + 2, num + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+		cg.drawString(2, "10", GameManager.cx + 2, yText + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		base.onPaint();
 		procBtnNotification();
 	}

@@ -8,7 +8,7 @@ public class CtrlConfirmOverLv : CtrlScene
 
 	private int py;
 
-	private CtrlOverLvList ctrl;
+	private CtrlOverLvList ctrlList;
 
 	private HeroCard hc;
 
@@ -21,14 +21,14 @@ public class CtrlConfirmOverLv : CtrlScene
 
 	public override void prepare()
 	{
-		ctrl = new CtrlOverLvList(hc);
-		ctrl.nScrollCamDepth = 1;
+		ctrlList = new CtrlOverLvList(hc);
+		ctrlList.nScrollCamDepth = 1;
 		// The list gets its own z and camera depth so it draws inside the popup frame, not behind
 		// it.
-		ctrl.setSceneZ(zBase - 1f);
-		ctrl.nCamDepth = 20;
-		ctrl.setBounds(GameManager.cx - 300, GameManager.cy - 80, 600f, 180f);
-		addChild(ctrl);
+		ctrlList.setSceneZ(zBase - 1f);
+		ctrlList.nCamDepth = 20;
+		ctrlList.setBounds(GameManager.cx - 300, GameManager.cy - 80, 600f, 180f);
+		addChild(ctrlList);
 		setBounds(0f, 0f, GameManager.ASW, GameManager.ASH);
 		Image2D image2D = cg.find(-1, "shop/bg").forceSize(645f, 446f);
 		MainApp.change2PopLayer(image2D);
@@ -36,7 +36,7 @@ public class CtrlConfirmOverLv : CtrlScene
 		py = GameManager.cy - (int)(image2D.getOrgHeight() / 2f) - 20;
 		// Which buttons exist is fixed here from pCur at prepare time. If the list had nothing
 		// selected, only an OK button with id 1 (close) is made.
-		if (ctrl.pCur == null)
+		if (ctrlList.pCur == null)
 		{
 			image2D = new Image2D(2, "cr_btnOK");
 			MainApp.change2PopLayer(image2D);
@@ -53,9 +53,9 @@ public class CtrlConfirmOverLv : CtrlScene
 				MainApp.change2PopLayer(image2D);
 				image2D.setZ(zBase - 0.5f);
 				// Buttons sit 300 px apart, giving NO id 1 and OK id 2.
-				CtrlButton ctrlButton2 = new CtrlButton(px + 105 + i * 300, py + 360, image2D);
-				ctrlButton2.setNotify(new CtrlNotify(this, 1 + i));
-				addChild(ctrlButton2);
+				CtrlButton ctrlButton = new CtrlButton(px + 105 + i * 300, py + 360, image2D);
+				ctrlButton.setNotify(new CtrlNotify(this, 1 + i));
+				addChild(ctrlButton);
 			}
 		}
 	}
@@ -66,7 +66,7 @@ public class CtrlConfirmOverLv : CtrlScene
 		MainApp.change2PopLayer(cg.bg);
 		cg.fillScreen(2147483648u);
 		cg.draw(-1, "shop/bg", px, py, MainApp.POPUP_LAYER).forceSize(645f, 446f).setZ(zBase - 0.1f);
-		if (ctrl.pCur != null)
+		if (ctrlList.pCur != null)
 		{
 			cg.drawString(0, def.getString(defText.Type.OVER_LV_TXT), x + w / 2f - 5f, py + 15, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
 		}
@@ -95,7 +95,7 @@ public class CtrlConfirmOverLv : CtrlScene
 				Ctrl.theMainApp.unfocusingCtrl();
 				break;
 			case 2L:
-				if (ctrl.pCur == null)
+				if (ctrlList.pCur == null)
 				{
 					// pCur can be null here even after a two-button prepare. A warning is then
 					// shown instead of sending a request, and the popup still closes.
@@ -104,7 +104,7 @@ public class CtrlConfirmOverLv : CtrlScene
 				else
 				{
 					// The chosen card's UID is sent as the extra argument.
-					Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.OVER_LV, hc.UID, ctrl.pCur.hc.UID.ToString());
+					Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.OVER_LV, hc.UID, ctrlList.pCur.hc.UID.ToString());
 				}
 				Ctrl.theMainApp.unfocusingCtrl();
 				break;
