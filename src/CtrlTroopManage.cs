@@ -19,23 +19,23 @@ public class CtrlTroopManage : CtrlScene
 	private int nEntryCount = 0;
 	private int px = 18;
 	private int py = 7;
-	private HeroCardS[] r = new HeroCardS[6];
+	private HeroCardS[] arrEntry = new HeroCardS[6];
 	
-	private int xSaveIdx=-1;
+	private int nPressIdx=-1;
 	public override void prepare()
 	{
 		setBounds(px+445, py+42, 472, 360);
 		
 		CtrlButton btn0 = new CtrlButton(px+362, py+6, new Image2D(2, "btnListSort"));
-		btn0.setNotify(new CtrlNotify(this, (long)(20)));
+		btn0.setNotify(new CtrlNotify(this, 20));
 		addChild(btn0);
 		
 		CtrlButton btnR = new CtrlButton(px+449, py+6, new Image2D(2, "btn_TM0" ));
-		btnR.setNotify(new CtrlNotify(this, (long)(21)));
+		btnR.setNotify(new CtrlNotify(this, 21));
 		addChild(btnR);
 		
 		CtrlButton btn1 = new CtrlButton(px+817, py+6, new Image2D(2, "btn_TM1" ));
-		btn1.setNotify(new CtrlNotify(this, (long)(22)));
+		btn1.setNotify(new CtrlNotify(this, 22));
 		addChild(btn1);
 
 		CtrlOnOffButton onOffBtn = new CtrlOnOffButton(px+725, py+418, new Image2D(2, "btnStatOn"), new Image2D(2, "btnTacticsOn"));
@@ -69,19 +69,19 @@ public class CtrlTroopManage : CtrlScene
 	private void recalcEntry(bool bMove)
 	{
 		nEntryCount = 0;
-		for(int i = 0; i < r.Length; i++) {
-			if (r[i] != null) {
-				r[i].destroy();
-				r[i] = null;
+		for(int i = 0; i < arrEntry.Length; i++) {
+			if (arrEntry[i] != null) {
+				arrEntry[i].destroy();
+				arrEntry[i] = null;
 			}
 		}
 		for(int i = 0; i < ctrlHeroList.hList.Count; i++) {
 			if (ctrlHeroList.hList[i].hc.getEntry() > 0) {
 				HeroCardS hc = new HeroCardS(ctrlHeroList.hList[i]);
-				// getEntry() is 1-based, so entry 1 goes to r[0]; an entry above 6 would index
+				// getEntry() is 1-based, so entry 1 goes to arrEntry[0]; an entry above 6 would index
 				// past the six slots.
-				r[hc.hc.getEntry()-1] = hc;
-				r[hc.hc.getEntry()-1].bShowEntryInfo = false;
+				arrEntry[hc.hc.getEntry()-1] = hc;
+				arrEntry[hc.hc.getEntry()-1].bShowEntryInfo = false;
 				nEntryCount++;
 			}
 		}
@@ -91,8 +91,8 @@ public class CtrlTroopManage : CtrlScene
 		// Moves started by recalcPos are cancelled here so the rebuilt line-up appears in place,
 		// not animated.
 		for (int i = 0; i < nEntryCount; i++) {
-			if (r[i] != null)
-				r[i].nMove = 0;
+			if (arrEntry[i] != null)
+				arrEntry[i].nMove = 0;
 		}
 	}
 
@@ -118,9 +118,9 @@ public class CtrlTroopManage : CtrlScene
 		}
 		
 		if (pickHero != null) pickHero.destroy();
-		for (int i = 0; i < r.Length; i++) {
-			if (r[i] != null) r[i].destroy();
-			r[i] = null;
+		for (int i = 0; i < arrEntry.Length; i++) {
+			if (arrEntry[i] != null) arrEntry[i].destroy();
+			arrEntry[i] = null;
 		}
 		
 		base.release();
@@ -141,11 +141,11 @@ public class CtrlTroopManage : CtrlScene
 	private void resetTroop()
 	{
 		bool bReset = false;
-		for (int i = 0; i < r.Length; i++) {
-			if (r[i] != null) {
-				r[i].hc.setEntry(0);
-				r[i].destroy();
-				r[i] = null;
+		for (int i = 0; i < arrEntry.Length; i++) {
+			if (arrEntry[i] != null) {
+				arrEntry[i].hc.setEntry(0);
+				arrEntry[i].destroy();
+				arrEntry[i] = null;
 				bReset = true;
 			}
 		}
@@ -176,9 +176,9 @@ public class CtrlTroopManage : CtrlScene
 			bool bSta = ((CtrlOnOffButton)getChildByID(23)).bOn;
 			for (int i = 0; i < ctrlHeroList.hList.Count; i++)
 				ctrlHeroList.hList[i].bShowStatus = !bSta;
-			for (int i = 0; i < r.Length; i++) {
-				if (r[i] != null)
-					r[i].bShowStatus = !bSta;
+			for (int i = 0; i < arrEntry.Length; i++) {
+				if (arrEntry[i] != null)
+					arrEntry[i].bShowStatus = !bSta;
 			}
 			break;
 		default:
@@ -201,7 +201,7 @@ public class CtrlTroopManage : CtrlScene
 			// Entry numbers are 1-based slot positions, so the card just placed in slot
 			// nEntryCount gets nEntryCount+1.
 			ctrlHeroList.hList[idx].hc.setEntry(nEntryCount+1);
-			r[nEntryCount++] = new HeroCardS(ctrlHeroList.hList[idx]);
+			arrEntry[nEntryCount++] = new HeroCardS(ctrlHeroList.hList[idx]);
 			bUpdate = true;
 		}
 	}
@@ -210,17 +210,17 @@ public class CtrlTroopManage : CtrlScene
 	{
 		if (ctrlHeroList.hList.Count == 0)
 			return -1;
-		int maxIdx = -1;
+		int maxPower = -1;
 		int resultIdx = -1;
 		for (int i = 0; i < ctrlHeroList.hList.Count; i++)
 			if (ctrlHeroList.hList[i].hc.getEntry() == 0 && isDuplication(ctrlHeroList.hList[i].hc.heroID) == false) {
 				int comb = ctrlHeroList.hList[i].hc.getCombatPower();
-				// maxIdx starts at -1, so any card with combat power of 0 or more wins the first
+				// maxPower starts at -1, so any card with combat power of 0 or more wins the first
 				// comparison; ties fall through to training level, then grade, then total stat.
-				if (maxIdx < comb) {
+				if (maxPower < comb) {
 					resultIdx = i;
-					maxIdx = comb;
-				}else if (maxIdx == comb) {
+					maxPower = comb;
+				}else if (maxPower == comb) {
 					int t0 = ctrlHeroList.hList[resultIdx].hc.getTrainingLv();
 					int t1 = ctrlHeroList.hList[i].hc.getTrainingLv();
 					if (t0 < t1) {
@@ -313,25 +313,25 @@ public class CtrlTroopManage : CtrlScene
 	public void drawEntry()
 	{
 		for (int i = 0; i < 6; i++) {
-			if (r[i] != null) {
-				r[i].setAlpha(pickMgr.pPress != null && r[i] == pickMgr.pPress.Data ? 0.5f : 1.0f);
-				r[i].setZ(2);
-				if (pickMgr.pPick != null && pickMgr.pPick.Data == r[i])
-					r[i].hide();
+			if (arrEntry[i] != null) {
+				arrEntry[i].setAlpha(pickMgr.pPress != null && arrEntry[i] == pickMgr.pPress.Data ? 0.5f : 1.0f);
+				arrEntry[i].setZ(2);
+				if (pickMgr.pPick != null && pickMgr.pPick.Data == arrEntry[i])
+					arrEntry[i].hide();
 				else
-					r[i].draw(xGetEntryPos(i), yGetEntryPos(i));
+					arrEntry[i].draw(xGetEntryPos(i), yGetEntryPos(i));
 			}
 		}
 	}
 	
 	public void recalcPos()
 	{
-		for (int i = 0; i < r.Length-1; i++) {
+		for (int i = 0; i < arrEntry.Length-1; i++) {
 			// After a left shift, an empty slot below nEntryCount is checked again, since the card
 			// pulled in may also have been null.
-			if (r[i] == null) {
+			if (arrEntry[i] == null) {
 				_shiftL(i);
-				if (r[i] == null && i < nEntryCount)
+				if (arrEntry[i] == null && i < nEntryCount)
 					i--;
 			}
 		}
@@ -342,14 +342,14 @@ public class CtrlTroopManage : CtrlScene
 	/// </summary>
 	private void _shiftL(int pos)
 	{
-		int maxIdx = r.Length-1;
+		int maxIdx = arrEntry.Length-1;
 		if (pos >= maxIdx) return;
 		for (int i = pos; i < maxIdx; i++) {
-			if (r[i+1] != null) {
-				r[i+1].move(xGetEntryPos(i)-r[i+1].getX(), yGetEntryPos(i)-r[i+1].getY());
+			if (arrEntry[i+1] != null) {
+				arrEntry[i+1].move(xGetEntryPos(i)-arrEntry[i+1].getX(), yGetEntryPos(i)-arrEntry[i+1].getY());
 			}
-			r[i] = r[i+1];
-			r[i+1] = null;
+			arrEntry[i] = arrEntry[i+1];
+			arrEntry[i+1] = null;
 		}
 	}
 	
@@ -360,11 +360,11 @@ public class CtrlTroopManage : CtrlScene
 		int maxIdx = Mathf.Min(4, nEntryCount-1);
 		for (int i = maxIdx; i >= pos; i--) {
 			int j = i+1;
-			if (r[i] != null) {
-				r[i].move(xGetEntryPos(j)-r[i].getX(), yGetEntryPos(j)-r[i].getY());
+			if (arrEntry[i] != null) {
+				arrEntry[i].move(xGetEntryPos(j)-arrEntry[i].getX(), yGetEntryPos(j)-arrEntry[i].getY());
 			}
-			r[j] = r[i];
-			r[i] = null;
+			arrEntry[j] = arrEntry[i];
+			arrEntry[i] = null;
 		}
 	}
 	
@@ -378,17 +378,17 @@ public class CtrlTroopManage : CtrlScene
 		// Renumbers entries 1..nEntryCount in slot order; the first nEntryCount slots must all be
 		// filled.
 		for (int i = 0; i < nEntryCount; i++)
-			r[i].hc.setEntry(i+1);
+			arrEntry[i].hc.setEntry(i+1);
 	}
 	
 	private void swap(int i, int j)
 	{
-		r[i].move(xGetEntryPos(j)-r[i].getX(), yGetEntryPos(j)-r[i].getY());
-		r[j].move(xGetEntryPos(i)-r[j].getX(), yGetEntryPos(i)-r[j].getY());
+		arrEntry[i].move(xGetEntryPos(j)-arrEntry[i].getX(), yGetEntryPos(j)-arrEntry[i].getY());
+		arrEntry[j].move(xGetEntryPos(i)-arrEntry[j].getX(), yGetEntryPos(i)-arrEntry[j].getY());
 		
-		HeroCardS tmp = r[i];
-		r[i] = r[j];
-		r[j] = tmp;
+		HeroCardS tmp = arrEntry[i];
+		arrEntry[i] = arrEntry[j];
+		arrEntry[j] = tmp;
 	}
 
 	private void checkSortingRule()
@@ -403,29 +403,29 @@ public class CtrlTroopManage : CtrlScene
 	public bool _checkSortingRule(int i, bool bCheckGanghaeng)
 	{
 		// A card in front using tactic 11 is not swapped, so it stays at the rear.
-		if (bCheckGanghaeng && r[i-1].hc.getSelTactics() == 11) {
+		if (bCheckGanghaeng && arrEntry[i-1].hc.getSelTactics() == 11) {
 			return false;
 		}
 		
-		int com0 = r[i].hc.getCombatPower();
-		int com1 = r[i-1].hc.getCombatPower();
+		int com0 = arrEntry[i].hc.getCombatPower();
+		int com1 = arrEntry[i-1].hc.getCombatPower();
 		if (com0 < com1)
 			swap(i, i-1);
 		else if (com0 == com1) {
-			int type0 = r[i].hc.getCType();
-			int type1 = r[i-1].hc.getCType();
+			int type0 = arrEntry[i].hc.getCType();
+			int type1 = arrEntry[i-1].hc.getCType();
 			if (type0 > type1)
 				swap(i, i-1);
 			// 타입도 같음
 			else if (type0 == type1) {
-				int lv0 = r[i].hc.getLV();
-				int lv1 = r[i-1].hc.getLV();
+				int lv0 = arrEntry[i].hc.getLV();
+				int lv1 = arrEntry[i-1].hc.getLV();
 				if (lv0 < lv1)
 					swap(i, i-1);
 				// 레벨도 같으면
 				else if (lv0 == lv1) {
-					int gr0 = r[i].hc.getGrade();
-					int gr1 = r[i-1].hc.getGrade();
+					int gr0 = arrEntry[i].hc.getGrade();
+					int gr1 = arrEntry[i-1].hc.getGrade();
 					if (gr0 < gr1)
 						swap(i, i-1);
 				}
@@ -438,9 +438,9 @@ public class CtrlTroopManage : CtrlScene
 	{
 		if (pickMgr.pPress == null) {
 			for (int i = 0; i < 6; i++)
-				if (r[i]!=null && r[i].inBound(px, py)) {
-					xSaveIdx = i;
-					pickMgr.onPressed(r[i]);
+				if (arrEntry[i]!=null && arrEntry[i].inBound(px, py)) {
+					nPressIdx = i;
+					pickMgr.onPressed(arrEntry[i]);
 					break;
 				}
 		}
@@ -459,15 +459,15 @@ public class CtrlTroopManage : CtrlScene
 			if (inBound(px, py)) { // add
 				// The drop point maps to a cell of the 2x3 grid; the clamp keeps a drop on the
 				// bottom or right edge inside slot 5.
-				int x = (int)((px-this.x)/(w/2));
-				int y = (int)((py-this.y)/(h/3));
-				int idx = Mathf.Clamp(x+y*2, 0, 5);
+				int nCol = (int)((px-this.x)/(w/2));
+				int nRow = (int)((py-this.y)/(h/3));
+				int idx = Mathf.Clamp(nCol+nRow*2, 0, 5);
 				
 				bool bDupl = false;
 				// Only the filled slots are checked for the same hero ID; a duplicate is rejected
 				// and its dragged copy destroyed.
 				for (int i = 0; i < nEntryCount; i++) {
-					if (r[i].hc.heroID == pickHero.hc.heroID)
+					if (arrEntry[i].hc.heroID == pickHero.hc.heroID)
 					{
 						bDupl = true;
 						break;
@@ -481,10 +481,10 @@ public class CtrlTroopManage : CtrlScene
 						// A drop past the last filled slot appends, so slots stay packed from the
 						// front.
 						if (idx >= nEntryCount)
-							r[nEntryCount] = pickHero;
+							arrEntry[nEntryCount] = pickHero;
 						else {
 							_shiftR(idx);
-							r[idx] = pickHero;
+							arrEntry[idx] = pickHero;
 						}
 						nEntryCount++;
 						
@@ -496,18 +496,18 @@ public class CtrlTroopManage : CtrlScene
 					else {
 						// With all six slots full, the card in the target slot is taken off the
 						// line-up and replaced.
-						r[idx].hc.setEntry(0);
-						r[idx].destroy();
-						r[idx] = pickHero;
+						arrEntry[idx].hc.setEntry(0);
+						arrEntry[idx].destroy();
+						arrEntry[idx] = pickHero;
 						
 						resetEntry();
 						bUpdate = true;
 					}
 					
 					bool bSta = ((CtrlOnOffButton)getChildByID(23)).bOn;
-					for (int i = 0; i < r.Length; i++)
-						if (r[i] != null)
-							r[i].bShowStatus = !bSta;
+					for (int i = 0; i < arrEntry.Length; i++)
+						if (arrEntry[i] != null)
+							arrEntry[i].bShowStatus = !bSta;
 				}
 			} else if (pickHero != null) 
 				pickHero.destroy();
@@ -517,30 +517,30 @@ public class CtrlTroopManage : CtrlScene
 			// Dropping a placed card back on the list removes it and packs the remaining cards to
 			// the left.
 			if (ctrlHeroList.inBound(px, py)) {
-				for (int i = 0; i < r.Length; i++)
-					if (r[i] == pickMgr.pPick.Data) {
-						r[i].hc.setEntry(0);
-						r[i].destroy();
-						r[i] = null;
+				for (int i = 0; i < arrEntry.Length; i++)
+					if (arrEntry[i] == pickMgr.pPick.Data) {
+						arrEntry[i].hc.setEntry(0);
+						arrEntry[i].destroy();
+						arrEntry[i] = null;
 						nEntryCount--;
 						recalcPos();
 						bUpdate = true;
 						break;
 					}
 			}
-			if (xSaveIdx >= 0 && inBound(px, py)) {
-				int x = (int)((px-this.x)/(w/2));
-				int y = (int)((py-this.y)/(h/3));
+			if (nPressIdx >= 0 && inBound(px, py)) {
+				int nCol = (int)((px-this.x)/(w/2));
+				int nRow = (int)((py-this.y)/(h/3));
 				// No clamp here, so an edge drop can give an index past slot 5.
-				int idx = x+y*2;
-				if (xSaveIdx != idx && r[idx] != null) {
-					swap(xSaveIdx, idx);
+				int idx = nCol+nRow*2;
+				if (nPressIdx != idx && arrEntry[idx] != null) {
+					swap(nPressIdx, idx);
 
 					resetEntry();
 					bUpdate = true;
 				}
 			}
-			xSaveIdx = -1;
+			nPressIdx = -1;
 			
 			if (pickHero != null) pickHero.destroy();
 		}
