@@ -43,9 +43,9 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 
 	// 강화할 재료 카드들
-	private static long[] UID = new long[8];	
+	private static long[] uidMaterial = new long[MAX_MATERIAL];	
 	private int			nCount;
-	private CtrlViewDetailCard[] c = new CtrlViewDetailCard[MAX_MATERIAL];
+	private CtrlViewDetailCard[] arrMaterial = new CtrlViewDetailCard[MAX_MATERIAL];
 
 	public override void prepare()
 	{
@@ -58,10 +58,10 @@ public class CtrlHeroManageTab2 : CtrlScene
 		ctrlList.setBounds(px + 35, py + 117, 190, 322);
 		addChild(ctrlList);
 
-		CtrlButton cb;
-		cb = new CtrlButton(px + 775, py + 395, new Image2D(2, "btnUpgrade0"));
-		cb.setNotify(new CtrlNotify(this, 10));
-		addChild(cb);
+		CtrlButton btnUpgrade;
+		btnUpgrade = new CtrlButton(px + 775, py + 395, new Image2D(2, "btnUpgrade0"));
+		btnUpgrade.setNotify(new CtrlNotify(this, 10));
+		addChild(btnUpgrade);
 
 		if (ctrlList.hList.Count > 0)
 		{
@@ -81,14 +81,14 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		resetMaterials();
 
-		// Cards restored from UID are marked as materials again so the list draws them as taken.
+		// Cards restored from uidMaterial are marked as materials again so the list draws them as taken.
 		for (int i = 0; i < MAX_MATERIAL; i++)
 		{
-			if (UID[i] > 0)
+			if (uidMaterial[i] > 0)
 			{
-				var material = Ctrl.theMainApp.findHeroCard(UID[i]);
+				var material = Ctrl.theMainApp.findHeroCard(uidMaterial[i]);
 				material.bMaterial = true;
-				c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), UID[i], 0.32f, 0);
+				arrMaterial[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), uidMaterial[i], 0.32f, 0);
 				nCount++;
 			}
 		}
@@ -110,14 +110,14 @@ public class CtrlHeroManageTab2 : CtrlScene
 		ctrlList.rebuild(true);
 		ctrlList.onPaint();
 
-		for (int i = 0; i < c.Length; i++)
+		for (int i = 0; i < arrMaterial.Length; i++)
 		{
-			if (c[i] != null)
+			if (arrMaterial[i] != null)
 			{
 				// The material flag is cleared before release so these heroes can be picked again.
-				c[i].hc.bMaterial = false;
-				c[i].release();
-				c[i] = null;
+				arrMaterial[i].hc.bMaterial = false;
+				arrMaterial[i].release();
+				arrMaterial[i] = null;
 			}
 		}
 	}
@@ -136,16 +136,16 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		Ctrl.theMainApp.heroCardInit();
 
-		for (int i = 0; i < c.Length; i++)
+		for (int i = 0; i < arrMaterial.Length; i++)
 		{
-			if (c[i] != null)
+			if (arrMaterial[i] != null)
 			{
-				c[i].release();
-				c[i] = null;
+				arrMaterial[i].release();
+				arrMaterial[i] = null;
 			}
 		}
-		// After release, c is null, and any later call that indexes it will fail.
-		c = null;
+		// After release, arrMaterial is null, and any later call that indexes it will fail.
+		arrMaterial = null;
 
 		if (detailCard != null)
 			detailCard.release();
@@ -163,13 +163,13 @@ public class CtrlHeroManageTab2 : CtrlScene
 	{
 		if (nCount > 0)
 		{
-			for (int i = 0; i < c.Length; i++)
+			for (int i = 0; i < arrMaterial.Length; i++)
 			{
-				if (c[i] != null)
+				if (arrMaterial[i] != null)
 				{
-					c[i].hc.bMaterial = false;
-					c[i].release();
-					c[i] = null;
+					arrMaterial[i].hc.bMaterial = false;
+					arrMaterial[i].release();
+					arrMaterial[i] = null;
 				}
 			}
 		}
@@ -275,9 +275,9 @@ public class CtrlHeroManageTab2 : CtrlScene
 			HeroCard hc = Ctrl.theMainApp.findHeroCard(long.Parse(checkedArr[i]));
 			hc.bMaterial = true;
 
-			c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), hc.UID, 0.32f, 0);
+			arrMaterial[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), hc.UID, 0.32f, 0);
 			// nCount only advances when the card was created, so a failed slot is reused.
-			if (c[nCount] != null)
+			if (arrMaterial[nCount] != null)
 				nCount++;
 
 		}
@@ -294,13 +294,13 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		// nLastNoti is 0 for button 10 and 1 for button 11, so the server receives 0 or 1 plus
 		// nForce.
-		long str = nLastNoti + nForce;
+		long nState = nLastNoti + nForce;
 		string uidList = string.Empty;
 
-		for (int i = 0; i < c.Length; i++)
+		for (int i = 0; i < arrMaterial.Length; i++)
 		{
-			if (c[i] != null)
-				uidList += c[i].hc.UID + "^";
+			if (arrMaterial[i] != null)
+				uidList += arrMaterial[i].hc.UID + "^";
 		}
 
 		if (uidList.Length > 0)
@@ -313,7 +313,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 			{
 				// The payload is the target UID followed by each material UID, each followed by
 				// '^', so it ends with a '^'.
-				Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.STR, str, detailCard.hc.UID + "^" + uidList);
+				Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.STR, nState, detailCard.hc.UID + "^" + uidList);
 			}
 		}
 		else
@@ -367,49 +367,49 @@ public class CtrlHeroManageTab2 : CtrlScene
 		for (int zi = 0; zi < 5; zi++)
 			MyDebug.Log("UPGRADE_NEEDGOLD[" + zi + "]" + def.UPGRADE_NEEDGOLD[zi]);
 
-		// UID is static, so the current slots outlive this screen; prepare() rebuilds the material
+		// uidMaterial is static, so the current slots outlive this screen; prepare() rebuilds the material
 		// cards from it.
 		for (int i = 0; i < MAX_MATERIAL; i++) 
-			UID[i] = ( c[i] != null ? c[i].hc.UID : 0 );
+			uidMaterial[i] = ( arrMaterial[i] != null ? arrMaterial[i].hc.UID : 0 );
 
 		if (nCount > 0)
 		{
-			for (int i = 0; i < c.Length; i++)
+			for (int i = 0; i < arrMaterial.Length; i++)
 			{
-				if (c[i] != null)
+				if (arrMaterial[i] != null)
 				{
 					// A material being dragged is hidden in its slot and left out of the exp and
 					// gold totals until it is dropped.
-					if (pickMgr.pPick != null && pickMgr.pPick.Data == c[i])
+					if (pickMgr.pPick != null && pickMgr.pPick.Data == arrMaterial[i])
 					{
-						c[i].hide();
+						arrMaterial[i].hide();
 					}
 					else
 					{
-						c[i].bPress = pickMgr.pPress != null && c[i] == pickMgr.pPress.Data;
-						c[i].onPaint();
+						arrMaterial[i].bPress = pickMgr.pPress != null && arrMaterial[i] == pickMgr.pPress.Data;
+						arrMaterial[i].onPaint();
 
 						// Grade 1 maps to index 0 of the UPGRADE_EXP and UPGRADE_NEEDGOLD tables.
-						int e 			= c[i].hc.getGrade() - 1;
+						int nGradeIdx 			= arrMaterial[i].hc.getGrade() - 1;
 						if (detailCard != null)
 						{
 							// 동일카드면 경험치 5배 추가 ..
-							float xp = def.UPGRADE_EXP[e] * def.TR_EXP[c[i].hc.getTrainingLv()];
+							float xp = def.UPGRADE_EXP[nGradeIdx] * def.TR_EXP[arrMaterial[i].hc.getTrainingLv()];
 							// With a base of 100 and a training factor of 1.5, a material with the
 							// same heroID gives 750 instead of 150.
-							if (detailCard.hc.heroID == c[i].hc.heroID)
+							if (detailCard.hc.heroID == arrMaterial[i].hc.heroID)
 								xp *= 5;
 							upExp		+= (int)xp;
 
 							// Gold per material doubles once the target has any over-level.
-							needGold	+= def.UPGRADE_NEEDGOLD[e] * ( detailCard.hc.getOverLv() > 0 ? 2 : 1);
+							needGold	+= def.UPGRADE_NEEDGOLD[nGradeIdx] * ( detailCard.hc.getOverLv() > 0 ? 2 : 1);
 
-							if (c[i].hc.getAccExp() > 0)
+							if (arrMaterial[i].hc.getAccExp() > 0)
 							{
 								// Half the material's accumulated exp carries over, added to both
 								// exp and gold; integer division turns 7 into 3.
-								upExp		+= c[i].hc.getAccExp() / 2;
-								needGold	+= (c[i].hc.getAccExp() / 2);
+								upExp		+= arrMaterial[i].hc.getAccExp() / 2;
+								needGold	+= (arrMaterial[i].hc.getAccExp() / 2);
 							}
 						}
 					}
@@ -443,11 +443,11 @@ public class CtrlHeroManageTab2 : CtrlScene
 				Image2D i2d = Image2D.createEmpty(172, 40);
 				i2d.setTexture("P/myButton");
 				i2d.setColor(0xffff0000);
-				CtrlButton c10 = new CtrlButton(px + 305, py + 425, i2d);
-				c10.setText(def.getString(defText.Type.BTN_TEXT_DIRECT_STR), 0xffffff00);
-				c10.setFgImage(-65, 0, new Image2D(2, "rewardIcon2"));
-				c10.setNotify(new CtrlNotify(this, id));
-				addChild(c10);
+				CtrlButton btnDirect = new CtrlButton(px + 305, py + 425, i2d);
+				btnDirect.setText(def.getString(defText.Type.BTN_TEXT_DIRECT_STR), 0xffffff00);
+				btnDirect.setFgImage(-65, 0, new Image2D(2, "rewardIcon2"));
+				btnDirect.setNotify(new CtrlNotify(this, id));
+				addChild(btnDirect);
 			}
 		}
 		else
@@ -462,8 +462,6 @@ public class CtrlHeroManageTab2 : CtrlScene
 	{
 		MyDebug.Log("[DEBUG] call function >>> getCalcLv("+n+")");
 		int lv = 0;
-
-		lv = 0;
 		// lv ends as the number of LVUP_HEROEXP thresholds that n reaches or passes.
 		for (; lv < def.LVUP_HEROEXP.Length; lv++)
 		{
@@ -569,24 +567,24 @@ public class CtrlHeroManageTab2 : CtrlScene
 	{
 		// Each empty slot is closed by shifting everything after it one place left, which keeps
 		// materials packed from slot 0.
-		for (int i = 0; i < c.Length - 1; i++)
+		for (int i = 0; i < arrMaterial.Length - 1; i++)
 		{
-			if (c[i] == null)
+			if (arrMaterial[i] == null)
 				_shiftL(i);
 		}
 	}
 
 	private void _shiftL(int pos)
 	{
-		int n = c.Length - 1;
+		int n = arrMaterial.Length - 1;
 		if (pos < n)
 		{
 			for (int i = pos; i < n; i++)
 			{
-				if (c[i + 1] != null)
-					c[i + 1].move(xGetSlotPos(i) - c[i + 1].x, yGetSlotPos(i) - c[i + 1].y);
-				c[i] = c[i + 1];
-				c[i + 1] = null;
+				if (arrMaterial[i + 1] != null)
+					arrMaterial[i + 1].move(xGetSlotPos(i) - arrMaterial[i + 1].x, yGetSlotPos(i) - arrMaterial[i + 1].y);
+				arrMaterial[i] = arrMaterial[i + 1];
+				arrMaterial[i + 1] = null;
 			}
 		}
 	}
@@ -610,11 +608,11 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		if (pickMgr.pPick == null)
 		{
-			for (int i = 0; i < c.Length; i++)
+			for (int i = 0; i < arrMaterial.Length; i++)
 			{
-				if (c[i] != null && c[i].inBound(px, py))
+				if (arrMaterial[i] != null && arrMaterial[i].inBound(px, py))
 				{
-					pickMgr.onPressed(c[i]);
+					pickMgr.onPressed(arrMaterial[i]);
 					break;
 				}
 			}
@@ -654,11 +652,11 @@ public class CtrlHeroManageTab2 : CtrlScene
 			else
 			{
 				// Slots stay packed, so nCount is always the next free slot.
-				if (nCount < c.Length)
+				if (nCount < arrMaterial.Length)
 				{
 					ctrlList.pickMgr.pPick.Data.hc.bMaterial = true;
 
-					c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), ctrlList.pickMgr.pPick.Data.hc.UID, 0.32f, 0);
+					arrMaterial[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), ctrlList.pickMgr.pPick.Data.hc.UID, 0.32f, 0);
 					nCount++;
 				}
 				else
@@ -669,13 +667,13 @@ public class CtrlHeroManageTab2 : CtrlScene
 		//삭제
 		if (pickMgr.pPick != null && ctrlList.inBound(px, py))
 		{
-			for (int i = 0; i < c.Length; i++)
+			for (int i = 0; i < arrMaterial.Length; i++)
 			{
-				if (c[i] == pickMgr.pPick.Data)
+				if (arrMaterial[i] == pickMgr.pPick.Data)
 				{
-					c[i].hc.bMaterial = false;
-					c[i].release();
-					c[i] = null;
+					arrMaterial[i].hc.bMaterial = false;
+					arrMaterial[i].release();
+					arrMaterial[i] = null;
 					nCount--;
 
 					recalcPos();
@@ -686,13 +684,13 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		if (pickHero == null && pickCard == null)
 		{
-			for (int i = 0; i < c.Length; i++)
+			for (int i = 0; i < arrMaterial.Length; i++)
 			{
-				if (c[i] != null && c[i].inBound(px, py))
+				if (arrMaterial[i] != null && arrMaterial[i].inBound(px, py))
 				{
 					// A tap without a drag sends 10000 + UID, and the default case of
 					// procBtnNotification passes it to nScene.
-					nNotificationID = 10000 + c[i].hc.UID;
+					nNotificationID = 10000 + arrMaterial[i].hc.UID;
 					pickMgr.onReleased();
 					return true;
 				}
