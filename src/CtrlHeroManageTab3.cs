@@ -12,14 +12,14 @@ public class CtrlHeroManageTab3 : CtrlScene
 	
 	public PickMgr<CtrlViewDetailCard> pickMgr = new PickMgr<CtrlViewDetailCard>();			
 	private HeroCardS pickHero = null;							
-	private CtrlViewDetailCard[] c = new CtrlViewDetailCard[3];
+	private CtrlViewDetailCard[] arrMaterial = new CtrlViewDetailCard[3];
 	private CtrlViewDetailCard pickCard = null;
 	private int nCount = 0;
 	/// <summary>
 	/// Static so the slotted material UIDs outlive this tab. onPaint writes them every frame and
 	/// prepare rebuilds the slots from them. A zero means an empty slot.
 	/// </summary>
-	private static long[] UID = new long[3];
+	private static long[] uidMaterial = new long[3];
 	//----------------------------------------------
 	public CtrlHeroManageTab3(CtrlHeroManage p) { parent = p; px = p.px; py = p.py;}
 	~CtrlHeroManageTab3() {}
@@ -36,25 +36,25 @@ public class CtrlHeroManageTab3 : CtrlScene
 		ctrlList.setBounds(px + 35, py + 117, 190, 322);
 		addChild(ctrlList);					
 		
-		CtrlButton btnN = new CtrlButton(px+775, py+395, new Image2D(2, "btnFusion0"));
-		btnN.setNotify(new CtrlNotify(this, 10));
-		addChild(btnN);
+		CtrlButton btnFusion = new CtrlButton(px+775, py+395, new Image2D(2, "btnFusion0"));
+		btnFusion.setNotify(new CtrlNotify(this, 10));
+		addChild(btnFusion);
 		
 		if(ctrlList.hList.Count > 0)
 		{
-			CtrlButton btnSet = new CtrlButton(px + 182, py + 62, new Image2D(2, "btnListSort"));
-			btnSet.setNotify(new CtrlNotify(this, 1002));
-			addChild(btnSet);
+			CtrlButton btnSort = new CtrlButton(px + 182, py + 62, new Image2D(2, "btnListSort"));
+			btnSort.setNotify(new CtrlNotify(this, 1002));
+			addChild(btnSort);
 		}
 		
 		// 재료카드 추가 버튼
 		for(int i=0; i<2; i++)
 		{					
-			CtrlButton btnP = new CtrlButton(px + 540 + (i* 180), py + 335, new Image2D(2, "mat_btn"+(2+i)));
+			CtrlButton btnMat = new CtrlButton(px + 540 + (i* 180), py + 335, new Image2D(2, "mat_btn"+(2+i)));
 			// The first button (mat_btn2) sends 1011, which opens the material picker. The second
 			// (mat_btn3) sends 1010, which clears all slots.
-			btnP.setNotify(new CtrlNotify(this, 1011-i));
-			addChild(btnP);
+			btnMat.setNotify(new CtrlNotify(this, 1011-i));
+			addChild(btnMat);
 		}
 		
 		///////////////////////////////////////////////////////////////////////
@@ -65,15 +65,15 @@ public class CtrlHeroManageTab3 : CtrlScene
 		// and no gap is left.
 		for(int i=0; i<3; i++) 		
 		{
-			if(UID[i] != 0)
+			if(uidMaterial[i] != 0)
 			{
-				c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), UID[i], 0.6f);				
+				arrMaterial[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), uidMaterial[i], 0.6f);				
 				
-				if(c[nCount] != null)
+				if(arrMaterial[nCount] != null)
 				{
 					nCount++;
-					HeroCard o = Ctrl.theMainApp.findHeroCard(UID[i]);
-					o.bMaterial = true;
+					HeroCard hc = Ctrl.theMainApp.findHeroCard(uidMaterial[i]);
+					hc.bMaterial = true;
 				}
 			}
 		}
@@ -87,15 +87,15 @@ public class CtrlHeroManageTab3 : CtrlScene
 	public override void release()
 	{			
 		Ctrl.theMainApp.heroCardInit();
-		for(int i=0; i<c.Length; i++)
+		for(int i=0; i<arrMaterial.Length; i++)
 		{
-			if(c[i] != null)
+			if(arrMaterial[i] != null)
 			{
-				c[i].release();
-				c[i] = null;
+				arrMaterial[i].release();
+				arrMaterial[i] = null;
 			}
 		}				
-		c = null;
+		arrMaterial = null;
 		if(pickHero != null) pickHero.destroy();
 		pickHero = null;
 		closePopup();
@@ -106,12 +106,12 @@ public class CtrlHeroManageTab3 : CtrlScene
 	{
 		nCount = 0;
 		ctrlList.rebuild(false);
-		for(int i=0; i<c.Length; i++)
+		for(int i=0; i<arrMaterial.Length; i++)
 		{
-			if(c[i] != null)
+			if(arrMaterial[i] != null)
 			{					
-			    c[i].release();
-			    c[i] = null;
+			    arrMaterial[i].release();
+			    arrMaterial[i] = null;
 			}
 		}
 	}
@@ -157,10 +157,10 @@ public class CtrlHeroManageTab3 : CtrlScene
 		resetMaterials();
 		for(int i=0; i<token.Length; i++)
 		{
-			HeroCard o = Ctrl.theMainApp.findHeroCard(long.Parse(token[i]));
-			o.bMaterial = true;
+			HeroCard hc = Ctrl.theMainApp.findHeroCard(long.Parse(token[i]));
+			hc.bMaterial = true;
 			
-			c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), o.UID, 0.6f);			
+			arrMaterial[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), hc.UID, 0.6f);			
 			nCount++;
 		}
 		closePopup();
@@ -173,9 +173,9 @@ public class CtrlHeroManageTab3 : CtrlScene
 		string strUID = string.Empty;
 		// A local count of filled slots, separate from the field of the same name.
 		int nCount = 0;
-		for(int i=0; i<c.Length; i++)
+		for(int i=0; i<arrMaterial.Length; i++)
 		{
-			if(c[i] != null){ strUID += c[i].hc.UID + "^"; nCount++; }
+			if(arrMaterial[i] != null){ strUID += arrMaterial[i].hc.UID + "^"; nCount++; }
 		}
 		
 		// The server request is sent only when all three slots hold a card.
@@ -190,13 +190,13 @@ public class CtrlHeroManageTab3 : CtrlScene
 		// Clears bMaterial so the cards become pickable again in the list.
 		if(nCount > 0)
 		{
-			for(int i=0; i<c.Length; i++)
+			for(int i=0; i<arrMaterial.Length; i++)
 			{
-				if(c[i] != null)
+				if(arrMaterial[i] != null)
 				{
-					c[i].hc.bMaterial = false;
-					c[i].release();
-					c[i] = null;
+					arrMaterial[i].hc.bMaterial = false;
+					arrMaterial[i].release();
+					arrMaterial[i] = null;
 				}
 			}
 		}
@@ -225,7 +225,7 @@ public class CtrlHeroManageTab3 : CtrlScene
 			if(ctrlList.pickMgr.pPick == null && pickMgr.pPick == null)
 			{
 				// This dim layer is removed by Graphics2D.clear in closePopup.
-				Graphics2D.fillScreen((uint)0x80000000, -9);
+				Graphics2D.fillScreen(0x80000000, -9);
 				ctrlMaterialList = new CtrlMaterialPopList(this);
 				ctrlMaterialList.setBounds(GameManager.cx-200, GameManager.cy-277, 400, 300);
 				CtrlHeroManage.bKeyLock = true;
@@ -240,40 +240,40 @@ public class CtrlHeroManageTab3 : CtrlScene
 		///////////////////////////////////////////////////
 		if(ctrlMaterialList != null) { ctrlMaterialList.onPaint(); return; }	// 아이템 선택화면이 있으니 그리지 말것..
 		
-		for(int i=0; i<c.Length; i++)
+		for(int i=0; i<arrMaterial.Length; i++)
 		{
-			if(c[i] != null)
+			if(arrMaterial[i] != null)
 			{
-				if(pickMgr.pPick != null && pickMgr.pPick.Data == c[i])
-						c[i].hide();
+				if(pickMgr.pPick != null && pickMgr.pPick.Data == arrMaterial[i])
+						arrMaterial[i].hide();
 				else 
 				{
-					c[i].bPress = (pickMgr.pPress != null && c[i] == pickMgr.pPress.Data);
-					c[i].onPaint();
+					arrMaterial[i].bPress = (pickMgr.pPress != null && arrMaterial[i] == pickMgr.pPress.Data);
+					arrMaterial[i].onPaint();
 					// A slot that is being dragged keeps the UID it had on the last frame, so it
 					// is not lost.
-					UID[i] = c[i].hc.UID;
+					uidMaterial[i] = arrMaterial[i].hc.UID;
 				}
-			}else UID[i] = 0;		// 빈 자리..
+			}else uidMaterial[i] = 0;		// 빈 자리..
 		}				
 		
 		// 합성때 필요한 Gold계산...
 		needGold = 0;
 		if(nCount > 0)
 		{ 
-			for(int i=0; i<c.Length; i++)
+			for(int i=0; i<arrMaterial.Length; i++)
 			{
-				if(c[i] != null) 
+				if(arrMaterial[i] != null) 
 				{
-					if(pickMgr.pPick != null && pickMgr.pPick.Data == c[i])
-						c[i].hide();
+					if(pickMgr.pPick != null && pickMgr.pPick.Data == arrMaterial[i])
+						arrMaterial[i].hide();
 					else
 					{
-						c[i].bPress = (pickMgr.pPress != null && c[i] == pickMgr.pPress.Data);
-						c[i].onPaint();
+						arrMaterial[i].bPress = (pickMgr.pPress != null && arrMaterial[i] == pickMgr.pPress.Data);
+						arrMaterial[i].onPaint();
 						// Grade is 1-based, so grade 3 reads FUSION_NEEDGOLD[2]. A card being
 						// dragged adds no gold while it is held.
-						int nGrade = c[i].hc.getGrade() - 1;
+						int nGrade = arrMaterial[i].hc.getGrade() - 1;
 						needGold += def.FUSION_NEEDGOLD[nGrade];
 					}
 				}
@@ -326,22 +326,22 @@ public class CtrlHeroManageTab3 : CtrlScene
 	public void recalcPos()
 	{
 		// Stops one slot short because the last slot has nothing to its right to pull in.
-		for(int i=0; i<c.Length-1; i++)
+		for(int i=0; i<arrMaterial.Length-1; i++)
 		{
-			if(c[i] == null) _shiftL(i);
+			if(arrMaterial[i] == null) _shiftL(i);
 		}
 	}
 	//--------------------
 	private void _shiftL(int pos)
 	{		
-		int MAX = c.Length-1;
+		int MAX = arrMaterial.Length-1;
 		if(pos < MAX)
 		{			
 			for(int i=pos; i<MAX; i++)
 			{
-				if(c[i+1] != null) c[i+1].move(xGetSlotPos(i) - c[i+1].x, yGetSlotPos(i) - c[i+1].y);
+				if(arrMaterial[i+1] != null) arrMaterial[i+1].move(xGetSlotPos(i) - arrMaterial[i+1].x, yGetSlotPos(i) - arrMaterial[i+1].y);
 				// Example: [A, null, C] becomes [A, C, null], and C moves from x 719 to 512.
-				c[i] = c[i+1]; c[i+1] = null;
+				arrMaterial[i] = arrMaterial[i+1]; arrMaterial[i+1] = null;
 			}			
 		}
 	}
@@ -362,11 +362,11 @@ public class CtrlHeroManageTab3 : CtrlScene
 		if(ctrlMaterialList != null) return ctrlMaterialList.onPressed(px, py);
 		else if(pickMgr.pPress == null)
 		{			
-			for(int i=0; i<c.Length; i++)
+			for(int i=0; i<arrMaterial.Length; i++)
 			{
 				// Only one slot card can be pressed at a time. Another press is ignored until
 				// release.
-				if(c[i] != null && c[i].inBound(px, py)) { pickMgr.onPressed(c[i]);  break;}
+				if(arrMaterial[i] != null && arrMaterial[i].inBound(px, py)) { pickMgr.onPressed(arrMaterial[i]);  break;}
 			}
 		}
 		return base.onPressed(px, py);
@@ -390,7 +390,7 @@ public class CtrlHeroManageTab3 : CtrlScene
 			if(nCount < 3)
 			{
 				ctrlList.pickMgr.pPick.Data.hc.bMaterial = true;
-				c[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), ctrlList.pickMgr.pPick.Data.hc.UID, 0.6f);			
+				arrMaterial[nCount] = CtrlHeroManage.createTempCard(xGetSlotPos(nCount), yGetSlotPos(nCount), ctrlList.pickMgr.pPick.Data.hc.UID, 0.6f);			
 				nCount++;
 			}else Ctrl.theMainApp.warningWnd(def.getString(defText.Type.MAX_FUSIONCNT), 2);
 							
@@ -399,13 +399,13 @@ public class CtrlHeroManageTab3 : CtrlScene
 		// Dropping a slot card back on the list removes it and packs the remaining cards left.
 		if(pickMgr.pPick != null && ctrlList.inBound(px, py))
 		{
-			for(int i=0; i<c.Length; i++)
+			for(int i=0; i<arrMaterial.Length; i++)
 			{
-				if(c[i] == pickMgr.pPick.Data)
+				if(arrMaterial[i] == pickMgr.pPick.Data)
 				{							
-					c[i].hc.bMaterial = false;
-					c[i].release();
-					c[i] = null;
+					arrMaterial[i].hc.bMaterial = false;
+					arrMaterial[i].release();
+					arrMaterial[i] = null;
 					nCount--;
 					recalcPos();
 					break;
@@ -415,13 +415,13 @@ public class CtrlHeroManageTab3 : CtrlScene
 		
 		if(pickHero == null && pickCard == null)
 		{
-			for(int i=0; i<c.Length; i++)
+			for(int i=0; i<arrMaterial.Length; i++)
 			{
-				if(c[i] != null && c[i].inBound(px, py))
+				if(arrMaterial[i] != null && arrMaterial[i].inBound(px, py))
 				{
 					// A tap without a drag on a slot card sends 10000 plus its UID. For example,
 					// UID 42 gives 10042.
-					nNotificationID = 10000L + c[i].hc.UID;
+					nNotificationID = 10000L + arrMaterial[i].hc.UID;
 					pickMgr.onReleased();
 					return true;
 				}
