@@ -2,7 +2,7 @@ public class CtrlHeroListSimple_TM : CtrlHeroListSimple
 {
 	private int nGrade;
 
-	private long nExcetID;
+	private long nExceptID;
 
 	/// <summary>
 	/// Captures grade and UID of the target card so it never appears as its own material.
@@ -10,7 +10,7 @@ public class CtrlHeroListSimple_TM : CtrlHeroListSimple
 	public CtrlHeroListSimple_TM(HeroCard h)
 	{
 		nGrade = h.getGrade();
-		nExcetID = h.UID;
+		nExceptID = h.UID;
 	}
 
 	~CtrlHeroListSimple_TM()
@@ -24,7 +24,7 @@ public class CtrlHeroListSimple_TM : CtrlHeroListSimple
 			HeroCard heroCard = Ctrl.theMainApp.heroList[i];
 			// Material must share the target's grade, be another card, free, non-ruler and not at
 			// max training.
-			if (heroCard.getIsTraining() == 0 && !heroCard.getIsRuler() && nGrade == heroCard.getGrade() && nExcetID != heroCard.UID && !heroCard.isMaxTraining() && heroCard.getGuarder() == 0)
+			if (heroCard.getIsTraining() == 0 && !heroCard.getIsRuler() && nGrade == heroCard.getGrade() && nExceptID != heroCard.UID && !heroCard.isMaxTraining() && heroCard.getGuarder() == 0)
 			{
 				hList.Add(new HeroCardS(this, heroCard, true));
 			}

@@ -85,7 +85,7 @@ public class CtrlHeroManage : CtrlScene
 		ctrlViewDetailCard.setBaseZ(z);
 		ctrlViewDetailCard.setScale(scale);
 		// Base card size 274x387 scaled and truncated. Scale 0.5 gives 137x193.
-		ctrlViewDetailCard.setBounds((float)x, (float)y, (float)((int)(scale * 274f)), (float)((int)(scale * 387f)));
+		ctrlViewDetailCard.setBounds((float)x, (float)y, (float)((int)(scale * CtrlViewDetailCard.CARD_SIZE_X)), (float)((int)(scale * CtrlViewDetailCard.CARD_SIZE_Y)));
 		ctrlViewDetailCard._prepare();
 		return ctrlViewDetailCard;
 	}
