@@ -12,15 +12,15 @@ public class CtrlCardUpgradeAni : CtrlScene
 
 	private Image2D img;
 
-	private CtrlViewDetailCard tmpCard;
+	private CtrlViewDetailCard cardView;
 
-	private int tmpY;
+	private int yOffset;
 
 	public bool bEnd;
 
-	public float n;
+	public float fBgTime;
 
-	public float n2;
+	public float fLightTime;
 
 	public int step;
 
@@ -28,11 +28,11 @@ public class CtrlCardUpgradeAni : CtrlScene
 
 	private bool bLoadEff = true;
 
-	public CtrlCardUpgradeAni(long n, int nType)
+	public CtrlCardUpgradeAni(long uid, int nType)
 	{
 		this.nType = nType;
-		tmpCard = new CtrlViewDetailCard(n);
-		tmpCard.setBaseZ(-101f);
+		cardView = new CtrlViewDetailCard(uid);
+		cardView.setBaseZ(-101f);
 		imgBG = new Image2D("BG/0");
 		MainApp.change2PopLayer(imgBG);
 		img = new Image2D("P/Effect_Light");
@@ -45,7 +45,7 @@ public class CtrlCardUpgradeAni : CtrlScene
 		if (!Locale.isKorea())
 		{
 			// Non-Korean layouts move the card and effects 20 pixels up.
-			tmpY -= 20;
+			yOffset -= 20;
 		}
 		// Locks the main command buttons until release() clears the lock.
 		CtrlMainCmdBtn.bKeyLock = true;
@@ -64,11 +64,11 @@ public class CtrlCardUpgradeAni : CtrlScene
 			imgBG.destroy();
 		}
 		imgBG = null;
-		if (tmpCard != null)
+		if (cardView != null)
 		{
-			tmpCard.release();
+			cardView.release();
 		}
-		tmpCard = null;
+		cardView = null;
 		if (eff != null)
 		{
 			eff.destroy();
@@ -84,11 +84,11 @@ public class CtrlCardUpgradeAni : CtrlScene
 	public override void onPaint()
 	{
 		// Background fades in over half a second before any step runs.
-		if (n < 0.5f)
+		if (fBgTime < 0.5f)
 		{
-			imgBG.setAlpha(n * 2f);
+			imgBG.setAlpha(fBgTime * 2f);
 			imgBG.draw(0f, 0f, -100);
-			n += Time.deltaTime;
+			fBgTime += Time.deltaTime;
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public class CtrlCardUpgradeAni : CtrlScene
 						eff = new EffectParticle("Card_Fusion");
 					}
 					MainApp.change2PopLayer(eff);
-					eff.setPosition(GameManager.cx, GameManager.cy + tmpY, -101f);
+					eff.setPosition(GameManager.cx, GameManager.cy + yOffset, -101f);
 					eff.show();
 				}
 				// Step 0 ends when the upgrade or fusion effect stops playing.
@@ -121,20 +121,20 @@ public class CtrlCardUpgradeAni : CtrlScene
 			case 1:
 				loadEff();
 				// Light image fades out over one second while the card is shown.
-				if (n2 < 1f)
+				if (fLightTime < 1f)
 				{
-					n2 += Time.deltaTime;
+					fLightTime += Time.deltaTime;
 				}
 				else
 				{
 					step = 2;
 				}
-				img.setAlpha(1f - n2);
+				img.setAlpha(1f - fLightTime);
 				img.setRotate(1f);
-				tmpCard.onPaint();
+				cardView.onPaint();
 				break;
 			case 2:
-				tmpCard.onPaint();
+				cardView.onPaint();
 				img.setAlpha(1f);
 				img.setZ(-100.5f);
 				img.setRotate(1f);
@@ -152,11 +152,11 @@ public class CtrlCardUpgradeAni : CtrlScene
 		{
 			MyDebug.Log(">>>>>>>>>>>>>>>>> load!!!!!!" + cnt);
 			bLoadEff = false;
-			tmpCard.bBtnAdd = false;
-			tmpCard.prepare();
-			tmpCard.setBounds(GameManager.cx - 137, GameManager.cy - 193 + tmpY, 274f, 387f);
-			tmpCard._prepare();
-			img.draw(GameManager.cx, GameManager.cy + tmpY, exPlane.Anchor.MidCenter);
+			cardView.bBtnAdd = false;
+			cardView.prepare();
+			cardView.setBounds(GameManager.cx - 137, GameManager.cy - 193 + yOffset, CtrlViewDetailCard.CARD_SIZE_X, CtrlViewDetailCard.CARD_SIZE_Y);
+			cardView._prepare();
+			img.draw(GameManager.cx, GameManager.cy + yOffset, exPlane.Anchor.MidCenter);
 			img.setScale(4f);
 			img.setZ(-102f);
 			if (nType == 0)
@@ -168,7 +168,7 @@ public class CtrlCardUpgradeAni : CtrlScene
 				eff = new EffectParticle((!Locale.isKorea()) ? "CompletedFusion_en" : "CompletedFusion");
 			}
 			MainApp.change2PopLayer(eff);
-			eff.setPosition(GameManager.cx + 5, GameManager.cy + 210 + tmpY, -103f);
+			eff.setPosition(GameManager.cx + 5, GameManager.cy + 210 + yOffset, -103f);
 			eff.show();
 		}
 	}
@@ -185,7 +185,7 @@ public class CtrlCardUpgradeAni : CtrlScene
 		loadEff();
 		step = 2;
 		// Pushes both timers past their limits so the fades finish immediately.
-		n += 10f;
-		n2 += 10f;
+		fBgTime += 10f;
+		fLightTime += 10f;
 	}
 }

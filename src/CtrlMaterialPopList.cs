@@ -12,8 +12,7 @@ public class CtrlMaterialPopList : CtrlScene
 
     public CtrlMaterialPopList(CtrlScene parent, HeroCard excludeCard = null)
     {
-        Image2D img;
-        img = new Image2D("P/mat_bg");
+        Image2D img = new Image2D("P/mat_bg");
         img.setZ(-10);
         initScale(img, 0.5f, 200L);
         this.parent = parent;
