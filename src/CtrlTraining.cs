@@ -147,7 +147,7 @@ public class CtrlTraining : CtrlScene
             long ID = nNotificationID - 10000;
             // Room notifications encode 10000 + index * 100 + command, so 10201 gives index 2 and
             // command 1.
-            long index = (long)(ID / 100);
+            long index = ID / 100;
             long command = ID % 100;
 
             if (trainer[index] != null)
@@ -192,15 +192,14 @@ public class CtrlTraining : CtrlScene
 
     public override void onPaint()
     {
-        // bMoving stays true only when no room button is still moving, so it really means
-        // "settled".
-        bool bMoving = true;
+        // bSettled stays true only when no room button is still moving.
+        bool bSettled = true;
 
         for (int n = 0; n < 5; n++)
         {
             if (btns[n].isMoving() == true)
             {
-                bMoving = false;
+                bSettled = false;
                 break;
             }
         }
@@ -212,7 +211,7 @@ public class CtrlTraining : CtrlScene
                 {
                     // The delay (4 - n) * 30 makes the rightmost room leave first, reversing the
                     // entry order.
-                    btns[n].prepareMove(0, 0 - 400, 0, 0, 2500, (5 - 1 - n) * 30);
+                    btns[n].prepareMove(0, -400, 0, 0, 2500, (5 - 1 - n) * 30);
 
 
                     if (trainer[n] != null)
@@ -230,7 +229,7 @@ public class CtrlTraining : CtrlScene
                 break;
             case 2:
                 // 이동
-                if (bMoving == true)
+                if (bSettled == true)
                 {
                     // Only after every button has stopped does the scene switch to the saved room
                     // notification, 10 to 14.
@@ -241,7 +240,7 @@ public class CtrlTraining : CtrlScene
 
         base.onPaint();
 
-        if (bMoving == true)
+        if (bSettled == true)
         {
             if (nOpenStep == 0)
             {

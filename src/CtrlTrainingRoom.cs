@@ -15,7 +15,7 @@ public class CtrlTrainingRoom : CtrlScene {
 	CtrlViewDetailCard detailCard = null;
 	HeroCardS sel = null;
 	
-	HeroCardS lasteMaterial = null;
+	HeroCardS lastMaterial = null;
 	
 	const int nSpace = 175;
 
@@ -104,8 +104,8 @@ public class CtrlTrainingRoom : CtrlScene {
 			}
 		}
 
-		if (ctrlList[1] != null && ctrlList[1].pCur != null && lasteMaterial != ctrlList[1].pCur) {
-			lasteMaterial = ctrlList[1].pCur;
+		if (ctrlList[1] != null && ctrlList[1].pCur != null && lastMaterial != ctrlList[1].pCur) {
+			lastMaterial = ctrlList[1].pCur;
 		}
 
 		for (int i = 0 ; i < 2 ; i++) {
@@ -144,17 +144,17 @@ public class CtrlTrainingRoom : CtrlScene {
 		}
 		if (detailCard != null) {
 			// 훈련 효과 정보..
-			int nz = CtrlTraining.TRAINING_TIME[detailCard.hc.getTrainingLv()] * 60;
-			cg.drawString(2, Ext.drawTime(nz), GameManager.ASW - 95, 119, exPlane.Anchor.TopCenter);
+			int nValue = CtrlTraining.TRAINING_TIME[detailCard.hc.getTrainingLv()] * 60;
+			cg.drawString(2, Ext.drawTime(nValue), GameManager.ASW - 95, 119, exPlane.Anchor.TopCenter);
 			
-			nz = CtrlTraining.TRAINING_NEEDFAME[detailCard.hc.getTrainingLv()];
-			cg.drawString(3, nz.ToString(), GameManager.ASW - 95, 204, exPlane.Anchor.TopCenter);
+			nValue = CtrlTraining.TRAINING_NEEDFAME[detailCard.hc.getTrainingLv()];
+			cg.drawString(3, nValue.ToString(), GameManager.ASW - 95, 204, exPlane.Anchor.TopCenter);
 		}
 		
 		// ID 32 is the third training button; once its slide-in stops, the tutorial is requested
 		// on every paint.
-		CtrlButton btnSort = (CtrlButton)getChildByID(32);
-		if (btnSort != null && !btnSort.isMoving()) {	// 고용소 훈련실 튜토리얼.
+		CtrlButton btnLastTraining = (CtrlButton)getChildByID(32);
+		if (btnLastTraining != null && !btnLastTraining.isMoving()) {	// 고용소 훈련실 튜토리얼.
 			Ctrl.theMainApp.LoadTutorial(8);
 		}
 
@@ -162,7 +162,7 @@ public class CtrlTrainingRoom : CtrlScene {
 	}
 	
 	void createMaterialList() {
-		lasteMaterial = null;
+		lastMaterial = null;
 		
 		// The old material list is dropped along with its clipped highlight, so a highlight is
 		// never left on a removed list.
@@ -235,8 +235,8 @@ public class CtrlTrainingRoom : CtrlScene {
 
 	HeroCardS press = null;
 	public override bool onPressed(int px, int py) {
-		if (lasteMaterial != null && lasteMaterial.inBound(px, py)) {
-			press = lasteMaterial;
+		if (lastMaterial != null && lastMaterial.inBound(px, py)) {
+			press = lastMaterial;
 		}
 		
 		return base.onPressed(px, py);
