@@ -206,7 +206,7 @@ public class CtrlTrainingRoom : CtrlScene {
 				if (bEntrySetting) {
 					// Buttons 30 to 32 become options 0 to 2, so button 31 stores 1.
 					nSaveNoti = (int)nNotificationID - 30;
-					gogo(0);
+					sendTraining(0);
 				} else {
 					Ctrl.theMainApp.warningWnd(def.getString(defText.Type.WARNING_ENTRYCARD), 2.0f);
 				}
@@ -227,7 +227,7 @@ public class CtrlTrainingRoom : CtrlScene {
 		nNotificationID = -1;
 	}
 	
-	public void gogo(int n) {
+	public void sendTraining(int n) {
 		// Needs a picked training card and material card; the payload is trainer^card^material.
 		Ctrl.theMainApp.SVR_UpdateCard(MainApp.UpdateCard.TRAINING, nSaveNoti + n, Ctrl.theMainApp.nTrainerID + "^" + detailCard.hc.UID + "^" + ctrlList[1].pCur.hc.UID);
 		

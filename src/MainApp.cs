@@ -1879,7 +1879,7 @@ public class MainApp : MainBase {
 		case 777:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlTrainingRoom)focusedCtrl).gogo(BGIDX_HOME);
+				((CtrlTrainingRoom)focusedCtrl).sendTraining(BGIDX_HOME);
 			}
 			break;
 		case 1001:
