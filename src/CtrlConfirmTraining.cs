@@ -62,7 +62,7 @@ public class CtrlConfirmTraining : CtrlScene
 	{
 		cg.fillScreen(0x80000000u);
 		cg.draw(2, "ConfirmPopup", px, py, 0);
-		int x;
+		int xCur;
 		switch(nType) {
 		case 0:
 			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
@@ -71,10 +71,10 @@ public class CtrlConfirmTraining : CtrlScene
 		case 1:
 			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
 			// Centres the 35-pixel icon and the number together as one group.
-			x = GameManager.cx - (cg.txts[0].getTextWidth() + 35) / 2;
-			cg.draw(2, "rewardIcon2", x,py + 140, exPlane.Anchor.MidLeft, 0);
-			x += 35;
-			cg.drawString(0, x, py + 140, exPlane.Anchor.MidLeft,0);
+			xCur = GameManager.cx - (cg.txts[0].getTextWidth() + 35) / 2;
+			cg.draw(2, "rewardIcon2", xCur,py + 140, exPlane.Anchor.MidLeft, 0);
+			xCur += 35;
+			cg.drawString(0, xCur, py + 140, exPlane.Anchor.MidLeft,0);
 			cg.drawString(1,def.getString(defText.Type.TRAINING_NOWFINISH),GameManager.cx,py+80,exPlane.Anchor.TopCenter,0);
 			break;
 
@@ -84,10 +84,10 @@ public class CtrlConfirmTraining : CtrlScene
 			// - 2, the same value sent when buying.
 			if(cg.txts[1] == null)	cg.txts[1] = new MSFont(Ext.convertMoney(def.TRAININGROOM_AMOUNT[CtrlTraining.TRAININGROOM_CNT-2]));
 			cg.drawString(2,def.getString(defText.Type.BUY_TRAININGROOM),GameManager.cx,py+80,exPlane.Anchor.TopCenter,0);
-			x = GameManager.cx - (cg.txts[1].getTextWidth() + 35) / 2;
-			cg.draw(2, "rewardIcon0", x,py + 140, exPlane.Anchor.MidLeft, 0);
-			x += 35;
-			cg.drawString(1, x, py + 140, exPlane.Anchor.MidLeft,0);
+			xCur = GameManager.cx - (cg.txts[1].getTextWidth() + 35) / 2;
+			cg.draw(2, "rewardIcon0", xCur,py + 140, exPlane.Anchor.MidLeft, 0);
+			xCur += 35;
+			cg.drawString(1, xCur, py + 140, exPlane.Anchor.MidLeft,0);
 			break;
 		}
 
@@ -100,10 +100,10 @@ public class CtrlConfirmTraining : CtrlScene
 	{
 		if(nNotificationID < 0) return;
 		if(nNotificationID >= 10) {
-			long n = nNotificationID - 10;
+			long nCmd = nNotificationID - 10;
 			// Cases 0, 2 and 4 are NO and only close the pop-up; the odd cases close it and then
 			// send the request to the server.
-			switch(n) {
+			switch(nCmd) {
 			case 0:
 			case 2:
 			case 4:

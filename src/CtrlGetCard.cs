@@ -3,7 +3,7 @@ using UnityEngine;
 public class CtrlGetCard : CtrlScene
 {
 	#region   
-	CtrlViewDetailCard tmpCard;
+	CtrlViewDetailCard cardView;
 	Image2D img;
 	#endregion
 	
@@ -13,7 +13,7 @@ public class CtrlGetCard : CtrlScene
 	/// </summary>
 	public CtrlGetCard() : base()
 	{
-		tmpCard = new CtrlViewDetailCard(theMainApp.findLastHeroCard().UID);
+		cardView = new CtrlViewDetailCard(theMainApp.findLastHeroCard().UID);
 		CtrlMainCmdBtn.bKeyLock = true;
 	}
 	/// <summary>
@@ -21,7 +21,7 @@ public class CtrlGetCard : CtrlScene
 	/// </summary>
 	public CtrlGetCard(int n) : base()
 	{
-		tmpCard = new CtrlViewDetailCard(theMainApp.findHeroCardFromLast(n).UID);
+		cardView = new CtrlViewDetailCard(theMainApp.findHeroCardFromLast(n).UID);
 		CtrlMainCmdBtn.bKeyLock = true;
 	}
 	public override void release()
@@ -30,14 +30,14 @@ public class CtrlGetCard : CtrlScene
 		CtrlMainCmdBtn.bKeyLock = false;
 		img.destroy();
 		img = null;
-		tmpCard.release();
+		cardView.release();
 		base.release();
 	}
 	public override void prepare()
 	{
-		tmpCard.bBtnAdd = false;
-		tmpCard.setBaseZ(-12);
-		tmpCard.prepare();
+		cardView.bBtnAdd = false;
+		cardView.setBaseZ(-12);
+		cardView.prepare();
 		img = new Image2D("P/Effect_Light");
 		
         Material mt = Resources.Load("P/Materials/Effect_Light", typeof(Material)) as Material;
@@ -50,14 +50,14 @@ public class CtrlGetCard : CtrlScene
 	{
 		// The half-transparent black overlay at z -11.1 sits between the screen and the card at
 		// base z -12. The light effect sits at -11.3.
-		cg.fillScreen((uint) 0x80000000, -11.1f);
+		cg.fillScreen(0x80000000, -11.1f);
 		base.onPaint();
         img.draw(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0);
 		img.setScale(4);
 		img.setZ(-11.3f);
 		// Rotates the light effect on every frame.
 		img.setRotate(1);
-		tmpCard.onPaint();
+		cardView.onPaint();
         procBtnNotification();
 	}
 	#endregion
