@@ -24,22 +24,22 @@ public class CtrlConfirmResetTR : CtrlScene
 		{
 			popup = new Image2D(3, "qt_bar" + (i == 0 ? 3 : 0)).forceSize(500,-1);
 			popup.setZ(zBase - 1);
-			CtrlButton	tb = new CtrlButton(px + 22, py + 25 + i * 65, popup);
+			CtrlButton	btnOption = new CtrlButton(px + 22, py + 25 + i * 65, popup);
 
-			tb.setText(def.getString(defText.Type.RESET_TR_BTN0 + i), 0xffffffff);
-			MainApp.change2PopLayer(tb);
-			tb.setNotify(new CtrlNotify(this, 1 + i));
-			addChild(tb);
+			btnOption.setText(def.getString(defText.Type.RESET_TR_BTN0 + i), 0xffffffff);
+			MainApp.change2PopLayer(btnOption);
+			btnOption.setNotify(new CtrlNotify(this, 1 + i));
+			addChild(btnOption);
 		}
 		
 		popup = new Image2D(2, "btnCancel");
 		MainApp.change2PopLayer(popup);
 		popup.setZ(zBase - 0.5f);
-		CtrlButton	cb = new CtrlButton(px+530, py - 10, popup);
+		CtrlButton	btnCancel = new CtrlButton(px+530, py - 10, popup);
 		
 		// ID 99 stays clear of the option range 1..4 handled below.
-		cb.setNotify(new CtrlNotify(this, 99));
-		addChild(cb);
+		btnCancel.setNotify(new CtrlNotify(this, 99));
+		addChild(btnCancel);
 	}
 	public override void onPaint()
 	{

@@ -24,10 +24,10 @@ public class CtrlConfirmResetTR2 : CtrlScene
 			MainApp.change2PopLayer(popup);
 			popup.setZ(zBase - 0.5f);
 			// NO sits at px+50 and OK at px+370; notify IDs are 1 for NO and 2 for OK.
-			CtrlButton	tb = new CtrlButton(px + 50 + i * 320, py + 210, popup);
+			CtrlButton	btn = new CtrlButton(px + 50 + i * 320, py + 210, popup);
 			
-			tb.setNotify(new CtrlNotify(this, 1 + i));
-			addChild(tb);
+			btn.setNotify(new CtrlNotify(this, 1 + i));
+			addChild(btn);
 		}
 	}
 	public override void onPaint()
@@ -37,20 +37,20 @@ public class CtrlConfirmResetTR2 : CtrlScene
 		cg.fillScreen(0x80000000);
 		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
 		cg.draw(2, "ConfirmTxt_warning", GameManager.cx, py +20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
-		int	py2 = py + 60;
+		int	yText = py + 60;
 		
-		cg.drawString(1, def.getString(defText.Type.RESET_CONFIRM_TR), GameManager.cx, py2 + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+		cg.drawString(1, def.getString(defText.Type.RESET_CONFIRM_TR), GameManager.cx, yText + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		// Type 0 costs nothing; the other types show 10,000, with the icon and amount shifted left
 		// to keep the wider text centred.
 		if (nType == 0)
 		{
-			cg.draw(2, "rewardIcon0", GameManager.cx, py2 + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
-			cg.drawString(2, "0", GameManager.cx + 2, py2 + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+			cg.draw(2, "rewardIcon0", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+			cg.drawString(2, "0", GameManager.cx + 2, yText + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		}
 		else
 		{
-			cg.draw(2, "rewardIcon0", GameManager.cx - 22, py2 + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
-			cg.drawString(2, "10,000", GameManager.cx - 20, py2 + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+			cg.draw(2, "rewardIcon0", GameManager.cx - 22, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+			cg.drawString(2, "10,000", GameManager.cx - 20, yText + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		}
 		base.onPaint();
 		procBtnNotification();
