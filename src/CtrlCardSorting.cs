@@ -99,9 +99,9 @@ public class CtrlCardSorting : CtrlScene
 	{
 		if (nNotificationID < 0) return;
 		if (nNotificationID >= 10 && nNotificationID <= 17) {
-			int	nType = (int)nNotificationID - 10;
+			int	nSel = (int)nNotificationID - 10;
 			for (int i = 0 ; i < 8 ; ++i) {
-				if (nType != i) {
+				if (nSel != i) {
 					CtrlOnOffButton	btnOn = (CtrlOnOffButton)getChildByID(10 + i);
 					btnOn.bOn = true;
 				}
