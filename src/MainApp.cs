@@ -1878,7 +1878,7 @@ public class MainApp : MainBase {
 		case 777:
 			nScene=1;
 			if(nParam==1) {
-				((CtrlTrainingRoom)focusedCtrl).gogo(10);
+				((CtrlTrainingRoom)focusedCtrl).sendTraining(10);
 			}
 			break;
 		case 1001:
