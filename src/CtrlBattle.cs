@@ -29,11 +29,11 @@ public class CtrlBattle : CtrlScene
         private float tAlive = 1.5f;
         private float ratio = 1.0f;
 
-        public _hit(int n, int OrgHP, int x, int y)
+        public _hit(int n, int nOrgHP, int x, int y)
         {
             // Digit size follows the damage's share of the target's full HP, kept within 0.35 to
             // 1. For example, 50 of 400 is 0.125, which becomes 0.35.
-            ratio = (float)n / (float)OrgHP;
+            ratio = (float)n / (float)nOrgHP;
             ratio = UnityEngine.Mathf.Max(0.35f, ratio);
             ratio = UnityEngine.Mathf.Min(1.0f, ratio);
             string str = n.ToString();
@@ -74,7 +74,7 @@ public class CtrlBattle : CtrlScene
 
         public void _draw(float x, float y, float fScale)
         {
-            float b = 0;
+            float fTotalW = 0;
             if (imgs == null)
             {
                 return;
@@ -83,10 +83,10 @@ public class CtrlBattle : CtrlScene
             for (int i = 0; i < nLen; i++)
             {
                 imgs[i].setScale(fScale * ratio);
-                b += imgs[i].getWidth();
+                fTotalW += imgs[i].getWidth();
             }
 
-            x -= b / 2;
+            x -= fTotalW / 2;
             for (int i = 0; i < nLen; i++)
             {
                 imgs[i].draw(x, y, exPlane.Anchor.TopLeft, 0);
@@ -150,7 +150,7 @@ public class CtrlBattle : CtrlScene
     private int nScriptStep = 0;
     private int nLastScriptStep = 0;
     private bool bUpdateSpeed = false;
-    private int nTmpCnt = 0;
+    private int nPaintCnt = 0;
     private TextFile txt = new TextFile();
     private int nCurScene = 0;
     private int nCurParam = 0;
@@ -499,7 +499,7 @@ public class CtrlBattle : CtrlScene
         // These are the name centres. A name moves 20 px when a picture sits beside it, and the
         // picture's right edge is 5 px left of the centred text. For example, a 60 px name at 133
         // puts the picture's edge at 98.
-        int[] names = new int[2] { 113, 845 };
+        int[] xNames = new int[] { 113, 845 };
         switch (nPlayType)
         {
             case BtType.Single:
@@ -508,17 +508,17 @@ public class CtrlBattle : CtrlScene
                 {
                     if (imgProfile[0] != null)
                     {
-                        names[0] += 20;
+                        xNames[0] += 20;
                     }
 
                     if (imgProfile[1] != null)
                     {
-                        names[1] += 20;
+                        xNames[1] += 20;
                     }
                 }
 
-                cg.drawString(0, MainApp.my.strUserName, names[0], 17, exPlane.Anchor.TopCenter);
-                cg.drawString(1, strOp, names[1], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(0, MainApp.my.strUserName, xNames[0], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(1, strOp, xNames[1], 17, exPlane.Anchor.TopCenter);
                 if (nPlayType == BtType.Online)
                 {
                     if (imgProfile[0] != null)
@@ -547,7 +547,7 @@ public class CtrlBattle : CtrlScene
                             }
                         }
 
-                        imgProfile[0].draw(names[0] - cg.txts[0].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                        imgProfile[0].draw(xNames[0] - cg.txts[0].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                     }
 
                     if (imgProfile[1] != null)
@@ -561,7 +561,7 @@ public class CtrlBattle : CtrlScene
                             }
                         }
 
-                        imgProfile[1].draw(names[1] - cg.txts[1].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                        imgProfile[1].draw(xNames[1] - cg.txts[1].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                     }
                 }
 
@@ -571,16 +571,16 @@ public class CtrlBattle : CtrlScene
                 {
                     // In Log mode, nLogType is the name slot of the opponent's picture, and the
                     // own picture goes to the other slot.
-                    names[(nLogType + 1) % 2] += 20;
+                    xNames[(nLogType + 1) % 2] += 20;
                 }
 
                 if (strOpProfile != null && strOpProfile.Length > 0)
                 {
-                    names[nLogType] += 20;
+                    xNames[nLogType] += 20;
                 }
 
-                cg.drawString(0, strBtUserName[0], names[0], 17, exPlane.Anchor.TopCenter);
-                cg.drawString(1, strBtUserName[1], names[1], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(0, strBtUserName[0], xNames[0], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(1, strBtUserName[1], xNames[1], 17, exPlane.Anchor.TopCenter);
 
                 int idx = 0;
                 if (imgProfile[0] != null)
@@ -610,7 +610,7 @@ public class CtrlBattle : CtrlScene
                     }
 
                     idx = (nLogType + 1) % 2;
-                    imgProfile[0].draw(names[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                    imgProfile[0].draw(xNames[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                 }
 
                 if (imgProfile[1] != null)
@@ -625,7 +625,7 @@ public class CtrlBattle : CtrlScene
                     }
 
                     idx = nLogType;
-                    imgProfile[1].draw(names[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                    imgProfile[1].draw(xNames[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                 }
 
                 break;
@@ -653,7 +653,7 @@ public class CtrlBattle : CtrlScene
 
         // The script and hit numbers start from the second painted frame. The first frame only
         // draws the board.
-        if (++nTmpCnt > 1)
+        if (++nPaintCnt > 1)
         {
             procScript();
 
