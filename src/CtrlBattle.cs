@@ -288,23 +288,23 @@ public class CtrlBattle : CtrlScene
             nPlayerRulerType[0] = pReadTxt.getIntArg(3);
         }
 
-        int i1 = 0;
+        int nHero = 0;
         while (true)
         {
             // Hero scenes are numbered consecutively from 10000 for the player and from 20000 for
             // the opponent. The first missing number ends the team, and the count becomes the team
             // size genScript divides by.
-            if (pReadTxt.readScene(10000 + i1) == false)
+            if (pReadTxt.readScene(10000 + nHero) == false)
             {
                 break;
             }
 
-            playerHero[i1] = new HeroCard();
-            playerHero[i1]._setText(pReadTxt, true);
-            i1++;
+            playerHero[nHero] = new HeroCard();
+            playerHero[nHero]._setText(pReadTxt, true);
+            nHero++;
         }
 
-        nPlayerCount[0] = i1;
+        nPlayerCount[0] = nHero;
 
         if (nPlayType == BtType.Single)
         {
@@ -356,16 +356,16 @@ public class CtrlBattle : CtrlScene
             }
         }
 
-        i1 = 0;
+        nHero = 0;
         while (true)
         {
-            if (pReadTxt.readScene(20000 + i1) == false)
+            if (pReadTxt.readScene(20000 + nHero) == false)
             {
                 break;
             }
 
-            opponentHero[i1] = new HeroCard();
-            opponentHero[i1]._setText(pReadTxt, true);
+            opponentHero[nHero] = new HeroCard();
+            opponentHero[nHero]._setText(pReadTxt, true);
             if (nPlayType == BtType.Single)
             {
                 if (bRnd == true)
@@ -373,27 +373,27 @@ public class CtrlBattle : CtrlScene
                     // Range excludes its upper bound, so 3 rolls 0 or 1, 4 rolls 1 or 2, 5 rolls 0
                     // or 2, and 6 rolls 0 to 2. Other types are kept. Rolled types fall in 0 to 2,
                     // the range calcTypeDmg distinguishes.
-                    switch (opponentHero[i1].getCType())
+                    switch (opponentHero[nHero].getCType())
                     {
                         case 3:
-                            nRand[i1] = UnityEngine.Random.Range(0, 2);
+                            nRand[nHero] = UnityEngine.Random.Range(0, 2);
                             break;
                         case 4:
-                            nRand[i1] = UnityEngine.Random.Range(1, 3);
+                            nRand[nHero] = UnityEngine.Random.Range(1, 3);
                             break;
                         case 5:
-                            nRand[i1] = UnityEngine.Random.Range(0, 2);
-                            if (nRand[i1] == 1)
+                            nRand[nHero] = UnityEngine.Random.Range(0, 2);
+                            if (nRand[nHero] == 1)
                             {
-                                nRand[i1] = 2;
+                                nRand[nHero] = 2;
                             }
 
                             break;
                         case 6:
-                            nRand[i1] = UnityEngine.Random.Range(0, 3);
+                            nRand[nHero] = UnityEngine.Random.Range(0, 3);
                             break;
                         default:
-                            nRand[i1] = opponentHero[i1].getCType();
+                            nRand[nHero] = opponentHero[nHero].getCType();
                             break;
                     }
                 }
@@ -401,13 +401,13 @@ public class CtrlBattle : CtrlScene
                 // nRand is filled only when bRnd is true, so the second pass reapplies the types
                 // rolled in the first and the playback cards carry the same types as the simulated
                 // ones.
-                opponentHero[i1].setCType(nRand[i1]);
+                opponentHero[nHero].setCType(nRand[nHero]);
             }
 
-            i1++;
+            nHero++;
         }
 
-        nPlayerCount[1] = i1;
+        nPlayerCount[1] = nHero;
 
         if (nPlayType == BtType.Single)
         {
@@ -919,11 +919,11 @@ public class CtrlBattle : CtrlScene
 
         nAniPlayer = nPlayer - 1;
         string str = string.Empty;
-        int cType = pP.getSelTactics();
+        int nTactics = pP.getSelTactics();
         // The roll is written into the script, so playback feeds applyTactics the same value and
         // gets the same outcome.
         int rate = pP.nTacticsRndValue;
-        switch (cType)
+        switch (nTactics)
         {
             case 10:
             case 11:
@@ -955,9 +955,9 @@ public class CtrlBattle : CtrlScene
 
         nAniPlayer = nPlayer - 1;
         string str = string.Empty;
-        int cType = pP.getSelTactics();
+        int nTactics = pP.getSelTactics();
         int rate = pP.nTacticsRndValue;
-        switch (cType)
+        switch (nTactics)
         {
             // -1 and the ids handled by preTactics produce no entry here.
             case -1:
@@ -1051,14 +1051,14 @@ public class CtrlBattle : CtrlScene
         string str;
         int i;
         int nFirstPlayer = 0;
-        float ca1 = 0;
-        float ca2 = 0;
+        float fCAPlayer = 0;
+        float fCAOpponent = 0;
         int mtype1 = 0;
         for (i = 0; i < playerHero.Length; i++)
         {
             if (playerHero[i] != null)
             {
-                ca1 += playerHero[i].getCA();
+                fCAPlayer += playerHero[i].getCA();
             }
         }
 
@@ -1066,13 +1066,13 @@ public class CtrlBattle : CtrlScene
         {
             if (opponentHero[i] != null)
             {
-                ca2 += opponentHero[i].getCA();
+                fCAOpponent += opponentHero[i].getCA();
             }
         }
 
         // The side with the lower average CA moves second, and ties go to the player. For example,
         // 300 over 5 heroes is 60 against 330 over 5, which is 66, so the opponent starts.
-        if (ca1 / nPlayerCount[0] + mtype1 < ca2 / nPlayerCount[1])
+        if (fCAPlayer / nPlayerCount[0] + mtype1 < fCAOpponent / nPlayerCount[1])
         {
             nFirstPlayer = 1;
         }
@@ -1098,8 +1098,8 @@ public class CtrlBattle : CtrlScene
         // The parity of turn selects the side. nBtPlayer[side] counts that side's fallen heroes
         // and so also indexes its current fighter.
         int turn = nFirstPlayer;
-        int[] nBtPlayer = new int[2] { 0, 0 };
-        bool[] nWaitForAtk = new bool[2] { false, false };
+        int[] nBtPlayer = new int[] { 0, 0 };
+        bool[] bWaitForAtk = new bool[] { false, false };
 
         MyDebug.Log("nPlayerCount[0]:" + nPlayerCount[0]);
         MyDebug.Log("nPlayerCount[1]:" + nPlayerCount[1]);
@@ -1136,12 +1136,12 @@ public class CtrlBattle : CtrlScene
 
                     // Each side skips its attack on its very first turn. The flag is per side and
                     // is never reset, so heroes entering later attack on their first turn.
-                    if (nWaitForAtk[nPidx] && pDef.nLeftHP > 0 && pAtk.nLeftHP > 0)
+                    if (bWaitForAtk[nPidx] && pDef.nLeftHP > 0 && pAtk.nLeftHP > 0)
                     {
                         str += attack(ref seq, idx, nPidx + 1);
                     }
 
-                    nWaitForAtk[nPidx] = true;
+                    bWaitForAtk[nPidx] = true;
                 }
                 else
                 {
@@ -1263,14 +1263,13 @@ public class CtrlBattle : CtrlScene
                 if (!pHeroCardS.isMove())
                 {
                     pHeroCardS._move((nAniPlayer == 0) ? -50 : 50, 0, 1, 800 / nScrtSpeed);
-                    int tr;
                     // Playback passes no defender here. This holds only because the tactics routed
                     // through preTactics (10, 11, 13, 14, 16, 17) read and change the user's own
                     // side and never touch op.
-                    tr = applyTactics(pHeroCardS.hc, null, nAniTacticsSuccessRate);
+                    int nResult = applyTactics(pHeroCardS.hc, null, nAniTacticsSuccessRate);
                     // The effect name comes from the result code, with an "_en" suffix outside
                     // Korea.
-                    eff2 = new EffectParticle("result" + tr + (Locale.isKorea() ? string.Empty : "_en"));
+                    eff2 = new EffectParticle("result" + nResult + (Locale.isKorea() ? string.Empty : "_en"));
                     eff2.play();
                     nAniStep = 2;
                 }
@@ -1363,19 +1362,19 @@ public class CtrlBattle : CtrlScene
             case 1:
                 if (!pHeroCardS.isMove())
                 {
-                    int n = pHeroCardS.hc.getSelTactics();
-                    int tr = applyTactics(pHeroCardS.hc, btPlayer[(nAniPlayer + 1) % 2].battlingHero.hc, nAniTacticsSuccessRate);
+                    int nTactics = pHeroCardS.hc.getSelTactics();
+                    int nResult = applyTactics(pHeroCardS.hc, btPlayer[(nAniPlayer + 1) % 2].battlingHero.hc, nAniTacticsSuccessRate);
                     // Tactics 4 and 9 choose a mirrored effect by direction inside the switch, so
                     // none is created here for them.
-                    if (n != 4 && n != 9)
+                    if (nTactics != 4 && nTactics != 9)
                     {
-                        eff = new EffectParticle("tactics" + n);
+                        eff = new EffectParticle("tactics" + nTactics);
                     }
 
                     int x = GameManager.cx + ((nAniPlayer == 0) ? 165 : -165);
                     int y = GameManager.cy - 10;
-                    Ctrl.theSoundMgr.playFX(n, nScrtSpeed);
-                    switch (n)
+                    Ctrl.theSoundMgr.playFX(nTactics, nScrtSpeed);
+                    switch (nTactics)
                     {
                         case 1:
                             x += (nAniPlayer == 0) ? 20 : -10;
@@ -1391,11 +1390,11 @@ public class CtrlBattle : CtrlScene
                             x = GameManager.cx + ((nAniPlayer == 0) ? -100 : 100);
                             if (x > GameManager.cx)
                             {
-                                eff = new EffectParticle("tactics" + n + "_r");
+                                eff = new EffectParticle("tactics" + nTactics + "_r");
                             }
                             else
                             {
-                                eff = new EffectParticle("tactics" + n);
+                                eff = new EffectParticle("tactics" + nTactics);
                             }
 
                             eff.setPosition(x, y + 50);
@@ -1419,11 +1418,11 @@ public class CtrlBattle : CtrlScene
                             x = GameManager.cx + ((nAniPlayer == 0) ? 100 : -100);
                             if (x > GameManager.cx)
                             {
-                                eff = new EffectParticle("tactics" + n);
+                                eff = new EffectParticle("tactics" + nTactics);
                             }
                             else
                             {
-                                eff = new EffectParticle("tactics" + n + "_r");
+                                eff = new EffectParticle("tactics" + nTactics + "_r");
                             }
 
                             eff.setPosition(x, y + 100);
@@ -1436,14 +1435,14 @@ public class CtrlBattle : CtrlScene
                     eff.play();
                     // Duel codes 10 and 11 map to result0 and result1. Steps 3 and 4 first play
                     // both armies' attack before step 2.
-                    if (n == 5 && tr >= 10)
+                    if (nTactics == 5 && nResult >= 10)
                     {
-                        eff2 = new EffectParticle("result" + (tr - 10) + (Locale.isKorea() ? string.Empty : "_en"));
+                        eff2 = new EffectParticle("result" + (nResult - 10) + (Locale.isKorea() ? string.Empty : "_en"));
                         nAniStep = 3;
                     }
                     else
                     {
-                        eff2 = new EffectParticle("result" + tr + (Locale.isKorea() ? string.Empty : "_en"));
+                        eff2 = new EffectParticle("result" + nResult + (Locale.isKorea() ? string.Empty : "_en"));
                         nAniStep = 2;
                     }
 
@@ -1635,9 +1634,9 @@ public class CtrlBattle : CtrlScene
         nWho = 0;
         nDmg = 0;
         MyDebug.Log(">>>>>> applyTactics : " + nOnGroundBtPlayer[0] + "," + nOnGroundBtPlayer[1]);
-        int ty = pl.getSelTactics();
+        int nTactics = pl.getSelTactics();
 
-        switch (ty)
+        switch (nTactics)
         {
             case 0:
                 // The threshold is 30, 80 when the own side is lit by tactic 17, 5 when only the
@@ -1716,10 +1715,10 @@ public class CtrlBattle : CtrlScene
                     switch (pl.getCType())
                     {
                         case 0:
-                            factorEotC = (ty == 1) ? 0.8f : 0.1f;
+                            factorEotC = (nTactics == 1) ? 0.8f : 0.1f;
                             break;
                         case 1:
-                            factorEotC = (ty == 1) ? 0.1f : 0.8f;
+                            factorEotC = (nTactics == 1) ? 0.1f : 0.8f;
                             break;
                         case 2:
                             factorEotC = 0.4f;
@@ -1792,14 +1791,13 @@ public class CtrlBattle : CtrlScene
                         op.nLeftHP -= op.nKeepHP;
                     }
 
-                    float @as;
-                    @as = (float)pl.getCombatPower() * pl.getCA() / 100f * pl.getIA() / op.getIA();
+                    float atk = (float)pl.getCombatPower() * pl.getCA() / 100f * pl.getIA() / op.getIA();
                     if (nPlayerRulerType[nAniPlayer] == 0)
                     {
-                        @as = @as * 115 / 100;
+                        atk = atk * 115 / 100;
                     }
 
-                    nDmg += tacticsAttack(pl, op, (int)@as);
+                    nDmg += tacticsAttack(pl, op, (int)atk);
                     return 1;
                 }
                 else
@@ -1903,14 +1901,13 @@ public class CtrlBattle : CtrlScene
 
                 if (nSuccessRate < f)
                 {
-                    float @as;
-                    @as = pl.getCombatPower() * (pl.getIA() / 100f) * pl.getSA() / op.getSA();
+                    float atk = pl.getCombatPower() * (pl.getIA() / 100f) * pl.getSA() / op.getSA();
                     if (nPlayerRulerType[nAniPlayer] == 0)
                     {
-                        @as = @as * 115 / 100;
+                        atk = atk * 115 / 100;
                     }
 
-                    nDmg = tacticsAttack(pl, op, (int)@as);
+                    nDmg = tacticsAttack(pl, op, (int)atk);
                     return 1;
                 }
                 else
@@ -2317,11 +2314,11 @@ public class CtrlBattle : CtrlScene
             nDmg /= 2;
         }
 
-        int d = calcTypeDmg(pl, op, nDmg);
+        int nFinalDmg = calcTypeDmg(pl, op, nDmg);
 
-        op.nLeftHP -= d;
+        op.nLeftHP -= nFinalDmg;
 
-        return d;
+        return nFinalDmg;
     }
 
     private int calcTypeDmg(HeroCard pl, HeroCard op, int nDamage)
