@@ -169,7 +169,7 @@ public class CtrlBattle : CtrlScene
     private int nAniStep = 0;
     private int nAniPlayer = 0;
     private int nAniHeroIDX = 0;
-    private int nAniTacticsSuccessRate = 50;
+    private int nAniTacticsRoll = 50;
     private System.Collections.Generic.List<CtrlBattle._hit> hitNumList = new System.Collections.Generic.List<CtrlBattle._hit>();
     private int nAniDmg = 0;
     private bool bAniPlaying = false;
@@ -1244,7 +1244,7 @@ public class CtrlBattle : CtrlScene
         nAniHeroIDX = heroIDX - 1;
         pHeroCardS = btPlayer[nAniPlayer].hero[nAniHeroIDX];
         btPlayer[nAniPlayer].showUseTacticsEff(nAniHeroIDX);
-        nAniTacticsSuccessRate = rate;
+        nAniTacticsRoll = rate;
         nAniStep = 0;
     }
 
@@ -1266,7 +1266,7 @@ public class CtrlBattle : CtrlScene
                     // Playback passes no defender here. This holds only because the tactics routed
                     // through preTactics (10, 11, 13, 14, 16, 17) read and change the user's own
                     // side and never touch op.
-                    int nResult = applyTactics(pHeroCardS.hc, null, nAniTacticsSuccessRate);
+                    int nResult = applyTactics(pHeroCardS.hc, null, nAniTacticsRoll);
                     // The effect name comes from the result code, with an "_en" suffix outside
                     // Korea.
                     eff2 = new EffectParticle("result" + nResult + (Locale.isKorea() ? string.Empty : "_en"));
@@ -1347,7 +1347,7 @@ public class CtrlBattle : CtrlScene
         nAniHeroIDX = heroIDX - 1;
         pHeroCardS = btPlayer[nAniPlayer].hero[nAniHeroIDX];
         btPlayer[nAniPlayer].showUseTacticsEff(nAniHeroIDX);
-        nAniTacticsSuccessRate = rate;
+        nAniTacticsRoll = rate;
         nAniStep = 0;
     }
 
@@ -1363,7 +1363,7 @@ public class CtrlBattle : CtrlScene
                 if (!pHeroCardS.isMove())
                 {
                     int nTactics = pHeroCardS.hc.getSelTactics();
-                    int nResult = applyTactics(pHeroCardS.hc, btPlayer[(nAniPlayer + 1) % 2].battlingHero.hc, nAniTacticsSuccessRate);
+                    int nResult = applyTactics(pHeroCardS.hc, btPlayer[(nAniPlayer + 1) % 2].battlingHero.hc, nAniTacticsRoll);
                     // Tactics 4 and 9 choose a mirrored effect by direction inside the switch, so
                     // none is created here for them.
                     if (nTactics != 4 && nTactics != 9)
@@ -1627,7 +1627,7 @@ public class CtrlBattle : CtrlScene
     /// on success, 2 for a team-wide or lethal success, and 10 or 11 for a lost or won duel. The
     /// code picks the result effect.
     /// </summary>
-    private int applyTactics(HeroCard pl, HeroCard op, int nSuccessRate)
+    private int applyTactics(HeroCard pl, HeroCard op, int nRoll)
     {
         // Reset on every call so a hit number shows only this tactic's damage. nWho 0 means op
         // took nDmg; 1 means the user did.
@@ -1641,24 +1641,24 @@ public class CtrlBattle : CtrlScene
             case 0:
                 // The threshold is 30, 80 when the own side is lit by tactic 17, 5 when only the
                 // other side is, and 50 when both are.
-                float f = 30f;
+                float fThreshold = 30f;
                 if (nSuccessLighting[nAniPlayer] == 1)
                 {
-                    f = 80f;
+                    fThreshold = 80f;
                 }
 
                 if (nSuccessLighting[(nAniPlayer + 1) % 2] == 1)
                 {
-                    f = 5;
+                    fThreshold = 5;
                 }
 
                 if (nSuccessLighting[nAniPlayer] == 1
                  && nSuccessLighting[(nAniPlayer + 1) % 2] == 1)
                 {
-                    f = 50;
+                    fThreshold = 50;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     float atk = (float)pl.getCombatPower() * pl.getIA() / 100f;
                     float rate = 0;
@@ -1704,9 +1704,9 @@ public class CtrlBattle : CtrlScene
                     A += 5;
                 }
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // The factor depends on the user's combat type and the chosen tactic. For
                     // example, type 0 with tactic 1 gives 0.8, so combat power 1000 and IA 80
@@ -1752,9 +1752,9 @@ public class CtrlBattle : CtrlScene
                     }
                 }
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // For example, HP 600, A 70 and S + SB 140 give 300 before tacticsAttack.
                     int nTacticsAtk = (int)(pl.nHP * A / (op.getS() + op.getSB()));
@@ -1779,9 +1779,9 @@ public class CtrlBattle : CtrlScene
             case 4:
                 A = pl.getCA() / 5 + pl.getIA() * 100 / (pl.getIA() + pl.getSA());
                 D = op.getCA() / 5 + op.getIA() * 100 / (op.getIA() + op.getSA());
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // Against a target using tactic 13, success first strips its kept HP, and that
                     // amount is added to the shown damage.
@@ -1808,7 +1808,7 @@ public class CtrlBattle : CtrlScene
 
                 break;
             case 5:
-                f = 50f;
+                fThreshold = 50f;
                 int nIA = op.getIA();
 
                 A = pl.getSA();
@@ -1817,15 +1817,15 @@ public class CtrlBattle : CtrlScene
                 {
                     if (D >= A + 5)
                     {
-                        f = 50;
+                        fThreshold = 50;
                     }
                     else if (D <= 25)
                     {
-                        f = 0;
+                        fThreshold = 0;
                     }
                     else
                     {
-                        f = (D / (A + 1)) * 10;
+                        fThreshold = (D / (A + 1)) * 10;
                     }
                 }
                 else if (nIA >= 90)
@@ -1834,36 +1834,36 @@ public class CtrlBattle : CtrlScene
                     {
                         if (D > A + 5)
                         {
-                            f = 50 * D / 100;
+                            fThreshold = 50 * D / 100;
                         }
                         else
                         {
-                            f = 0;
+                            fThreshold = 0;
                         }
                     }
                     else
                     {
-                        f = 0;
+                        fThreshold = 0;
                     }
                 }
                 else if (D + 10 < A)
                 {
-                    f = 50;
+                    fThreshold = 50;
                 }
                 else if (nIA < 10)
                 {
-                    f = 100;
+                    fThreshold = 100;
                 }
                 else
                 {
-                    f = D / nIA * 50;
+                    fThreshold = D / nIA * 50;
                     if (D <= 25)
                     {
-                        f = D / (A + 1) * 5;
+                        fThreshold = D / (A + 1) * 5;
                     }
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // The duel compares attack power times SA, and a tie goes to the user. The
                     // loser's HP drops to 0, and the result code is 11 for a user win and 10 for a
@@ -1897,9 +1897,9 @@ public class CtrlBattle : CtrlScene
             case 6:
                 A = pl.getSA();
                 D = op.getSA();
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     float atk = pl.getCombatPower() * (pl.getIA() / 100f) * pl.getSA() / op.getSA();
                     if (nPlayerRulerType[nAniPlayer] == 0)
@@ -1921,9 +1921,9 @@ public class CtrlBattle : CtrlScene
             case 7:
                 A = pl.getIA() + pl.getCA() / 10;
                 D = op.getIA() + op.getCA() / 10;
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     op.nAtkPower -= op.nAtkPower * 70 / 100;
                     op.addSB(-(op.getSA() / 2));
@@ -1942,9 +1942,9 @@ public class CtrlBattle : CtrlScene
                     A += 5;
                 }
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     HeroCard[] pass = (nAniPlayer == 0) ? opponentHero : playerHero;
                     for (int i = 0; i < 6; ++i)
@@ -1971,9 +1971,9 @@ public class CtrlBattle : CtrlScene
 
                 D = op.getSA();
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     int nSuccess = 1;
                     int n = 5;
@@ -1984,8 +1984,8 @@ public class CtrlBattle : CtrlScene
                     }
 
                     // The same roll decides the instant kill, so it happens only when the rate is
-                    // under both f and 5, or 10 for ruler type 1.
-                    if (nSuccessRate < n)
+                    // under both fThreshold and 5, or 10 for ruler type 1.
+                    if (nRoll < n)
                     {
                         nDmg = op.nLeftHP;
                         op.nLeftHP = 0;
@@ -2011,9 +2011,9 @@ public class CtrlBattle : CtrlScene
                 // Difficulty is fixed at 90. The user gains 15 IB either way, so this tactic never
                 // returns 0.
                 D = 90f;
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
@@ -2044,17 +2044,17 @@ public class CtrlBattle : CtrlScene
                 A = pl.getSA();
                 D = op.getSA();
                 float rateTemp = A - D;
-                f = 50f;
+                fThreshold = 50f;
                 if (rateTemp > 0)
                 {
-                    f = 50f + rateTemp * 9f / 4f;
+                    fThreshold = 50f + rateTemp * 9f / 4f;
                 }
                 else if (rateTemp < 0)
                 {
-                    f = 50f - (D - A) * 9f;
+                    fThreshold = 50f - (D - A) * 9f;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
@@ -2111,17 +2111,17 @@ public class CtrlBattle : CtrlScene
                 A = pl.getIA();
                 D = op.getIA();
                 rateTemp = A - D;
-                f = 50f;
+                fThreshold = 50f;
                 if (rateTemp > 0)
                 {
-                    f = 50f + rateTemp * 9f / 4f;
+                    fThreshold = 50f + rateTemp * 9f / 4f;
                 }
                 else if (rateTemp < 0)
                 {
-                    f = 50f - (D - A) * 9f;
+                    fThreshold = 50f - (D - A) * 9f;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
@@ -2142,8 +2142,8 @@ public class CtrlBattle : CtrlScene
                     return 1;
                 }
             case 16:
-                f = 50 + pl.getCA() / 20;
-                if (nSuccessRate < f)
+                fThreshold = 50 + pl.getCA() / 20;
+                if (nRoll < fThreshold)
                 {
                     HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
@@ -2178,13 +2178,13 @@ public class CtrlBattle : CtrlScene
 
                 break;
             case 17:
-                f = 50;
+                fThreshold = 50;
                 if (pl.heroID == 666)
                 {
-                    f = 80;
+                    fThreshold = 80;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // This flag feeds the thresholds of tactics 0, 1 and 2. Nothing in this class
                     // clears it.
@@ -2199,9 +2199,9 @@ public class CtrlBattle : CtrlScene
                 A = pl.getSA();
                 D = op.getSA() + 5;
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     op.nAtkPower -= op.nAtkPower / 2;
                     HeroCard[] pn = (nAniPlayer == 0) ? opponentHero : playerHero;
@@ -2233,17 +2233,17 @@ public class CtrlBattle : CtrlScene
     /// </summary>
     private float calcSuccessRate(float A, float D)
     {
-        float f = 50f;
+        float fThreshold = 50f;
         if (A > D)
         {
-            f = 50f + (A - D) * 9f / 4f;
+            fThreshold = 50f + (A - D) * 9f / 4f;
         }
         else if (A < D)
         {
-            f = 50f - (D - A) * 9f;
+            fThreshold = 50f - (D - A) * 9f;
         }
 
-        return f;
+        return fThreshold;
     }
 
     private void applyPassiveIcon(bool bPlayer, HeroCard hc, int n)
