@@ -1976,16 +1976,16 @@ public class CtrlBattle : CtrlScene
                 if (nRoll < fThreshold)
                 {
                     int nSuccess = 1;
-                    int n = 5;
+                    int nKillThreshold = 5;
 
                     if (nPlayerRulerType[nAniPlayer] == 1)
                     {
-                        n = 10;
+                        nKillThreshold = 10;
                     }
 
-                    // The same roll decides the instant kill, so it happens only when the rate is
+                    // The same roll decides the instant kill, so it happens only when the roll is
                     // under both fThreshold and 5, or 10 for ruler type 1.
-                    if (nRoll < n)
+                    if (nRoll < nKillThreshold)
                     {
                         nDmg = op.nLeftHP;
                         op.nLeftHP = 0;
@@ -2257,12 +2257,12 @@ public class CtrlBattle : CtrlScene
         }
 
         // Looks up the slot that holds this exact card on the chosen side.
-        int i = bPlayer ? nAniPlayer : (nAniPlayer + 1) % 2;
+        int nP = bPlayer ? nAniPlayer : (nAniPlayer + 1) % 2;
         for (int j = 0; j < 6; j++)
         {
-            if (btPlayer[i].hero[j].hc == hc)
+            if (btPlayer[nP].hero[j].hc == hc)
             {
-                btPlayer[i].hero[j].applyPassiveIcon(n);
+                btPlayer[nP].hero[j].applyPassiveIcon(n);
                 break;
             }
         }
