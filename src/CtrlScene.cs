@@ -297,19 +297,19 @@ public class CtrlScrollBar     : Ctrl
 
     public override void onPaint()
     {
-        float tmp = 0;
+        float fOffset = 0;
         if( bVetical == true )
         {
             // rate is a percent (0..100) of the bar's length, and the cursor centre sits at that
             // fraction along it.
-            tmp = (float)h * rate / 100.0f;
+            fOffset = h * rate / 100.0f;
             xCursor = x + (int)(bg.getWidth() / 2);
-            yCursor = y + tmp;
+            yCursor = y + fOffset;
         }
         else
         {
-            tmp = (float)w * rate / 100.0f;
-            xCursor = x + tmp;
+            fOffset = w * rate / 100.0f;
+            xCursor = x + fOffset;
             yCursor = y + (int)(bg.getHeight() / 2);
         }
 
@@ -671,13 +671,13 @@ public class _SelectItem
 
     public void draw(float x, float y)
     {
-        float gap = (int)imgs[0].getHeight();
+        float fRowH = (int)imgs[0].getHeight();
         float tx = x;
         // Rows stack below the header by their own index: row n starts n*(height+2)+2 px down.
-        float ty = y + 2 + (nIDX * (gap + 2));
+        float ty = y + 2 + (nIDX * (fRowH + 2));
         imgs[0].draw(tx, ty).setAlpha(0.9f);
         tx += 10;
-        ty += gap / 2;
+        ty += fRowH / 2;
         if (imgs[1] != null)
         {
             imgs[1].draw(tx, ty, exPlane.Anchor.MidLeft);
