@@ -93,9 +93,9 @@ public class BtPlayer
 			xTacticsPos = -60;
 		}
 		// Slot 0 gets its fade effect lazily in enter(), so only troop slots are created here.
-		for (int j = 1; j < army.Length; j++)
+		for (int i = 1; i < army.Length; i++)
 		{
-			eff[j] = new EffectParticle("ArmyFadeIn");
+			eff[i] = new EffectParticle("ArmyFadeIn");
 		}
 	}
 
@@ -109,22 +109,22 @@ public class BtPlayer
 				eff[i] = null;
 			}
 		}
-		for (int j = 0; j < hero.Length; j++)
+		for (int i = 0; i < hero.Length; i++)
 		{
-			if (hero[j] != null)
+			if (hero[i] != null)
 			{
-				hero[j].destroy();
-				if (imgTactics[j] != null)
+				hero[i].destroy();
+				if (imgTactics[i] != null)
 				{
-					imgTactics[j].destroy();
+					imgTactics[i].destroy();
 				}
 			}
 		}
-		for (int k = 0; k < army.Length; k++)
+		for (int i = 0; i < army.Length; i++)
 		{
-			if (army[k] != null)
+			if (army[i] != null)
 			{
-				army[k].destroy();
+				army[i].destroy();
 			}
 		}
 		if (effUseTactics != null)
@@ -158,7 +158,7 @@ public class BtPlayer
 				{
 					if (!hero[i].hc.bUsedTactics)
 					{
-						imgTactics[i].draw(hero[i].dx + (float)xTacticsPos, hero[i].dy + 12f);
+						imgTactics[i].draw(hero[i].dx + xTacticsPos, hero[i].dy + 12f);
 					}
 					else
 					{
@@ -177,7 +177,7 @@ public class BtPlayer
 				{
 					// Troop j stays while j - 1 < hp, so hp 5 keeps slots 1..5 (with fractional hp
 					// rounding the count up); the general stays while hp is above zero.
-					if ((j > 0 && (float)(j - 1) < hp) || (j == 0 && hp > 0f))
+					if ((j > 0 && j - 1 < hp) || (j == 0 && hp > 0f))
 					{
 						army[j].show();
 					}
@@ -200,21 +200,21 @@ public class BtPlayer
 	public void showUseTacticsEff(int idx)
 	{
 		hero[idx].hc.bUsedTactics = true;
-		int tIdx = hero[idx].hc.getSelTactics();
-		if (tIdx >= 0)
+		int tacticsIdx = hero[idx].hc.getSelTactics();
+		if (tacticsIdx >= 0)
 		{
 			if (effUseTactics != null)
 			{
 				effUseTactics.destroy();
 			}
 			effUseTactics = new EffectParticle("useTactics");
-			Material newMaterial = Resources.Load("TT/tactics_" + tIdx, typeof(Material)) as Material;
+			Material newMaterial = Resources.Load("TT/tactics_" + tacticsIdx, typeof(Material)) as Material;
 			if (newMaterial != null)
 			{
 				effUseTactics.obj.renderer.material = newMaterial;
 			}
 			// Puts the effect over the tactic icon drawn in draw(), offset by 28 and 41 pixels.
-			effUseTactics.setPosition(hero[idx].dx + (float)xTacticsPos + 28f, hero[idx].dy + 3f + 38f, -80f);
+			effUseTactics.setPosition(hero[idx].dx + xTacticsPos + 28f, hero[idx].dy + 3f + 38f, -80f);
 			effUseTactics.show();
 		}
 	}
@@ -278,20 +278,20 @@ public class BtPlayer
 		}
 		else
 		{
-			for (int j = 1; j < army.Length; j++)
+			for (int i = 1; i < army.Length; i++)
 			{
-				int idx2 = j - 1;
-				if (army[j] != null)
+				int idx = i - 1;
+				if (army[i] != null)
 				{
-					army[j].destroy();
+					army[i].destroy();
 				}
-				army[j] = new ArmyAnimation(strArmy[type + 3] + (idx2 % 2 + 1));
-				army[j].setPosition(GameManager.cx + 100 + idx2 % 4 * 45 + idx2 / 4 * 7, GameManager.cy - 50 + idx2 / 4 * 40, z);
+				army[i] = new ArmyAnimation(strArmy[type + 3] + (idx % 2 + 1));
+				army[i].setPosition(GameManager.cx + 100 + idx % 4 * 45 + idx / 4 * 7, GameManager.cy - 50 + idx / 4 * 40, z);
 				z -= 0.001f;
-				army[j].setScale(divScale + (float)(idx2 / 4) / (float)divPos);
-				army[j].show();
-				eff[j].setPosition(army[j].getPosX(), army[j].getPosY());
-				eff[j].play();
+				army[i].setScale(divScale + (float)(idx / 4) / (float)divPos);
+				army[i].show();
+				eff[i].setPosition(army[i].getPosX(), army[i].getPosY());
+				eff[i].play();
 			}
 		}
 		army[0].show();
@@ -327,7 +327,7 @@ public class BtPlayer
 			if (army[i] != null)
 			{
 				// Animation rate is the 20 FPS base times the speed multiplier.
-				army[i].setSpeed(20f * (float)nSpeed);
+				army[i].setSpeed(FPS * nSpeed);
 			}
 		}
 	}
