@@ -18,7 +18,7 @@ public class CtrlSinglePlay : CtrlScene
 	int nCur;
 	int nLast;
 	int nLastStage;
-	int cnt;
+	int nStageCnt;
 	int nStart;
 	float tm;
 
@@ -66,19 +66,19 @@ public class CtrlSinglePlay : CtrlScene
 	{
 		Ctrl.theText.open("SingleStage");
 		nStart=nChapter*50;
-		cnt=0;
-		while(Ctrl.theText.readScene(cnt)){
-			nStagePos[cnt*2]=Ctrl.theText.getIntArg(0);
-			nStagePos[cnt*2+1]=Ctrl.theText.getIntArg(1);
+		nStageCnt=0;
+		while(Ctrl.theText.readScene(nStageCnt)){
+			nStagePos[nStageCnt*2]=Ctrl.theText.getIntArg(0);
+			nStagePos[nStageCnt*2+1]=Ctrl.theText.getIntArg(1);
 		//-----
-			imgStar[cnt]=new Image2D(2,"3star_1");
-			cnt++;
+			imgStar[nStageCnt]=new Image2D(2,"3star_1");
+			nStageCnt++;
 		}
 		//-----
 		imgs[0]=new Image2D(2,"sbt_clear");
 		imgs[1]=new Image2D(2,"sbt_point");
 		//-----
-		for(int i=0;i<cnt && i+nStart <=orgLastStage;i++){
+		for(int i=0;i<nStageCnt && i+nStart <=orgLastStage;i++){
 			imgStar[i].setTexture(2,"3star_"+(1+Ctrl.theMainApp.nSingleStageStar[i+nStart]));
 		}
 		//-----向左右滑动的箭头图像
@@ -88,8 +88,7 @@ public class CtrlSinglePlay : CtrlScene
 				continue;
 			}
 			//-----
-			CtrlButton	button;
-			button=new CtrlButton(15+i*(GameManager.ASW-70),GameManager.cy-60,new Image2D("P/sg_arrow"+i));
+			CtrlButton	button=new CtrlButton(15+i*(GameManager.ASW-70),GameManager.cy-60,new Image2D("P/sg_arrow"+i));
 			button.setNotify(new CtrlNotify(this,20+i));
 			addChild(button);
 		}
@@ -115,7 +114,7 @@ public class CtrlSinglePlay : CtrlScene
 		Ctrl.theMainApp.drawBG(3+nChapter);
 		Ctrl.theMainApp.drawUserStatus(ref cg,GameManager.cx-97,5,1,0);
 		//-----星图像
-		for(int i=0;i<cnt;i++){
+		for(int i=0;i<nStageCnt;i++){
 			// Every tenth stage (i%10==9) draws its stars 30 px below the node instead of 15.
 			imgStar[i].draw(nStagePos[i*2]-2,nStagePos[i*2+1]+((i%10==9)?30:15),exPlane.Anchor.MidCenter);
 		}
