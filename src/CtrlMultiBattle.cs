@@ -29,7 +29,7 @@ public class CtrlMultiBattle : CtrlScene
     {
         // Duplicate RIDs are dropped, but the reveal price below is still taken from every
         // incoming row.
-        if (btList.Exists(delegate(MB_Row obj) { return mb.RID == obj.RID; }) == false)
+        if (btList.Exists(delegate(MB_Row row) { return mb.RID == row.RID; }) == false)
         {
             btList.Add(mb);
         }
@@ -198,22 +198,22 @@ public class CtrlMultiBattle : CtrlScene
         {
             if (FB.IsLoggedIn && Ctrl.theMainApp.g_SceneMainGame.friendImages.ContainsKey(FB.UserId))
             {
-                imgMyFace.sprite.renderer.material.mainTexture = (Texture)Ctrl.theMainApp.g_SceneMainGame.friendImages[FB.UserId];
+                imgMyFace.sprite.renderer.material.mainTexture = Ctrl.theMainApp.g_SceneMainGame.friendImages[FB.UserId];
                 bLoadedProfileImg = true;
             }
             else if (MainApp.IsLoggedInGGP() && Ctrl.theMainApp.g_SceneMainGame.friendImages.ContainsKey(MainApp.GGP_Account))
             {
-                imgMyFace.sprite.renderer.material.mainTexture = (Texture)Ctrl.theMainApp.g_SceneMainGame.friendImages[MainApp.GGP_Account];
+                imgMyFace.sprite.renderer.material.mainTexture = Ctrl.theMainApp.g_SceneMainGame.friendImages[MainApp.GGP_Account];
                 bLoadedProfileImg = true;
             }
             else if (MainApp.IsLoggedInKakao() && Ctrl.theMainApp.g_SceneMainGame.friendImages.ContainsKey(MainApp.KakaoID))
             {
-                imgMyFace.sprite.renderer.material.mainTexture = (Texture)Ctrl.theMainApp.g_SceneMainGame.friendImages[MainApp.KakaoID];
+                imgMyFace.sprite.renderer.material.mainTexture = Ctrl.theMainApp.g_SceneMainGame.friendImages[MainApp.KakaoID];
                 bLoadedProfileImg = true;
             }
             else if (MainApp.IsLoggedInBand() && Ctrl.theMainApp.g_SceneMainGame.friendImages.ContainsKey(MainApp.BandID))
             {
-                imgMyFace.sprite.renderer.material.mainTexture = (Texture)Ctrl.theMainApp.g_SceneMainGame.friendImages[MainApp.BandID];
+                imgMyFace.sprite.renderer.material.mainTexture = Ctrl.theMainApp.g_SceneMainGame.friendImages[MainApp.BandID];
                 bLoadedProfileImg = true;
             }
         }
@@ -269,9 +269,9 @@ public class CtrlMultiBattle : CtrlScene
 
             // The strip is split into two halves. With w = 348, a release 200 past x gives 200 /
             // 174 = 1, the log tab.
-            int n = (int)((px - x) / (w / 2));
+            int nTab = (int)((px - x) / (w / 2));
 
-            rebuild(n);
+            rebuild(nTab);
         }
         else if (bPress)
         {
@@ -374,16 +374,16 @@ public class CtrlMultiBattleTab1 : CtrlScene
 
             cg.draw(3, "mBtnEff", ctrl.x - 8, ctrl.y - 8).forceSize(183, 86).show(list.Count > 0);
 
-            Ctrl ctrl2 = getChildByID(111);
-            if (ctrl2 != null)
+            Ctrl ctrlReveal = getChildByID(111);
+            if (ctrlReveal != null)
             {
                 if (list.Count > 0)
                 {
-                    ctrl2.bVisible = CtrlMultiBattle.nRevealGold > 0;
+                    ctrlReveal.bVisible = CtrlMultiBattle.nRevealGold > 0;
                 }
                 else                    
                 {
-                    ctrl2.bVisible = false;
+                    ctrlReveal.bVisible = false;
                 }
             }
         }

@@ -114,7 +114,7 @@ public class _RANK {
 			if(!bLoadedProfileImg){
 				if(strAuthID != null && strAuthID.Length > 0){
 					if(Ctrl.theMainApp.g_SceneMainGame.friendImages.ContainsKey(strAuthID)){
-						imgs[1].sprite.renderer.material.mainTexture = (Texture)Ctrl.theMainApp.g_SceneMainGame.friendImages[strAuthID];
+						imgs[1].sprite.renderer.material.mainTexture = Ctrl.theMainApp.g_SceneMainGame.friendImages[strAuthID];
 						bLoadedProfileImg = true;
 					}
 				} else {
