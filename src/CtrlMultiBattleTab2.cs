@@ -19,7 +19,7 @@ public class MB_Row
 
     public int nRevealGold;
 
-    int[] _Random = new int[6];
+    int[] nFaceOrder = new int[6];
 
     public MB_Row(int x, int y, TextFile txt)
     {
@@ -81,14 +81,14 @@ public class MB_Row
                     txts[6 + i] = new MSFont(string.Empty);
 
                 // Inside-out shuffle: Range(0, i) excludes i, so for i = 0 it returns 0 and the
-                // slot maps to itself. Slots with no hero are skipped and keep 0 in _Random; a pick
+                // slot maps to itself. Slots with no hero are skipped and keep 0 in nFaceOrder; a pick
                 // that lands on one keeps the slot in place, so only hero slots are exchanged.
-                int r = UnityEngine.Random.Range(0, i);
-                if (imgFace[r] == null)
-                    r = i;
+                int nPick = UnityEngine.Random.Range(0, i);
+                if (imgFace[nPick] == null)
+                    nPick = i;
 
-                _Random[i] = _Random[r];
-                _Random[r] = i;
+                nFaceOrder[i] = nFaceOrder[nPick];
+                nFaceOrder[nPick] = i;
             }
         }
 
@@ -114,20 +114,20 @@ public class MB_Row
         imgs[0] = new Image2D("P/FindOP_BG");
         imgs[1] = new Image2D(2, "rewardIcon0");
 
-        int px = 90, py = 90;
+        int wPortrait = 90, hPortrait = 90;
 
         // With an auth id the portrait starts empty at 90x90 and its texture is swapped in during
         // draw() once the picture has loaded; otherwise the ruler portrait is shown at 88x100.
         if (strAuthID != null && strAuthID.Length > 0)
         {
-            imgs[2] = Image2D.createEmpty(px, py);
+            imgs[2] = Image2D.createEmpty(wPortrait, hPortrait);
             Ctrl.theMainApp.g_SceneMainGame.LoadPicture(strAuthID);
         }
         else {
-            px = 88;
-            py = 100;
+            wPortrait = 88;
+            hPortrait = 100;
 
-            imgs[2] = new Image2D(Ctrl.theMSR.Get(1), (def.RULER_ID[nRuler] + 499).ToString(), px, py);
+            imgs[2] = new Image2D(Ctrl.theMSR.Get(1), (def.RULER_ID[nRuler] + 499).ToString(), wPortrait, hPortrait);
         }
 
         // Only the first place and places 2–10 get a frame, and only from level 4 upward. The
@@ -136,11 +136,11 @@ public class MB_Row
         {
             if (nLastSeasonRank == 1)
             {
-                imgFrame = new Image2D("P/RankerFrame0", px + 24, py + 26);
+                imgFrame = new Image2D("P/RankerFrame0", wPortrait + 24, hPortrait + 26);
             }
             else if (nLastSeasonRank <= 10)
             {
-                imgFrame = new Image2D("P/RankerFrame1", px + 6, py + 6);
+                imgFrame = new Image2D("P/RankerFrame1", wPortrait + 6, hPortrait + 6);
             }
         }
         imgs[3] = new Image2D(2, "fntGrade_" + nGradeLevel);
@@ -342,7 +342,7 @@ public class MB_Row
 
                 // While the lineup is hidden, open slots show faces in shuffled order so their
                 // position gives nothing away. Shuffled indices point only at hero slots.
-                int nIndex = CtrlMultiBattle.nRevealGold > 0 ? _Random[i] : i;
+                int nIndex = CtrlMultiBattle.nRevealGold > 0 ? nFaceOrder[i] : i;
                 imgFace[nIndex].draw(px, py);
 
                 if (!Locale.isWideChar())
@@ -388,7 +388,7 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
     public int px, py;
 
     int nPress = -1;
-    int nType;
+    int nPressType;
     public CtrlMultiBattleTab2(CtrlMultiBattle p)
     {
         parent = p;
@@ -470,7 +470,7 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
                 }
 
                 nPress = i;
-                this.nType = nType;
+                nPressType = nType;
                 break;
             }
 
@@ -488,14 +488,14 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
         {
             int nType = list[nPress].inBound(px, py);
 
-            if (nType > 0 && this.nType == nType)
+            if (nType > 0 && nPressType == nType)
             {
                 nSelected = nPress;
                 // While a server reply is pending, a second request is dropped, but the pressed
                 // flags are still cleared.
                 if (!Ctrl.theMainApp.isWaitingData())
                 {
-                    switch (this.nType)
+                    switch (nPressType)
                     {
                         case 1:
                             Ctrl.theMainApp.SVR_ReqInfo(MainApp.ReqInfo.BATTLELOG, list[nSelected].UID);
@@ -522,7 +522,7 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
         if (nPress >= 0)
             list[nPress].bPressReplay = list[nPress].bPressRevenge = false;
 
-        nType = 0;
+        nPressType = 0;
         nPress = -1;
 
         return base.onReleased(px, py);
