@@ -30,8 +30,8 @@ public class MB_Row2
 		UID			= txt.getIntArg( 0 );	// UID
 		
 		int nOpLv	= txt.getIntArg( 1 );	// 상대방 레벨 
-		int _OpType	= txt.getIntArg( 2 );	// 공격/방어
-		int _sucT	= txt.getIntArg( 3 );	// 성공/실패
+		int nOpType	= txt.getIntArg( 2 );	// 공격/방어
+		int nWin	= txt.getIntArg( 3 );	// 성공/실패
 		
 		int gold	= txt.getIntArg( 4 );	// 상금
 		int mp1		= txt.getIntArg( 5 );	// 명성 1
@@ -43,7 +43,7 @@ public class MB_Row2
 		
 		int nGradeLv = txt.getIntArg( 10 );	// 상대방 등급
 		
-		// A negative state hides the revenge button; it is only created for rows where _OpType is
+		// A negative state hides the revenge button; it is only created for rows where nOpType is
 		// 0 and state is 0 or more.
 		int state	= txt.getIntArg( 11 );	// Replay버튼 / Revenge버튼(-1)
 		
@@ -62,7 +62,7 @@ public class MB_Row2
 		// nOpLv indexes def.RULER_ID directly, so a level outside that table throws here.
 		imgs[ 1 ]	= new Image2D( Ctrl.theMSR.Get( 1 ), (def.RULER_ID[ nOpLv ]+499).ToString(), 44,50 );	// rank icon
 		imgs[ 2 ]	= new Image2D( 2, "mb_sel1" );					// Replay button
-		if( _OpType == 0 && state >=0 )	// 방어 실패 시 수정버튼도 가능
+		if( nOpType == 0 && state >=0 )	// 방어 실패 시 수정버튼도 가능
 			imgs[ 4 ]	= new Image2D( 2, "mb_sel0" );					// Revenge button
 
 		// imgs[3] is always null on a fresh row, so this block always runs; txts[5] is filled only
@@ -77,9 +77,9 @@ public class MB_Row2
 		txts[ 0 ]	= new MSFont( defText.txtRulerLevel[ lv ] );				// 상대방 명성 이름
 		txts[ 1 ]	= new MSFont( opName );				// 상대 닉네임
 		txts[ 2 ]	= new MSFont( Ext.drawTime2( time ) ).setFontSize(15).setColor( 0xFFA0A0A0 );;				// 시간
-		txts[ 3 ]	= new MSFont( _OpType == 1 ? def.getString( defText.Type.ATTACK ) : def.getString( defText.Type.DEFEND ) );;				// 공/방
-		txts[ 3 ].setColor( (uint)(_OpType == 0 ? 0xFFFF0000 : 0xFFFFFF00) );
-		txts[ 4 ]	= new MSFont( _sucT == 1 ? def.getString( defText.Type.WIN ) : def.getString( defText.Type.LOSE ) );	// 승/패
+		txts[ 3 ]	= new MSFont( nOpType == 1 ? def.getString( defText.Type.ATTACK ) : def.getString( defText.Type.DEFEND ) );;				// 공/방
+		txts[ 3 ].setColor( nOpType == 0 ? 0xFFFF0000 : 0xFFFFFF00 );
+		txts[ 4 ]	= new MSFont( nWin == 1 ? def.getString( defText.Type.WIN ) : def.getString( defText.Type.LOSE ) );	// 승/패
 
 		txts[ 6 ]	= new MSFont( Ext.convertMoney( mp1 ) );
 
