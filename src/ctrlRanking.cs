@@ -78,7 +78,7 @@ public class CtrlRanking : CtrlClipScene
 		
 		if( nType == 0 ) {
 			for (int i = 0; i < 3; i++)
-				cs.addSelectItem(i, def.getRulerLevel(i * 2) + "-" + def.getRulerLevel(i * 2 + 1), new Image2D(2, "sel_list").forceSize(240,0), null, (i + 1 == nRefreshType) ? true : false);
+				cs.addSelectItem(i, def.getRulerLevel(i * 2) + "-" + def.getRulerLevel(i * 2 + 1), new Image2D(2, "sel_list").forceSize(240,0), null, i + 1 == nRefreshType);
 			cs.setZ(0);
 			cs.setLayer(MainApp.POPUP_LAYER);
 			cs.setNotify(new CtrlNotify(this, 10));
@@ -136,22 +136,22 @@ public class CtrlRanking : CtrlClipScene
 			// nUpdate then returns to 0.
 			if( nType == 1 && CtrlBandFriendList.nUpdate == 2) {
 				if( Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count > 0) {
-					String s = String.Empty;
+					String strKeys = String.Empty;
 					if( def.isKakaoApp()) {
-						s = GameManager.CallAndroidFunc<String>("GetKakaoUserID");
+						strKeys = GameManager.CallAndroidFunc<String>("GetKakaoUserID");
 						if(Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count > 0)
-							s+=",";
+							strKeys+=",";
 					}
 					
 					for(int j = 0; j < Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count; j++) {
 						if( Ctrl.theMainApp.g_SceneMainGame.bandFriends[j].bIsAppMember) {
-							if( def.isBandApp()) s+= "BAND_" + Ctrl.theMainApp.g_SceneMainGame.bandFriends[j].strUserKey;
-							else 				 s+= "FK_" + Ctrl.theMainApp.g_SceneMainGame.bandFriends[j].strUserKey;
-							if( j < Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count-1) s+=",";
+							if( def.isBandApp()) strKeys+= "BAND_" + Ctrl.theMainApp.g_SceneMainGame.bandFriends[j].strUserKey;
+							else 				 strKeys+= "FK_" + Ctrl.theMainApp.g_SceneMainGame.bandFriends[j].strUserKey;
+							if( j < Ctrl.theMainApp.g_SceneMainGame.bandFriends.Count-1) strKeys+=",";
 						}
 					}
-					s = s.TrimEnd(',');
-					theMainApp.SVR_ReqInfo(MainApp.ReqInfo.BAND_RANKLIST, 0, TextFile.StringToBase64URLSafe(s));
+					strKeys = strKeys.TrimEnd(',');
+					theMainApp.SVR_ReqInfo(MainApp.ReqInfo.BAND_RANKLIST, 0, TextFile.StringToBase64URLSafe(strKeys));
 				}
 				CtrlBandFriendList.nUpdate = 0;
 			}
@@ -192,22 +192,22 @@ public class CtrlRanking : CtrlClipScene
 			// Seconds left are the server value minus the time since prepare, e.g. 7200 - 1500000
 			// ms / 1000 = 5700, shown as 1 hour. Below 3600 it shows minutes and seconds, below
 			// 86400 hours, otherwise days.
-			long tmLay = tmLeftTime - (def.getSystemTime() - tm) / 1000;
+			long tmRemain = tmLeftTime - (def.getSystemTime() - tm) / 1000;
 			
-			if (tmLay > 0)
+			if (tmRemain > 0)
 			{
 				// Text is drawn only when the whole-second value changes; the start value of
 				// nLastSec makes the first frame draw.
-				if (tmLay != nLastSec)
+				if (tmRemain != nLastSec)
 				{
-					if (3600 > tmLay)
-						cg.drawString(11, string.Format(def.getString(defText.Type.EXPIRED_MAILTM3), tmLay / 60, tmLay % 60), px + 710, py + 5, 0, 0).setFontSize(MSFont.DEFAULT_SIZE - 4);
-					else if (86400 > tmLay)
-						cg.drawString(11, string.Format(def.getString(defText.Type.EXPIRED_MAILTM1), tmLay / 3600), px + 710, py + 5, 0, 0).setFontSize(MSFont.DEFAULT_SIZE - 4);
+					if (3600 > tmRemain)
+						cg.drawString(11, string.Format(def.getString(defText.Type.EXPIRED_MAILTM3), tmRemain / 60, tmRemain % 60), px + 710, py + 5, 0, 0).setFontSize(MSFont.DEFAULT_SIZE - 4);
+					else if (86400 > tmRemain)
+						cg.drawString(11, string.Format(def.getString(defText.Type.EXPIRED_MAILTM1), tmRemain / 3600), px + 710, py + 5, 0, 0).setFontSize(MSFont.DEFAULT_SIZE - 4);
 					else
-						cg.drawString(11, string.Format(def.getString(defText.Type.EXPIRED_MAILTM0), tmLay / 86400), px + 710, py + 5, 0, 0).setFontSize(MSFont.DEFAULT_SIZE - 4);
+						cg.drawString(11, string.Format(def.getString(defText.Type.EXPIRED_MAILTM0), tmRemain / 86400), px + 710, py + 5, 0, 0).setFontSize(MSFont.DEFAULT_SIZE - 4);
 					
-					nLastSec = tmLay;
+					nLastSec = tmRemain;
 				}
 			}
 			else
@@ -262,24 +262,24 @@ public class CtrlRanking : CtrlClipScene
 		}
 	}
 	
-	public void drawMyInfo(int yy)
+	public void drawMyInfo(int nYM)
 	{
-		float xx = x + 660, yy2 = py + 20 + yy;
+		float xInfo = x + 660, yInfo = py + 20 + nYM;
 		
 		if (imgMyInfoBG == null)
 			imgMyInfoBG = new Image2D(2, "mb_MyInfo");
 		
 		if (imgMyFace == null)
 		{
-			int w = 50, h = 50;
+			int wFace = 50, hFace = 50;
 			// When logged in, the face starts empty and takes the profile texture once
 			// friendImages holds it; otherwise the card image is used.
 			if (FB.IsLoggedIn || MainApp.IsLoggedInGGP() || MainApp.IsLoggedInKakao() || MainApp.IsLoggedInBand())
-				imgMyFace = Image2D.createEmpty(w, h);
+				imgMyFace = Image2D.createEmpty(wFace, hFace);
 			else
 			{
-				h = 60;
-				imgMyFace = new Image2D(theMSR.Get(1), MainApp.my.nCardIndex + "", w, h);
+				hFace = 60;
+				imgMyFace = new Image2D(theMSR.Get(1), MainApp.my.nCardIndex + "", wFace, hFace);
 			}
 
 			// Frames are shown only for last-season ranks 1 to 10 with nSirTitle of at least 4.
@@ -287,9 +287,9 @@ public class CtrlRanking : CtrlClipScene
 			if (MainApp.my.nLastSeasonRank > 0 && MainApp.my.nSirTitle >= 4)
 			{
 				if (MainApp.my.nLastSeasonRank == 1)
-					imgMyFaceFrame = new Image2D("P/RankerFrame0", w + 10, h + 15);
+					imgMyFaceFrame = new Image2D("P/RankerFrame0", wFace + 10, hFace + 15);
 				else if (MainApp.my.nLastSeasonRank <= 10)
-					imgMyFaceFrame = new Image2D("P/RankerFrame1", w, h);
+					imgMyFaceFrame = new Image2D("P/RankerFrame1", wFace, hFace);
 			}
 		}
 		
@@ -314,19 +314,19 @@ public class CtrlRanking : CtrlClipScene
 			bLoadedProfileImg = true;
 		}
 
-		imgMyInfoBG.draw(xx, yy2, 0);
-		xx += 55;
-		yy2 += 75;
-		imgMyFace.draw(xx - 15, yy2 + 42, 0);
+		imgMyInfoBG.draw(xInfo, yInfo, 0);
+		xInfo += 55;
+		yInfo += 75;
+		imgMyFace.draw(xInfo - 15, yInfo + 42, 0);
 		if (imgMyFaceFrame != null)
 		{
 			if (MainApp.my.nLastSeasonRank == 1)
-				imgMyFaceFrame.draw(xx - 15 - 5, yy2 + 42 - 7, 0);
+				imgMyFaceFrame.draw(xInfo - 15 - 5, yInfo + 42 - 7, 0);
 			else
-				imgMyFaceFrame.draw(xx - 15, yy2 + 42, 0);				
+				imgMyFaceFrame.draw(xInfo - 15, yInfo + 42, 0);				
 		}
-		xx += 60;
-		theMainApp._drawMyInfo(cg, xx, yy2);
+		xInfo += 60;
+		theMainApp._drawMyInfo(cg, xInfo, yInfo);
 		if (userInfo != null)
 			userInfo.draw();
 	}
@@ -361,7 +361,7 @@ public class CtrlRanking : CtrlClipScene
 		return false;
 	}
 	
-	int oy;
+	int yPressed;
 	
 	int nPressed = -1;
 	public override bool onPressed(int px, int py)
@@ -382,7 +382,7 @@ public class CtrlRanking : CtrlClipScene
 			if (list[i].inBound(px, py))
 			{
 				nPressed = i;
-				oy = py;
+				yPressed = py;
 				break;
 			}
 		}
@@ -396,7 +396,7 @@ public class CtrlRanking : CtrlClipScene
 		{
 			// A release counts as a tap only on the pressed row and within 10 units of the press
 			// height, so drags send no request.
-			if (inBound(px, py) && Mathf.Abs(py - oy) < 10)
+			if (inBound(px, py) && Mathf.Abs(py - yPressed) < 10)
 			{
 				for (int i = 0; i < list.Count; i++)
 				{
