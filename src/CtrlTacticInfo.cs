@@ -21,41 +21,41 @@ public class CtrlTacticInfo : CtrlScene
 	public override void prepare()
 	{
 		setBounds(0f, 0f, GameManager.ASW, GameManager.ASH);
-		Image2D image2D = cg.find(3, "ConfirmPopup").forceSize(624f, 200f);
-		float orgWidth = image2D.getOrgWidth();
+		Image2D img = cg.find(3, "ConfirmPopup").forceSize(624f, 200f);
+		float orgWidth = img.getOrgWidth();
 		px = GameManager.cx - (int)(orgWidth / 2f);
-		py = GameManager.cy - (int)(image2D.getOrgHeight() / 2f) + 180;
+		py = GameManager.cy - (int)(img.getOrgHeight() / 2f) + 180;
 		// Fallback text stays when no scene's argument 1 (the tactic index) matches the tactic id.
 		strTacticInfo = "Not Found";
 		// readDownTextFile returns null when the file is absent; the fallback text then stays.
-		TextFile textFile = Ext.readDownTextFile("DN_DicTactics");
-		if (textFile != null)
+		TextFile tf = Ext.readDownTextFile("DN_DicTactics");
+		if (tf != null)
 		{
-			textFile.readScene(1000);
+			tf.readScene(1000);
 			// do/while checks the scene already loaded by readScene(1000) before moving on to the
 			// next ones.
 			do
 			{
-				int intArg = textFile.getIntArg(1);
-				if (intArg == hc.getSelTactics())
+				int nTacticIdx = tf.getIntArg(1);
+				if (nTacticIdx == hc.getSelTactics())
 				{
-					strTacticInfo = textFile.readWholeSceneText();
+					strTacticInfo = tf.readWholeSceneText();
 					break;
 				}
 			}
-			while (textFile.readNextScene());
+			while (tf.readNextScene());
 		}
-		image2D.setZ(zBase - 1f);
-		CtrlButton ctrlButton = new CtrlButton(px, py, image2D);
+		img.setZ(zBase - 1f);
+		CtrlButton ctrlButton = new CtrlButton(px, py, img);
 		ctrlButton.setText(strTacticInfo, uint.MaxValue);
 		MainApp.change2PopLayer(ctrlButton);
 		// The text panel and the cancel button both send 99, and any id closes the popup.
 		ctrlButton.setNotify(new CtrlNotify(this, 99L));
 		addChild(ctrlButton);
-		image2D = new Image2D(2, "btnCancel");
-		MainApp.change2PopLayer(image2D);
-		image2D.setZ(zBase - 1.5f);
-		ctrlButton = new CtrlButton((float)px + orgWidth - 40f, py + 15, image2D);
+		img = new Image2D(2, "btnCancel");
+		MainApp.change2PopLayer(img);
+		img.setZ(zBase - 1.5f);
+		ctrlButton = new CtrlButton(px + orgWidth - 40f, py + 15, img);
 		ctrlButton.setNotify(new CtrlNotify(this, 99L));
 		addChild(ctrlButton);
 	}

@@ -50,10 +50,10 @@ public class RankRewordExplain : CtrlClipScene {
     }
 	
 	public override void onPaint(){
-		int h = 0;
+		int hSum = 0;
 		int idxHighlight = 0;
 		for(int i=0; i<txt.Length;i++){
-			txt[i].drawString(x, y+h+5-scrollMgr.yScroll, 0);
+			txt[i].drawString(x, y+hSum+5-scrollMgr.yScroll, 0);
 			// Colour and size are set after drawString, so the highlight takes effect from the
 			// next frame. idxHighlight < 3 matches the three entries the caller passes.
 			if(nHighlight!=null && idxHighlight<3 && i==nHighlight[idxHighlight]){
@@ -61,11 +61,11 @@ public class RankRewordExplain : CtrlClipScene {
 				txt[i].setFontSize(MSFont.DEFAULT_SIZE+5);
 				idxHighlight++;
 			}
-			h+=txt[i].getTextHeight()+5;
+			hSum+=txt[i].getTextHeight()+5;
 		}
 		// The scroll limit comes from the height summed in this frame, each line plus 5 pixels of
 		// gap.
-		scrollMgr.recalcMaxScroll(h);
+		scrollMgr.recalcMaxScroll(hSum);
 		scrollMgr.proc();
 		base.onPaint();
 	}
