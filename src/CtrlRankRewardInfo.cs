@@ -46,7 +46,7 @@ public class CtrlRankRewardInfo : CtrlClipScene {
 			int 	i=0;
 			int 	cntStr=0;
 			// First pass only counts lines so the string array can be sized exactly. It must count
-			// the same cases as the fill loop below, or str overflows or keeps null slots.
+			// the same cases as the fill loop below, or strLines overflows or keeps null slots.
 			for(int nStep=0;nStep<3;nStep++){
 				cntStr++;			// 타이틀
 				// The scenes tried are 30000, 20000 and 10000 for steps 0 to 2, each followed by
@@ -62,26 +62,26 @@ public class CtrlRankRewardInfo : CtrlClipScene {
 			// Rewinds the file before the second pass reads the same scenes again.
 			tf.refresh();
 			
-			string[] str=new string[cntStr];
+			string[] strLines=new string[cntStr];
 			int[] nHighlight = new int[3];
 			int cnt=0;
 			int cntH=0;
 			for(int nStep=0;nStep<3;nStep++){
 				// Step 0 is titled with levels 4-5, step 1 with 2-3 and step 2 with 0-1.
-				str[cnt++]="["+def.getRulerLevel((2-nStep)*2)+"-"+def.getRulerLevel((2-nStep)*2+1)+"]";  // 타이틀
+				strLines[cnt++]="["+def.getRulerLevel((2-nStep)*2)+"-"+def.getRulerLevel((2-nStep)*2+1)+"]";  // 타이틀
 				// The index of each title line is recorded so the list draws it highlighted; three
 				// steps give exactly three entries.
 				nHighlight[cntH++]=cnt-1;
 				for(;tf.readScene(30000-nStep*10000+i);i++){
-					str[cnt++]=string.Format(def.getString(defText.Type.LAST_SEASON_RANK_INFO2), 
+					strLines[cnt++]=string.Format(def.getString(defText.Type.LAST_SEASON_RANK_INFO2), 
 												def.getRankText(tf.getIntArg(0)), tf.readNextLine());			// 등수
 				}
-				if(i==0)	str[cnt++]="----------------";	// 없을때
+				if(i==0)	strLines[cnt++]="----------------";	// 없을때
 				i=0;						// i초기화
-				if(nStep!=2)str[cnt++]="\n";					// 한줄 띄기
+				if(nStep!=2)strLines[cnt++]="\n";					// 한줄 띄기
 				tf.refresh();
 			}
-			addChild(new RankRewordExplain(str, nHighlight, x+40, y+80, w-80, h-80-20));
+			addChild(new RankRewordExplain(strLines, nHighlight, x+40, y+80, w-80, h-80-20));
 		}
 		
 		for(int i=0;i<imgs.Length;i++){
