@@ -1946,13 +1946,13 @@ public class CtrlBattle : CtrlScene
 
                 if (nRoll < fThreshold)
                 {
-                    HeroCard[] pass = (nAniPlayer == 0) ? opponentHero : playerHero;
+                    HeroCard[] pOpTeam = (nAniPlayer == 0) ? opponentHero : playerHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pass[i] != null)
+                        if (pOpTeam[i] != null)
                         {
-                            pass[i].nAtkPower -= pass[i].nAtkPower / 5;
-                            pass[i].addIB(-5);
+                            pOpTeam[i].nAtkPower -= pOpTeam[i].nAtkPower / 5;
+                            pOpTeam[i].addIB(-5);
                         }
                     }
 
@@ -2015,12 +2015,12 @@ public class CtrlBattle : CtrlScene
 
                 if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null && pn[i] != pl)
+                        if (pTeam[i] != null && pTeam[i] != pl)
                         {
-                            pn[i].addIB(10);
+                            pTeam[i].addIB(10);
                         }
                     }
 
@@ -2056,12 +2056,12 @@ public class CtrlBattle : CtrlScene
 
                 if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null)
+                        if (pTeam[i] != null)
                         {
-                            pn[i].nAtkPower += pn[i].nAtkPower * 30 / 100;
+                            pTeam[i].nAtkPower += pTeam[i].nAtkPower * 30 / 100;
                         }
                     }
 
@@ -2123,12 +2123,12 @@ public class CtrlBattle : CtrlScene
 
                 if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null)
+                        if (pTeam[i] != null)
                         {
-                            pn[i].nAtkPower += pn[i].nAtkPower * 30 / 100;
+                            pTeam[i].nAtkPower += pTeam[i].nAtkPower * 30 / 100;
                         }
                     }
 
@@ -2145,14 +2145,14 @@ public class CtrlBattle : CtrlScene
                 fThreshold = 50 + pl.getCA() / 20;
                 if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null)
+                        if (pTeam[i] != null)
                         {
                             // The team's tactic attack rate grows by half. Unless the ruler type
                             // is 3, the user pays half its full HP on success and on failure.
-                            pn[i].nTacticsAtkRate += pn[i].nTacticsAtkRate / 2;
+                            pTeam[i].nTacticsAtkRate += pTeam[i].nTacticsAtkRate / 2;
                         }
                     }
 
@@ -2204,10 +2204,10 @@ public class CtrlBattle : CtrlScene
                 if (nRoll < fThreshold)
                 {
                     op.nAtkPower -= op.nAtkPower / 2;
-                    HeroCard[] pn = (nAniPlayer == 0) ? opponentHero : playerHero;
+                    HeroCard[] pOpTeam = (nAniPlayer == 0) ? opponentHero : playerHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null && pn[i] != op)
+                        if (pOpTeam[i] != null && pOpTeam[i] != op)
                         {
                             // Each other hero in op's team cuts op's own attack by another fifth.
                             // For example, 200 is halved to 100, and three teammates bring it to
