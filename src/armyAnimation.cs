@@ -53,7 +53,7 @@ public class ArmyAnimation : CustomObject
 
 	public ArmyAnimation(string str)
 	{
-		setObject("Army/" + str);
+		setObject(strPrefabSMSprite + str);
 		ani = GetComponent<BoneAnimation>();
 		obj.name = str;
 		state = STATE.Stand;
