@@ -29,11 +29,11 @@ public class CtrlBattle : CtrlScene
         private float tAlive = 1.5f;
         private float ratio = 1.0f;
 
-        public _hit(int n, int OrgHP, int x, int y)
+        public _hit(int n, int nOrgHP, int x, int y)
         {
             // Digit size follows the damage's share of the target's full HP, kept within 0.35 to
             // 1. For example, 50 of 400 is 0.125, which becomes 0.35.
-            ratio = (float)n / (float)OrgHP;
+            ratio = (float)n / (float)nOrgHP;
             ratio = UnityEngine.Mathf.Max(0.35f, ratio);
             ratio = UnityEngine.Mathf.Min(1.0f, ratio);
             string str = n.ToString();
@@ -74,7 +74,7 @@ public class CtrlBattle : CtrlScene
 
         public void _draw(float x, float y, float fScale)
         {
-            float b = 0;
+            float fTotalW = 0;
             if (imgs == null)
             {
                 return;
@@ -83,10 +83,10 @@ public class CtrlBattle : CtrlScene
             for (int i = 0; i < nLen; i++)
             {
                 imgs[i].setScale(fScale * ratio);
-                b += imgs[i].getWidth();
+                fTotalW += imgs[i].getWidth();
             }
 
-            x -= b / 2;
+            x -= fTotalW / 2;
             for (int i = 0; i < nLen; i++)
             {
                 imgs[i].draw(x, y, exPlane.Anchor.TopLeft, 0);
@@ -150,7 +150,7 @@ public class CtrlBattle : CtrlScene
     private int nScriptStep = 0;
     private int nLastScriptStep = 0;
     private bool bUpdateSpeed = false;
-    private int nTmpCnt = 0;
+    private int nPaintCnt = 0;
     private TextFile txt = new TextFile();
     private int nCurScene = 0;
     private int nCurParam = 0;
@@ -169,7 +169,7 @@ public class CtrlBattle : CtrlScene
     private int nAniStep = 0;
     private int nAniPlayer = 0;
     private int nAniHeroIDX = 0;
-    private int nAniTacticsSuccessRate = 50;
+    private int nAniTacticsRoll = 50;
     private System.Collections.Generic.List<CtrlBattle._hit> hitNumList = new System.Collections.Generic.List<CtrlBattle._hit>();
     private int nAniDmg = 0;
     private bool bAniPlaying = false;
@@ -288,23 +288,23 @@ public class CtrlBattle : CtrlScene
             nPlayerRulerType[0] = pReadTxt.getIntArg(3);
         }
 
-        int i1 = 0;
+        int nHero = 0;
         while (true)
         {
             // Hero scenes are numbered consecutively from 10000 for the player and from 20000 for
             // the opponent. The first missing number ends the team, and the count becomes the team
             // size genScript divides by.
-            if (pReadTxt.readScene(10000 + i1) == false)
+            if (pReadTxt.readScene(10000 + nHero) == false)
             {
                 break;
             }
 
-            playerHero[i1] = new HeroCard();
-            playerHero[i1]._setText(pReadTxt, true);
-            i1++;
+            playerHero[nHero] = new HeroCard();
+            playerHero[nHero]._setText(pReadTxt, true);
+            nHero++;
         }
 
-        nPlayerCount[0] = i1;
+        nPlayerCount[0] = nHero;
 
         if (nPlayType == BtType.Single)
         {
@@ -356,16 +356,16 @@ public class CtrlBattle : CtrlScene
             }
         }
 
-        i1 = 0;
+        nHero = 0;
         while (true)
         {
-            if (pReadTxt.readScene(20000 + i1) == false)
+            if (pReadTxt.readScene(20000 + nHero) == false)
             {
                 break;
             }
 
-            opponentHero[i1] = new HeroCard();
-            opponentHero[i1]._setText(pReadTxt, true);
+            opponentHero[nHero] = new HeroCard();
+            opponentHero[nHero]._setText(pReadTxt, true);
             if (nPlayType == BtType.Single)
             {
                 if (bRnd == true)
@@ -373,27 +373,27 @@ public class CtrlBattle : CtrlScene
                     // Range excludes its upper bound, so 3 rolls 0 or 1, 4 rolls 1 or 2, 5 rolls 0
                     // or 2, and 6 rolls 0 to 2. Other types are kept. Rolled types fall in 0 to 2,
                     // the range calcTypeDmg distinguishes.
-                    switch (opponentHero[i1].getCType())
+                    switch (opponentHero[nHero].getCType())
                     {
                         case 3:
-                            nRand[i1] = UnityEngine.Random.Range(0, 2);
+                            nRand[nHero] = UnityEngine.Random.Range(0, 2);
                             break;
                         case 4:
-                            nRand[i1] = UnityEngine.Random.Range(1, 3);
+                            nRand[nHero] = UnityEngine.Random.Range(1, 3);
                             break;
                         case 5:
-                            nRand[i1] = UnityEngine.Random.Range(0, 2);
-                            if (nRand[i1] == 1)
+                            nRand[nHero] = UnityEngine.Random.Range(0, 2);
+                            if (nRand[nHero] == 1)
                             {
-                                nRand[i1] = 2;
+                                nRand[nHero] = 2;
                             }
 
                             break;
                         case 6:
-                            nRand[i1] = UnityEngine.Random.Range(0, 3);
+                            nRand[nHero] = UnityEngine.Random.Range(0, 3);
                             break;
                         default:
-                            nRand[i1] = opponentHero[i1].getCType();
+                            nRand[nHero] = opponentHero[nHero].getCType();
                             break;
                     }
                 }
@@ -401,13 +401,13 @@ public class CtrlBattle : CtrlScene
                 // nRand is filled only when bRnd is true, so the second pass reapplies the types
                 // rolled in the first and the playback cards carry the same types as the simulated
                 // ones.
-                opponentHero[i1].setCType(nRand[i1]);
+                opponentHero[nHero].setCType(nRand[nHero]);
             }
 
-            i1++;
+            nHero++;
         }
 
-        nPlayerCount[1] = i1;
+        nPlayerCount[1] = nHero;
 
         if (nPlayType == BtType.Single)
         {
@@ -499,7 +499,7 @@ public class CtrlBattle : CtrlScene
         // These are the name centres. A name moves 20 px when a picture sits beside it, and the
         // picture's right edge is 5 px left of the centred text. For example, a 60 px name at 133
         // puts the picture's edge at 98.
-        int[] names = new int[2] { 113, 845 };
+        int[] xNames = new int[] { 113, 845 };
         switch (nPlayType)
         {
             case BtType.Single:
@@ -508,17 +508,17 @@ public class CtrlBattle : CtrlScene
                 {
                     if (imgProfile[0] != null)
                     {
-                        names[0] += 20;
+                        xNames[0] += 20;
                     }
 
                     if (imgProfile[1] != null)
                     {
-                        names[1] += 20;
+                        xNames[1] += 20;
                     }
                 }
 
-                cg.drawString(0, MainApp.my.strUserName, names[0], 17, exPlane.Anchor.TopCenter);
-                cg.drawString(1, strOp, names[1], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(0, MainApp.my.strUserName, xNames[0], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(1, strOp, xNames[1], 17, exPlane.Anchor.TopCenter);
                 if (nPlayType == BtType.Online)
                 {
                     if (imgProfile[0] != null)
@@ -547,7 +547,7 @@ public class CtrlBattle : CtrlScene
                             }
                         }
 
-                        imgProfile[0].draw(names[0] - cg.txts[0].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                        imgProfile[0].draw(xNames[0] - cg.txts[0].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                     }
 
                     if (imgProfile[1] != null)
@@ -561,7 +561,7 @@ public class CtrlBattle : CtrlScene
                             }
                         }
 
-                        imgProfile[1].draw(names[1] - cg.txts[1].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                        imgProfile[1].draw(xNames[1] - cg.txts[1].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                     }
                 }
 
@@ -571,16 +571,16 @@ public class CtrlBattle : CtrlScene
                 {
                     // In Log mode, nLogType is the name slot of the opponent's picture, and the
                     // own picture goes to the other slot.
-                    names[(nLogType + 1) % 2] += 20;
+                    xNames[(nLogType + 1) % 2] += 20;
                 }
 
                 if (strOpProfile != null && strOpProfile.Length > 0)
                 {
-                    names[nLogType] += 20;
+                    xNames[nLogType] += 20;
                 }
 
-                cg.drawString(0, strBtUserName[0], names[0], 17, exPlane.Anchor.TopCenter);
-                cg.drawString(1, strBtUserName[1], names[1], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(0, strBtUserName[0], xNames[0], 17, exPlane.Anchor.TopCenter);
+                cg.drawString(1, strBtUserName[1], xNames[1], 17, exPlane.Anchor.TopCenter);
 
                 int idx = 0;
                 if (imgProfile[0] != null)
@@ -610,7 +610,7 @@ public class CtrlBattle : CtrlScene
                     }
 
                     idx = (nLogType + 1) % 2;
-                    imgProfile[0].draw(names[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                    imgProfile[0].draw(xNames[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                 }
 
                 if (imgProfile[1] != null)
@@ -625,7 +625,7 @@ public class CtrlBattle : CtrlScene
                     }
 
                     idx = nLogType;
-                    imgProfile[1].draw(names[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
+                    imgProfile[1].draw(xNames[idx] - cg.txts[idx].getTextWidth() / 2 - 5, 9, exPlane.Anchor.TopRight);
                 }
 
                 break;
@@ -653,7 +653,7 @@ public class CtrlBattle : CtrlScene
 
         // The script and hit numbers start from the second painted frame. The first frame only
         // draws the board.
-        if (++nTmpCnt > 1)
+        if (++nPaintCnt > 1)
         {
             procScript();
 
@@ -919,11 +919,11 @@ public class CtrlBattle : CtrlScene
 
         nAniPlayer = nPlayer - 1;
         string str = string.Empty;
-        int cType = pP.getSelTactics();
+        int nTactics = pP.getSelTactics();
         // The roll is written into the script, so playback feeds applyTactics the same value and
         // gets the same outcome.
         int rate = pP.nTacticsRndValue;
-        switch (cType)
+        switch (nTactics)
         {
             case 10:
             case 11:
@@ -955,9 +955,9 @@ public class CtrlBattle : CtrlScene
 
         nAniPlayer = nPlayer - 1;
         string str = string.Empty;
-        int cType = pP.getSelTactics();
+        int nTactics = pP.getSelTactics();
         int rate = pP.nTacticsRndValue;
-        switch (cType)
+        switch (nTactics)
         {
             // -1 and the ids handled by preTactics produce no entry here.
             case -1:
@@ -1051,14 +1051,14 @@ public class CtrlBattle : CtrlScene
         string str;
         int i;
         int nFirstPlayer = 0;
-        float ca1 = 0;
-        float ca2 = 0;
+        float fCAPlayer = 0;
+        float fCAOpponent = 0;
         int mtype1 = 0;
         for (i = 0; i < playerHero.Length; i++)
         {
             if (playerHero[i] != null)
             {
-                ca1 += playerHero[i].getCA();
+                fCAPlayer += playerHero[i].getCA();
             }
         }
 
@@ -1066,13 +1066,13 @@ public class CtrlBattle : CtrlScene
         {
             if (opponentHero[i] != null)
             {
-                ca2 += opponentHero[i].getCA();
+                fCAOpponent += opponentHero[i].getCA();
             }
         }
 
         // The side with the lower average CA moves second, and ties go to the player. For example,
         // 300 over 5 heroes is 60 against 330 over 5, which is 66, so the opponent starts.
-        if (ca1 / nPlayerCount[0] + mtype1 < ca2 / nPlayerCount[1])
+        if (fCAPlayer / nPlayerCount[0] + mtype1 < fCAOpponent / nPlayerCount[1])
         {
             nFirstPlayer = 1;
         }
@@ -1098,8 +1098,8 @@ public class CtrlBattle : CtrlScene
         // The parity of turn selects the side. nBtPlayer[side] counts that side's fallen heroes
         // and so also indexes its current fighter.
         int turn = nFirstPlayer;
-        int[] nBtPlayer = new int[2] { 0, 0 };
-        bool[] nWaitForAtk = new bool[2] { false, false };
+        int[] nBtPlayer = new int[] { 0, 0 };
+        bool[] bWaitForAtk = new bool[] { false, false };
 
         MyDebug.Log("nPlayerCount[0]:" + nPlayerCount[0]);
         MyDebug.Log("nPlayerCount[1]:" + nPlayerCount[1]);
@@ -1136,12 +1136,12 @@ public class CtrlBattle : CtrlScene
 
                     // Each side skips its attack on its very first turn. The flag is per side and
                     // is never reset, so heroes entering later attack on their first turn.
-                    if (nWaitForAtk[nPidx] && pDef.nLeftHP > 0 && pAtk.nLeftHP > 0)
+                    if (bWaitForAtk[nPidx] && pDef.nLeftHP > 0 && pAtk.nLeftHP > 0)
                     {
                         str += attack(ref seq, idx, nPidx + 1);
                     }
 
-                    nWaitForAtk[nPidx] = true;
+                    bWaitForAtk[nPidx] = true;
                 }
                 else
                 {
@@ -1244,7 +1244,7 @@ public class CtrlBattle : CtrlScene
         nAniHeroIDX = heroIDX - 1;
         pHeroCardS = btPlayer[nAniPlayer].hero[nAniHeroIDX];
         btPlayer[nAniPlayer].showUseTacticsEff(nAniHeroIDX);
-        nAniTacticsSuccessRate = rate;
+        nAniTacticsRoll = rate;
         nAniStep = 0;
     }
 
@@ -1263,14 +1263,13 @@ public class CtrlBattle : CtrlScene
                 if (!pHeroCardS.isMove())
                 {
                     pHeroCardS._move((nAniPlayer == 0) ? -50 : 50, 0, 1, 800 / nScrtSpeed);
-                    int tr;
                     // Playback passes no defender here. This holds only because the tactics routed
                     // through preTactics (10, 11, 13, 14, 16, 17) read and change the user's own
                     // side and never touch op.
-                    tr = applyTactics(pHeroCardS.hc, null, nAniTacticsSuccessRate);
+                    int nResult = applyTactics(pHeroCardS.hc, null, nAniTacticsRoll);
                     // The effect name comes from the result code, with an "_en" suffix outside
                     // Korea.
-                    eff2 = new EffectParticle("result" + tr + (Locale.isKorea() ? string.Empty : "_en"));
+                    eff2 = new EffectParticle("result" + nResult + (Locale.isKorea() ? string.Empty : "_en"));
                     eff2.play();
                     nAniStep = 2;
                 }
@@ -1348,7 +1347,7 @@ public class CtrlBattle : CtrlScene
         nAniHeroIDX = heroIDX - 1;
         pHeroCardS = btPlayer[nAniPlayer].hero[nAniHeroIDX];
         btPlayer[nAniPlayer].showUseTacticsEff(nAniHeroIDX);
-        nAniTacticsSuccessRate = rate;
+        nAniTacticsRoll = rate;
         nAniStep = 0;
     }
 
@@ -1363,19 +1362,19 @@ public class CtrlBattle : CtrlScene
             case 1:
                 if (!pHeroCardS.isMove())
                 {
-                    int n = pHeroCardS.hc.getSelTactics();
-                    int tr = applyTactics(pHeroCardS.hc, btPlayer[(nAniPlayer + 1) % 2].battlingHero.hc, nAniTacticsSuccessRate);
+                    int nTactics = pHeroCardS.hc.getSelTactics();
+                    int nResult = applyTactics(pHeroCardS.hc, btPlayer[(nAniPlayer + 1) % 2].battlingHero.hc, nAniTacticsRoll);
                     // Tactics 4 and 9 choose a mirrored effect by direction inside the switch, so
                     // none is created here for them.
-                    if (n != 4 && n != 9)
+                    if (nTactics != 4 && nTactics != 9)
                     {
-                        eff = new EffectParticle("tactics" + n);
+                        eff = new EffectParticle("tactics" + nTactics);
                     }
 
                     int x = GameManager.cx + ((nAniPlayer == 0) ? 165 : -165);
                     int y = GameManager.cy - 10;
-                    Ctrl.theSoundMgr.playFX(n, nScrtSpeed);
-                    switch (n)
+                    Ctrl.theSoundMgr.playFX(nTactics, nScrtSpeed);
+                    switch (nTactics)
                     {
                         case 1:
                             x += (nAniPlayer == 0) ? 20 : -10;
@@ -1391,11 +1390,11 @@ public class CtrlBattle : CtrlScene
                             x = GameManager.cx + ((nAniPlayer == 0) ? -100 : 100);
                             if (x > GameManager.cx)
                             {
-                                eff = new EffectParticle("tactics" + n + "_r");
+                                eff = new EffectParticle("tactics" + nTactics + "_r");
                             }
                             else
                             {
-                                eff = new EffectParticle("tactics" + n);
+                                eff = new EffectParticle("tactics" + nTactics);
                             }
 
                             eff.setPosition(x, y + 50);
@@ -1419,11 +1418,11 @@ public class CtrlBattle : CtrlScene
                             x = GameManager.cx + ((nAniPlayer == 0) ? 100 : -100);
                             if (x > GameManager.cx)
                             {
-                                eff = new EffectParticle("tactics" + n);
+                                eff = new EffectParticle("tactics" + nTactics);
                             }
                             else
                             {
-                                eff = new EffectParticle("tactics" + n + "_r");
+                                eff = new EffectParticle("tactics" + nTactics + "_r");
                             }
 
                             eff.setPosition(x, y + 100);
@@ -1436,14 +1435,14 @@ public class CtrlBattle : CtrlScene
                     eff.play();
                     // Duel codes 10 and 11 map to result0 and result1. Steps 3 and 4 first play
                     // both armies' attack before step 2.
-                    if (n == 5 && tr >= 10)
+                    if (nTactics == 5 && nResult >= 10)
                     {
-                        eff2 = new EffectParticle("result" + (tr - 10) + (Locale.isKorea() ? string.Empty : "_en"));
+                        eff2 = new EffectParticle("result" + (nResult - 10) + (Locale.isKorea() ? string.Empty : "_en"));
                         nAniStep = 3;
                     }
                     else
                     {
-                        eff2 = new EffectParticle("result" + tr + (Locale.isKorea() ? string.Empty : "_en"));
+                        eff2 = new EffectParticle("result" + nResult + (Locale.isKorea() ? string.Empty : "_en"));
                         nAniStep = 2;
                     }
 
@@ -1628,38 +1627,38 @@ public class CtrlBattle : CtrlScene
     /// on success, 2 for a team-wide or lethal success, and 10 or 11 for a lost or won duel. The
     /// code picks the result effect.
     /// </summary>
-    private int applyTactics(HeroCard pl, HeroCard op, int nSuccessRate)
+    private int applyTactics(HeroCard pl, HeroCard op, int nRoll)
     {
         // Reset on every call so a hit number shows only this tactic's damage. nWho 0 means op
         // took nDmg; 1 means the user did.
         nWho = 0;
         nDmg = 0;
         MyDebug.Log(">>>>>> applyTactics : " + nOnGroundBtPlayer[0] + "," + nOnGroundBtPlayer[1]);
-        int ty = pl.getSelTactics();
+        int nTactics = pl.getSelTactics();
 
-        switch (ty)
+        switch (nTactics)
         {
             case 0:
                 // The threshold is 30, 80 when the own side is lit by tactic 17, 5 when only the
                 // other side is, and 50 when both are.
-                float f = 30f;
+                float fThreshold = 30f;
                 if (nSuccessLighting[nAniPlayer] == 1)
                 {
-                    f = 80f;
+                    fThreshold = 80f;
                 }
 
                 if (nSuccessLighting[(nAniPlayer + 1) % 2] == 1)
                 {
-                    f = 5;
+                    fThreshold = 5;
                 }
 
                 if (nSuccessLighting[nAniPlayer] == 1
                  && nSuccessLighting[(nAniPlayer + 1) % 2] == 1)
                 {
-                    f = 50;
+                    fThreshold = 50;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     float atk = (float)pl.getCombatPower() * pl.getIA() / 100f;
                     float rate = 0;
@@ -1705,9 +1704,9 @@ public class CtrlBattle : CtrlScene
                     A += 5;
                 }
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // The factor depends on the user's combat type and the chosen tactic. For
                     // example, type 0 with tactic 1 gives 0.8, so combat power 1000 and IA 80
@@ -1716,10 +1715,10 @@ public class CtrlBattle : CtrlScene
                     switch (pl.getCType())
                     {
                         case 0:
-                            factorEotC = (ty == 1) ? 0.8f : 0.1f;
+                            factorEotC = (nTactics == 1) ? 0.8f : 0.1f;
                             break;
                         case 1:
-                            factorEotC = (ty == 1) ? 0.1f : 0.8f;
+                            factorEotC = (nTactics == 1) ? 0.1f : 0.8f;
                             break;
                         case 2:
                             factorEotC = 0.4f;
@@ -1753,9 +1752,9 @@ public class CtrlBattle : CtrlScene
                     }
                 }
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // For example, HP 600, A 70 and S + SB 140 give 300 before tacticsAttack.
                     int nTacticsAtk = (int)(pl.nHP * A / (op.getS() + op.getSB()));
@@ -1780,9 +1779,9 @@ public class CtrlBattle : CtrlScene
             case 4:
                 A = pl.getCA() / 5 + pl.getIA() * 100 / (pl.getIA() + pl.getSA());
                 D = op.getCA() / 5 + op.getIA() * 100 / (op.getIA() + op.getSA());
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // Against a target using tactic 13, success first strips its kept HP, and that
                     // amount is added to the shown damage.
@@ -1792,14 +1791,13 @@ public class CtrlBattle : CtrlScene
                         op.nLeftHP -= op.nKeepHP;
                     }
 
-                    float @as;
-                    @as = (float)pl.getCombatPower() * pl.getCA() / 100f * pl.getIA() / op.getIA();
+                    float atk = (float)pl.getCombatPower() * pl.getCA() / 100f * pl.getIA() / op.getIA();
                     if (nPlayerRulerType[nAniPlayer] == 0)
                     {
-                        @as = @as * 115 / 100;
+                        atk = atk * 115 / 100;
                     }
 
-                    nDmg += tacticsAttack(pl, op, (int)@as);
+                    nDmg += tacticsAttack(pl, op, (int)atk);
                     return 1;
                 }
                 else
@@ -1810,7 +1808,7 @@ public class CtrlBattle : CtrlScene
 
                 break;
             case 5:
-                f = 50f;
+                fThreshold = 50f;
                 int nIA = op.getIA();
 
                 A = pl.getSA();
@@ -1819,15 +1817,15 @@ public class CtrlBattle : CtrlScene
                 {
                     if (D >= A + 5)
                     {
-                        f = 50;
+                        fThreshold = 50;
                     }
                     else if (D <= 25)
                     {
-                        f = 0;
+                        fThreshold = 0;
                     }
                     else
                     {
-                        f = (D / (A + 1)) * 10;
+                        fThreshold = (D / (A + 1)) * 10;
                     }
                 }
                 else if (nIA >= 90)
@@ -1836,36 +1834,36 @@ public class CtrlBattle : CtrlScene
                     {
                         if (D > A + 5)
                         {
-                            f = 50 * D / 100;
+                            fThreshold = 50 * D / 100;
                         }
                         else
                         {
-                            f = 0;
+                            fThreshold = 0;
                         }
                     }
                     else
                     {
-                        f = 0;
+                        fThreshold = 0;
                     }
                 }
                 else if (D + 10 < A)
                 {
-                    f = 50;
+                    fThreshold = 50;
                 }
                 else if (nIA < 10)
                 {
-                    f = 100;
+                    fThreshold = 100;
                 }
                 else
                 {
-                    f = D / nIA * 50;
+                    fThreshold = D / nIA * 50;
                     if (D <= 25)
                     {
-                        f = D / (A + 1) * 5;
+                        fThreshold = D / (A + 1) * 5;
                     }
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // The duel compares attack power times SA, and a tie goes to the user. The
                     // loser's HP drops to 0, and the result code is 11 for a user win and 10 for a
@@ -1899,18 +1897,17 @@ public class CtrlBattle : CtrlScene
             case 6:
                 A = pl.getSA();
                 D = op.getSA();
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
-                    float @as;
-                    @as = pl.getCombatPower() * (pl.getIA() / 100f) * pl.getSA() / op.getSA();
+                    float atk = pl.getCombatPower() * (pl.getIA() / 100f) * pl.getSA() / op.getSA();
                     if (nPlayerRulerType[nAniPlayer] == 0)
                     {
-                        @as = @as * 115 / 100;
+                        atk = atk * 115 / 100;
                     }
 
-                    nDmg = tacticsAttack(pl, op, (int)@as);
+                    nDmg = tacticsAttack(pl, op, (int)atk);
                     return 1;
                 }
                 else
@@ -1924,9 +1921,9 @@ public class CtrlBattle : CtrlScene
             case 7:
                 A = pl.getIA() + pl.getCA() / 10;
                 D = op.getIA() + op.getCA() / 10;
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     op.nAtkPower -= op.nAtkPower * 70 / 100;
                     op.addSB(-(op.getSA() / 2));
@@ -1945,17 +1942,17 @@ public class CtrlBattle : CtrlScene
                     A += 5;
                 }
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
-                    HeroCard[] pass = (nAniPlayer == 0) ? opponentHero : playerHero;
+                    HeroCard[] pOpTeam = (nAniPlayer == 0) ? opponentHero : playerHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pass[i] != null)
+                        if (pOpTeam[i] != null)
                         {
-                            pass[i].nAtkPower -= pass[i].nAtkPower / 5;
-                            pass[i].addIB(-5);
+                            pOpTeam[i].nAtkPower -= pOpTeam[i].nAtkPower / 5;
+                            pOpTeam[i].addIB(-5);
                         }
                     }
 
@@ -1974,21 +1971,21 @@ public class CtrlBattle : CtrlScene
 
                 D = op.getSA();
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     int nSuccess = 1;
-                    int n = 5;
+                    int nKillThreshold = 5;
 
                     if (nPlayerRulerType[nAniPlayer] == 1)
                     {
-                        n = 10;
+                        nKillThreshold = 10;
                     }
 
-                    // The same roll decides the instant kill, so it happens only when the rate is
-                    // under both f and 5, or 10 for ruler type 1.
-                    if (nSuccessRate < n)
+                    // The same roll decides the instant kill, so it happens only when the roll is
+                    // under both fThreshold and 5, or 10 for ruler type 1.
+                    if (nRoll < nKillThreshold)
                     {
                         nDmg = op.nLeftHP;
                         op.nLeftHP = 0;
@@ -2014,16 +2011,16 @@ public class CtrlBattle : CtrlScene
                 // Difficulty is fixed at 90. The user gains 15 IB either way, so this tactic never
                 // returns 0.
                 D = 90f;
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null && pn[i] != pl)
+                        if (pTeam[i] != null && pTeam[i] != pl)
                         {
-                            pn[i].addIB(10);
+                            pTeam[i].addIB(10);
                         }
                     }
 
@@ -2047,24 +2044,24 @@ public class CtrlBattle : CtrlScene
                 A = pl.getSA();
                 D = op.getSA();
                 float rateTemp = A - D;
-                f = 50f;
+                fThreshold = 50f;
                 if (rateTemp > 0)
                 {
-                    f = 50f + rateTemp * 9f / 4f;
+                    fThreshold = 50f + rateTemp * 9f / 4f;
                 }
                 else if (rateTemp < 0)
                 {
-                    f = 50f - (D - A) * 9f;
+                    fThreshold = 50f - (D - A) * 9f;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null)
+                        if (pTeam[i] != null)
                         {
-                            pn[i].nAtkPower += pn[i].nAtkPower * 30 / 100;
+                            pTeam[i].nAtkPower += pTeam[i].nAtkPower * 30 / 100;
                         }
                     }
 
@@ -2114,24 +2111,24 @@ public class CtrlBattle : CtrlScene
                 A = pl.getIA();
                 D = op.getIA();
                 rateTemp = A - D;
-                f = 50f;
+                fThreshold = 50f;
                 if (rateTemp > 0)
                 {
-                    f = 50f + rateTemp * 9f / 4f;
+                    fThreshold = 50f + rateTemp * 9f / 4f;
                 }
                 else if (rateTemp < 0)
                 {
-                    f = 50f - (D - A) * 9f;
+                    fThreshold = 50f - (D - A) * 9f;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null)
+                        if (pTeam[i] != null)
                         {
-                            pn[i].nAtkPower += pn[i].nAtkPower * 30 / 100;
+                            pTeam[i].nAtkPower += pTeam[i].nAtkPower * 30 / 100;
                         }
                     }
 
@@ -2145,17 +2142,17 @@ public class CtrlBattle : CtrlScene
                     return 1;
                 }
             case 16:
-                f = 50 + pl.getCA() / 20;
-                if (nSuccessRate < f)
+                fThreshold = 50 + pl.getCA() / 20;
+                if (nRoll < fThreshold)
                 {
-                    HeroCard[] pn = (nAniPlayer == 0) ? playerHero : opponentHero;
+                    HeroCard[] pTeam = (nAniPlayer == 0) ? playerHero : opponentHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null)
+                        if (pTeam[i] != null)
                         {
                             // The team's tactic attack rate grows by half. Unless the ruler type
                             // is 3, the user pays half its full HP on success and on failure.
-                            pn[i].nTacticsAtkRate += pn[i].nTacticsAtkRate / 2;
+                            pTeam[i].nTacticsAtkRate += pTeam[i].nTacticsAtkRate / 2;
                         }
                     }
 
@@ -2181,13 +2178,13 @@ public class CtrlBattle : CtrlScene
 
                 break;
             case 17:
-                f = 50;
+                fThreshold = 50;
                 if (pl.heroID == 666)
                 {
-                    f = 80;
+                    fThreshold = 80;
                 }
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     // This flag feeds the thresholds of tactics 0, 1 and 2. Nothing in this class
                     // clears it.
@@ -2202,15 +2199,15 @@ public class CtrlBattle : CtrlScene
                 A = pl.getSA();
                 D = op.getSA() + 5;
 
-                f = calcSuccessRate(A, D);
+                fThreshold = calcSuccessRate(A, D);
 
-                if (nSuccessRate < f)
+                if (nRoll < fThreshold)
                 {
                     op.nAtkPower -= op.nAtkPower / 2;
-                    HeroCard[] pn = (nAniPlayer == 0) ? opponentHero : playerHero;
+                    HeroCard[] pOpTeam = (nAniPlayer == 0) ? opponentHero : playerHero;
                     for (int i = 0; i < 6; ++i)
                     {
-                        if (pn[i] != null && pn[i] != op)
+                        if (pOpTeam[i] != null && pOpTeam[i] != op)
                         {
                             // Each other hero in op's team cuts op's own attack by another fifth.
                             // For example, 200 is halved to 100, and three teammates bring it to
@@ -2236,17 +2233,17 @@ public class CtrlBattle : CtrlScene
     /// </summary>
     private float calcSuccessRate(float A, float D)
     {
-        float f = 50f;
+        float fThreshold = 50f;
         if (A > D)
         {
-            f = 50f + (A - D) * 9f / 4f;
+            fThreshold = 50f + (A - D) * 9f / 4f;
         }
         else if (A < D)
         {
-            f = 50f - (D - A) * 9f;
+            fThreshold = 50f - (D - A) * 9f;
         }
 
-        return f;
+        return fThreshold;
     }
 
     private void applyPassiveIcon(bool bPlayer, HeroCard hc, int n)
@@ -2260,12 +2257,12 @@ public class CtrlBattle : CtrlScene
         }
 
         // Looks up the slot that holds this exact card on the chosen side.
-        int i = bPlayer ? nAniPlayer : (nAniPlayer + 1) % 2;
+        int nP = bPlayer ? nAniPlayer : (nAniPlayer + 1) % 2;
         for (int j = 0; j < 6; j++)
         {
-            if (btPlayer[i].hero[j].hc == hc)
+            if (btPlayer[nP].hero[j].hc == hc)
             {
-                btPlayer[i].hero[j].applyPassiveIcon(n);
+                btPlayer[nP].hero[j].applyPassiveIcon(n);
                 break;
             }
         }
@@ -2317,11 +2314,11 @@ public class CtrlBattle : CtrlScene
             nDmg /= 2;
         }
 
-        int d = calcTypeDmg(pl, op, nDmg);
+        int nFinalDmg = calcTypeDmg(pl, op, nDmg);
 
-        op.nLeftHP -= d;
+        op.nLeftHP -= nFinalDmg;
 
-        return d;
+        return nFinalDmg;
     }
 
     private int calcTypeDmg(HeroCard pl, HeroCard op, int nDamage)
