@@ -43,7 +43,7 @@ public class CtrlBattle : CtrlScene
             {
                 // n % 10 yields the lowest digit first, so the slots are filled from the end. For
                 // example, 305 gives "3", "0", "5".
-                imgs[nLen - i - 1] = new Image2D(2, (n % 10).ToString());
+                imgs[nLen - i - 1] = new Image2D(IMG.BTNS, (n % 10).ToString());
                 n /= 10;
             }
 
@@ -211,7 +211,7 @@ public class CtrlBattle : CtrlScene
         for (int i = 0; i < 2; i++)
         {
             CtrlButton ctrlBt = new CtrlButton(px + 50 + i * 130, py,
-                new Image2D(2, "bt_btn" + ((i + 1) * 10)));
+                new Image2D(IMG.BTNS, "bt_btn" + ((i + 1) * 10)));
             // Notify ids 11 and 12 are the speed and skip buttons, placed at x 370 and 500.
             ctrlBt.setNotify(new CtrlNotify(this, 11 + i));
             addChild(ctrlBt);
@@ -495,7 +495,7 @@ public class CtrlBattle : CtrlScene
         }
 
         cg.draw(6, "bt0", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter).setZ(499);
-        cg.draw(2, "bt1", 0, 0, exPlane.Anchor.TopLeft).setZ(100);
+        cg.draw(IMG.BTNS, "bt1", 0, 0, exPlane.Anchor.TopLeft).setZ(100);
         // These are the name centres. A name moves 20 px when a picture sits beside it, and the
         // picture's right edge is 5 px left of the centred text. For example, a 60 px name at 133
         // puts the picture's edge at 98.
@@ -868,7 +868,7 @@ public class CtrlBattle : CtrlScene
                     }
                 }
 
-                ((CtrlButton)getChildByID(10)).imgBtn.setTexture(2, "bt_btn" + (bPause ? 1 : 0));
+                ((CtrlButton)getChildByID(10)).imgBtn.setTexture(IMG.BTNS, "bt_btn" + (bPause ? 1 : 0));
                 break;
             case 11:
                 // Speed cycles 1, 2, 4 and back to 1. The texture index is 9 plus the speed,
@@ -880,7 +880,7 @@ public class CtrlBattle : CtrlScene
                     nScrtSpeed = 1;
                 }
 
-                ((CtrlButton)getChildByID(11)).imgBtn.setTexture(2, "bt_btn" + (nNotificationID - 2 + nScrtSpeed));
+                ((CtrlButton)getChildByID(11)).imgBtn.setTexture(IMG.BTNS, "bt_btn" + (nNotificationID - 2 + nScrtSpeed));
                 bUpdateSpeed = true;
                 break;
             case 12:

@@ -47,13 +47,13 @@ public class CtrlCardSorting : CtrlScene
 		}
 
 		// view CtrlButton
-		Image2D	bgSlotMachine = new Image2D(2, "pSort");
+		Image2D	bgSlotMachine = new Image2D(IMG.BTNS, "pSort");
 		MainApp.change2PopLayer(bgSlotMachine);
 		bgSlotMachine.setZ(z);
 
 		for (int i = 0 ; i < 8 ; ++i) {
-			Image2D	imgOn = new Image2D(2, "pSort" + (i + 11));
-			Image2D	imgOff = new Image2D(2, "pSort" + (i + 1));
+			Image2D	imgOn = new Image2D(IMG.BTNS, "pSort" + (i + 11));
+			Image2D	imgOff = new Image2D(IMG.BTNS, "pSort" + (i + 1));
 			MainApp.change2PopLayer(imgOn);
 			MainApp.change2PopLayer(imgOff);
 			imgOn.setZ(z -= 0.0001f);

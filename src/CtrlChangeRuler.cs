@@ -29,12 +29,12 @@ public class CtrlChangeRuler : CtrlScene
 	public override void prepare()
 	{
 		setBounds(0f, 0f, GameManager.ASW, GameManager.ASH);
-		Image2D img = cg.find(2, "ConfirmPopup");
+		Image2D img = cg.find(IMG.BTNS, "ConfirmPopup");
 		MainApp.change2PopLayer(img);
 		px = GameManager.cx - (int)img.getOrgWidth() / 2;
 		py = GameManager.cy - (int)img.getOrgHeight() / 2;
 		CtrlMainCmdBtn.bKeyLock = true;
-		img = new Image2D(2, "cr_btnNO");
+		img = new Image2D(IMG.BTNS, "cr_btnNO");
 		MainApp.change2PopLayer(img);
 		img.setZ(nImgZ - 1f);
 		CtrlButton btn = new CtrlButton(px + 50, py + 220, img);
@@ -87,7 +87,7 @@ public class CtrlChangeRuler : CtrlScene
 	{
 		// Dims the screen behind the popup with a half-transparent black fill.
 		cg.fillScreen(2147483648u, nImgZ);
-		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(nImgZ - 0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(nImgZ - 0.1f);
 		cg.draw(-1, "shop/txt_rc", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		cg.drawString(1, strTxt, GameManager.cx, py + 60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		for (int i = 0; i < imgs.Length; i++)

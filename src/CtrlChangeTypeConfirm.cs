@@ -20,12 +20,12 @@ public class CtrlChangeTypeConfirm : CtrlScene
 	public override void prepare()
 	{
 		setBounds(0f, 0f, GameManager.ASW, GameManager.ASH);
-		Image2D image2D = cg.find(2, "ConfirmPopup");
+		Image2D image2D = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx - (int)(image2D.getOrgWidth() / 2f);
 		py = GameManager.cy - (int)(image2D.getOrgHeight() / 2f);
 		for (int i = 0; i < 2; i++)
 		{
-			image2D = new Image2D(2, (i != 0) ? "shop_btnBuy" : "cr_btnNO");
+			image2D = new Image2D(IMG.BTNS, (i != 0) ? "shop_btnBuy" : "cr_btnNO");
 			MainApp.change2PopLayer(image2D);
 			image2D.setZ(zBase - 0.5f);
 			// Buttons sit 320 px apart along one row. With i = 0 the NO image gets id 1, and with
@@ -43,12 +43,12 @@ public class CtrlChangeTypeConfirm : CtrlScene
 		cg.fillScreen(2147483648u);
 		// Child z values step down from zBase (-0.1, -0.2, -0.5), which sets the draw order of
 		// frame, title, text and buttons above the dimmed background.
-		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
-		cg.draw(2, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
+		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
+		cg.draw(IMG.BTNS, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
 		int yText = py + 60;
 		cg.drawString(0, def.getString(defText.Type.CHANGE_TYPE), GameManager.cx, yText, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(4294967040u).setZ(zBase - 0.5f);
 		cg.drawString(1, def.getString(defText.Type.CHANGE_TYPE_CONFIRM), GameManager.cx, yText + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
-		cg.draw(2, "rewardIcon2", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+		cg.draw(IMG.BTNS, "rewardIcon2", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		// The shown cost is the literal "10", drawn just right of the reward icon that ends at cx.
 		cg.drawString(2, "10", GameManager.cx + 2, yText + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		base.onPaint();

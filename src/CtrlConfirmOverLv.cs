@@ -38,7 +38,7 @@ public class CtrlConfirmOverLv : CtrlScene
 		// selected, only an OK button with id 1 (close) is made.
 		if (ctrlList.pCur == null)
 		{
-			image2D = new Image2D(2, "cr_btnOK");
+			image2D = new Image2D(IMG.BTNS, "cr_btnOK");
 			MainApp.change2PopLayer(image2D);
 			image2D.setZ(zBase - 0.5f);
 			CtrlButton ctrlButton = new CtrlButton(px + 255, py + 360, image2D);
@@ -49,7 +49,7 @@ public class CtrlConfirmOverLv : CtrlScene
 		{
 			for (int i = 0; i < 2; i++)
 			{
-				image2D = new Image2D(2, (i != 0) ? "cr_btnOK" : "cr_btnNO");
+				image2D = new Image2D(IMG.BTNS, (i != 0) ? "cr_btnOK" : "cr_btnNO");
 				MainApp.change2PopLayer(image2D);
 				image2D.setZ(zBase - 0.5f);
 				// Buttons sit 300 px apart, giving NO id 1 and OK id 2.

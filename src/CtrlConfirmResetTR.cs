@@ -14,7 +14,7 @@ public class CtrlConfirmResetTR : CtrlScene
 	{
 		setBounds(0, 0, GameManager.ASW, GameManager.ASH);
 		
-		Image2D	popup = cg.find(2, "ConfirmPopup");
+		Image2D	popup = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx - (int)popup.getOrgWidth() / 2;
 		py = GameManager.cy - (int)popup.getOrgHeight() / 2;
 
@@ -32,7 +32,7 @@ public class CtrlConfirmResetTR : CtrlScene
 			addChild(btnOption);
 		}
 		
-		popup = new Image2D(2, "btnCancel");
+		popup = new Image2D(IMG.BTNS, "btnCancel");
 		MainApp.change2PopLayer(popup);
 		popup.setZ(zBase - 0.5f);
 		CtrlButton	btnCancel = new CtrlButton(px+530, py - 10, popup);
@@ -46,7 +46,7 @@ public class CtrlConfirmResetTR : CtrlScene
 		cg.bg.setZ(zBase);
 		MainApp.change2PopLayer(cg.bg);
 		cg.fillScreen(0x80000000);
-		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
+		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
 		base.onPaint();
 		procBtnNotification();
 	}

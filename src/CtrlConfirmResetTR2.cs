@@ -14,13 +14,13 @@ public class CtrlConfirmResetTR2 : CtrlScene
 	{
 		setBounds(0, 0, GameManager.ASW, GameManager.ASH);
 		
-		Image2D	popup = cg.find(2, "ConfirmPopup");
+		Image2D	popup = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx - (int)popup.getOrgWidth() / 2;
 		py = GameManager.cy - (int)popup.getOrgHeight() / 2;
 
 		for (int i = 0; i < 2; ++i)
 		{
-			popup = new Image2D(2, i == 0 ? "cr_btnNO" : "cr_btnOK");
+			popup = new Image2D(IMG.BTNS, i == 0 ? "cr_btnNO" : "cr_btnOK");
 			MainApp.change2PopLayer(popup);
 			popup.setZ(zBase - 0.5f);
 			// NO sits at px+50 and OK at px+370; notify IDs are 1 for NO and 2 for OK.
@@ -35,8 +35,8 @@ public class CtrlConfirmResetTR2 : CtrlScene
 		cg.bg.setZ(zBase);
 		MainApp.change2PopLayer(cg.bg);
 		cg.fillScreen(0x80000000);
-		cg.draw(2, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
-		cg.draw(2, "ConfirmTxt_warning", GameManager.cx, py +20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
+		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
+		cg.draw(IMG.BTNS, "ConfirmTxt_warning", GameManager.cx, py +20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
 		int	yText = py + 60;
 		
 		cg.drawString(1, def.getString(defText.Type.RESET_CONFIRM_TR), GameManager.cx, yText + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
@@ -44,12 +44,12 @@ public class CtrlConfirmResetTR2 : CtrlScene
 		// to keep the wider text centred.
 		if (nType == 0)
 		{
-			cg.draw(2, "rewardIcon0", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+			cg.draw(IMG.BTNS, "rewardIcon0", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 			cg.drawString(2, "0", GameManager.cx + 2, yText + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		}
 		else
 		{
-			cg.draw(2, "rewardIcon0", GameManager.cx - 22, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
+			cg.draw(IMG.BTNS, "rewardIcon0", GameManager.cx - 22, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 			cg.drawString(2, "10,000", GameManager.cx - 20, yText + 90, exPlane.Anchor.MidLeft, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		}
 		base.onPaint();

@@ -34,14 +34,14 @@ public class CtrlConfirmTraining : CtrlScene
 	{
 		setBounds(0, 0, GameManager.ASW, GameManager.ASH);
 
-		Image2D imgBack = cg.find(2, "ConfirmPopup");
+		Image2D imgBack = cg.find(IMG.BTNS, "ConfirmPopup");
 		px = GameManager.cx - (int)imgBack.getOrgWidth() / 2;
 		py = GameManager.cy - (int)imgBack.getOrgHeight() / 2;
 		CtrlMainCmdBtn.bKeyLock = true;
 		for (int i = 0; i < 2; i++) {
 			CtrlButton btn = new CtrlButton(px + 50 + i * 320,
 			                                py + 210,
-			                                new Image2D(2, i == 0 ? "cr_btnNO" : "cr_btnOK"));
+			                                new Image2D(IMG.BTNS, i == 0 ? "cr_btnNO" : "cr_btnOK"));
 			// Ids are 10 + nType*2 + index: even values are NO and odd values are OK, which
 			// procBtnNotification relies on.
 			btn.setNotify(new CtrlNotify(this, 10+nType*2 + i));
@@ -61,31 +61,31 @@ public class CtrlConfirmTraining : CtrlScene
 	public override void onPaint()
 	{
 		cg.fillScreen(0x80000000u);
-		cg.draw(2, "ConfirmPopup", px, py, 0);
+		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, 0);
 		int xCur;
 		switch(nType) {
 		case 0:
-			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
+			cg.draw(IMG.BTNS, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
 			cg.drawString(0,def.getString(defText.Type.TRAINING_CANCEL),GameManager.cx,GameManager.cy-30,exPlane.Anchor.MidCenter,0);
 			break;
 		case 1:
-			cg.draw(2, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
+			cg.draw(IMG.BTNS, "ConfirmTxt_warning",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
 			// Centres the 35-pixel icon and the number together as one group.
 			xCur = GameManager.cx - (cg.txts[0].getTextWidth() + 35) / 2;
-			cg.draw(2, "rewardIcon2", xCur,py + 140, exPlane.Anchor.MidLeft, 0);
+			cg.draw(IMG.BTNS, "rewardIcon2", xCur,py + 140, exPlane.Anchor.MidLeft, 0);
 			xCur += 35;
 			cg.drawString(0, xCur, py + 140, exPlane.Anchor.MidLeft,0);
 			cg.drawString(1,def.getString(defText.Type.TRAINING_NOWFINISH),GameManager.cx,py+80,exPlane.Anchor.TopCenter,0);
 			break;
 
 		case 2:
-			cg.draw(2, "ConfirmTxt_buy",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
+			cg.draw(IMG.BTNS, "ConfirmTxt_buy",GameManager.cx,py+20,exPlane.Anchor.TopCenter,0);
 			// Built only once and then reused on later frames. The price index is TRAININGROOM_CNT
 			// - 2, the same value sent when buying.
 			if(cg.txts[1] == null)	cg.txts[1] = new MSFont(Ext.convertMoney(def.TRAININGROOM_AMOUNT[CtrlTraining.TRAININGROOM_CNT-2]));
 			cg.drawString(2,def.getString(defText.Type.BUY_TRAININGROOM),GameManager.cx,py+80,exPlane.Anchor.TopCenter,0);
 			xCur = GameManager.cx - (cg.txts[1].getTextWidth() + 35) / 2;
-			cg.draw(2, "rewardIcon0", xCur,py + 140, exPlane.Anchor.MidLeft, 0);
+			cg.draw(IMG.BTNS, "rewardIcon0", xCur,py + 140, exPlane.Anchor.MidLeft, 0);
 			xCur += 35;
 			cg.drawString(1, xCur, py + 140, exPlane.Anchor.MidLeft,0);
 			break;

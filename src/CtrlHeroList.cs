@@ -285,9 +285,9 @@ public class CtrlHeroList : CtrlClipScene
 		// when already at that end.
 		if (this.fTm < 0.5f)
 		{
-			Image2D imgUp = this.cg.find(2, "up");
+			Image2D imgUp = this.cg.find(IMG.BTNS, "up");
 			imgUp.setZ(this.z - 1f);
-			Image2D imgDown = this.cg.find(2, "down");
+			Image2D imgDown = this.cg.find(IMG.BTNS, "down");
 			imgDown.setZ(this.z - 1f);
 			if (this.fTm < 0.25f)
 			{

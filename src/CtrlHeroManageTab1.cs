@@ -27,27 +27,27 @@ public class CtrlHeroManageTab1 : CtrlScene
 		// 1020 expand, 23 status toggle.
 		this.ctrlHeroList.setNotify(new CtrlNotify(this, -10L));
 		this.addChild(this.ctrlHeroList);
-		CtrlScrollBar ctrlScrollBar = new CtrlScrollBar(new Image2D(2, "scroll"), new Image2D(2, "scroll_bar"), 0);
+		CtrlScrollBar ctrlScrollBar = new CtrlScrollBar(new Image2D(IMG.BTNS, "scroll"), new Image2D(IMG.BTNS, "scroll_bar"), 0);
 		ctrlScrollBar.setBounds((float)(this.px + 862), (float)(this.py + 118), 37f, 320f);
 		ctrlScrollBar.setNotify(new CtrlNotify(this, -1L));
 		ctrlScrollBar.bVetical = true;
 		ctrlScrollBar.linkScrollMgr(this.ctrlHeroList.scrollMgr);
 		this.addChild(ctrlScrollBar);
-		CtrlButton btnSort = new CtrlButton((float)(this.px + 852), (float)(this.py + 50), new Image2D(2, "btnListSort"));
+		CtrlButton btnSort = new CtrlButton((float)(this.px + 852), (float)(this.py + 50), new Image2D(IMG.BTNS, "btnListSort"));
 		btnSort.setNotify(new CtrlNotify(this, 1000L));
 		this.addChild(btnSort);
-		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
+		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnSell"));
 		btnSell.setNotify(new CtrlNotify(this, 1010L));
 		this.addChild(btnSell);
 		// The expand button exists only below 200 slots. onPaint also hides it once capacity
 		// reaches 200.
 		if (MainApp.my.nMaxInven < 200)
 		{
-			CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+			CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(IMG.BTNS, "btnExpansion"));
 			btnExpand.setNotify(new CtrlNotify(this, 1020L));
 			this.addChild(btnExpand);
 		}
-		CtrlOnOffButton ctrlOnOffButton = new CtrlOnOffButton(this.px + 210, this.py + 50, new Image2D(2, "btnStatOn").forceSize(-1f, 43f), new Image2D(2, "btnTacticsOn").forceSize(-1f, 43f));
+		CtrlOnOffButton ctrlOnOffButton = new CtrlOnOffButton(this.px + 210, this.py + 50, new Image2D(IMG.BTNS, "btnStatOn").forceSize(-1f, 43f), new Image2D(IMG.BTNS, "btnTacticsOn").forceSize(-1f, 43f));
 		ctrlOnOffButton.setNotify(new CtrlNotify(this, 23L));
 		this.addChild(ctrlOnOffButton);
 		Ctrl.theMainApp.LoadTutorial(3);
@@ -108,23 +108,23 @@ public class CtrlHeroManageTab1 : CtrlScene
 			{
 				Ctrl.theMainApp.hideIncon();
 				this.ctrlHeroList.resetChecked();
-				CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
+				CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnSell"));
 				btnSell.setNotify(new CtrlNotify(this, 1010L));
 				this.addChild(btnSell);
 				if (MainApp.my.nMaxInven < 200)
 				{
-					CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+					CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(IMG.BTNS, "btnExpansion"));
 					btnExpand.setNotify(new CtrlNotify(this, 1020L));
 					this.addChild(btnExpand);
 				}
 			}
 			else
 			{
-				CtrlButton btnCancel = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnCancel"));
+				CtrlButton btnCancel = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnCancel"));
 				btnCancel.setNotify(new CtrlNotify(this, 1010L));
 				this.addChild(btnCancel);
 				// The sell confirm button takes the expand button's spot.
-				CtrlButton btnSellDo = new CtrlButton((float)(this.px + 645), (float)(this.py + 50), new Image2D(2, "Sell_BtnDo"));
+				CtrlButton btnSellDo = new CtrlButton((float)(this.px + 645), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnDo"));
 				btnSellDo.setNotify(new CtrlNotify(this, 1011L));
 				this.addChild(btnSellDo);
 			}
@@ -168,12 +168,12 @@ public class CtrlHeroManageTab1 : CtrlScene
 		Ctrl.theMainApp.hideIncon();
 		this.removeChild(1010);
 		this.removeChild(1011);
-		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(2, "Sell_BtnSell"));
+		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnSell"));
 		btnSell.setNotify(new CtrlNotify(this, 1010L));
 		this.addChild(btnSell);
 		if (MainApp.my.nMaxInven < 200)
 		{
-			CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(2, "btnExpansion"));
+			CtrlButton btnExpand = new CtrlButton((float)(this.px + 645), (float)(this.py + 52), new Image2D(IMG.BTNS, "btnExpansion"));
 			btnExpand.setNotify(new CtrlNotify(this, 1020L));
 			this.addChild(btnExpand);
 		}

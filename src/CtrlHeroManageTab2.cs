@@ -59,13 +59,13 @@ public class CtrlHeroManageTab2 : CtrlScene
 		addChild(ctrlList);
 
 		CtrlButton btnUpgrade;
-		btnUpgrade = new CtrlButton(px + 775, py + 395, new Image2D(2, "btnUpgrade0"));
+		btnUpgrade = new CtrlButton(px + 775, py + 395, new Image2D(IMG.BTNS, "btnUpgrade0"));
 		btnUpgrade.setNotify(new CtrlNotify(this, 10));
 		addChild(btnUpgrade);
 
 		if (ctrlList.hList.Count > 0)
 		{
-			CtrlButton ctrlSort = new CtrlButton(px + 182, py + 62, new Image2D(2, "btnListSort"));
+			CtrlButton ctrlSort = new CtrlButton(px + 182, py + 62, new Image2D(IMG.BTNS, "btnListSort"));
 			ctrlSort.setNotify(new CtrlNotify(this, 1001));
 			addChild(ctrlSort);
 		}
@@ -74,7 +74,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 		{
 			// i = 0 gives mat_btn2 with id 1011 (open the pick list); i = 1 gives mat_btn3 with id
 			// 1010 (clear materials).
-			CtrlButton ctrlImg = new CtrlButton(px + 540 + (i * 180), py + 335, new Image2D(2, "mat_btn" + (2 + i)));
+			CtrlButton ctrlImg = new CtrlButton(px + 540 + (i * 180), py + 335, new Image2D(IMG.BTNS, "mat_btn" + (2 + i)));
 			ctrlImg.setNotify(new CtrlNotify(this, 1011 - i));
 			addChild(ctrlImg);
 		}
@@ -351,7 +351,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 			if (selectedImage == null)
 			{
-				selectedImage = new Image2D(2, "name_popup_sel");
+				selectedImage = new Image2D(IMG.BTNS, "name_popup_sel");
 				ctrlList.add2Clip(selectedImage);
 			}
 			selectedImage.draw(ctrlList.pCur.getX(), ctrlList.pCur.getY());
@@ -445,7 +445,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 				i2d.setColor(0xffff0000);
 				CtrlButton btnDirect = new CtrlButton(px + 305, py + 425, i2d);
 				btnDirect.setText(def.getString(defText.Type.BTN_TEXT_DIRECT_STR), 0xffffff00);
-				btnDirect.setFgImage(-65, 0, new Image2D(2, "rewardIcon2"));
+				btnDirect.setFgImage(-65, 0, new Image2D(IMG.BTNS, "rewardIcon2"));
 				btnDirect.setNotify(new CtrlNotify(this, id));
 				addChild(btnDirect);
 			}
@@ -491,7 +491,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 		{
 			if (imgBar2 == null)
 			{
-				imgBar2 = new Image2D(2, "exp_bar2");
+				imgBar2 = new Image2D(IMG.BTNS, "exp_bar2");
 				imgBar2.setZ(z);
 			}
 
@@ -509,7 +509,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 		{
 			if (imgBar == null)
 			{
-				imgBar = new Image2D(2, "exp_bar");
+				imgBar = new Image2D(IMG.BTNS, "exp_bar");
 				imgBar.setZ(z - 0.1f);
 			}
 			imgBar.setZ(z - 0.1f);

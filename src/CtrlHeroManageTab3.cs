@@ -36,13 +36,13 @@ public class CtrlHeroManageTab3 : CtrlScene
 		ctrlList.setBounds(px + 35, py + 117, 190, 322);
 		addChild(ctrlList);					
 		
-		CtrlButton btnFusion = new CtrlButton(px+775, py+395, new Image2D(2, "btnFusion0"));
+		CtrlButton btnFusion = new CtrlButton(px+775, py+395, new Image2D(IMG.BTNS, "btnFusion0"));
 		btnFusion.setNotify(new CtrlNotify(this, 10));
 		addChild(btnFusion);
 		
 		if(ctrlList.hList.Count > 0)
 		{
-			CtrlButton btnSort = new CtrlButton(px + 182, py + 62, new Image2D(2, "btnListSort"));
+			CtrlButton btnSort = new CtrlButton(px + 182, py + 62, new Image2D(IMG.BTNS, "btnListSort"));
 			btnSort.setNotify(new CtrlNotify(this, 1002));
 			addChild(btnSort);
 		}
@@ -50,7 +50,7 @@ public class CtrlHeroManageTab3 : CtrlScene
 		// 재료카드 추가 버튼
 		for(int i=0; i<2; i++)
 		{					
-			CtrlButton btnMat = new CtrlButton(px + 540 + (i* 180), py + 335, new Image2D(2, "mat_btn"+(2+i)));
+			CtrlButton btnMat = new CtrlButton(px + 540 + (i* 180), py + 335, new Image2D(IMG.BTNS, "mat_btn"+(2+i)));
 			// The first button (mat_btn2) sends 1011, which opens the material picker. The second
 			// (mat_btn3) sends 1010, which clears all slots.
 			btnMat.setNotify(new CtrlNotify(this, 1011-i));

@@ -45,7 +45,7 @@ public class CtrlMaterialPopList : CtrlScene
 
         for (int i = 0; i < 2; i++)
         {
-            Image2D img = new Image2D(2, "mat_btn" + i);
+            Image2D img = new Image2D(IMG.BTNS, "mat_btn" + i);
             // Each button's z goes a step below the list's, and the list's own z drops with it, so
             // the buttons draw in front.
             img.setZ(ctrlList.z -= 0.00001f);
@@ -82,7 +82,7 @@ public class CtrlMaterialPopList : CtrlScene
             float px = GameManager.cx - 87;
             float py = this.y + 8;
 
-            cg.draw(2, "exp_bg", px, py).setZ(-12);
+            cg.draw(IMG.BTNS, "exp_bg", px, py).setZ(-12);
 
             upExp = 0;
             if (ctrlList.hList.Count > 0)

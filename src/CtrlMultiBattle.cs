@@ -163,7 +163,7 @@ public class CtrlMultiBattle : CtrlScene
 
         if (imgMyInfoBG == null)
         {
-            imgMyInfoBG = new Image2D(2, "mb_MyInfo");
+            imgMyInfoBG = new Image2D(IMG.BTNS, "mb_MyInfo");
         }
 
         // Built once. When logged in through a social platform, an empty 50x50 image is made and
@@ -308,12 +308,12 @@ public class CtrlMultiBattleTab1 : CtrlScene
 
     public override void prepare()
     {
-        CtrlButton btnRefresh = new CtrlButton(px + 708, py + 362, new Image2D(2, "mb_Retry"));
+        CtrlButton btnRefresh = new CtrlButton(px + 708, py + 362, new Image2D(IMG.BTNS, "mb_Retry"));
         btnRefresh.setNotify(new CtrlNotify(this, 100));
 
         addChild(btnRefresh);
 
-        CtrlButton btnAttack = new CtrlButton(px + 232, py + 350, new Image2D(2, "btnBattle"));
+        CtrlButton btnAttack = new CtrlButton(px + 232, py + 350, new Image2D(IMG.BTNS, "btnBattle"));
         btnAttack.setNotify(new CtrlNotify(this, 110));
 
         addChild(btnAttack);
@@ -325,7 +325,7 @@ public class CtrlMultiBattleTab1 : CtrlScene
 
         addChild(btnReveal);
 
-        CtrlButton btnInfo = new CtrlButton(px + 444, py + 350, new Image2D(2, "sbt_btnInfo0"));
+        CtrlButton btnInfo = new CtrlButton(px + 444, py + 350, new Image2D(IMG.BTNS, "sbt_btnInfo0"));
         btnInfo.setNotify(new CtrlNotify(this, 112));
 
         addChild(btnInfo);
@@ -388,10 +388,10 @@ public class CtrlMultiBattleTab1 : CtrlScene
             }
         }
 
-        cg.draw(2, "rewardIcon0", px + 740 - 5, py + 346, exPlane.Anchor.MidRight);
+        cg.draw(IMG.BTNS, "rewardIcon0", px + 740 - 5, py + 346, exPlane.Anchor.MidRight);
         cg.drawString(1, Ext.convertMoney(-def.FIND_OP_AMOUNT[MainApp.my.nSirTitle]), px + 740, py + 346, exPlane.Anchor.MidLeft); 
 
-        cg.draw(2, "rewardIcon5", px + 830 - 5, py + 346, exPlane.Anchor.MidRight);
+        cg.draw(IMG.BTNS, "rewardIcon5", px + 830 - 5, py + 346, exPlane.Anchor.MidRight);
         cg.drawString(3, "-1", px + 830, py + 346, exPlane.Anchor.MidLeft).setColor(0xFFFFFFFF);
         base.onPaint();
 

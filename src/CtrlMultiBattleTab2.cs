@@ -112,7 +112,7 @@ public class MB_Row
         this.y = y;
 
         imgs[0] = new Image2D("P/FindOP_BG");
-        imgs[1] = new Image2D(2, "rewardIcon0");
+        imgs[1] = new Image2D(IMG.BTNS, "rewardIcon0");
 
         int wPortrait = 90, hPortrait = 90;
 
@@ -143,7 +143,7 @@ public class MB_Row
                 imgFrame = new Image2D("P/RankerFrame1", wPortrait + 6, hPortrait + 6);
             }
         }
-        imgs[3] = new Image2D(2, "fntGrade_" + nGradeLevel);
+        imgs[3] = new Image2D(IMG.BTNS, "fntGrade_" + nGradeLevel);
 
         txts[0] = new MSFont(def.getRulerLevel(nLevel));
         txts[1] = new MSFont(strNick+ "(" + def.getStringRulerName(nRuler) + ")");
@@ -167,7 +167,7 @@ public class MB_Row
         if (nTrophy > 0)
         {
             txts[12] = new MSFont(Ext.convertMoney(nTrophy));
-            imgs[6] = new Image2D(2, "iconMine");
+            imgs[6] = new Image2D(IMG.BTNS, "iconMine");
         }
 
         // The localized text holds a win form and a loss form split by '/'. A negative streak

@@ -46,7 +46,7 @@ public class CtrlOverLvList : CtrlHeroList
 		{
 			if (selectedImage == null)
 			{
-				selectedImage = new Image2D(2, "name_popup_sel");
+				selectedImage = new Image2D(IMG.BTNS, "name_popup_sel");
 				add2Clip(selectedImage);
 			}
 			selectedImage.draw(pCur.getX(), pCur.getY());

@@ -32,7 +32,7 @@ public class CtrlResult : CtrlScene
     {
         setBounds(0, 0, GameManager.ASW, GameManager.ASH);
         
-        CtrlButton ctrl = new CtrlButton(GameManager.cx - 43, GameManager.cy + 187, new Image2D(2, "bt_btnResult3"));
+        CtrlButton ctrl = new CtrlButton(GameManager.cx - 43, GameManager.cy + 187, new Image2D(IMG.BTNS, "bt_btnResult3"));
         ctrl.setNotify(new CtrlNotify(this, 10));
         addChild(ctrl);
         
@@ -57,7 +57,7 @@ public class CtrlResult : CtrlScene
         tm = def.getSystemTime();
         
         for(int i = 0; i < imgBonus.Length; i++) {
-            imgBonus[i] = new Image2D(2, "bt_bonus");
+            imgBonus[i] = new Image2D(IMG.BTNS, "bt_bonus");
         }
     }
 
@@ -140,7 +140,7 @@ public class CtrlResult : CtrlScene
                 }
             }
             
-            cg.draw(2, "3star_0", GameManager.cx, GameManager.cy + 115, exPlane.Anchor.TopCenter, 0);
+            cg.draw(IMG.BTNS, "3star_0", GameManager.cx, GameManager.cy + 115, exPlane.Anchor.TopCenter, 0);
             
             int px = GameManager.cx - 35;
             int py = GameManager.cy - 175;

@@ -415,7 +415,7 @@ public class CtrlSelect : Ctrl
         // through _SelectItem.inBound.
         setBounds(x, y, (int)img.getWidth(), (int)img.getHeight());
         imgs[0] = img;
-        imgs[1] = new Image2D(2, "sel_bt_on");
+        imgs[1] = new Image2D(IMG.BTNS, "sel_bt_on");
         txt = new MSFont(String.Empty);
         txt.setColor(0xffffff00);
     }
@@ -467,7 +467,7 @@ public class CtrlSelect : Ctrl
         }
         
         imgs[0].draw(x, y);
-        imgs[1].setTexture(2, bOpen == true ? "sel_bt_off" : "sel_bt_on");
+        imgs[1].setTexture(IMG.BTNS, bOpen == true ? "sel_bt_off" : "sel_bt_on");
         // The arrow sits 50 px in from the right edge, slightly in front of the header, and its
         // texture swaps with the open state.
         imgs[1].draw(x + w - 50, y, imgs[0].getPosZ() - 0.0001f);
@@ -718,11 +718,11 @@ public class CtrlSetProtect : CtrlScene
 
         Image2D[] imgRadio = new Image2D[5];
         for (int i = 0; i < imgRadio.Length; i++)
-            imgRadio[i] = new Image2D(2, "sign_box");
+            imgRadio[i] = new Image2D(IMG.BTNS, "sign_box");
 
         Image2D[] imgCheck = new Image2D[5];
         for (int i = 0; i < imgCheck.Length; i++)
-            imgCheck[i] = new Image2D(2, "sign");
+            imgCheck[i] = new Image2D(IMG.BTNS, "sign");
 
         // The option labels come from one comma-separated localized string, one radio button per
         // entry, with up to 5 images.
@@ -895,7 +895,7 @@ public class CtrlShop : CtrlScene
         // No back button when the shop was entered from state 11.
         if (theMainApp.getLastState() != 11)
         {
-            CtrlButton btnBack = new CtrlButton(25, 8, new Image2D(2, "btnBack"));
+            CtrlButton btnBack = new CtrlButton(25, 8, new Image2D(IMG.BTNS, "btnBack"));
             btnBack.setNotify(new CtrlNotify(this, 999));
             addChild(btnBack);
         }
@@ -946,7 +946,7 @@ public class CtrlShop : CtrlScene
                     // Notification ids act as product codes. Tab 0 uses 10, 11, 14, 15, tab 1 uses
                     // 34–37, tab 2 uses 30–33, tab 3 uses 40–41, and the promotions use 60–61.
                     // Changing an id changes what the handler buys.
-                    btnBuy = new CtrlButton(px + 40 + i * 190, py + 300 + tmp, new Image2D(2, "shop_" + (1 + i)));
+                    btnBuy = new CtrlButton(px + 40 + i * 190, py + 300 + tmp, new Image2D(IMG.BTNS, "shop_" + (1 + i)));
                     btnBuy.setNotify(new CtrlNotify(this, 10 + i));
                     addChild(btnBuy);
                 }
@@ -957,7 +957,7 @@ public class CtrlShop : CtrlScene
                 {
                     for (int i = 2; i < 4; i++)
                     {
-                        btnBuy = new CtrlButton(px + 50 + i * 190, py + 300 + tmp, new Image2D(2, "shop_btnBuy").forceSize(-1, 53));
+                        btnBuy = new CtrlButton(px + 50 + i * 190, py + 300 + tmp, new Image2D(IMG.BTNS, "shop_btnBuy").forceSize(-1, 53));
                         btnBuy.setNotify(new CtrlNotify(this, 12 + i));
                         addChild(btnBuy);
                     }
@@ -997,7 +997,7 @@ public class CtrlShop : CtrlScene
                     case 1:
                         for (int i = 0; i < 2; i++)
                         {
-                            img = new Image2D(2, "kf_prom_btn" + (MainApp.my.bInstalledGame[i] == true ? 1 : 0));
+                            img = new Image2D(IMG.BTNS, "kf_prom_btn" + (MainApp.my.bInstalledGame[i] == true ? 1 : 0));
                             btnBuy = new CtrlButton(px + 155 + (i * 345), py + 350, img);
                             btnBuy.setNotify(new CtrlNotify(this, 60 + i));
 
@@ -1010,7 +1010,7 @@ public class CtrlShop : CtrlScene
                         }
                         break;
                     case 2:
-                        img = new Image2D(2, "kf_prom_btn" + (MainApp.my.bInstalledGame[1] == true ? 1 : 0));
+                        img = new Image2D(IMG.BTNS, "kf_prom_btn" + (MainApp.my.bInstalledGame[1] == true ? 1 : 0));
                         btnBuy = new CtrlButton(px + 155 + (170), py + 350, img);
                         btnBuy.setNotify(new CtrlNotify(this, 61));
 
@@ -1054,15 +1054,15 @@ public class CtrlShop : CtrlScene
         for (int i = 0; i < nMaxTab; i++)
         {
             if (i == 4 && bKakaoApp == true)
-                cg.draw(2, "tab_5", xTab + (i * 170), py);
+                cg.draw(IMG.BTNS, "tab_5", xTab + (i * 170), py);
             else
-                cg.draw(2, "tab_" + i, xTab + (i * 170), py);
+                cg.draw(IMG.BTNS, "tab_" + i, xTab + (i * 170), py);
         }
 
         if (nCurTab == 4 && bKakaoApp == true)
-            cg.draw(2, "tab5", xTab + (nCurTab * 170), py);
+            cg.draw(IMG.BTNS, "tab5", xTab + (nCurTab * 170), py);
         else
-            cg.draw(2, "tab" + nCurTab, xTab + (nCurTab * 170), py);
+            cg.draw(IMG.BTNS, "tab" + nCurTab, xTab + (nCurTab * 170), py);
 
         
         long tCalc = 0;
@@ -1101,10 +1101,10 @@ public class CtrlShop : CtrlScene
                     {
                         case 1:
 							for(int i = 0; i < 2; i++)
-								cg.draw(2, MainApp.my.bInstalledGame[i] == true ? "kf_prom" + i : "kf_prom_" + i, px + 90 + (i * 340), py + 105 );
+								cg.draw(IMG.BTNS, MainApp.my.bInstalledGame[i] == true ? "kf_prom" + i : "kf_prom_" + i, px + 90 + (i * 340), py + 105 );
                             break;
                         case 2:
-                            cg.draw(2, MainApp.my.bInstalledGame[1] == true ? "kf_prom1" : "kf_prom_1", px + 90 + (170), py + 105);
+                            cg.draw(IMG.BTNS, MainApp.my.bInstalledGame[1] == true ? "kf_prom1" : "kf_prom_1", px + 90 + (170), py + 105);
                             break;
                     }
                     cg.drawString(10, def.getString(defText.Type.KF_PROMOTION_MSG), GameManager.cx, py + 70, exPlane.Anchor.TopCenter);
@@ -1112,7 +1112,7 @@ public class CtrlShop : CtrlScene
                 else
                 {
                     for (int i = 0; i < 2; i++)
-                        cg.draw(2, "bandPosting" + i, px + 90 + (i * 340), py + 105);
+                        cg.draw(IMG.BTNS, "bandPosting" + i, px + 90 + (i * 340), py + 105);
                     cg.drawString(10, def.getString(defText.Type.BAND_ITEM_INFO), GameManager.cx, py + 70, exPlane.Anchor.TopCenter);
 
 					MyDebug.Log(">>>" + isPosting());

@@ -28,9 +28,9 @@ public class CtrlSingleInfo : CtrlScene
 		for(int	i=0;i<2;i++){
 			CtrlButton	button;
 			if(i==1 && def.isKakaoApp()){
-				button=new CtrlButton(px+75+i*230,py+350,new Image2D(2,"sbt_btnInfo10"));
+				button=new CtrlButton(px+75+i*230,py+350,new Image2D(IMG.BTNS,"sbt_btnInfo10"));
 			}else{
-				button=new CtrlButton(px+75+i*230,py+350,new Image2D(2,"sbt_btnInfo"+i));
+				button=new CtrlButton(px+75+i*230,py+350,new Image2D(IMG.BTNS,"sbt_btnInfo"+i));
 			}
 			// Notify IDs 10 and 11 are used directly as the next scene number in
 			// procBtnNotification.
@@ -44,7 +44,7 @@ public class CtrlSingleInfo : CtrlScene
 			if(Ctrl.theMainApp.nSingleGameInfo[i]>0)imgs[i]=new Image2D(Ctrl.theMSR.Get(1),Ctrl.theMainApp.nSingleGameInfo[i].ToString(),55,69);
 		}
 		//-----
-		CtrlButton rewardBtn=new CtrlButton(px+480,py+55,new Image2D(2,"single_rewardIcon"));
+		CtrlButton rewardBtn=new CtrlButton(px+480,py+55,new Image2D(IMG.BTNS,"single_rewardIcon"));
 		// ID 100 is the one notification that opens the reward popup instead of changing scene.
 		rewardBtn.setNotify(new CtrlNotify(this,100));
 		addChild(rewardBtn);
@@ -112,19 +112,19 @@ public class CtrlSingleInfo : CtrlScene
 			for(int i=0;i<5;i++){
 				if(imgs[IDX_GETCARDINFO+6+i]==null){
 					// Offset card number: a card value of 3 loads the image named "502".
-					imgs[IDX_GETCARDINFO+6+i]=(Ctrl.theMainApp.nSingleAvailCard[i]>0)?new Image2D(Ctrl.theMSR.Get(1),(499+Ctrl.theMainApp.nSingleAvailCard[i]).ToString(),57,69):new Image2D(2,"card_no");
+					imgs[IDX_GETCARDINFO+6+i]=(Ctrl.theMainApp.nSingleAvailCard[i]>0)?new Image2D(Ctrl.theMSR.Get(1),(499+Ctrl.theMainApp.nSingleAvailCard[i]).ToString(),57,69):new Image2D(IMG.BTNS,"card_no");
 				}
 				if(imgs[IDX_GETCARDINFO+6+i]!=null)imgs[IDX_GETCARDINFO+6+i].draw(gx+40+1+i*115,gy+50);
 				//-----
 				if(imgs[IDX_GETCARDINFO+11+i]==null){
-					imgs[IDX_GETCARDINFO+11+i]=new Image2D(2,"rulerFrame").forceSize(72,-1);
+					imgs[IDX_GETCARDINFO+11+i]=new Image2D(IMG.BTNS,"rulerFrame").forceSize(72,-1);
 				}
 				imgs[IDX_GETCARDINFO+11+i].draw(gx+40+28.5f+i*115,gy+50+1+45,exPlane.Anchor.MidCenter);
 				//-----
 				if(imgs[IDX_GETCARDINFO+1+i]==null){
 					// Only cards with a value above 0 get a check mark, so this slot can stay
 					// null.
-					if(Ctrl.theMainApp.nSingleGetCard[i]>0) imgs[IDX_GETCARDINFO+1+i]=new Image2D(2,"Sell_Check").setColor(Color.yellow); 
+					if(Ctrl.theMainApp.nSingleGetCard[i]>0) imgs[IDX_GETCARDINFO+1+i]=new Image2D(IMG.BTNS,"Sell_Check").setColor(Color.yellow); 
 				}
 				if(imgs[IDX_GETCARDINFO+1+i]!=null)imgs[IDX_GETCARDINFO+1+i].draw(gx+40+i*115,gy+50);
 				//-----

@@ -71,15 +71,15 @@ public class CtrlSinglePlay : CtrlScene
 			nStagePos[nStageCnt*2]=Ctrl.theText.getIntArg(0);
 			nStagePos[nStageCnt*2+1]=Ctrl.theText.getIntArg(1);
 		//-----
-			imgStar[nStageCnt]=new Image2D(2,"3star_1");
+			imgStar[nStageCnt]=new Image2D(IMG.BTNS,"3star_1");
 			nStageCnt++;
 		}
 		//-----
-		imgs[0]=new Image2D(2,"sbt_clear");
-		imgs[1]=new Image2D(2,"sbt_point");
+		imgs[0]=new Image2D(IMG.BTNS,"sbt_clear");
+		imgs[1]=new Image2D(IMG.BTNS,"sbt_point");
 		//-----
 		for(int i=0;i<nStageCnt && i+nStart <=orgLastStage;i++){
-			imgStar[i].setTexture(2,"3star_"+(1+Ctrl.theMainApp.nSingleStageStar[i+nStart]));
+			imgStar[i].setTexture(IMG.BTNS,"3star_"+(1+Ctrl.theMainApp.nSingleStageStar[i+nStart]));
 		}
 		//-----向左右滑动的箭头图像
 		for(int i=0;i<2;i++){

@@ -52,7 +52,7 @@ public class CtrlTacticInfo : CtrlScene
 		// The text panel and the cancel button both send 99, and any id closes the popup.
 		ctrlButton.setNotify(new CtrlNotify(this, 99L));
 		addChild(ctrlButton);
-		img = new Image2D(2, "btnCancel");
+		img = new Image2D(IMG.BTNS, "btnCancel");
 		MainApp.change2PopLayer(img);
 		img.setZ(zBase - 1.5f);
 		ctrlButton = new CtrlButton(px + orgWidth - 40f, py + 15, img);

@@ -254,7 +254,7 @@ public class CtrlTraining : CtrlScene
                     // Child ID 20 + n keeps each closed room from getting a second add button.
                     if (btns[n].bOn == false && getChildByID(20 + n) == null)
                     {
-                        btnAdd[n] = new CtrlButton(btns[n].x + 48, btns[n].y + 115 + 35, new Image2D(2, "tr_add"));
+                        btnAdd[n] = new CtrlButton(btns[n].x + 48, btns[n].y + 115 + 35, new Image2D(IMG.BTNS, "tr_add"));
                         btnAdd[n].setNotify(new CtrlNotify(this, 20 + n));
                         addChild(btnAdd[n]);
                     }
@@ -263,7 +263,7 @@ public class CtrlTraining : CtrlScene
             Ctrl.theMainApp.LoadTutorial((int)Tutorial.Location.LANGLEY_TRAINING);
         }
 
-        cg.draw(2, "text_popup", GameManager.cx, GameManager.ASH - 168, exPlane.Anchor.TopCenter, 0);
+        cg.draw(IMG.BTNS, "text_popup", GameManager.cx, GameManager.ASH - 168, exPlane.Anchor.TopCenter, 0);
         cg.drawString(0, def.getString(defText.Type.TRAINING_INFO), 150, GameManager.ASH - 160, exPlane.Anchor.TopLeft, 0);
         procBtnNotification();
     }

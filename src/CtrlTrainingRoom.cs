@@ -36,12 +36,12 @@ public class CtrlTrainingRoom : CtrlScene {
 		addChild(ctrlList[0]);
 		
 		if (ctrlList[0].hList.Count > 0) {
-			btnSort = new CtrlButton(px+166, py+6, new Image2D(2, "btnListSort"));
+			btnSort = new CtrlButton(px+166, py+6, new Image2D(IMG.BTNS, "btnListSort"));
 			btnSort.setNotify(new CtrlNotify(this, 1001));
 			addChild(btnSort);
 		}
 
-		btnBack = new CtrlButton(25, 8, new Image2D(2, "btnBack"));
+		btnBack = new CtrlButton(25, 8, new Image2D(IMG.BTNS, "btnBack"));
 		btnBack.setNotify(new CtrlNotify(this, 99));
 		addChild(btnBack);
 
@@ -68,7 +68,7 @@ public class CtrlTrainingRoom : CtrlScene {
 	public override void onPaint() {
 		cg.draw(-1, "tr2", px, py, exPlane.Anchor.TopLeft);
 		cg.draw(-1, "tr3", px + 525, py, exPlane.Anchor.TopLeft);
-		cg.draw(2, "tr_time", GameManager.ASW - 15, py, exPlane.Anchor.TopRight);
+		cg.draw(IMG.BTNS, "tr_time", GameManager.ASW - 15, py, exPlane.Anchor.TopRight);
 
 		Ctrl.theMainApp.drawUserStatus(ref cg, GameManager.cx - 107, 12, 1, 10);
 
@@ -87,14 +87,14 @@ public class CtrlTrainingRoom : CtrlScene {
 			// the loop below looks up IDs 40 and 41 and relies on them existing by then.
 			if (btnTraining[0] == null) {
 				for (int i = 0 ; i < 3 ; i++ ) {
-					btnTraining[i] = new CtrlButton(GameManager.ASW, py + 218 + (i * 80), new Image2D(2, "tr_btn" + i));
+					btnTraining[i] = new CtrlButton(GameManager.ASW, py + 218 + (i * 80), new Image2D(IMG.BTNS, "tr_btn" + i));
 					btnTraining[i].prepareMove(-195, 0, 30, 0, 1550, i * 40);
 					btnTraining[i].setNotify(new CtrlNotify(this, 30 + i));
 					addChild(btnTraining[i]);
 				}
 				
 				for (int i = 0 ; i < 2 ; i++) {
-					CtrlOnOffButton btn = new CtrlOnOffButton(ctrlList[i].x + 25, ctrlList[i].y + 325, new Image2D(2, "releaseDeploy"), new Image2D(2, "releaseDeploy2"));
+					CtrlOnOffButton btn = new CtrlOnOffButton(ctrlList[i].x + 25, ctrlList[i].y + 325, new Image2D(IMG.BTNS, "releaseDeploy"), new Image2D(IMG.BTNS, "releaseDeploy2"));
 					btn.bOn = false;
 					btn.bEnabled = false;
 					btn.bReaction = false;
@@ -123,7 +123,7 @@ public class CtrlTrainingRoom : CtrlScene {
 			if (ctrlList[i] != null) {
 				if (ctrlList[i].pCur != null) {
 					if (selectedImage[i] == null) {
-						selectedImage[i] = new Image2D(2, "name_popup_sel");
+						selectedImage[i] = new Image2D(IMG.BTNS, "name_popup_sel");
 						selectedImage[i].setZ(-1.2f);
 						ctrlList[i].add2Clip(selectedImage[i]);
 					}

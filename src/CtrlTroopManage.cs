@@ -26,25 +26,25 @@ public class CtrlTroopManage : CtrlScene
 	{
 		setBounds(px+445, py+42, 472, 360);
 		
-		CtrlButton btn0 = new CtrlButton(px+362, py+6, new Image2D(2, "btnListSort"));
+		CtrlButton btn0 = new CtrlButton(px+362, py+6, new Image2D(IMG.BTNS, "btnListSort"));
 		btn0.setNotify(new CtrlNotify(this, 20));
 		addChild(btn0);
 		
-		CtrlButton btnR = new CtrlButton(px+449, py+6, new Image2D(2, "btn_TM0" ));
+		CtrlButton btnR = new CtrlButton(px+449, py+6, new Image2D(IMG.BTNS, "btn_TM0" ));
 		btnR.setNotify(new CtrlNotify(this, 21));
 		addChild(btnR);
 		
-		CtrlButton btn1 = new CtrlButton(px+817, py+6, new Image2D(2, "btn_TM1" ));
+		CtrlButton btn1 = new CtrlButton(px+817, py+6, new Image2D(IMG.BTNS, "btn_TM1" ));
 		btn1.setNotify(new CtrlNotify(this, 22));
 		addChild(btn1);
 
-		CtrlOnOffButton onOffBtn = new CtrlOnOffButton(px+725, py+418, new Image2D(2, "btnStatOn"), new Image2D(2, "btnTacticsOn"));
+		CtrlOnOffButton onOffBtn = new CtrlOnOffButton(px+725, py+418, new Image2D(IMG.BTNS, "btnStatOn"), new Image2D(IMG.BTNS, "btnTacticsOn"));
 		onOffBtn.setNotify(new CtrlNotify(this, 23));
 		addChild(onOffBtn);
 		
 		if (onContinue != null) {
 			CtrlButton btnCont = new CtrlButton(px+550, py+418,
-					new Image2D(2, "cr_btnNext").forceSize(-1, 68));
+					new Image2D(IMG.BTNS, "cr_btnNext").forceSize(-1, 68));
 			btnCont.setNotify(new CtrlNotify(this, 30));
 			addChild(btnCont);
 		}
@@ -283,7 +283,7 @@ public class CtrlTroopManage : CtrlScene
 		cg.draw(-1, "tm0", px, py, 0);
 		cg.draw(-1, "tm1", px+440, py, 0);
 		
-		cg.draw(2, "text_popup", px, py + 410, 0);
+		cg.draw(IMG.BTNS, "text_popup", px, py + 410, 0);
 		cg.drawString(0, def.getString(defText.Type.DEPLOY_INFO), px+10, py + 430, exPlane.Anchor.TopLeft, 0);
 	}
 	

@@ -126,7 +126,7 @@ public class _GoldMine
 		};
 		for (int i = 0; i < btns.Length; i++)
 		{
-			btns[i] = new CtrlButton(x + nBtnOffset[i * 2], y + nBtnOffset[i * 2 + 1], new Image2D(2, "tr_button" + i));
+			btns[i] = new CtrlButton(x + nBtnOffset[i * 2], y + nBtnOffset[i * 2 + 1], new Image2D(IMG.BTNS, "tr_button" + i));
 			// Notify id encodes slot and button: slot 2, button 3 gives 10203.
 			btns[i].setNotify(new CtrlNotify(parent, 10000 + idx * 100 + i));
 			btns[i].bVisible = false;

@@ -135,19 +135,19 @@ public class CtrlViewDetailCard : CtrlScene
         {
             this.initScale(image2D, imgBack, 1f, 0L);
         }
-        this.imgs[TYPE] = new Image2D(2, "cardType" + (3 + this.hc.getCType()));
+        this.imgs[TYPE] = new Image2D(IMG.BTNS, "cardType" + (3 + this.hc.getCType()));
         this.imgs[TYPE].setZ(this.z - 0.003f);
         this.imgs[SEL_T] = new Image2D("P/tactics_0");
         this.imgs[SEL_T].setZ(this.z - 0.003f);
         // The grade image is zero-based, so grade 1 uses "lv0".
-        this.imgs[GRADE] = new Image2D(2, "lv" + (this.hc.getGrade() - 1));
+        this.imgs[GRADE] = new Image2D(IMG.BTNS, "lv" + (this.hc.getGrade() - 1));
         this.imgs[GRADE].setZ(this.z - 0.003f);
-        this.imgs[SEL_TT] = new Image2D(2, "tt_0");
+        this.imgs[SEL_TT] = new Image2D(IMG.BTNS, "tt_0");
         this.imgs[SEL_TT].setZ(this.z - 0.003f);
         // imgs[TR_LV] exists only for training level above 0, and drawing checks it for null.
         if (this.hc.getTrainingLv() > 0)
         {
-            this.imgs[TR_LV] = new Image2D(2, "tr+" + this.hc.getTrainingLv());
+            this.imgs[TR_LV] = new Image2D(IMG.BTNS, "tr+" + this.hc.getTrainingLv());
             this.imgs[TR_LV].setZ(this.z - 0.003f);
         }
         this.txts[0] = new MSFont(string.Format(def.getString(defText.Type.BASE_ABILITY2), new object[]
@@ -390,7 +390,7 @@ public class CtrlViewDetailCard : CtrlScene
             this.imgs[FACE].draw(x + 73f * this.fScale, y + 20f * this.fScale, 0);
         }
         // The type texture is reset every frame, so a type change shows without a rebuild.
-        this.imgs[TYPE].setTexture(2, "cardType" + (3 + this.hc.getCType()));
+        this.imgs[TYPE].setTexture(IMG.BTNS, "cardType" + (3 + this.hc.getCType()));
         this.imgs[TYPE].draw(x + 7f, y + 7f, 0);
         this.imgs[GRADE].draw(x + 188f * this.fScale, y + 6f * this.fScale, 0);
         // A tactic of -1 means none, and both tactic images are hidden.
@@ -400,7 +400,7 @@ public class CtrlViewDetailCard : CtrlScene
             this.imgs[SEL_T].setAlpha((!this.bPressTacticsIcon) ? 1f : 0.5f);
             this.imgs[SEL_T].setTexture("P/tactics_" + selTactics);
             this.imgs[SEL_T].draw(x + 162f * this.fScale, y + 236f * this.fScale, 0);
-            this.imgs[SEL_TT].setTexture(2, "tt_" + selTactics);
+            this.imgs[SEL_TT].setTexture(IMG.BTNS, "tt_" + selTactics);
             this.imgs[SEL_TT].draw(x + 15f * this.fScale, y + 322f * this.fScale, 0);
         }
         else
@@ -528,11 +528,11 @@ public class CtrlViewDetailCard : CtrlScene
                                             Image2D image2D;
                                             if (this.hc.getIsRuler())
                                             {
-                                                image2D = new Image2D(2, "btnExtra0_ruler");
+                                                image2D = new Image2D(IMG.BTNS, "btnExtra0_ruler");
                                             }
                                             else
                                             {
-                                                image2D = new Image2D(2, "btnExtra" + m);
+                                                image2D = new Image2D(IMG.BTNS, "btnExtra" + m);
                                             }
                                             MainApp.change2PopLayer(image2D);
                                             image2D.setZ(-20f);
@@ -546,7 +546,7 @@ public class CtrlViewDetailCard : CtrlScene
                                 }
                                 if (this.imgExp[0] == null)
                                 {
-                                    this.imgExp[0] = new Image2D(2, "exp_bg");
+                                    this.imgExp[0] = new Image2D(IMG.BTNS, "exp_bg");
                                     MainApp.change2PopLayer(this.imgExp[0]);
                                 }
                                 int xExp = 396;
@@ -581,7 +581,7 @@ public class CtrlViewDetailCard : CtrlScene
                                     {
                                         if (this.imgExp[1] == null)
                                         {
-                                            this.imgExp[1] = new Image2D(2, "exp_bar");
+                                            this.imgExp[1] = new Image2D(IMG.BTNS, "exp_bar");
                                             MainApp.change2PopLayer(this.imgExp[1]);
                                         }
                                         this.imgExp[1].setZ(-21f);

@@ -98,8 +98,8 @@ public class HeroCardS {
 		// same object.
 		if(hc.getOverLv()>0)
 			pBG.setTexture(Ctrl.theMSR.Get(5),"s_frame");
-		imgs [3]= new Image2D(2, "cardType"+ hc.getCType());
-		imgs [4]= new Image2D(2, "Sell_Check");
+		imgs [3]= new Image2D(IMG.BTNS, "cardType"+ hc.getCType());
+		imgs [4]= new Image2D(IMG.BTNS, "Sell_Check");
 		string name = hc.strName;
 		txts [1] = new MSFont(name);
 		txts [2] = new MSFont(String.Empty);
@@ -186,7 +186,7 @@ public class HeroCardS {
 		this.imgs[2].draw(x, y , 0);
 		// The texture is reset each frame, so a change of type on the model shows up without
 		// rebuilding the card.
-		this.imgs[3].setTexture(2, "cardType" + this.hc.getCType());
+		this.imgs[3].setTexture(IMG.BTNS, "cardType" + this.hc.getCType());
 		this.imgs[3].draw(x + (this.getW() - 30 * this.fScale), y + 5 * this.fScale,0);
 		if (Locale.isWideChar())	
 			this.txts[0].drawString (x + 72 * fScale, y + 27 * this.fScale, exPlane.Anchor.TopLeft, 0).setFontSize (15 * this.fScale);

@@ -58,21 +58,21 @@ public class MB_Row2
 		imgs = new Image2D[ 6 ];
 		txts = new MSFont[ 7 ];
 		
-		imgs[ 0 ]	= new Image2D( 2, "mb_1" );							// 바
+		imgs[ 0 ]	= new Image2D( IMG.BTNS, "mb_1" );							// 바
 		// nOpLv indexes def.RULER_ID directly, so a level outside that table throws here.
 		imgs[ 1 ]	= new Image2D( Ctrl.theMSR.Get( 1 ), (def.RULER_ID[ nOpLv ]+499).ToString(), 44,50 );	// rank icon
-		imgs[ 2 ]	= new Image2D( 2, "mb_sel1" );					// Replay button
+		imgs[ 2 ]	= new Image2D( IMG.BTNS, "mb_sel1" );					// Replay button
 		if( nOpType == 0 && state >=0 )	// 방어 실패 시 수정버튼도 가능
-			imgs[ 4 ]	= new Image2D( 2, "mb_sel0" );					// Revenge button
+			imgs[ 4 ]	= new Image2D( IMG.BTNS, "mb_sel0" );					// Revenge button
 
 		// imgs[3] is always null on a fresh row, so this block always runs; txts[5] is filled only
 		// inside it.
 		if( imgs[ 3 ] == null ){
-		imgs[ 3 ]	= new Image2D( 2, "rewardIcon0" );				// 상금 icon
+		imgs[ 3 ]	= new Image2D( IMG.BTNS, "rewardIcon0" );				// 상금 icon
 		txts[ 5 ]	= new MSFont( Ext.convertMoney( gold ) );			// 상금
 		}
 		
-		imgs[ 5 ]	= new Image2D( 2, "fntGrade_"+nGradeLv );
+		imgs[ 5 ]	= new Image2D( IMG.BTNS, "fntGrade_"+nGradeLv );
 		
 		txts[ 0 ]	= new MSFont( defText.txtRulerLevel[ lv ] );				// 상대방 명성 이름
 		txts[ 1 ]	= new MSFont( opName );				// 상대 닉네임

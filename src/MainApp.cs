@@ -226,7 +226,7 @@ public class MainApp : MainBase {
 		imgWarning=new Image2D (2,"qt_bar3").forceSize(470,114);
 
 		for (int i=0; i<imgIncons.Length; i++) {
-			imgIncons[i]=new Image2D(2,"rewardIcon"+i);
+			imgIncons[i]=new Image2D(IMG.BTNS,"rewardIcon"+i);
 		}
 
 		if(!def.isBandApp() && !def.isKakaoApp()) {
@@ -1352,8 +1352,8 @@ public class MainApp : MainBase {
 			if(imgLoading==null) {
 				imgLoading=new Image2D[2];	
 
-				imgLoading[0]=new Image2D(2, "loading_bg");
-				imgLoading[1]=new Image2D(2, "loading_bar");
+				imgLoading[0]=new Image2D(IMG.BTNS, "loading_bg");
+				imgLoading[1]=new Image2D(IMG.BTNS, "loading_bar");
 			}	
 
 			imgLoading[0].setZ(-10);
@@ -2185,7 +2185,7 @@ public class MainApp : MainBase {
 	public void _drawMyInfo(CacheGraphics cg,float dx,float dy) {
 		cg.drawString (0,my.strUserName,dx,dy,exPlane.Anchor.TopCenter);
 		dy+=40;
-		cg.draw(2,"fntGrade_"+my.nRankGrade,dx-15,dy+2);
+		cg.draw(IMG.BTNS,"fntGrade_"+my.nRankGrade,dx-15,dy+2);
 		dy+=25;
 		cg.drawString (1,def.getRulerLevel(my.nSirTitle),dx-15,dy,exPlane.Anchor.TopLeft).setColor(0xFFFFFF00);
 		dy+=20;
@@ -5020,13 +5020,13 @@ public class MainApp : MainBase {
 		}
 		float z=100;
 		if(imgMyStatus[0]==null) {
-			imgMyStatus[0]=new Image2D(2,"mmTopBG");
+			imgMyStatus[0]=new Image2D(IMG.BTNS,"mmTopBG");
 		}
 		if(imgMyStatus[1]==null) {
 			imgMyStatus[1]=my.texFace!=null?new Image2D(my.texFace).forceSize(60,60):new Image2D(Ctrl.theMSR.Get (1),""+my.nCardIndex,50,60);
 		}
 		if(imgMyStatus[2]==null) {
-			imgMyStatus[2]=new Image2D(2,"fntGrade_"+my.nRankGrade);
+			imgMyStatus[2]=new Image2D(IMG.BTNS,"fntGrade_"+my.nRankGrade);
 		}
 
 		// Each element is pushed slightly closer in z so that later ones draw on top.
@@ -5066,7 +5066,7 @@ public class MainApp : MainBase {
 		} else {
 			txtMyStatus[4].drawString(defText.txtRulerLevel[my.nSirTitle]+"("+expPercent+"%)",67,7,exPlane.Anchor.TopLeft);			
 		}
-		imgMyStatus[2].setTexture(2,"fntGrade_"+my.nRankGrade);
+		imgMyStatus[2].setTexture(IMG.BTNS,"fntGrade_"+my.nRankGrade);
 		imgMyStatus[2].draw(67+txtMyStatus[4].getTextWidth()+5,7,0).setZ(z-=0.00001f);
 		txtMyStatus[5].drawString(67,26,0);
 		txtMyStatus[6].drawString(String.Format(def.getString(defText.Type.MYRP_INFO),
@@ -5075,7 +5075,7 @@ public class MainApp : MainBase {
 		                      67,46,exPlane.Anchor.TopLeft,0);
 		if(focusedCtrl!=null) {
 			if(((CtrlScene)focusedCtrl).getChildByID(10)==null) {
-				CtrlButton ctrl=new CtrlButton(202,10,new Image2D(2,"btnMyInfo"));
+				CtrlButton ctrl=new CtrlButton(202,10,new Image2D(IMG.BTNS,"btnMyInfo"));
 				ctrl.setNotify(new CtrlNotify(focusedCtrl,10));
 				focusedCtrl.addChild(ctrl);
 			}
@@ -5083,7 +5083,7 @@ public class MainApp : MainBase {
 			if(((CtrlScene)focusedCtrl).getChildByID(20)==null) {
 					for(int i=0;i<3;i++) {
 					CtrlButton b=new CtrlButton(375+lefts[i],9,
-					                        new Image2D(2,"btnAdd"));
+					                        new Image2D(IMG.BTNS,"btnAdd"));
 					b.setVirtualArea(b.x-100,b.y-5,100,55);
 					b.setNotify (new CtrlNotify((CtrlScene)focusedCtrl,20+i));
 					((CtrlScene)focusedCtrl).addChild(b);

@@ -22,10 +22,10 @@ public class WebView : CtrlScene
 		objWebView.name = "objWebView";
 
 		imgs[ 0 ] = new Image2D( "P/webViewTop" );
-		imgs[ 1 ] = new Image2D( 2, "btnWebClose" );
-		imgs[ 2 ] = new Image2D( 2, "btnWebBack" );
-		imgs[ 3 ] = new Image2D( 2, "btnWebForward" );
-		imgs[ 4 ] = new Image2D( 2, "btnWebRefresh" );
+		imgs[ 1 ] = new Image2D( IMG.BTNS, "btnWebClose" );
+		imgs[ 2 ] = new Image2D( IMG.BTNS, "btnWebBack" );
+		imgs[ 3 ] = new Image2D( IMG.BTNS, "btnWebForward" );
+		imgs[ 4 ] = new Image2D( IMG.BTNS, "btnWebRefresh" );
 	}
 
 	// Open WebView
@@ -66,7 +66,7 @@ public class WebView : CtrlScene
 			imgs[ 6 ].draw( x, y + h, exPlane.Anchor.TopLeft ).setColor( 0xFF000000 );
 			imgs[ 6 ].setZ( 0 );
 
-			Image2D	imShelf = new Image2D( 2, "sign_box" );
+			Image2D	imShelf = new Image2D( IMG.BTNS, "sign_box" );
 			Image2D	imCheck	= new Image2D( "P/check" );
 			imShelf.setZ( -1 );
 			imCheck.setZ( -2 );

@@ -29,7 +29,7 @@ public class _RANK {
 		// photos and auth-id photos are stored under different keys.
 		if(url != null && url.Length > 0)	strAuthID = "WWW_" + rid;
 		
-		imgs[0] = new Image2D(2, CtrlRanking.bBandApp ? "rank_bar_band" : "rank_bar");
+		imgs[0] = new Image2D(IMG.BTNS, CtrlRanking.bBandApp ? "rank_bar_band" : "rank_bar");
 		imgs[1] = Image2D.createEmpty(40, 40);
 		imgs[1].setTexture(Ctrl.theMSR.Get(1), (499 + def.RULER_ID[rulerType]).ToString());
 		
@@ -44,8 +44,8 @@ public class _RANK {
 		if(bandName != null && bandName.Length > 0)	txts[5] = new MSFont("(" + bandName + ")");
 		
 		// A grade of zero or less still shows the grade-1 image, so imgs[2] is never null here.
-		if(grade > 0)	imgs[2] = new Image2D(2, "fntGrade_" + grade);
-		else			imgs[2] = new Image2D(2, "fntGrade_1");
+		if(grade > 0)	imgs[2] = new Image2D(IMG.BTNS, "fntGrade_" + grade);
+		else			imgs[2] = new Image2D(IMG.BTNS, "fntGrade_1");
 		
 		for(int i=0;i<imgs.Length;i++){
 			if(imgs[i]!=null)p.add2Clip(imgs[i]);

@@ -39,15 +39,15 @@ public class _Trainer{
 			txt[0]=new MSFont("");
 			// nType selects the text: 0 gives 181 and 1 gives 182.
 			txt[1]=new MSFont(def.getString((defText.Type)(181 + nType))); // 181 : NEW, 182: EXPERT
-			img[0]=new Image2D(2,"tr_do");
-			img[1]=new Image2D(2,"tr_done");
+			img[0]=new Image2D(IMG.BTNS,"tr_do");
+			img[1]=new Image2D(IMG.BTNS,"tr_done");
 		}else{
-			img[0]=new Image2D(2,"tr_empty");
+			img[0]=new Image2D(IMG.BTNS,"tr_empty");
 		}
 		//-----
 		int[] bval=new int[]{15,220,5,270,5,270};
 		for (int i=0;i<btns.Length;i++){
-			btns[i] = new CtrlButton(x+bval[i*2],y+bval[i*2+1],new Image2D(2,"tr_button"+i));
+			btns[i] = new CtrlButton(x+bval[i*2],y+bval[i*2+1],new Image2D(IMG.BTNS,"tr_button"+i));
 			// Button IDs encode the slot: slot 2, button 1 gives 10201. hide() looks them up with
 			// the same formula.
 			btns[i].setNotify(new CtrlNotify(parent,10000 + idx * 100 + i));

@@ -74,11 +74,11 @@ public class CtrlRanking : CtrlClipScene
 			
 		}
 		
-		cs = new CtrlSelect(x + 360, y - 87, new Image2D(2, "sel_list").forceSize(240,0));
+		cs = new CtrlSelect(x + 360, y - 87, new Image2D(IMG.BTNS, "sel_list").forceSize(240,0));
 		
 		if( nType == 0 ) {
 			for (int i = 0; i < 3; i++)
-				cs.addSelectItem(i, def.getRulerLevel(i * 2) + "-" + def.getRulerLevel(i * 2 + 1), new Image2D(2, "sel_list").forceSize(240,0), null, i + 1 == nRefreshType);
+				cs.addSelectItem(i, def.getRulerLevel(i * 2) + "-" + def.getRulerLevel(i * 2 + 1), new Image2D(IMG.BTNS, "sel_list").forceSize(240,0), null, i + 1 == nRefreshType);
 			cs.setZ(0);
 			cs.setLayer(MainApp.POPUP_LAYER);
 			cs.setNotify(new CtrlNotify(this, 10));
@@ -120,15 +120,15 @@ public class CtrlRanking : CtrlClipScene
 		{
 			if( def.isKakaoApp() ) {
 				for(i = 0;i < 2;i++)
-					cg.draw(2, strKakaoOff[i], px + 17 + i * 170, py + 10, 0);
+					cg.draw(IMG.BTNS, strKakaoOff[i], px + 17 + i * 170, py + 10, 0);
 
-				cg.draw(2, strKakaoOn[nType], px + 17 + nType * 170, py + 10, 0);
+				cg.draw(IMG.BTNS, strKakaoOn[nType], px + 17 + nType * 170, py + 10, 0);
 			}
 			else {
 				for(i = 0;i < 2;i++)
-					cg.draw(2, strOff[i], px + 17 + i * 170, py + 10, 0);
+					cg.draw(IMG.BTNS, strOff[i], px + 17 + i * 170, py + 10, 0);
 
-				cg.draw(2, strOn[nType], px + 17 + nType * 170, py + 10, 0);
+				cg.draw(IMG.BTNS, strOn[nType], px + 17 + nType * 170, py + 10, 0);
 			}			
 
 			// nUpdate 2 means the friend list is ready. App-member friend keys, prefixed BAND_ or
@@ -167,7 +167,7 @@ public class CtrlRanking : CtrlClipScene
 			}
 		}
 		else { // Hide Band
-			cg.draw(2, "total_on", px + 17 + 0 * 170, py + 10, 0);
+			cg.draw(IMG.BTNS, "total_on", px + 17 + 0 * 170, py + 10, 0);
 		}		
 
 		if(nType == 0 || (bBandApp && CtrlBandFriendList.nUpdate == 0)) {
@@ -267,7 +267,7 @@ public class CtrlRanking : CtrlClipScene
 		float xInfo = x + 660, yInfo = py + 20 + nYM;
 		
 		if (imgMyInfoBG == null)
-			imgMyInfoBG = new Image2D(2, "mb_MyInfo");
+			imgMyInfoBG = new Image2D(IMG.BTNS, "mb_MyInfo");
 		
 		if (imgMyFace == null)
 		{
