@@ -62,7 +62,7 @@ public class CtrlCardSorting : CtrlScene
 			CtrlOnOffButton	btn = new CtrlOnOffButton((int)x + 12, (int)y + 40 + (i*35), imgOn, imgOff);
 			btn.setNotify(new CtrlNotify(this, 10 + i));
 			// Only the currently stored order starts off; off marks the selection.
-			btn.bOn = (i == MainApp.my.nSortyingType) ? false : true;
+			btn.bOn = (i == MainApp.my.nSortingType) ? false : true;
 			addChild(btn);
 		}
 
@@ -77,7 +77,7 @@ public class CtrlCardSorting : CtrlScene
 		// Stays -1 unless an order button was clicked, so closing without a choice neither stores
 		// nor saves.
 		if (nSortingType >= 0) {		// enable set sorting type 
-			MainApp.my.nSortyingType = nSortingType;
+			MainApp.my.nSortingType = nSortingType;
 			// DB 에 저장
 			Ctrl.theMainApp.SVR_UpdateUserAccount(MainApp.UpdateAccountInfo.SORTINGTYPE, nSortingType, string.Empty, null);
 		}	

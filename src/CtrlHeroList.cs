@@ -14,7 +14,7 @@ public class CtrlHeroList : CtrlClipScene
 
 	public bool bDrawMaterial = true;
 
-	public int nEnabelPick;
+	public int nEnablePick;
 
 	private float fTm;
 
@@ -52,10 +52,10 @@ public class CtrlHeroList : CtrlClipScene
 	{
 		// Sorts once per raised bRefreshSorting flag. A negative sort type skips sorting and
 		// leaves the flag set.
-		if (MainApp.bRefreshSorting && MainApp.my.nSortyingType >= 0)
+		if (MainApp.bRefreshSorting && MainApp.my.nSortingType >= 0)
 		{
-			MyDebug.Log(">>>>> preSorting:" + MainApp.my.nSortyingType);
-			Ctrl.theMainApp.sortCard(MainApp.my.nSortyingType);
+			MyDebug.Log(">>>>> preSorting:" + MainApp.my.nSortingType);
+			Ctrl.theMainApp.sortCard(MainApp.my.nSortingType);
 			MainApp.bRefreshSorting = false;
 		}
 	}
@@ -357,7 +357,7 @@ public class CtrlHeroList : CtrlClipScene
 		{
 			this.pickMgr.pPress = null;
 		}
-		if (this.nEnabelPick != 0 && this.pickMgr.onDragged(px, py) && this.cbPick != null)
+		if (this.nEnablePick != 0 && this.pickMgr.onDragged(px, py) && this.cbPick != null)
 		{
 			this.cbPick(this.pickMgr.pPick.Data);
 		}

@@ -25,6 +25,6 @@ public class CtrlHeroListSimple : CtrlHeroList
 	public override bool isSelectedHero(HeroCardS h)
 	{
 		// Highlights the current card only in pick mode 2.
-		return nEnabelPick == 2 && pCur == h;
+		return nEnablePick == 2 && pCur == h;
 	}
 }

@@ -66,7 +66,7 @@ public class CtrlHeroManage : CtrlScene
 		this.onPaint();
 	}
 
-	public void forceUpgrageBtn(long UID)
+	public void forceUpgradeBtn(long UID)
 	{
 		// If tab 1 is already current, rebuild returns early and the existing tab's list is used.
 		this.rebuild(1);

@@ -30,7 +30,7 @@ public class CtrlHeroManageTab1 : CtrlScene
 		CtrlScrollBar ctrlScrollBar = new CtrlScrollBar(new Image2D(IMG.BTNS, "scroll"), new Image2D(IMG.BTNS, "scroll_bar"), 0);
 		ctrlScrollBar.setBounds((float)(this.px + 862), (float)(this.py + 118), 37f, 320f);
 		ctrlScrollBar.setNotify(new CtrlNotify(this, -1L));
-		ctrlScrollBar.bVetical = true;
+		ctrlScrollBar.bVertical = true;
 		ctrlScrollBar.linkScrollMgr(this.ctrlHeroList.scrollMgr);
 		this.addChild(ctrlScrollBar);
 		CtrlButton btnSort = new CtrlButton((float)(this.px + 852), (float)(this.py + 50), new Image2D(IMG.BTNS, "btnListSort"));
@@ -66,7 +66,7 @@ public class CtrlHeroManageTab1 : CtrlScene
 
 	public override void release()
 	{
-		Ctrl.theMainApp.hideIncon();
+		Ctrl.theMainApp.hideIcon();
 		base.release();
 	}
 
@@ -106,7 +106,7 @@ public class CtrlHeroManageTab1 : CtrlScene
 			// bSellMode still holds the old mode here. It is flipped at the end.
 			if (this.bSellMode)
 			{
-				Ctrl.theMainApp.hideIncon();
+				Ctrl.theMainApp.hideIcon();
 				this.ctrlHeroList.resetChecked();
 				CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnSell"));
 				btnSell.setNotify(new CtrlNotify(this, 1010L));
@@ -165,7 +165,7 @@ public class CtrlHeroManageTab1 : CtrlScene
 
 	public void closePopup()
 	{
-		Ctrl.theMainApp.hideIncon();
+		Ctrl.theMainApp.hideIcon();
 		this.removeChild(1010);
 		this.removeChild(1011);
 		CtrlButton btnSell = new CtrlButton((float)(this.px + 45), (float)(this.py + 50), new Image2D(IMG.BTNS, "Sell_BtnSell"));
@@ -191,7 +191,7 @@ public class CtrlHeroManageTab1 : CtrlScene
 			this.cg.drawString(1, string.Format(def.getString(defText.Type.SALE_INFO), this.ctrlHeroList.countChecked()), (float)(this.px + 350), (float)y, exPlane.Anchor.MidLeft, 0);
 			int textWidth = this.cg.txts[1].getTextWidth();
 			// The price icon sits right after the sale text, using the text's measured width.
-			Ctrl.theMainApp.drawIncon(0, this.px + 350 + textWidth, y, this.ctrlHeroList.getSellPrice(), exPlane.Anchor.MidLeft);
+			Ctrl.theMainApp.drawIcon(0, this.px + 350 + textWidth, y, this.ctrlHeroList.getSellPrice(), exPlane.Anchor.MidLeft);
 		}
 		else if (this.cg.txts[1] != null)
 		{

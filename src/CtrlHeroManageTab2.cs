@@ -53,7 +53,7 @@ public class CtrlHeroManageTab2 : CtrlScene
 
 		ctrlList = new CtrlHeroListSimple();
 		ctrlList.setSceneZ(-1);
-		ctrlList.nEnabelPick = 2;
+		ctrlList.nEnablePick = 2;
 		ctrlList.bDrawMaterial = false;
 		ctrlList.setBounds(px + 35, py + 117, 190, 322);
 		addChild(ctrlList);

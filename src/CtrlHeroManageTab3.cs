@@ -29,9 +29,9 @@ public class CtrlHeroManageTab3 : CtrlScene
 		setBounds(px + 20, py + 60, 215, 400);
 		
 		ctrlList = new CtrlHeroListSimple();
-		// Sets the list's nEnabelPick to 1. Per the existing note, cards of a kind that can be a
+		// Sets the list's nEnablePick to 1. Per the existing note, cards of a kind that can be a
 		// material cannot be picked.
-		ctrlList.nEnabelPick = 1;	// 1은 재료가 가능한 종류의 카드는 선택불가라는 의미임.
+		ctrlList.nEnablePick = 1;	// 1은 재료가 가능한 종류의 카드는 선택불가라는 의미임.
 		ctrlList.bDrawMaterial = false;
 		ctrlList.setBounds(px + 35, py + 117, 190, 322);
 		addChild(ctrlList);					

@@ -37,7 +37,7 @@ public class CtrlMailList : CtrlScene
         CtrlScrollBar scrollBar = new CtrlScrollBar(new Image2D(IMG.BTNS, "mail_scroll"), new Image2D(IMG.BTNS, "qt_bar"), 0);
         scrollBar.setBounds(x + width - 50, y + 60 + 35 + 15, 32, 278);
         scrollBar.setNotify(new CtrlNotify(this, -1));
-        scrollBar.bVetical = true;
+        scrollBar.bVertical = true;
         scrollBar.linkScrollMgr(scrollMgr);
         addChild(scrollBar);
 

@@ -353,8 +353,8 @@ public class CtrlMainMenu : CtrlScene
         if (!isAnyChildMoving() && Ctrl.theMainApp.nRouletteBonus[0] > 0)
         {
             Ctrl.theMainApp.focusingCtrl(new CtrlRouletteBonus(Ctrl.theMainApp.nRouletteBonus));
-            if (Ctrl.theMainApp.nAttendacneBouns > 0)
-                Ctrl.theMainApp.focusingCtrl(new CtrlDailyBonus(Ctrl.theMainApp.nAttendacneBouns, Ctrl.theMainApp.strDailyBonusMsg));
+            if (Ctrl.theMainApp.nAttendanceBonus > 0)
+                Ctrl.theMainApp.focusingCtrl(new CtrlDailyBonus(Ctrl.theMainApp.nAttendanceBonus, Ctrl.theMainApp.strDailyBonusMsg));
             Ctrl.theMainApp.nRouletteBonus[0] = 0;
         }
 

@@ -48,7 +48,7 @@ public class CtrlMultiBattle : CtrlScene
     {
         setBounds(px, py, 348f, 40f);
 
-        rebuild(Ctrl.theMainApp.nBattaleTab);
+        rebuild(Ctrl.theMainApp.nBattleTab);
 
         Ctrl.theMainApp.LoadTutorial(9);
     }
@@ -84,7 +84,7 @@ public class CtrlMultiBattle : CtrlScene
     {
         // The requested tab is stored even when it is already shown, so the same tab comes back
         // when the screen is next prepared.
-        Ctrl.theMainApp.nBattaleTab = idx;
+        Ctrl.theMainApp.nBattleTab = idx;
 
         // nCurTab starts at -1, so the first call always builds a tab.
         if (nCurTab == idx) return;

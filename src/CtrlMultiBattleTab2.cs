@@ -505,7 +505,7 @@ public class CtrlMultiBattleTab2 : CtrlClipScene
                             // Revenge state is set before SVR_Battle so the battle screen can open
                             // on tab 1 against this opponent.
                             Ctrl.theMainApp.nRevengeUID = list[nSelected].UID;
-                            Ctrl.theMainApp.nBattaleTab = 1;
+                            Ctrl.theMainApp.nBattleTab = 1;
                             Ctrl.theMainApp.nSelectedOP = list[nSelected].nOpRID;
                             Ctrl.theMainApp.SVR_Battle(1, Ctrl.theMainApp.nSelectedOP);
                             break;

@@ -32,7 +32,7 @@ public class CtrlPostingList : CtrlClipScene
 		CtrlScrollBar	ctrl_scroll_bar			= new CtrlScrollBar(new Image2D(IMG.BTNS, "qt_scroll"), new Image2D(IMG.BTNS, "qt_bar"));
 		ctrl_scroll_bar.setBounds(x + w, y + 45, 32, 201);
 		ctrl_scroll_bar.setNotify(new CtrlNotify(this, -1));
-		ctrl_scroll_bar.bVetical	= true;
+		ctrl_scroll_bar.bVertical	= true;
 		ctrl_scroll_bar.linkScrollMgr(scrollMgr);
 		addChild(ctrl_scroll_bar);
 

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Battle result screen. nReword, bIsWin and nStar are static and filled in before this screen
+/// Battle result screen. nReward, bIsWin and nStar are static and filled in before this screen
 /// opens; they are read here.
 /// </summary>
 public class CtrlResult : CtrlScene
 {
 	CtrlBattle parent;
-    public static int[] nReword = new int[8];
+    public static int[] nReward = new int[8];
     public static bool bIsWin = false;
     public static int nStar = 0;
     CtrlBattle.BtType  nPlayType;
@@ -63,9 +63,9 @@ public class CtrlResult : CtrlScene
 
     public override void release()
     {
-        // A single battle that gave a card (nReword[2] > 0) re-sorts the card list on leaving.
-        if(nPlayType == CtrlBattle.BtType.Single && nReword[2] > 0) {
-            Ctrl.theMainApp.sortCard(MainApp.my.nSortyingType);
+        // A single battle that gave a card (nReward[2] > 0) re-sorts the card list on leaving.
+        if(nPlayType == CtrlBattle.BtType.Single && nReward[2] > 0) {
+            Ctrl.theMainApp.sortCard(MainApp.my.nSortingType);
         }
 
         for(int i = 0; i < imgBonus.Length; i++) {
@@ -88,8 +88,8 @@ public class CtrlResult : CtrlScene
     {
         cg.draw(-1, "bt_result" + (nPlayType == CtrlBattle.BtType.Single ? 0 : 1), GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0);
         
-        // Non-normal modes show four rows, nReword[0..3]. Rows 0 to 2 also show a bonus from
-        // nReword[5..7] when it is positive. The draw slot idx depends on how many bonuses appear,
+        // Non-normal modes show four rows, nReward[0..3]. Rows 0 to 2 also show a bonus from
+        // nReward[5..7] when it is positive. The draw slot idx depends on how many bonuses appear,
         // so the labels take the slots after the values.
         if(nPlayType > CtrlBattle.BtType.Single) {
             int idx = 0; 
@@ -97,12 +97,12 @@ public class CtrlResult : CtrlScene
                 
                 int px = GameManager.cx;
                 int py = GameManager.cy - 140 + j * 94;
-                if(j < 3 && nReword[j+5]>0){
-                    cg.drawString(idx++, Ext.convertMoney(nReword[j]), px-10, py, exPlane.Anchor.TopRight, 0);
+                if(j < 3 && nReward[j+5]>0){
+                    cg.drawString(idx++, Ext.convertMoney(nReward[j]), px-10, py, exPlane.Anchor.TopRight, 0);
                     imgBonus[j].draw(px, py - 8, exPlane.Anchor.TopLeft, 0);
-                    cg.drawString(idx++, "+" + Ext.convertMoney(nReword[j+5]), px+54, py, exPlane.Anchor.TopLeft, 0).setColor(0xffffff00);
+                    cg.drawString(idx++, "+" + Ext.convertMoney(nReward[j+5]), px+54, py, exPlane.Anchor.TopLeft, 0).setColor(0xffffff00);
                 }else{
-                    cg.drawString(idx++, Ext.convertMoney(nReword[j]), px, py, exPlane.Anchor.TopCenter, 0);
+                    cg.drawString(idx++, Ext.convertMoney(nReward[j]), px, py, exPlane.Anchor.TopCenter, 0);
                 }
             }
             
@@ -117,10 +117,10 @@ public class CtrlResult : CtrlScene
             cg.drawString(idx++, def.getString(defText.Type.RESULT_REWARD_RP), pxR, pyR, exPlane.Anchor.TopCenter, 0).setColor(0xffff0000);
         } else {
             for(int i = 0; i < 2; i++) {
-                cg.drawString(i, nReword[i].ToString(), GameManager.cx, GameManager.cy - 140 + i * 80, exPlane.Anchor.TopCenter, 0);
+                cg.drawString(i, nReward[i].ToString(), GameManager.cx, GameManager.cy - 140 + i * 80, exPlane.Anchor.TopCenter, 0);
             }
             
-            if(nReword[2] > 0) {
+            if(nReward[2] > 0) {
             	// The card preview is built once, from the most recently found hero card.
             	if(hs==null)	hs = new HeroCardS((CtrlClipScene)null, Ctrl.theMainApp.findLastHeroCard(), false);
 				hs.draw(GameManager.cx - 92, GameManager.cy + 27);

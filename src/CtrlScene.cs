@@ -267,7 +267,7 @@ public class CtrlScrollBar     : Ctrl
     public float rate = 100;
 
     private float xCursor, yCursor;
-    public bool bVetical;
+    public bool bVertical;
     public ScrollMgr sm;
 
     public CtrlScrollBar(Image2D bg, Image2D cursor, int r = 0)
@@ -298,7 +298,7 @@ public class CtrlScrollBar     : Ctrl
     public override void onPaint()
     {
         float fOffset = 0;
-        if( bVetical == true )
+        if( bVertical == true )
         {
             // rate is a percent (0..100) of the bar's length, and the cursor centre sits at that
             // fraction along it.
@@ -330,7 +330,7 @@ public class CtrlScrollBar     : Ctrl
 
     private void adjustRate(int px, int py)
     {
-        if (bVetical == true)
+        if (bVertical == true)
         {
             if (py < y)
                 py = (int)y;
@@ -420,7 +420,7 @@ public class CtrlSelect : Ctrl
         txt.setColor(0xffffff00);
     }
 
-    public void forceWith(int w)
+    public void forceWidth(int w)
     {
         imgs[0].forceSize(w, 0);
         this.w = w;

@@ -29,7 +29,7 @@ public class CtrlTrainingRoom : CtrlScene {
 	
 	public override void prepare() {
 		ctrlList[0] = new CtrlHeroListSimple_T();
-		ctrlList[0].nEnabelPick = 0;
+		ctrlList[0].nEnablePick = 0;
 		ctrlList[0].bDrawMaterial = false;
 		ctrlList[0].setBounds(px + 20, py + 65, 212-10, 300);
 		ctrlList[0].setNotify(new CtrlNotify(null, 555));
@@ -174,7 +174,7 @@ public class CtrlTrainingRoom : CtrlScene {
 		
 		if (detailCard != null) {
 			ctrlList[1] = new CtrlHeroListSimple_TM(detailCard.hc);
-			ctrlList[1].nEnabelPick = 0;
+			ctrlList[1].nEnablePick = 0;
 			ctrlList[1].bDrawMaterial = false;
 			ctrlList[1].setBounds(px + 547, py + 65, 212-10, 300);
 			ctrlList[1].setNotify(new CtrlNotify(null, 556));

@@ -52,7 +52,7 @@ public class CtrlTroopManage : CtrlScene
 		ctrlHeroList = new CtrlTroopsList();
 		ctrlHeroList.setSceneZ(Image2D.depth-1.0f);
 		
-		ctrlHeroList.nEnabelPick = 1;
+		ctrlHeroList.nEnablePick = 1;
 		ctrlHeroList.bDrawEntry = false;
 		ctrlHeroList.setBounds(px+20, py+64, 390, 320);
 		ctrlHeroList.setSelHeroCB(onSelHero);

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public static class Ext
 {
-	private static char[] delimeter_en = new char[] { ' ', ',', '.', ';', '?', '!' };
+	private static char[] delimiter_en = new char[] { ' ', ',', '.', ';', '?', '!' };
 
-	private static char[] delimeter_wide = new char[] { '.', '?', '!', '。' };
+	private static char[] delimiter_wide = new char[] { '.', '?', '!', '。' };
 
 	/// <summary>
 	/// Breaks text into lines of at most len characters, preferring to cut after a delimiter found
@@ -19,7 +19,7 @@ public static class Ext
 			return _str;
 		}
 		int nPos = 0;
-		char[] delimiters = (Locale.isWideChar() ? delimeter_wide : delimeter_en);
+		char[] delimiters = (Locale.isWideChar() ? delimiter_wide : delimiter_en);
 		string strResult = string.Empty;
 		while (nPos < _str.Length)
 		{

@@ -246,7 +246,7 @@ public class HeroCard : IComparable<HeroCard> {
 	public int getIA () { return attribute [I] + attribute [IB]; }
 	public int getCA () { return attribute [C] + attribute [CB]; }
 	public int getCType () { return attribute [TYPE]; }
-	public int getAffinty () { return attribute [AFFINITY]; }
+	public int getAffinity () { return attribute [AFFINITY]; }
 	public int getGrade () { return attribute [GRADE]; }
 	public int getLV () { return attribute [LV]; }
 	public int getCombatPower () { 

@@ -107,7 +107,7 @@ public class MainApp : MainBase {
 
 	bool bLoadRes;
 	int nAuthType;
-	public Image2D[] imgIncons=new Image2D[5];
+	public Image2D[] imgIcons=new Image2D[5];
 	public MSFont txtIcon=new MSFont(String.Empty);
 
 	Image2D[] imgLoading;
@@ -127,7 +127,7 @@ public class MainApp : MainBase {
 	int nFBShare;
 	string strBtScript;
 	public int nSelectedOP;
-	public int nBattaleTab;
+	public int nBattleTab;
 	public int nRevengeUID;
 	public long nBuyItem;
 	int[] nReserved=new int[3];
@@ -162,7 +162,7 @@ public class MainApp : MainBase {
 	public bool bRulerLevelup;
 	string strLvUpMsg=String.Empty;
 	int nGenCardCount;
-	public int nAttendacneBouns;
+	public int nAttendanceBonus;
 
 	public bool bRefreshBandFriends;
 	public int nBandInvitation;
@@ -225,8 +225,8 @@ public class MainApp : MainBase {
 
 		imgWarning=new Image2D (2,"qt_bar3").forceSize(470,114);
 
-		for (int i=0; i<imgIncons.Length; i++) {
-			imgIncons[i]=new Image2D(IMG.BTNS,"rewardIcon"+i);
+		for (int i=0; i<imgIcons.Length; i++) {
+			imgIcons[i]=new Image2D(IMG.BTNS,"rewardIcon"+i);
 		}
 
 		if(!def.isBandApp() && !def.isKakaoApp()) {
@@ -393,11 +393,11 @@ public class MainApp : MainBase {
 	}
 	#endregion
 
-	public void drawIncon(int idx,int x,int y,int v,exPlane.Anchor anchor) {
+	public void drawIcon(int idx,int x,int y,int v,exPlane.Anchor anchor) {
 		if(anchor!=exPlane.Anchor.MidLeft && anchor!=exPlane.Anchor.MidRight) {
 			anchor=exPlane.Anchor.MidLeft;
 		}
-		imgIncons[idx].draw(x,y,anchor);
+		imgIcons[idx].draw(x,y,anchor);
 		if(anchor==exPlane.Anchor.MidLeft) {
 			txtIcon.drawString(Ext.convertMoney(v),x+30,y,anchor);
 		} else {
@@ -405,9 +405,9 @@ public class MainApp : MainBase {
 		}
 	}
 
-	public void hideIncon() {
-		for (int i=0; i<imgIncons.Length; i++) {
-			imgIncons[i].hide();
+	public void hideIcon() {
+		for (int i=0; i<imgIcons.Length; i++) {
+			imgIcons[i].hide();
 		}
 		txtIcon.hide();
 	}
@@ -513,7 +513,7 @@ public class MainApp : MainBase {
 	public static float tmPopAttack=0;
 	public static string strPopAtk=String.Empty;
 
-	public static UInt32[] registerdColor=new UInt32[] {
+	public static UInt32[] registeredColor=new UInt32[] {
 		0x00000000,0x0000007F,0x00007F00,0x007F0000,0x00FF8000,0x00007F7F,0x007F007F,0x00292E32,
 		0x00A0A0A0,0x000000FF,0x002ABA60,0x00FF0000,0x00FFFF00,0x0000A0F3,0x00FF00FF,0x00FFFFFF
 	};
@@ -551,12 +551,12 @@ public class MainApp : MainBase {
 		// The news line is split on '\n'. Field 0 picks the text template at 196+nKind, and all
 		// fields feed its {n} placeholders. The formatted result is then split on '&'.
 		string[] spl=string.Format(def.getString((defText.Type)(196+nKind)),(object[])strArg).Split ('&');
-		uint color=registerdColor[15];
+		uint color=registeredColor[15];
 
 		// Pieces alternate between text and colour markers. Even entries are text. The odd entry
 		// after each is stepped over by the extra i++ and, if it starts with 'F', sets the colour
 		// for later text. For "Hi&F11&there", "Hi" is white (index 15) and "there" uses
-		// registerdColor[11].
+		// registeredColor[11].
 		for (int i=0; i<spl.Length; i++) {
 			if(spl[i].Length>0) {
 				// 첫 배열값에 special text에 대한 정보가 포함될수 있다.
@@ -564,7 +564,7 @@ public class MainApp : MainBase {
 			}
 			i++;
 			if(i<spl.Length && spl[i][0]=='F') {
-				color=registerdColor[int.Parse(spl[i].Substring(1))];
+				color=registeredColor[int.Parse(spl[i].Substring(1))];
 			}
 		}
 
@@ -1607,7 +1607,7 @@ public class MainApp : MainBase {
 			break;
 		case 30: 
 			// 전투
-			nBattaleTab=1;
+			nBattleTab=1;
 			drawBG(BGIDX_MAIN);
 			hideMyStatus(false);
 			nMainSubMenu=1;
@@ -1729,7 +1729,7 @@ public class MainApp : MainBase {
 			callState((int)GState.SINGLEPLAY,true); 
 			break;
 		case 201: 
-			nBattaleTab=0;
+			nBattleTab=0;
 			callState((int)GState.MULTIBATTLE,true); 
 			break;
 		case 202: 
@@ -2494,7 +2494,7 @@ public class MainApp : MainBase {
 			if(--nGenCardCount>0) {
 				callState((int)GState.GETCARD,false);
 			} else {
-				sortCard(my.nSortyingType);
+				sortCard(my.nSortingType);
 			}
 			break;
 		}
@@ -3766,12 +3766,12 @@ public class MainApp : MainBase {
 			}
 			break;
 		case 2 :
-			for(int i=0;i<CtrlResult.nReword.Length;i++) {
-				CtrlResult.nReword[i]=SvrText.getIntArg(2+i);
+			for(int i=0;i<CtrlResult.nReward.Length;i++) {
+				CtrlResult.nReward[i]=SvrText.getIntArg(2+i);
 			}
-			my.nExp+=CtrlResult.nReword[2];
+			my.nExp+=CtrlResult.nReward[2];
 			
-			if(CtrlResult.nReword[4]>0) {
+			if(CtrlResult.nReward[4]>0) {
 				bRulerLevelup=true;
 				strLvUpMsg=SvrText.readWholeSceneText();
 			}
@@ -3793,10 +3793,10 @@ public class MainApp : MainBase {
 		case 3 :
 		case 4 :	// 싱글 보상 
 			for(int i=0;i<3;i++) {
-				CtrlResult.nReword[i]=SvrText.getIntArg(2+i);
+				CtrlResult.nReward[i]=SvrText.getIntArg(2+i);
 			}
-			MyDebug.Log("CtrlResult.nReword[1]"+CtrlResult.nReword[1]);
-			my.nExp+=CtrlResult.nReword[1];
+			MyDebug.Log("CtrlResult.nReward[1]"+CtrlResult.nReward[1]);
+			my.nExp+=CtrlResult.nReward[1];
 			
 			if(SvrText.getIntArg(5)>0) {
 				bRulerLevelup=true;
@@ -3805,7 +3805,7 @@ public class MainApp : MainBase {
 			nFBShare=SvrText.getIntArg(6);
 
 			CtrlResult.nStar=SvrText.getIntArg(7);
-			if(CtrlResult.nReword[2]>0 && SvrText.readScene(10000)) {
+			if(CtrlResult.nReward[2]>0 && SvrText.readScene(10000)) {
 				HeroCard newHC=newHeroCard(SvrText);
 				heroList.Add(newHC);
 			}
@@ -4597,7 +4597,7 @@ public class MainApp : MainBase {
 				my.nLeftTurn=SvrText.getIntArg(3);
 				my.nTimeNextTurn=SvrText.getIntArg(4);
 				for(int i=0;i<3;i++) {
-					CtrlResult.nReword[i]=0;
+					CtrlResult.nReward[i]=0;
 				}
 				Ctrl.theMainApp.nRevengeUID=-1;
 				callState ((int)GState.BATTLE,true);
@@ -4638,11 +4638,11 @@ public class MainApp : MainBase {
 			break;
 		case ReqInfo.BATTLELOG:
 			#region
-			for(int i=0;i<CtrlResult.nReword.Length;i++) {
-				CtrlResult.nReword[i]=0;
+			for(int i=0;i<CtrlResult.nReward.Length;i++) {
+				CtrlResult.nReward[i]=0;
 			}
 			for(int i=0;i<4;i++) {
-				CtrlResult.nReword[i]=SvrText.getIntArg(2+i);
+				CtrlResult.nReward[i]=SvrText.getIntArg(2+i);
 			}
 			CtrlResult.bIsWin=(SvrText.getIntArg(6)==1);
 			CtrlBattle.nLogType = SvrText.getIntArg(7);
@@ -4654,7 +4654,7 @@ public class MainApp : MainBase {
 			if(CtrlBattle.strOpProfile!=null && CtrlBattle.strOpProfile.Length>0) {
 				g_SceneMainGame.LoadPicture(CtrlBattle.strOpProfile);
 			}
-			nBattaleTab=1;
+			nBattleTab=1;
 			nBattlePlayType=CtrlBattle.BtType.Log;
 			callState ((int)GState.BATTLE,true);
 			#endregion
@@ -4816,7 +4816,7 @@ public class MainApp : MainBase {
 		}
 
 		if(txt.readScene (200)) {
-			nAttendacneBouns=txt.getIntArg (0);
+			nAttendanceBonus=txt.getIntArg (0);
 			strDailyBonusMsg=txt.readWholeSceneText();
 		}
 		if(txt.readScene (201) && txt.getIntArg (0)==1) {

@@ -12,7 +12,7 @@ public class Ruler
 	public int nStatus;
 	public int nTRRoomCnt;
 	public int nPurchased;
-	public int nSortyingType;
+	public int nSortingType;
 	public int nRankGrade;
 	public int nReviewBonus;
 	public int nBlockLvup;
@@ -86,7 +86,7 @@ public class Ruler
 
 		nNotiBattle		= txt.getIntArg(23);
 
-		nSortyingType	= txt.getIntArg(24);
+		nSortingType	= txt.getIntArg(24);
 		nRankGrade		= txt.getIntArg(25);
 
 		nReviewBonus	= txt.getIntArg(26);

@@ -43,7 +43,7 @@ public class CtrlQuestList : CtrlScene
 		CtrlScrollBar scrollBar = new CtrlScrollBar(Image2D.createEmpty(8, ph).setColor(0x80000000), new Image2D(IMG.BTNS, "qt_bar"), 0);
 		scrollBar.setBounds((int)margin.xMax - 50, (int)margin.y + 15, 8, ph);
 		scrollBar.setNotify(new CtrlNotify(this, -1));
-		scrollBar.bVetical = true;
+		scrollBar.bVertical = true;
 		scrollBar.linkScrollMgr(scrollMgr);
 		addChild(scrollBar);
 	}

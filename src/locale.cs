@@ -16,7 +16,7 @@ public class Locale {
 
     private static int curLoc = KO;
 
-    public static string strDefaultLaguage = "ko";
+    public static string strDefaultLanguage = "ko";
 	public static void setLocale(int loc) {
         curLoc = loc;
 	}

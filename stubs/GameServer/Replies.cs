@@ -826,7 +826,7 @@ namespace GameServer
 				r[ATK]++;
 				r[ATK_WIN] += win;
 				p.Logs.Add(log(p, op, 1, win, f.Length > 3 ? string.Join("^", f, 2, f.Length - 3) : ""));
-				// CtrlResult shows nReword 0..3 as fame, gold, exp and RP
+				// CtrlResult shows nReward 0..3 as fame, gold, exp and RP
 				return S(0, 9, 2, w.Arg(1), w.Arg(0), w.Arg(2), 0, 0, 0, 0, 0, 0) + S(10, r[RID], op.Arg(0), 0) + Esc(p.Name) + "\n";
 			}
 			// 3 single play won, 4 lost: param is the stage
