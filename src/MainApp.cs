@@ -212,7 +212,7 @@ public class MainApp : MainBase {
 
 		// Only the low 28 bits of the tick count are used, so the cast to int is never negative.
 		UnityEngine.Random.seed=(int)(DateTime.Now.Ticks&0xfffffff);
-		// This gives a random value in 162..1161. Range(int,int) excludes the upper bound 1000,
+		// This gives a random value in 162..1151. Range(int,int) excludes the upper bound 1000,
 		// and BGIDX_HOME here is just the number 10.
 		def.PROTECTION_DATA=(152+UnityEngine.Random.Range(BGIDX_HOME,1000));
 		def.bSupportLang=GameManager.CallAndroidFunc<bool>("isSupportLang");
