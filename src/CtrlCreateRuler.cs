@@ -3,7 +3,7 @@ using UnityEngine;
 public class CtrlCreateRuler : CtrlScene {
 
     MSFont txtDescription = new MSFont(string.Empty);
-    MSFont strName = new MSFont(string.Empty);
+    MSFont txtName = new MSFont(string.Empty);
     string[] strDescription;
 
     Image2D[] imgs;
@@ -48,7 +48,7 @@ public class CtrlCreateRuler : CtrlScene {
 
     public override void release() {
 
-        strName.destroy();
+        txtName.destroy();
 
         txtDescription.destroy();
 
@@ -146,13 +146,13 @@ public class CtrlCreateRuler : CtrlScene {
 
         base.onPaint();
 
-        if (strName.getText().Length > 0)
+        if (txtName.getText().Length > 0)
         {
 
             // A red copy offset by 1 px sits behind the name (z -1 vs -1.1) as a shadow.
-            cg.drawString(1, strName.getText(), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MidCenter).setFontSize(30).setColor(0xFFFF0000).setZ(-1f);
+            cg.drawString(1, txtName.getText(), GameManager.cx + 1, GameManager.cy - 210 + 1, exPlane.Anchor.MidCenter).setFontSize(30).setColor(0xFFFF0000).setZ(-1f);
 
-            strName.drawString(GameManager.cx, GameManager.cy -210, exPlane.Anchor.MidCenter).setFontSize(30).setZ(-1.1f);
+            txtName.drawString(GameManager.cx, GameManager.cy -210, exPlane.Anchor.MidCenter).setFontSize(30).setZ(-1.1f);
         }
         else
         {
@@ -173,7 +173,7 @@ public class CtrlCreateRuler : CtrlScene {
         // Only a finished, non-empty entry is taken. An empty one leaves the name unchanged.
         if (mKeyboard != null && mKeyboard.done == true && mKeyboard.text.Length > 0)
         {
-            strName.setText(mKeyboard.text);
+            txtName.setText(mKeyboard.text);
 
             MainApp.my.nType = nSelected;
             MainApp.my.strName = mKeyboard.text;
@@ -216,10 +216,10 @@ public class CtrlCreateRuler : CtrlScene {
         }
         else
         {
-            if (strName.getText().Length > 0)
+            if (txtName.getText().Length > 0)
             {
                 MainApp.my.nType = nSelected;
-                MainApp.my.strName = strName.getText();
+                MainApp.my.strName = txtName.getText();
 
                 Ctrl.theMainApp.nScene = nNotificationID;
             }

@@ -196,7 +196,7 @@ public class CtrlDictionary : CtrlClipScene
 		    
             tf = Ext.readDownTextFile("DN_DicSirTitle", true);
 			
-			// Rank scenes are numbered (nSub + 1) * 1000 + n; for example, sub-entry 1 reads 2000,
+			// Rank scenes are numbered (nSub + 1) * 1000 + nEntry; for example, sub-entry 1 reads 2000,
 			// 2001 and so on.
 			for (; tf.readScene((nSub + 1) * 1000 + nEntry); nEntry ++)
 			{

@@ -3,7 +3,7 @@ public class CtrlMainCmdBtn : CtrlScene
 {    
     private float nImgZ = 150f;
 
-    public long _cmd = -1;
+    public long nCmd = -1;
     public CtrlMainCmdBtn() { }
 	public static bool bKeyLock = false;
     ~CtrlMainCmdBtn() { }
@@ -36,18 +36,18 @@ public class CtrlMainCmdBtn : CtrlScene
         /////////////////////////////////////////////////////////////
         base.onPaint();
         /////////////////////////////////////////////////////////////
-        if (_cmd >= 1000)
+        if (nCmd >= 1000)
         {
             Image2D imgEff = cg.find(IMG.BTNS, "mBtnEff");
             // Command 1000 (the first button) shows no highlight. The others draw it only when the
             // button is at rest scale 1.0.
-            if (_cmd == 1000)
+            if (nCmd == 1000)
             {
                 imgEff.hide();
             }
             else
             {
-                CtrlButton ctrl = (CtrlButton)getChildByID((int)_cmd);
+                CtrlButton ctrl = (CtrlButton)getChildByID((int)nCmd);
                 if (ctrl != null && ctrl.fBtnScale == 1.0f)
                     imgEff.draw(ctrl.x + ctrl.w / 2, ctrl.y + ctrl.h / 2, exPlane.Anchor.MidCenter).setZ(nImgZ - 0.00001f);
             }
@@ -60,7 +60,7 @@ public class CtrlMainCmdBtn : CtrlScene
     {
         if (nNotificationID < 0) return;
         // Keeps the last command here for the highlight and also hands it to the main app.
-        Ctrl.theMainApp.nMainCmd = _cmd = nNotificationID;
+        Ctrl.theMainApp.nMainCmd = nCmd = nNotificationID;
         nNotificationID = -1;
     }
     ////////////////////////////////////////////////

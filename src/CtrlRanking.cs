@@ -156,14 +156,14 @@ public class CtrlRanking : CtrlClipScene
 				CtrlBandFriendList.nUpdate = 0;
 			}
 			
-			if( nBandRankRefresh ) {
+			if( bBandRankRefresh ) {
 				for (i = 0; i < list.Count; i++) {
 					list[i].destroy();
 				}
 				list.Clear();
 				nLoadCnt = 0;
 				readRank();
-				nBandRankRefresh = false;
+				bBandRankRefresh = false;
 			}
 		}
 		else { // Hide Band
@@ -331,7 +331,7 @@ public class CtrlRanking : CtrlClipScene
 			userInfo.draw();
 	}
 	
-	public static bool nBandRankRefresh;
+	public static bool bBandRankRefresh;
 	public static int nRefreshType;
 	public void rebuild(int type)
 	{

@@ -10,7 +10,7 @@ public class CtrlRename : CtrlScene
     string strTxt;
     float nImgZ = -2;
 	TouchScreenKeyboard mKeyboard;
-	public MSFont strName = new MSFont("");
+	public MSFont txtName = new MSFont("");
 
 	public CtrlRename(){
 	}
@@ -20,7 +20,7 @@ public class CtrlRename : CtrlScene
         // 주의. shop과 공유하고 있음
         CtrlMainCmdBtn.bKeyLock = false;
 
-		strName.destroy();
+		txtName.destroy();
         base.release();
     }
 
@@ -75,8 +75,8 @@ public class CtrlRename : CtrlScene
 		cg.draw(-1, "shop/txt_nc", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		cg.drawString(1, strTxt, GameManager.cx, py + 70, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 
-		if(strName.getText().Length > 0) {
-			strName.drawString(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 5);
+		if(txtName.getText().Length > 0) {
+			txtName.drawString(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 5);
 		} else {
 			cg.drawString(0, def.getString(defText.Type.INPUT_NAME), GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setColor(0xff808080).setZ(nImgZ - 5);
 		}
@@ -90,7 +90,7 @@ public class CtrlRename : CtrlScene
 		// Only a finished, non-empty entry is taken; a cancelled or empty entry keeps the previous
 		// name, and the keyboard stays referenced.
 		if(mKeyboard != null && mKeyboard.done && mKeyboard.text.Length > 0) {
-			strName.setText(mKeyboard.text);
+			txtName.setText(mKeyboard.text);
 			cg.txts[0].hide();
 			mKeyboard=null;
 		}
@@ -104,7 +104,7 @@ public class CtrlRename : CtrlScene
 			mKeyboard = TouchScreenKeyboard.Open("",TouchScreenKeyboardType.Default);
 		} else if(nNotificationID==10) {
 			Ctrl.theMainApp.nScene=nNotificationID;
-		} else if(strName.getText().Length <= 0) {
+		} else if(txtName.getText().Length <= 0) {
 			Ctrl.theMainApp.warningWnd(def.getString(defText.Type.INPUT_RULERNAME), 2);
 		} else {
 			Ctrl.theMainApp.nScene=nNotificationID;

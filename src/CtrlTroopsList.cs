@@ -1,6 +1,6 @@
 /// <summary>
 /// One gold mine slot: draws either the upgrade countdown or the mining bar, elapsed time and
-/// reward, plus the guard hero card, and toggles its five buttons from the bVisble table.
+/// reward, plus the guard hero card, and toggles its five buttons from the bBtnVisible table.
 /// </summary>
 public class _GoldMine
 {
@@ -40,7 +40,7 @@ public class _GoldMine
 	/// Rows are button visibility states: 0 upgrade finished, 1 upgrade counting down, 2 mining, 3
 	/// mining under a minute, 4 level 12 mining; row 5 is never selected here.
 	/// </summary>
-	public bool[,] bVisble = new bool[6, 5]
+	public bool[,] bBtnVisible = new bool[6, 5]
 	{
 		{
 			false,
@@ -188,7 +188,7 @@ public class _GoldMine
 				}
 				for (int i = 0; i < 5; i++)
 				{
-					btns[i].bVisible = bVisble[1, i];
+					btns[i].bVisible = bBtnVisible[1, i];
 				}
 			}
 			else
@@ -196,7 +196,7 @@ public class _GoldMine
 				txts[0].drawString(def.getString(defText.Type.MINE_UPGRADED), x + 78, y + 20, exPlane.Anchor.MidCenter);
 				for (int j = 0; j < 5; j++)
 				{
-					btns[j].bVisible = bVisble[0, j];
+					btns[j].bVisible = bBtnVisible[0, j];
 				}
 			}
 			for (int k = 0; k < imgs.Length; k++)
@@ -269,14 +269,14 @@ public class _GoldMine
 			{
 				for (int l = 0; l < 5; l++)
 				{
-					btns[l].bVisible = bVisble[nRow + 1, l];
+					btns[l].bVisible = bBtnVisible[nRow + 1, l];
 				}
 			}
 			else
 			{
 				for (int m = 0; m < 5; m++)
 				{
-					btns[m].bVisible = bVisble[nRow, m];
+					btns[m].bVisible = bBtnVisible[nRow, m];
 				}
 			}
 		}

@@ -15,14 +15,14 @@ public class CtrlYell : CtrlScene
 
 	private float nImgZ = -2f;
 
-	public MSFont strName = new MSFont(string.Empty);
+	public MSFont txtYell = new MSFont(string.Empty);
 
 	public override void release()
 	{
 		// Undoes the key lock set in prepare, so the main command buttons accept input again once
 		// this closes.
 		CtrlMainCmdBtn.bKeyLock = false;
-		strName.destroy();
+		txtYell.destroy();
 		base.release();
 	}
 
@@ -62,10 +62,10 @@ public class CtrlYell : CtrlScene
 		cg.fillScreen(0x80000000u, nImgZ);
 		cg.draw(IMG.BTNS, "ConfirmPopup", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, 0).setZ(nImgZ - 0.1f);
 		cg.drawString(1, def.getString(defText.Type.YELL), GameManager.cx, py + 70, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
-		if (strName.getText().Length > 0)
+		if (txtYell.getText().Length > 0)
 		{
 			// Nothing is drawn for an empty message.
-			strName.drawString(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 5f);
+			txtYell.drawString(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 5f);
 		}
 		base.onPaint();
 		procBtnNotification();
@@ -83,7 +83,7 @@ public class CtrlYell : CtrlScene
 			{
 				strInput = strInput.Substring(0, 24);
 			}
-			strName.setText(strInput);
+			txtYell.setText(strInput);
 			mKeyboard = null;
 		}
 	}

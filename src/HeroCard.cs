@@ -175,7 +175,7 @@ public class HeroCard : IComparable<HeroCard> {
 		for (int i = 0; i < defText.txtTactics.GetLength(0); i++) {
 			// Only columns 1 to 19 are searched, so the result lies between 0 and 18, or -1 when
 			// nothing matches.
-			for (int j = 1; j < OVER_LV; j++)
+			for (int j = 1; j < defText.txtTactics.GetLength(1); j++)
 				if (defText.txtTactics [i, j] == s.Trim ()) return j-1;
 		}
 		return -1;

@@ -876,7 +876,7 @@ public class MainApp : MainBase {
 				nMainSubMenu=-1;
 				return2Root();
 				closePopup();
-				ctrlMainCmdBtn._cmd=1000;
+				ctrlMainCmdBtn.nCmd=1000;
 				nGameState=(int)GState.MAINMENU;	
 			} else {
 				nMainSubMenu=(int)nMainCmd-1001;
@@ -1255,7 +1255,7 @@ public class MainApp : MainBase {
 		case 1:break;
 		case 10: returnState(); break;
 		case 20:
-			SVR_UpdateUserAccount(UpdateAccountInfo.RENAME,0,((CtrlRename)focusedCtrl).strName.getText());
+			SVR_UpdateUserAccount(UpdateAccountInfo.RENAME,0,((CtrlRename)focusedCtrl).txtName.getText());
 			returnState();
 			break;
 		default: nScene = 1; break;
@@ -1274,7 +1274,7 @@ public class MainApp : MainBase {
 		case 1:break;
 		case 10: returnState(); break;
 		case 20:
-			SVR_UpdateUserAccount(UpdateAccountInfo.YELL,0,((CtrlYell)focusedCtrl).strName.getText());
+			SVR_UpdateUserAccount(UpdateAccountInfo.YELL,0,((CtrlYell)focusedCtrl).txtYell.getText());
 			returnState();
 			break;
 		default: nScene = 1; break;
@@ -4751,7 +4751,7 @@ public class MainApp : MainBase {
 
 			break;
 		case ReqInfo.BAND_RANKLIST:
-			CtrlRanking.nBandRankRefresh=true;
+			CtrlRanking.bBandRankRefresh=true;
 			break;
 		case ReqInfo.RANKUSER_INFO:
 			if(CtrlRanking.userInfo!=null) {
