@@ -86,7 +86,7 @@ public class CtrlChangeRuler : CtrlScene
 	public override void onPaint()
 	{
 		// Dims the screen behind the popup with a half-transparent black fill.
-		cg.fillScreen(2147483648u, nImgZ);
+		cg.fillScreen(0x80000000, nImgZ);
 		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(nImgZ - 0.1f);
 		cg.draw(-1, "shop/txt_rc", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);
 		cg.drawString(1, strTxt, GameManager.cx, py + 60, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(nImgZ - 0.2f);

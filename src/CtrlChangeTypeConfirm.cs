@@ -40,13 +40,13 @@ public class CtrlChangeTypeConfirm : CtrlScene
 	{
 		cg.bg.setZ(zBase);
 		MainApp.change2PopLayer(cg.bg);
-		cg.fillScreen(2147483648u);
+		cg.fillScreen(0x80000000);
 		// Child z values step down from zBase (-0.1, -0.2, -0.5), which sets the draw order of
 		// frame, title, text and buttons above the dimmed background.
 		cg.draw(IMG.BTNS, "ConfirmPopup", px, py, MainApp.POPUP_LAYER).setZ(zBase - 0.1f);
 		cg.draw(IMG.BTNS, "ConfirmTxt_buy", GameManager.cx, py + 20, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.2f);
 		int yText = py + 60;
-		cg.drawString(0, def.getString(defText.Type.CHANGE_TYPE), GameManager.cx, yText, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(4294967040u).setZ(zBase - 0.5f);
+		cg.drawString(0, def.getString(defText.Type.CHANGE_TYPE), GameManager.cx, yText, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setColor(0xFFFFFF00).setZ(zBase - 0.5f);
 		cg.drawString(1, def.getString(defText.Type.CHANGE_TYPE_CONFIRM), GameManager.cx, yText + 30, exPlane.Anchor.TopCenter, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		cg.draw(IMG.BTNS, "rewardIcon2", GameManager.cx, yText + 90, exPlane.Anchor.MidRight, MainApp.POPUP_LAYER).setZ(zBase - 0.5f);
 		// The shown cost is the literal "10", drawn just right of the reward icon that ends at cx.

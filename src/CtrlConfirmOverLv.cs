@@ -64,7 +64,7 @@ public class CtrlConfirmOverLv : CtrlScene
 	{
 		cg.bg.setZ(zBase);
 		MainApp.change2PopLayer(cg.bg);
-		cg.fillScreen(2147483648u);
+		cg.fillScreen(0x80000000);
 		cg.draw(-1, "shop/bg", px, py, MainApp.POPUP_LAYER).forceSize(645f, 446f).setZ(zBase - 0.1f);
 		if (ctrlList.pCur != null)
 		{

@@ -177,7 +177,7 @@ public class _GoldMine
 				nLeftTime = nUpgradeLeftTime - tmPassed;
 				if (nLeftTime > 0)
 				{
-					txts[0].drawString(Ext.drawTime(nLeftTime), x + 80, y + 20, exPlane.Anchor.TopCenter).setColor(4294967040u).setFontSize(MSFont.DEFAULT_SIZE + 3f);
+					txts[0].drawString(Ext.drawTime(nLeftTime), x + 80, y + 20, exPlane.Anchor.TopCenter).setColor(0xFFFFFF00).setFontSize(MSFont.DEFAULT_SIZE + 3f);
 				}
 				else
 				{
@@ -261,7 +261,7 @@ public class _GoldMine
 			long nReward = tmMined / 60;
 			// Bonus scales with the card's share of MAX_TIME minutes; base is one unit per minute.
 			nReward += cardMaxBonus * ((int)tmCardMined / 60) / CtrlGoldMine.MAX_TIME;
-			txts[1].drawString(string.Format("+{0:N0}", nReward * nLv * 2), x + 40, y + 95, exPlane.Anchor.MidLeft).setFontSize(30f).setColor(4294967040u);
+			txts[1].drawString(string.Format("+{0:N0}", nReward * nLv * 2), x + 40, y + 95, exPlane.Anchor.MidLeft).setFontSize(30f).setColor(0xFFFFFF00);
 			// Level 12 uses its own button row 4, the others row 2; the under-a-minute case takes
 			// the next row.
 			int nRow = ((nLv != 12) ? 2 : 4);

@@ -323,7 +323,7 @@ public class CtrlViewDetailCard : CtrlScene
         if (this.bBtnAdd)
         {
             MainApp.change2PopLayer(this.cg.bg);
-            this.cg.fillScreen(3221225472u, 0f);
+            this.cg.fillScreen(0xC0000000, 0f);
             if (this.imgs[FACE] != null)
             {
                 // The face follows the background's current open-scale animation. Its top offset
@@ -423,7 +423,7 @@ public class CtrlViewDetailCard : CtrlScene
         }
         // The display string is indexed by tactic + 1, so "none" (-1) maps to entry 0.
         this.txts[1].drawString(def.getStringTacticsDisplay(this.hc.getSelTactics() + 1), x + 196f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.TopCenter, 0);
-        this.txts[3].drawString(x + 92f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.TopCenter, 0).setColor(4294967040u);
+        this.txts[3].drawString(x + 92f * this.fScale, y + 205f * this.fScale, exPlane.Anchor.TopCenter, 0).setColor(0xFFFFFF00);
         this.txts[4].drawString(x + 92f * this.fScale, y + 225f * this.fScale, exPlane.Anchor.TopCenter, 0);
         if (this.bBtnAdd)
         {
@@ -595,10 +595,10 @@ public class CtrlViewDetailCard : CtrlScene
                             {
                                 Image2D image2D = Image2D.createEmpty(170, 50);
                                 image2D.setTexture("P/myButton");
-                                image2D.setColor(4293918720u);
+                                image2D.setColor(0xFFF00000);
                                 image2D.setZ(-19f);
                                 CtrlButton ctrlButton = new CtrlButton(400f, y + 450f, image2D);
-                                ctrlButton.setText(def.getString(defText.Type.RESET_TR), 4294967040u);
+                                ctrlButton.setText(def.getString(defText.Type.RESET_TR), 0xFFFFFF00);
                                 MainApp.change2PopLayer(ctrlButton);
                                 ctrlButton.setNotify(new CtrlNotify(this, 600L));
                                 this.addChild(ctrlButton);
